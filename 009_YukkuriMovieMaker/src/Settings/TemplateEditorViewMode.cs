@@ -1,0 +1,11 @@
+namespace YukkuriMovieMaker.Settings
+{
+    /// <summary>
+    /// Values are implicit, so inserting a member renumbers those after it.
+    /// </summary>
+    internal enum TemplateEditorViewMode
+    {
+        List,
+        Tree,
+    }
+}

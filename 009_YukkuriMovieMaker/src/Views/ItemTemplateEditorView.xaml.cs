@@ -1,0 +1,20 @@
+using System.Windows;
+using System.Windows.Controls;
+using YukkuriMovieMaker.ViewModels.Editors;
+
+namespace YukkuriMovieMaker.Views
+{
+    /// <summary>
+    /// ItemTemplateEditorView.xaml の相互作用ロジック
+    /// </summary>
+    public partial class ItemTemplateEditorView : UserControl
+    {
+        /// <summary>
+        /// InitializeComponent loads the paired XAML; the view has no other code-behind logic.
+        /// </summary>
+        public ItemTemplateEditorView()
+        {
+            InitializeComponent();
+        }
+    }
+}

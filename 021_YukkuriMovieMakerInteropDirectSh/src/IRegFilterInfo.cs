@@ -1,0 +1,27 @@
+using System;
+using System.Diagnostics.CodeAnalysis;
+using System.Runtime.InteropServices;
+using SharpGen.Runtime;
+
+namespace YukkuriMovieMaker.Interop.DirectShow;
+
+/// <summary>
+/// IRegFilterInfo Interface.
+/// </summary>
+[Guid("56a868bb-0ad4-11ce-b03a-0020af0ba770")]
+public class IRegFilterInfo : IDispatch {
+    /// <summary>
+    /// Initializes a new instance of the <see cref="IRegFilterInfo"/> class.
+    /// </summary>
+    /// <param name="nativePtr">The native pointer to initialize the instance with.</param>
+    public IRegFilterInfo( nint nativePtr ) : base( nativePtr ) { }
+
+#pragma warning disable 1591
+    /// <summary>
+    /// A zero pointer yields null; otherwise the pointer is wrapped as given.
+    /// </summary>
+    public static explicit operator IRegFilterInfo( nint nativePtr ) => nativePtr == IntPtr.Zero
+        ? null
+        : new IRegFilterInfo( nativePtr );
+#pragma warning restore 1591
+}
