@@ -49,7 +49,7 @@ namespace YukkuriMovieMaker.Commons
         public ImmutableList<AnimationValue> Values
         {
             get => values;
-            private set => Set(ref values, value, initialActions: ["ActiveValues"]);
+            private set => Set(ref values, value, etcChangedPropertyNames: ["ActiveValues"]);
         }
         [JsonIgnore]
         public IEnumerable<AnimationValue> ActiveValues => Values.Take(GetActiveValueCount());
@@ -73,7 +73,7 @@ namespace YukkuriMovieMaker.Commons
         }
         [Range(0, double.MaxValue)]
         public double Span { get => span; set => Set(ref span, value); }
-        public AnimationType AnimationType { get => animationType; set => Set(ref animationType, value, initialActions: ["ActiveValues"]); }
+        public AnimationType AnimationType { get => animationType; set => Set(ref animationType, value, etcChangedPropertyNames: ["ActiveValues"]); }
         public Animation(double defaultValue, double minValue, double maxValue, double loop = 0)
         {
             DefaultValue = defaultValue;
