@@ -5,7 +5,13 @@ namespace YukkuriMovieMaker.Resources.Localization
 {
     public partial class Texts : Plugin.ILocalizePlugin, Plugin.IPlugin
     {
-        static readonly ResourceManager resourceManager = new("YukkuriMovieMaker.Resources.Localization.Texts", typeof(Texts).Assembly);
+        const string resourceName = "YukkuriMovieMaker.Resources.Localization.Texts";
+
+        /// <summary>
+        /// Null when the assembly carries no text resources, so every key reads as itself.
+        /// </summary>
+        static readonly ResourceManager? resourceManager =
+            typeof(Texts).Assembly.GetManifestResourceInfo(resourceName + ".resources") is null ? null : new(resourceName, typeof(Texts).Assembly);
         static CultureInfo? culture;
 
         /// <summary>
@@ -25,14 +31,7 @@ namespace YukkuriMovieMaker.Resources.Localization
         /// </summary>
         static string GetString(string key)
         {
-            try
-            {
-                return resourceManager.GetString(key, culture) ?? key;
-            }
-            catch (MissingManifestResourceException)
-            {
-                return key;
-            }
+            return resourceManager?.GetString(key, culture) ?? key;
         }
     }
 }
