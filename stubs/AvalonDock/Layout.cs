@@ -147,7 +147,7 @@ namespace AvalonDock.Layout
             get => selectedContentIndex;
             set
             {
-                if (!Set(ref selectedContentIndex, value)) return;
+                Set(ref selectedContentIndex, value);
                 for (int i = 0; i < Children.Count; i++) Children[i].IsSelected = i == value;
             }
         }
@@ -155,12 +155,9 @@ namespace AvalonDock.Layout
 
         protected override void OnChildrenChanged()
         {
-            if (Children.Count == 0) selectedContentIndex = -1;
-            else if (selectedContentIndex < 0 || selectedContentIndex >= Children.Count || !Children[selectedContentIndex].IsSelected)
-            {
-                int selected = Children.ToList().FindIndex(c => c.IsSelected);
-                SelectedContentIndex = selected >= 0 ? selected : Math.Clamp(selectedContentIndex, 0, Children.Count - 1);
-            }
+            // The last content marked selected wins (a pane read from XML, a content shown again).
+            int selected = Children.ToList().FindLastIndex(c => c.IsSelected);
+            SelectedContentIndex = Children.Count == 0 ? -1 : selected >= 0 ? selected : Math.Clamp(selectedContentIndex, 0, Children.Count - 1);
         }
     }
 

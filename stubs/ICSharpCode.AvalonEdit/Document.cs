@@ -61,7 +61,16 @@ namespace ICSharpCode.AvalonEdit.Document
         public string Text
         {
             get => text;
-            set => Replace(0, text.Length, value ?? string.Empty);
+            set
+            {
+                // Only the changed middle is replaced, so offsets (foldings, caret) around an edit survive.
+                var newText = value ?? string.Empty;
+                int prefix = 0, max = Math.Min(text.Length, newText.Length);
+                while (prefix < max && text[prefix] == newText[prefix]) prefix++;
+                int suffix = 0;
+                while (suffix < max - prefix && text[text.Length - 1 - suffix] == newText[newText.Length - 1 - suffix]) suffix++;
+                Replace(prefix, text.Length - prefix - suffix, newText.Substring(prefix, newText.Length - prefix - suffix));
+            }
         }
         public int TextLength => text.Length;
         public char GetCharAt(int offset) => text[offset];

@@ -181,7 +181,7 @@ namespace YukkuriMovieMaker.Controls
             set => SetValue(ToolBarStrategyProperty, value);
         }
         private Window? window;
-        private TextEditor? editor;
+        private ICSharpCode.AvalonEdit.TextEditor? editor;
         private ToolBarTray? toolBarTray;
         private FoldingManager? manager;
         private CompletionWindow? completionWindow;
@@ -278,7 +278,7 @@ namespace YukkuriMovieMaker.Controls
 
         private void GetControls()
         {
-            editor = GetTemplateChild("PART_Editor") as TextEditor;
+            editor = GetTemplateChild("PART_Editor") as ICSharpCode.AvalonEdit.TextEditor;
             toolBarTray = GetTemplateChild("PART_ToolBar") as ToolBarTray;
         }
 
