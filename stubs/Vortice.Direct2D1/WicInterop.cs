@@ -25,9 +25,9 @@ public partial class IWICImageEncoder : SharpGen.Runtime.ComObject
 
 public struct WICImageParameters
 {
-    public PixelFormat PixelFormat;
+    public Vortice.DCommon.PixelFormat PixelFormat;
     public float DpiX, DpiY, Left, Top;
     public int PixelWidth, PixelHeight;
-    public WICImageParameters(PixelFormat pixelFormat, float dpiX, float dpiY, float left, float top, int pixelWidth, int pixelHeight)
+    public WICImageParameters(Vortice.DCommon.PixelFormat pixelFormat, float dpiX, float dpiY, float left, float top, int pixelWidth, int pixelHeight)
     { PixelFormat = pixelFormat; DpiX = dpiX; DpiY = dpiY; Left = left; Top = top; PixelWidth = pixelWidth; PixelHeight = pixelHeight; }
 }
