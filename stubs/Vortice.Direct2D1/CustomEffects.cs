@@ -98,8 +98,8 @@ public partial interface ID2D1EffectImpl : ICallbackable
 public abstract class CustomEffectBase : CallbackBase, ID2D1EffectImpl
 {
     public abstract void Initialize(ID2D1EffectContext effectContext, ID2D1TransformGraph transformGraph);
-    public abstract void PrepareForRender(ChangeType changeType);
-    public abstract void SetGraph(ID2D1TransformGraph transformGraph);
+    public virtual void PrepareForRender(ChangeType changeType) { }
+    public virtual void SetGraph(ID2D1TransformGraph transformGraph) { }
 }
 
 public partial interface ID2D1TransformNode : ICallbackable

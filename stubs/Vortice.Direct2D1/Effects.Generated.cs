@@ -86,20 +86,6 @@ public sealed partial class Transform3D : ID2D1Effect
     public Matrix4x4 TransformMatrix { get => GetValue<Matrix4x4>(2); set => SetValue(2, value); }
 }
 
-public sealed partial class PerspectiveTransform3D : ID2D1Effect
-{
-    public PerspectiveTransform3D(ID2D1DeviceContext context) : base(context.CreateEffect(EffectGuids.PerspectiveTransform3D)) { }
-    public PerspectiveTransform3D(ID2D1EffectContext context) : base(IntPtr.Zero) => throw new PlatformNotSupportedException("Direct2D is not available on this platform (stand-in).");
-    public PerspectiveTransform3DInteroplationMode InterpolationMode { get => GetValue<PerspectiveTransform3DInteroplationMode>(0); set => SetValue(0, value); }
-    public BorderMode BorderMode { get => GetValue<BorderMode>(1); set => SetValue(1, value); }
-    public float Depth { get => GetFloatValue(2); set => SetValue(2, value); }
-    public Vector2 PerspectiveOrigin { get => GetValue<Vector2>(3); set => SetValue(3, value); }
-    public Vector3 LocalOffset { get => GetValue<Vector3>(4); set => SetValue(4, value); }
-    public Vector3 GlobalOffset { get => GetValue<Vector3>(5); set => SetValue(5, value); }
-    public Vector3 RotationOrigin { get => GetValue<Vector3>(6); set => SetValue(6, value); }
-    public Vector3 Rotation { get => GetValue<Vector3>(7); set => SetValue(7, value); }
-}
-
 public sealed partial class Tile : ID2D1Effect
 {
     public Tile(ID2D1DeviceContext context) : base(context.CreateEffect(EffectGuids.Tile)) { }
@@ -121,12 +107,6 @@ public sealed partial class Premultiply : ID2D1Effect
 {
     public Premultiply(ID2D1DeviceContext context) : base(context.CreateEffect(EffectGuids.Premultiply)) { }
     public Premultiply(ID2D1EffectContext context) : base(IntPtr.Zero) => throw new PlatformNotSupportedException("Direct2D is not available on this platform (stand-in).");
-}
-
-public sealed partial class UnPremultiply : ID2D1Effect
-{
-    public UnPremultiply(ID2D1DeviceContext context) : base(context.CreateEffect(EffectGuids.UnPremultiply)) { }
-    public UnPremultiply(ID2D1EffectContext context) : base(IntPtr.Zero) => throw new PlatformNotSupportedException("Direct2D is not available on this platform (stand-in).");
 }
 
 public sealed partial class Tint : ID2D1Effect
@@ -248,22 +228,6 @@ public sealed partial class Scale : ID2D1Effect
     public float Sharpness { get => GetFloatValue(4); set => SetValue(4, value); }
 }
 
-public sealed partial class Border : ID2D1Effect
-{
-    public Border(ID2D1DeviceContext context) : base(context.CreateEffect(EffectGuids.Border)) { }
-    public Border(ID2D1EffectContext context) : base(IntPtr.Zero) => throw new PlatformNotSupportedException("Direct2D is not available on this platform (stand-in).");
-    public BorderEdgeMode EdgeModeX { get => GetValue<BorderEdgeMode>(0); set => SetValue(0, value); }
-    public BorderEdgeMode EdgeModeY { get => GetValue<BorderEdgeMode>(1); set => SetValue(1, value); }
-}
-
-public sealed partial class Brightness : ID2D1Effect
-{
-    public Brightness(ID2D1DeviceContext context) : base(context.CreateEffect(EffectGuids.Brightness)) { }
-    public Brightness(ID2D1EffectContext context) : base(IntPtr.Zero) => throw new PlatformNotSupportedException("Direct2D is not available on this platform (stand-in).");
-    public Vector2 WhitePoint { get => GetValue<Vector2>(0); set => SetValue(0, value); }
-    public Vector2 BlackPoint { get => GetValue<Vector2>(1); set => SetValue(1, value); }
-}
-
 public sealed partial class Saturation : ID2D1Effect
 {
     public Saturation(ID2D1DeviceContext context) : base(context.CreateEffect(EffectGuids.Saturation)) { }
@@ -271,66 +235,10 @@ public sealed partial class Saturation : ID2D1Effect
     public float Value { get => GetFloatValue(0); set => SetValue(0, value); }
 }
 
-public sealed partial class HueRotation : ID2D1Effect
-{
-    public HueRotation(ID2D1DeviceContext context) : base(context.CreateEffect(EffectGuids.HueRotation)) { }
-    public HueRotation(ID2D1EffectContext context) : base(IntPtr.Zero) => throw new PlatformNotSupportedException("Direct2D is not available on this platform (stand-in).");
-    public float Angle { get => GetFloatValue(0); set => SetValue(0, value); }
-}
-
 public sealed partial class Invert : ID2D1Effect
 {
     public Invert(ID2D1DeviceContext context) : base(context.CreateEffect(EffectGuids.Invert)) { }
     public Invert(ID2D1EffectContext context) : base(IntPtr.Zero) => throw new PlatformNotSupportedException("Direct2D is not available on this platform (stand-in).");
-}
-
-public sealed partial class Grayscale : ID2D1Effect
-{
-    public Grayscale(ID2D1DeviceContext context) : base(context.CreateEffect(EffectGuids.Grayscale)) { }
-    public Grayscale(ID2D1EffectContext context) : base(IntPtr.Zero) => throw new PlatformNotSupportedException("Direct2D is not available on this platform (stand-in).");
-}
-
-public sealed partial class LuminanceToAlpha : ID2D1Effect
-{
-    public LuminanceToAlpha(ID2D1DeviceContext context) : base(context.CreateEffect(EffectGuids.LuminanceToAlpha)) { }
-    public LuminanceToAlpha(ID2D1EffectContext context) : base(IntPtr.Zero) => throw new PlatformNotSupportedException("Direct2D is not available on this platform (stand-in).");
-}
-
-public sealed partial class DisplacementMap : ID2D1Effect
-{
-    public DisplacementMap(ID2D1DeviceContext context) : base(context.CreateEffect(EffectGuids.DisplacementMap)) { }
-    public DisplacementMap(ID2D1EffectContext context) : base(IntPtr.Zero) => throw new PlatformNotSupportedException("Direct2D is not available on this platform (stand-in).");
-    public float Scale { get => GetFloatValue(0); set => SetValue(0, value); }
-    public DisplacementMapChannelSelector XChannelSelect { get => GetValue<DisplacementMapChannelSelector>(1); set => SetValue(1, value); }
-    public DisplacementMapChannelSelector YChannelSelect { get => GetValue<DisplacementMapChannelSelector>(2); set => SetValue(2, value); }
-}
-
-public sealed partial class Turbulence : ID2D1Effect
-{
-    public Turbulence(ID2D1DeviceContext context) : base(context.CreateEffect(EffectGuids.Turbulence)) { }
-    public Turbulence(ID2D1EffectContext context) : base(IntPtr.Zero) => throw new PlatformNotSupportedException("Direct2D is not available on this platform (stand-in).");
-    public Vector2 Offset { get => GetValue<Vector2>(0); set => SetValue(0, value); }
-    public Vector2 Size { get => GetValue<Vector2>(1); set => SetValue(1, value); }
-    public Vector2 BaseFrequency { get => GetValue<Vector2>(2); set => SetValue(2, value); }
-    public int NumOctaves { get => GetIntValue(3); set => SetValue(3, value); }
-    public int Seed { get => GetIntValue(4); set => SetValue(4, value); }
-    public TurbulenceNoise Noise { get => GetValue<TurbulenceNoise>(5); set => SetValue(5, value); }
-    public bool Stitchable { get => GetBoolValue(6); set => SetValue(6, value); }
-}
-
-public sealed partial class Contrast : ID2D1Effect
-{
-    public Contrast(ID2D1DeviceContext context) : base(context.CreateEffect(EffectGuids.Contrast)) { }
-    public Contrast(ID2D1EffectContext context) : base(IntPtr.Zero) => throw new PlatformNotSupportedException("Direct2D is not available on this platform (stand-in).");
-    public float Value { get => GetFloatValue(0); set => SetValue(0, value); }
-    public bool ClampInput { get => GetBoolValue(1); set => SetValue(1, value); }
-}
-
-public sealed partial class Exposure : ID2D1Effect
-{
-    public Exposure(ID2D1DeviceContext context) : base(context.CreateEffect(EffectGuids.Exposure)) { }
-    public Exposure(ID2D1EffectContext context) : base(IntPtr.Zero) => throw new PlatformNotSupportedException("Direct2D is not available on this platform (stand-in).");
-    public float ExposureValue { get => GetFloatValue(0); set => SetValue(0, value); }
 }
 
 public sealed partial class Sepia : ID2D1Effect
