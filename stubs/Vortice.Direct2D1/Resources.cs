@@ -248,10 +248,10 @@ public static class D2D1
 
     /// <summary>Computes the interior points of a Coons patch (D2D1GetGradientMeshInteriorPointsFromCoonsPatch), which is pure arithmetic.</summary>
     public static void D2D1GetGradientMeshInteriorPointsFromCoonsPatch(
-        ref Vector2 point0, ref Vector2 point1, ref Vector2 point2, ref Vector2 point3,
-        ref Vector2 point4, ref Vector2 point5, ref Vector2 point6, ref Vector2 point7,
-        ref Vector2 point8, ref Vector2 point9, ref Vector2 point10, ref Vector2 point11,
-        out Vector2 tensorPoint11, out Vector2 tensorPoint12, out Vector2 tensorPoint21, out Vector2 tensorPoint22)
+        Vector2 point0, Vector2 point1, Vector2 point2, Vector2 point3,
+        Vector2 point4, Vector2 point5, Vector2 point6, Vector2 point7,
+        Vector2 point8, Vector2 point9, Vector2 point10, Vector2 point11,
+        ref Vector2 tensorPoint11, ref Vector2 tensorPoint12, ref Vector2 tensorPoint21, ref Vector2 tensorPoint22)
     {
         // Boundary: p0..p3 one side, p3..p6, p6..p9, p9..p0 (clockwise, p9..p11 back to p0).
         // Corners: P00=p0, P03=p3, P33=p6, P30=p9. Edge controls as in the Direct2D documentation.
