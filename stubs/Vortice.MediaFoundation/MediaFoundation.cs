@@ -1,0 +1,308 @@
+// Stand-in for Vortice.MediaFoundation (not served by NuGet here): the COM wrappers and MediaFactory
+// calls the project makes. Media Foundation is part of Windows: every call that would reach it throws
+// PlatformNotSupportedException, so no media is ever produced here.
+using System.Runtime.InteropServices;
+using SharpGen.Runtime;
+using SharpGen.Runtime.Win32;
+
+namespace Vortice.MediaFoundation;
+
+internal static class MF
+{
+    public static PlatformNotSupportedException NotSupported() => new("Media Foundation is available on Windows only.");
+}
+
+/// <summary>A typed attribute key: a GUID whose value has the type T.</summary>
+public readonly struct AttributeKey<T>
+{
+    public AttributeKey(Guid guid) => Guid = guid;
+    public AttributeKey(string guid) => Guid = new Guid(guid);
+    public Guid Guid { get; }
+    public Type Type => typeof(T);
+    public static implicit operator Guid(AttributeKey<T> key) => key.Guid;
+    public override string ToString() => Guid.ToString();
+}
+
+public static class MediaFactory
+{
+    public const int Version = 0x0002_0070;
+
+    public static void MFStartup(bool useLightVersion = false) => throw MF.NotSupported();
+    public static void MFShutdown() => throw MF.NotSupported();
+    public static IMFAttributes MFCreateAttributes(int initialSize) => throw MF.NotSupported();
+    public static IMFMediaType MFCreateMediaType() => throw MF.NotSupported();
+    public static IMFMediaType MFCreateVideoMediaTypeFromSubtype(Guid subtype) => throw MF.NotSupported();
+    public static IMFSample MFCreateSample() => throw MF.NotSupported();
+    public static IMFMediaBuffer MFCreateMemoryBuffer(int maxLength) => throw MF.NotSupported();
+    public static IMFMediaBuffer MFCreateDXGISurfaceBuffer(Guid riid, IUnknown surface, int subresourceIndex, bool bottomUpWhenLinear) => throw MF.NotSupported();
+    public static IMFDXGIDeviceManager MFCreateDXGIDeviceManager() => throw MF.NotSupported();
+    public static IMFSourceResolver MFCreateSourceResolver() => throw MF.NotSupported();
+    public static IMFSourceReader MFCreateSourceReaderFromMediaSource(IMFMediaSource mediaSource, IMFAttributes? attributes) => throw MF.NotSupported();
+    public static IMFSourceReader MFCreateSourceReaderFromURL(string url, IMFAttributes? attributes) => throw MF.NotSupported();
+    public static IMFMediaSink MFCreateAudioRenderer(IMFAttributes? audioAttributes) => throw MF.NotSupported();
+    public static IMFSinkWriter MFCreateSinkWriterFromMediaSink(IMFMediaSink mediaSink, IMFAttributes? attributes = null) => throw MF.NotSupported();
+    public static IMFSinkWriter MFCreateSinkWriterFromURL(string? outputURL, IMFByteStream? byteStream, IMFAttributes? attributes) => throw MF.NotSupported();
+    public static Result MFGetService(IUnknown @object, Guid guidService, Guid riid, out nint service) => throw MF.NotSupported();
+    public static void MFTEnumEx(Guid guidCategory, int flags, TRegisterTypeInfo? inputType, TRegisterTypeInfo? outputType, out nint activate, out int numMFTActivate) => throw MF.NotSupported();
+
+    /// <summary>Pure arithmetic: 100-ns units per frame at num/den frames a second.</summary>
+    public static ulong MFFrameRateToAverageTimePerFrame(int numerator, int denominator)
+        => numerator == 0 ? 0 : (ulong)Math.Round(10_000_000.0 * denominator / numerator);
+
+    /// <summary>Pure arithmetic: the frame rate of a frame duration in 100-ns units, as a ratio.</summary>
+    public static void MFAverageTimePerFrameToFrameRate(ulong averageTimePerFrame, ref int numerator, ref int denominator)
+    {
+        if (averageTimePerFrame == 0)
+        {
+            numerator = 0;
+            denominator = 1;
+            return;
+        }
+        numerator = 10_000_000;
+        denominator = checked((int)averageTimePerFrame);
+        var a = numerator; var b = denominator;
+        while (b != 0) (a, b) = (b, a % b);
+        numerator /= a;
+        denominator /= a;
+    }
+}
+
+public class IMFAttributes : ComObject
+{
+    public IMFAttributes(nint nativePtr) : base(nativePtr) { }
+
+    public int Count => throw MF.NotSupported();
+    public T Get<T>(AttributeKey<T> key) => throw MF.NotSupported();
+    public T Get<T>(Guid guidKey) => throw MF.NotSupported();
+    public void Set<T>(AttributeKey<T> key, T value) => throw MF.NotSupported();
+    public void Set<T>(Guid guidKey, T value) => throw MF.NotSupported();
+    public Variant GetItem(Guid guidKey) => throw MF.NotSupported();
+    public Variant GetItemByIndex(int index, out Guid guidKey) => throw MF.NotSupported();
+    public AttributeType GetItemType(Guid guidKey) => throw MF.NotSupported();
+    public bool Exists(Guid guidKey) => throw MF.NotSupported();
+    public int GetBlobSize(Guid guidKey) => throw MF.NotSupported();
+    public void GetBlob(Guid guidKey, nint buffer, int bufferSize, out int blobSize) => throw MF.NotSupported();
+    public byte[] GetBlob(Guid guidKey) => throw MF.NotSupported();
+    public void SetBlob(Guid guidKey, nint buffer, int bufferSize) => throw MF.NotSupported();
+    public void DeleteItem(Guid guidKey) => throw MF.NotSupported();
+    public void DeleteAllItems() => throw MF.NotSupported();
+    public void CopyAllItems(IMFAttributes dest) => throw MF.NotSupported();
+}
+
+public enum AttributeType
+{
+    UInt32 = 19, UInt64 = 21, Double = 5, Guid = 72, String = 31, Blob = 4113, IUnknown = 13,
+}
+
+public class IMFMediaType : IMFAttributes
+{
+    public IMFMediaType(nint nativePtr) : base(nativePtr) { }
+    public Guid MajorType => throw MF.NotSupported();
+    public bool IsCompressedFormat => throw MF.NotSupported();
+    public bool IsEqual(IMFMediaType type, out int flags) => throw MF.NotSupported();
+}
+
+public class IMFActivate : IMFAttributes
+{
+    public IMFActivate(nint nativePtr) : base(nativePtr) { }
+    public ComObject ActivateObject(Guid riid) => throw MF.NotSupported();
+    public T ActivateObject<T>() where T : ComObject => throw MF.NotSupported();
+    public void ShutdownObject() => throw MF.NotSupported();
+    public void DetachObject() => throw MF.NotSupported();
+}
+
+public class IMFCollection : ComObject
+{
+    public IMFCollection(nint nativePtr) : base(nativePtr) { }
+    public int ElementCount => throw MF.NotSupported();
+}
+
+public class IMFSample : IMFAttributes
+{
+    public IMFSample(nint nativePtr) : base(nativePtr) { }
+    public long SampleTime { get => throw MF.NotSupported(); set => throw MF.NotSupported(); }
+    public long SampleDuration { get => throw MF.NotSupported(); set => throw MF.NotSupported(); }
+    public int SampleFlags { get => throw MF.NotSupported(); set => throw MF.NotSupported(); }
+    public int BufferCount => throw MF.NotSupported();
+    public int TotalLength => throw MF.NotSupported();
+    public IMFMediaBuffer GetBufferByIndex(int index) => throw MF.NotSupported();
+    public IMFMediaBuffer ConvertToContiguousBuffer() => throw MF.NotSupported();
+    public void AddBuffer(IMFMediaBuffer buffer) => throw MF.NotSupported();
+    public void RemoveAllBuffers() => throw MF.NotSupported();
+}
+
+public class IMFMediaBuffer : ComObject
+{
+    public IMFMediaBuffer(nint nativePtr) : base(nativePtr) { }
+    public int CurrentLength { get => throw MF.NotSupported(); set => throw MF.NotSupported(); }
+    public int MaxLength => throw MF.NotSupported();
+    public void Lock(out nint buffer, out int maxLength, out int currentLength) => throw MF.NotSupported();
+    public void Unlock() => throw MF.NotSupported();
+}
+
+public class IMFDXGIBuffer : ComObject
+{
+    public IMFDXGIBuffer(nint nativePtr) : base(nativePtr) { }
+    public nint GetResource(Guid riid) => throw MF.NotSupported();
+    public T GetResource<T>() where T : ComObject => throw MF.NotSupported();
+    public int SubresourceIndex => throw MF.NotSupported();
+}
+
+public class IMFDXGIDeviceManager : ComObject
+{
+    public IMFDXGIDeviceManager(nint nativePtr) : base(nativePtr) { }
+    public void ResetDevice(IUnknown device) => throw MF.NotSupported();
+}
+
+public class IMFTransform : ComObject
+{
+    public IMFTransform(nint nativePtr) : base(nativePtr) { }
+    public IMFAttributes Attributes => throw MF.NotSupported();
+    public IMFAttributes GetOutputStreamAttributes(int outputStreamID) => throw MF.NotSupported();
+    public OutputStreamInfo GetOutputStreamInfo(int outputStreamID) => throw MF.NotSupported();
+    public InputStreamInfo GetInputStreamInfo(int inputStreamID) => throw MF.NotSupported();
+    public IMFMediaType GetInputAvailableType(int inputStreamID, int typeIndex) => throw MF.NotSupported();
+    public IMFMediaType GetOutputAvailableType(int outputStreamID, int typeIndex) => throw MF.NotSupported();
+    public IMFMediaType GetInputCurrentType(int inputStreamID) => throw MF.NotSupported();
+    public IMFMediaType GetOutputCurrentType(int outputStreamID) => throw MF.NotSupported();
+    public void SetInputType(int inputStreamID, IMFMediaType? type, int flags = 0) => throw MF.NotSupported();
+    public void SetOutputType(int outputStreamID, IMFMediaType? type, int flags = 0) => throw MF.NotSupported();
+    public void ProcessMessage(TMessageType message, nuint param = 0) => throw MF.NotSupported();
+    public void ProcessInput(int streamID, IMFSample sample, int inputStreamFlags) => throw MF.NotSupported();
+    public Result ProcessOutput(ProcessOutputFlags flags, int outputBufferCount, ref TOutputDataBuffer outputSamples, out ProcessOutputStatus status) => throw MF.NotSupported();
+}
+
+public class IMFVideoProcessorControl : ComObject
+{
+    public IMFVideoProcessorControl(nint nativePtr) : base(nativePtr) { }
+    public void SetBorderColor(Vortice.Mathematics.Color4? borderColor) => throw MF.NotSupported();
+    public void SetSourceRectangle(Vortice.RawRect? srcRect) => throw MF.NotSupported();
+    public void SetDestinationRectangle(Vortice.RawRect? dstRect) => throw MF.NotSupported();
+    public void SetMirror(int mirror) => throw MF.NotSupported();
+    public void SetRotation(int rotation) => throw MF.NotSupported();
+    public void SetConstrictionSize(System.Drawing.Size? constrictionSize) => throw MF.NotSupported();
+}
+
+public class IMFMediaSource : ComObject
+{
+    public IMFMediaSource(nint nativePtr) : base(nativePtr) { }
+    public void Shutdown() => throw MF.NotSupported();
+}
+
+public class IMFSeekInfo : ComObject
+{
+    public IMFSeekInfo(nint nativePtr) : base(nativePtr) { }
+    public void GetNearestKeyFrames(Guid timeFormat, Variant startPosition, out Variant previousKeyFrame, out Variant nextKeyFrame) => throw MF.NotSupported();
+}
+
+public class IMFByteStream : ComObject
+{
+    public IMFByteStream(nint nativePtr) : base(nativePtr) { }
+}
+
+public class IMFSourceResolver : ComObject
+{
+    public IMFSourceResolver(nint nativePtr) : base(nativePtr) { }
+    public IMFMediaSource CreateObjectFromURL(string url, SourceResolverFlags flags, IPropertyStore? props = null) => throw MF.NotSupported();
+    public IMFMediaSource CreateObjectFromByteStream(IMFByteStream byteStream, string? url, SourceResolverFlags flags, IPropertyStore? props = null) => throw MF.NotSupported();
+}
+
+public class IMFSourceReader : ComObject
+{
+    public IMFSourceReader(nint nativePtr) : base(nativePtr) { }
+    public bool GetStreamSelection(int streamIndex) => throw MF.NotSupported();
+    public void SetStreamSelection(int streamIndex, bool selected) => throw MF.NotSupported();
+    public IMFMediaType GetNativeMediaType(int streamIndex, int mediaTypeIndex) => throw MF.NotSupported();
+    public IMFMediaType GetCurrentMediaType(int streamIndex) => throw MF.NotSupported();
+    public void SetCurrentMediaType(int streamIndex, IMFMediaType mediaType) => throw MF.NotSupported();
+    public void SetCurrentPosition(long position) => throw MF.NotSupported();
+    public void SetCurrentPosition(Guid guidTimeFormat, Variant position) => throw MF.NotSupported();
+    public IMFSample ReadSample(int streamIndex, int controlFlags, out int actualStreamIndex, out SourceReaderFlag streamFlags, out long timestamp) => throw MF.NotSupported();
+    public void ReadSample(int streamIndex, int controlFlags, out int actualStreamIndex, out SourceReaderFlag streamFlags, out long timestamp, out IMFSample sample) => throw MF.NotSupported();
+    public void Flush(int streamIndex) => throw MF.NotSupported();
+    public Variant GetPresentationAttribute(int streamIndex, Guid guidAttribute) => throw MF.NotSupported();
+    public nint GetServiceForStream(int streamIndex, Guid guidService, Guid riid) => throw MF.NotSupported();
+}
+
+public class IMFSourceReaderEx : IMFSourceReader
+{
+    public IMFSourceReaderEx(nint nativePtr) : base(nativePtr) { }
+    public void SetNativeMediaType(int streamIndex, IMFMediaType mediaType, out int streamFlags) => throw MF.NotSupported();
+    public void AddTransformForStream(int streamIndex, IUnknown transformOrActivate) => throw MF.NotSupported();
+    public void RemoveAllTransformsForStream(int streamIndex) => throw MF.NotSupported();
+    public IMFTransform GetTransformForStream(int streamIndex, int transformIndex, out Guid guidCategory) => throw MF.NotSupported();
+}
+
+/// <summary>Asynchronous source reader callback (IMFSourceReaderCallback).</summary>
+[Guid("deec8d99-fa1d-4d82-84c2-2c8969944867")]
+public interface IMFSourceReaderCallback : ICallbackable
+{
+    void OnReadSample(Result hrStatus, int streamIndex, int streamFlags, long timestamp, IMFSample? sample);
+    void OnFlush(int streamIndex);
+    void OnEvent(int streamIndex, IMFMediaEvent mediaEvent);
+}
+
+public class IMFMediaEvent : IMFAttributes
+{
+    public IMFMediaEvent(nint nativePtr) : base(nativePtr) { }
+    public int Type => throw MF.NotSupported();
+    public Result Status => throw MF.NotSupported();
+}
+
+public class IMFMediaSink : ComObject
+{
+    public IMFMediaSink(nint nativePtr) : base(nativePtr) { }
+    public int StreamSinkCount => throw MF.NotSupported();
+    public IMFStreamSink GetStreamSinkByIndex(int index) => throw MF.NotSupported();
+    public IMFPresentationClock PresentationClock { get => throw MF.NotSupported(); set => throw MF.NotSupported(); }
+    public void Shutdown() => throw MF.NotSupported();
+}
+
+public class IMFStreamSink : ComObject
+{
+    public IMFStreamSink(nint nativePtr) : base(nativePtr) { }
+    public IMFMediaTypeHandler MediaTypeHandler => throw MF.NotSupported();
+}
+
+public class IMFMediaTypeHandler : ComObject
+{
+    public IMFMediaTypeHandler(nint nativePtr) : base(nativePtr) { }
+    public int MediaTypeCount => throw MF.NotSupported();
+    public IMFMediaType GetMediaTypeByIndex(int index) => throw MF.NotSupported();
+    public IMFMediaType CurrentMediaType { get => throw MF.NotSupported(); set => throw MF.NotSupported(); }
+    public Guid MajorType => throw MF.NotSupported();
+}
+
+public class IMFSinkWriter : ComObject
+{
+    public IMFSinkWriter(nint nativePtr) : base(nativePtr) { }
+    public int AddStream(IMFMediaType targetMediaType) => throw MF.NotSupported();
+    public void SetInputMediaType(int streamIndex, IMFMediaType inputMediaType, IMFAttributes? encodingParameters = null) => throw MF.NotSupported();
+    public void BeginWriting() => throw MF.NotSupported();
+    public void WriteSample(int streamIndex, IMFSample sample) => throw MF.NotSupported();
+    public void Flush(int streamIndex) => throw MF.NotSupported();
+    public void Finalize_() => throw MF.NotSupported();
+}
+
+public class IMFPresentationClock : ComObject
+{
+    public IMFPresentationClock(nint nativePtr) : base(nativePtr) { }
+    public long Time => throw MF.NotSupported();
+    public void Start(long clockStartOffset) => throw MF.NotSupported();
+    public void Stop() => throw MF.NotSupported();
+    public void Pause() => throw MF.NotSupported();
+}
+
+public class IMFRateControl : ComObject
+{
+    public IMFRateControl(nint nativePtr) : base(nativePtr) { }
+    public void SetRate(bool thin, float rate) => throw MF.NotSupported();
+    public void GetRate(ref RawBool thin, out float rate) => throw MF.NotSupported();
+}
+
+public class IMFSimpleAudioVolume : ComObject
+{
+    public IMFSimpleAudioVolume(nint nativePtr) : base(nativePtr) { }
+    public float MasterVolume { get => throw MF.NotSupported(); set => throw MF.NotSupported(); }
+    public bool Mute { get => throw MF.NotSupported(); set => throw MF.NotSupported(); }
+}
