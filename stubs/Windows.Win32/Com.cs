@@ -75,6 +75,8 @@ namespace Windows.Win32.System.Com
         public void GetLibAttr(TLIBATTR** ppTLibAttr) => throw Com.NotSupported();
         public void GetDocumentation(int index, BSTR* pBstrName, BSTR* pBstrDocString, out uint pdwHelpContext, BSTR* pBstrHelpFile) => throw Com.NotSupported();
         public void ReleaseTLibAttr(TLIBATTR* pTLibAttr) => throw Com.NotSupported();
+        public void IsName(PWSTR szNameBuf, uint lHashVal, BOOL* pfName) => throw Com.NotSupported();
+        public void FindName(PWSTR szNameBuf, uint lHashVal, out ITypeInfo_unmanaged* ppTInfo, out int rgMemId, ref ushort pcFound) => throw Com.NotSupported();
     }
 
     [ComImport, Guid("0000010b-0000-0000-C000-000000000046"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
