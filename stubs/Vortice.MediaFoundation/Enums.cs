@@ -39,6 +39,13 @@ public enum VideoTransferMatrix
     Unknown = 0, BT709 = 1, BT601 = 2, SMPTE240M = 3, BT2020_10 = 4, BT2020_12 = 5,
 }
 
+[Flags]
+public enum VideoChromaSubsampling
+{
+    Unknown = 0, ProgressiveChroma = 0x8, Horizontally_Cosited = 0x4, Vertically_Cosited = 0x2, Vertically_AlignedChromaPlanes = 0x1,
+    MPEG2 = 0x5, MPEG1 = 0x1, DV_PAL = 0x6, Cosited = 0x7,
+}
+
 public enum VideoInterlaceMode
 {
     Unknown = 0, Progressive = 2, FieldInterleavedUpperFirst = 3, FieldInterleavedLowerFirst = 4,
@@ -140,6 +147,18 @@ public static class ResultCode
     public static readonly Result NoMoreTypes = new(unchecked((int)0xC00D36B9));
     public static readonly Result UnsupportedService = new(unchecked((int)0xC00D36BA));
     public static readonly Result NotInitialized = new(unchecked((int)0xC00D36B6));
+}
+
+/// <summary>The Media Foundation codes also read as members of SharpGen's Result (the project writes both).</summary>
+public static class MediaFoundationResultExtensions
+{
+    extension(Result)
+    {
+        public static Result TransformNeedMoreInput => ResultCode.TransformNeedMoreInput;
+        public static Result TransformStreamChange => ResultCode.TransformStreamChange;
+        public static Result TransformTypeNotSet => ResultCode.TransformTypeNotSet;
+        public static Result NoMoreTypes => ResultCode.NoMoreTypes;
+    }
 }
 
 public struct MFOffset

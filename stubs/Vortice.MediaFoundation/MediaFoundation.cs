@@ -87,6 +87,11 @@ public class IMFAttributes : ComObject
     public void DeleteItem(Guid guidKey) => throw MF.NotSupported();
     public void DeleteAllItems() => throw MF.NotSupported();
     public void CopyAllItems(IMFAttributes dest) => throw MF.NotSupported();
+    public void LockStore() => throw MF.NotSupported();
+    public void UnlockStore() => throw MF.NotSupported();
+
+    /// <summary>The value at index (boxed: int, long, double, Guid, string, byte[] or a COM object) and its key.</summary>
+    public object GetByIndex(int index, out Guid guidKey) => throw MF.NotSupported();
 }
 
 public enum AttributeType
@@ -186,7 +191,24 @@ public class IMFVideoProcessorControl : ComObject
 public class IMFMediaSource : ComObject
 {
     public IMFMediaSource(nint nativePtr) : base(nativePtr) { }
+    public IMFPresentationDescriptor CreatePresentationDescriptor() => throw MF.NotSupported();
     public void Shutdown() => throw MF.NotSupported();
+}
+
+public class IMFPresentationDescriptor : IMFAttributes
+{
+    public IMFPresentationDescriptor(nint nativePtr) : base(nativePtr) { }
+    public int StreamDescriptorCount => throw MF.NotSupported();
+    public void GetStreamDescriptorByIndex(int index, out RawBool selected, out IMFStreamDescriptor descriptor) => throw MF.NotSupported();
+    public void SelectStream(int descriptorIndex) => throw MF.NotSupported();
+    public void DeselectStream(int descriptorIndex) => throw MF.NotSupported();
+}
+
+public class IMFStreamDescriptor : IMFAttributes
+{
+    public IMFStreamDescriptor(nint nativePtr) : base(nativePtr) { }
+    public int StreamIdentifier => throw MF.NotSupported();
+    public IMFMediaTypeHandler MediaTypeHandler => throw MF.NotSupported();
 }
 
 public class IMFSeekInfo : ComObject
@@ -230,7 +252,7 @@ public class IMFSourceReaderEx : IMFSourceReader
     public void SetNativeMediaType(int streamIndex, IMFMediaType mediaType, out int streamFlags) => throw MF.NotSupported();
     public void AddTransformForStream(int streamIndex, IUnknown transformOrActivate) => throw MF.NotSupported();
     public void RemoveAllTransformsForStream(int streamIndex) => throw MF.NotSupported();
-    public IMFTransform GetTransformForStream(int streamIndex, int transformIndex, out Guid guidCategory) => throw MF.NotSupported();
+    public void GetTransformForStream(int streamIndex, int transformIndex, ref Guid guidCategory, ref IMFTransform? transform) => throw MF.NotSupported();
 }
 
 /// <summary>Asynchronous source reader callback (IMFSourceReaderCallback).</summary>
