@@ -161,6 +161,15 @@ public static class MediaFoundationResultExtensions
     }
 }
 
+/// <summary>The spelling of ComContext's in-process member that older SharpGen releases used (and 010 calls).</summary>
+public static class ComContextExtensions
+{
+    extension(ComContext)
+    {
+        public static ComContext InProcServer => ComContext.InprocServer;
+    }
+}
+
 public struct MFOffset
 {
     public short Fract;
