@@ -67,6 +67,7 @@ public static class MediaFactory
     }
 }
 
+[Guid("2cd2d921-c447-44a7-a13c-4adabfc247e3")]
 public class IMFAttributes : ComObject
 {
     public IMFAttributes(nint nativePtr) : base(nativePtr) { }
@@ -99,6 +100,7 @@ public enum AttributeType
     UInt32 = 19, UInt64 = 21, Double = 5, Guid = 72, String = 31, Blob = 4113, IUnknown = 13,
 }
 
+[Guid("44ae0fa8-ea31-4109-8d2e-4cae4997c555")]
 public class IMFMediaType : IMFAttributes
 {
     public IMFMediaType(nint nativePtr) : base(nativePtr) { }
@@ -107,6 +109,7 @@ public class IMFMediaType : IMFAttributes
     public bool IsEqual(IMFMediaType type, out int flags) => throw MF.NotSupported();
 }
 
+[Guid("7fee9e9a-4a89-47a6-899c-b6a53a70fb67")]
 public class IMFActivate : IMFAttributes
 {
     public IMFActivate(nint nativePtr) : base(nativePtr) { }
@@ -116,12 +119,14 @@ public class IMFActivate : IMFAttributes
     public void DetachObject() => throw MF.NotSupported();
 }
 
+[Guid("5bc8a76b-869a-46a3-9b03-fa218a66aebe")]
 public class IMFCollection : ComObject
 {
     public IMFCollection(nint nativePtr) : base(nativePtr) { }
     public int ElementCount => throw MF.NotSupported();
 }
 
+[Guid("c40a00f2-b93a-4d80-ae8c-5a1c634f58e4")]
 public class IMFSample : IMFAttributes
 {
     public IMFSample(nint nativePtr) : base(nativePtr) { }
@@ -136,6 +141,7 @@ public class IMFSample : IMFAttributes
     public void RemoveAllBuffers() => throw MF.NotSupported();
 }
 
+[Guid("045fa593-8799-42b8-bc8d-8968c6453507")]
 public class IMFMediaBuffer : ComObject
 {
     public IMFMediaBuffer(nint nativePtr) : base(nativePtr) { }
@@ -145,6 +151,7 @@ public class IMFMediaBuffer : ComObject
     public void Unlock() => throw MF.NotSupported();
 }
 
+[Guid("e7174cfa-1c9e-48b1-8866-626226bfc258")]
 public class IMFDXGIBuffer : ComObject
 {
     public IMFDXGIBuffer(nint nativePtr) : base(nativePtr) { }
@@ -153,12 +160,14 @@ public class IMFDXGIBuffer : ComObject
     public int SubresourceIndex => throw MF.NotSupported();
 }
 
+[Guid("eb533d5d-2db6-40f8-97a9-494692014f07")]
 public class IMFDXGIDeviceManager : ComObject
 {
     public IMFDXGIDeviceManager(nint nativePtr) : base(nativePtr) { }
     public void ResetDevice(IUnknown device) => throw MF.NotSupported();
 }
 
+[Guid("bf94c121-5b05-4e6f-8000-ba598961414d")]
 public class IMFTransform : ComObject
 {
     public IMFTransform(nint nativePtr) : base(nativePtr) { }
@@ -177,6 +186,7 @@ public class IMFTransform : ComObject
     public Result ProcessOutput(ProcessOutputFlags flags, int outputBufferCount, ref TOutputDataBuffer outputSamples, out ProcessOutputStatus status) => throw MF.NotSupported();
 }
 
+[Guid("a3f675d5-6119-4f7f-a100-1d8b280f0efb")]
 public class IMFVideoProcessorControl : ComObject
 {
     public IMFVideoProcessorControl(nint nativePtr) : base(nativePtr) { }
@@ -188,6 +198,7 @@ public class IMFVideoProcessorControl : ComObject
     public void SetConstrictionSize(System.Drawing.Size? constrictionSize) => throw MF.NotSupported();
 }
 
+[Guid("279a808d-aec7-40c8-9c6b-a6b492c78a66")]
 public class IMFMediaSource : ComObject
 {
     public IMFMediaSource(nint nativePtr) : base(nativePtr) { }
@@ -195,6 +206,7 @@ public class IMFMediaSource : ComObject
     public void Shutdown() => throw MF.NotSupported();
 }
 
+[Guid("03cb2711-24d7-4db6-a17f-f3a7a479a536")]
 public class IMFPresentationDescriptor : IMFAttributes
 {
     public IMFPresentationDescriptor(nint nativePtr) : base(nativePtr) { }
@@ -204,6 +216,7 @@ public class IMFPresentationDescriptor : IMFAttributes
     public void DeselectStream(int descriptorIndex) => throw MF.NotSupported();
 }
 
+[Guid("56c03d9c-9dbb-45f5-ab4b-d80f47c05938")]
 public class IMFStreamDescriptor : IMFAttributes
 {
     public IMFStreamDescriptor(nint nativePtr) : base(nativePtr) { }
@@ -211,17 +224,20 @@ public class IMFStreamDescriptor : IMFAttributes
     public IMFMediaTypeHandler MediaTypeHandler => throw MF.NotSupported();
 }
 
+[Guid("26afea53-d9ed-42b5-ab80-e64f9ee34779")]
 public class IMFSeekInfo : ComObject
 {
     public IMFSeekInfo(nint nativePtr) : base(nativePtr) { }
     public void GetNearestKeyFrames(Guid timeFormat, Variant startPosition, out Variant previousKeyFrame, out Variant nextKeyFrame) => throw MF.NotSupported();
 }
 
+[Guid("ad4c1b00-4bf7-422f-9175-756693d9130d")]
 public class IMFByteStream : ComObject
 {
     public IMFByteStream(nint nativePtr) : base(nativePtr) { }
 }
 
+[Guid("fbe5a32d-a497-4b61-bb85-97b1a848a6e3")]
 public class IMFSourceResolver : ComObject
 {
     public IMFSourceResolver(nint nativePtr) : base(nativePtr) { }
@@ -229,6 +245,7 @@ public class IMFSourceResolver : ComObject
     public IMFMediaSource CreateObjectFromByteStream(IMFByteStream byteStream, string? url, SourceResolverFlags flags, IPropertyStore? props = null) => throw MF.NotSupported();
 }
 
+[Guid("70ae66f2-c809-4e4f-8915-bdcb406b7993")]
 public class IMFSourceReader : ComObject
 {
     public IMFSourceReader(nint nativePtr) : base(nativePtr) { }
@@ -246,6 +263,7 @@ public class IMFSourceReader : ComObject
     public nint GetServiceForStream(int streamIndex, Guid guidService, Guid riid) => throw MF.NotSupported();
 }
 
+[Guid("7b981cf0-560e-4116-9875-b099895f23d7")]
 public class IMFSourceReaderEx : IMFSourceReader
 {
     public IMFSourceReaderEx(nint nativePtr) : base(nativePtr) { }
@@ -264,6 +282,7 @@ public interface IMFSourceReaderCallback : ICallbackable
     void OnEvent(int streamIndex, IMFMediaEvent mediaEvent);
 }
 
+[Guid("df598932-f10c-4e39-bba2-c308f101daa3")]
 public class IMFMediaEvent : IMFAttributes
 {
     public IMFMediaEvent(nint nativePtr) : base(nativePtr) { }
@@ -271,6 +290,7 @@ public class IMFMediaEvent : IMFAttributes
     public Result Status => throw MF.NotSupported();
 }
 
+[Guid("6ef2a660-47c0-4666-b13d-cbb717f2fa2c")]
 public class IMFMediaSink : ComObject
 {
     public IMFMediaSink(nint nativePtr) : base(nativePtr) { }
@@ -280,12 +300,14 @@ public class IMFMediaSink : ComObject
     public void Shutdown() => throw MF.NotSupported();
 }
 
+[Guid("0a97b3cf-8e7c-4a3d-8f8c-0c843dc247fb")]
 public class IMFStreamSink : ComObject
 {
     public IMFStreamSink(nint nativePtr) : base(nativePtr) { }
     public IMFMediaTypeHandler MediaTypeHandler => throw MF.NotSupported();
 }
 
+[Guid("e93dcf6c-4b07-4e1e-8123-aa16ed6eadf5")]
 public class IMFMediaTypeHandler : ComObject
 {
     public IMFMediaTypeHandler(nint nativePtr) : base(nativePtr) { }
@@ -295,6 +317,7 @@ public class IMFMediaTypeHandler : ComObject
     public Guid MajorType => throw MF.NotSupported();
 }
 
+[Guid("3137f1cd-fe5e-4805-a5d8-fb477448cb3d")]
 public class IMFSinkWriter : ComObject
 {
     public IMFSinkWriter(nint nativePtr) : base(nativePtr) { }
@@ -306,6 +329,7 @@ public class IMFSinkWriter : ComObject
     public void Finalize_() => throw MF.NotSupported();
 }
 
+[Guid("868ce85c-8ea9-4f55-ab82-b009a910a805")]
 public class IMFPresentationClock : ComObject
 {
     public IMFPresentationClock(nint nativePtr) : base(nativePtr) { }
@@ -315,6 +339,7 @@ public class IMFPresentationClock : ComObject
     public void Pause() => throw MF.NotSupported();
 }
 
+[Guid("88ddcd21-03c3-4275-91ed-55ee3929328f")]
 public class IMFRateControl : ComObject
 {
     public IMFRateControl(nint nativePtr) : base(nativePtr) { }
@@ -322,6 +347,7 @@ public class IMFRateControl : ComObject
     public void GetRate(ref RawBool thin, out float rate) => throw MF.NotSupported();
 }
 
+[Guid("089edf13-cf71-4338-8d13-9e569dbdc319")]
 public class IMFSimpleAudioVolume : ComObject
 {
     public IMFSimpleAudioVolume(nint nativePtr) : base(nativePtr) { }

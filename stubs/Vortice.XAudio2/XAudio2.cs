@@ -50,6 +50,7 @@ public static class XAudio2
         => throw new PlatformNotSupportedException("XAudio2 is available on Windows only.");
 }
 
+[Guid("2b02e3cf-2e0b-4ec3-be45-1b2a3fe7210d")]
 public class IXAudio2 : ComObject
 {
     public IXAudio2(nint nativePtr) : base(nativePtr) { }

@@ -142,7 +142,9 @@ namespace Windows.Win32
     public struct VariableLengthInlineArray<T> where T : unmanaged
     {
         public T e0;
-        public unsafe ref T this[int index] => ref global::System.Runtime.CompilerServices.Unsafe.Add(ref e0, index);
-        public unsafe Span<T> AsSpan(int length) => global::System.Runtime.InteropServices.MemoryMarshal.CreateSpan(ref e0, length);
+        [global::System.Diagnostics.CodeAnalysis.UnscopedRef]
+        public ref T this[int index] => ref global::System.Runtime.CompilerServices.Unsafe.Add(ref e0, index);
+        [global::System.Diagnostics.CodeAnalysis.UnscopedRef]
+        public Span<T> AsSpan(int length) => global::System.Runtime.InteropServices.MemoryMarshal.CreateSpan(ref e0, length);
     }
 }
