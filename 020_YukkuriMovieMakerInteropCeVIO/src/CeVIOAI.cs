@@ -61,6 +61,12 @@ namespace YukkuriMovieMaker.Interop.CeVIO
             return null;
         }
 
+        public static PhonemeDataArray2 GetPhonemes(string text)
+        {
+            StartHost();
+            return talker.GetPhonemes(text);
+        }
+
         public static string[] GetComponents(string cast)
         {
             StartHost();

@@ -73,5 +73,6 @@ namespace YukkuriMovieMaker.Interop.CeVIO
         /// False means the AI engine could not write the WAV file.
         /// </summary>
         public bool OutputWaveToFile(string text, string path) => (bool)InvokeMethod(new object[] { text, path });
+        public PhonemeDataArray2 GetPhonemes(string text) => new PhonemeDataArray2(InvokeMethod(new object[] { text })!);
     }
 }

@@ -28,7 +28,7 @@ namespace YukkuriMovieMaker.Win32Service
                 using (var br = new BinaryReader(wh, Encoding.Unicode, true))
                 {
                     //Key
-                    if (br.ReadString() != "<PIPE_AUTH_KEY>")
+                    if (br.ReadString() != "<WIN32_SERVICE_PIPE_TOKEN>")
                     {
                         continue;
                     }

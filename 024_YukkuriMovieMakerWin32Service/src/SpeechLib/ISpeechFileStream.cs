@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
-using System.Runtime.InteropServices.CustomMarshalers;
 
 namespace SpeechLib;
 
@@ -29,7 +28,6 @@ public interface ISpeechObjectTokens : IEnumerable
 	/// </summary>
 	[MethodImpl(MethodImplOptions.InternalCall)]
 	[DispId(-4)]
-	[return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalTypeRef = typeof(EnumeratorToEnumVariantMarshaler))]
 	new IEnumerator GetEnumerator();
 }
 [TypeIdentifier]
