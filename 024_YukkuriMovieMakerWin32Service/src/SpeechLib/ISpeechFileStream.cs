@@ -15,6 +15,7 @@ namespace SpeechLib;
 [DefaultMember("Item")]
 [Guid("9285B776-2E7B-4BC0-B53E-580EB6FA967F")]
 [ComImport]
+[InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
 public interface ISpeechObjectTokens : IEnumerable
 {
 	[MethodImpl(MethodImplOptions.InternalCall)]
@@ -33,6 +34,7 @@ public interface ISpeechObjectTokens : IEnumerable
 [TypeIdentifier]
 [Guid("C74A3ADC-B727-4500-A84A-B526721C8B8C")]
 [ComImport]
+[InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
 public interface ISpeechObjectToken
 {
 	[MethodImpl(MethodImplOptions.InternalCall)]
@@ -50,6 +52,7 @@ public interface ISpeechObjectToken
 /// </summary>
 [Guid("AF67F125-AB39-4E93-B4A2-CC2E66E182A7")]
 [ComImport]
+[InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
 [TypeIdentifier]
 public interface ISpeechFileStream : ISpeechBaseStream
 {
