@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
-using System.Runtime.InteropServices.CustomMarshalers;
 
 namespace SpeechLib;
 
@@ -16,6 +15,7 @@ namespace SpeechLib;
 [DefaultMember("Item")]
 [Guid("9285B776-2E7B-4BC0-B53E-580EB6FA967F")]
 [ComImport]
+[InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
 public interface ISpeechObjectTokens : IEnumerable
 {
 	[MethodImpl(MethodImplOptions.InternalCall)]
@@ -29,12 +29,12 @@ public interface ISpeechObjectTokens : IEnumerable
 	/// </summary>
 	[MethodImpl(MethodImplOptions.InternalCall)]
 	[DispId(-4)]
-	[return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalTypeRef = typeof(EnumeratorToEnumVariantMarshaler))]
 	new IEnumerator GetEnumerator();
 }
 [TypeIdentifier]
 [Guid("C74A3ADC-B727-4500-A84A-B526721C8B8C")]
 [ComImport]
+[InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
 public interface ISpeechObjectToken
 {
 	[MethodImpl(MethodImplOptions.InternalCall)]
@@ -52,6 +52,7 @@ public interface ISpeechObjectToken
 /// </summary>
 [Guid("AF67F125-AB39-4E93-B4A2-CC2E66E182A7")]
 [ComImport]
+[InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
 [TypeIdentifier]
 public interface ISpeechFileStream : ISpeechBaseStream
 {
