@@ -59,6 +59,7 @@ namespace YukkuriMovieMaker.Plugin.Installer
             PluginName = Path.GetFileNameWithoutExtension(file);
             FilePath = file;
 
+            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
             var shiftJISEncoding = Encoding.GetEncoding("shift-jis");
             stream = new FileStream(file, FileMode.Open, FileAccess.Read);
             // Entry names are decoded as Shift-JIS. leaveOpen is true, so the FileStream is
