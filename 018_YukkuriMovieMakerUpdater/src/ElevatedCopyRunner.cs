@@ -67,7 +67,7 @@ namespace YukkuriMovieMaker.Updater
             // cannot be redirected and only the exit code comes back.
             var psi = new ProcessStartInfo
             {
-                FileName = Assembly.GetExecutingAssembly().Location,
+                FileName = Environment.ProcessPath!,
                 Arguments = $"{QuoteArgument(copyTo)} {QuoteArgument(copyFrom)} {QuoteArgument(rebootArgs)} --copy-only",
                 UseShellExecute = true, //管理者権限のUACダイアログを表示するためshell実行
                 Verb = "runas",
