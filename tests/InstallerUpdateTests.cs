@@ -1,0 +1,135 @@
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using Xunit;
+using YukkuriMovieMaker.Commons;
+using YukkuriMovieMaker.Update;
+using YukkuriMovieMaker.Update.Data;
+
+namespace YukkuriMovieMaker.Tests
+{
+    // The installer (013) is not run here: PluginInstallerViewModel finds its plug-in folder
+    // through DirectoryAccess.CanWrite, which reads Windows ACLs (WindowsIdentity) and throws on Linux.
+    public class InstallerUpdateTests
+    {
+        [Fact]
+        public void FileHashCache_HitsOnlyForSameSizeAndTime_AndSurvivesSaveUnderSameAlgorithm()
+        {
+            var dir = Directory.CreateTempSubdirectory("ymm-hash-").FullName;
+            try
+            {
+                var path = Path.Combine(dir, "sub", "cache.json");
+                var time = new DateTime(2024, 1, 2, 3, 4, 5, DateTimeKind.Utc);
+                var cache = FileHashCache.LoadOrCreate(path, "SHA256");
+                Assert.False(cache.TryGetHash(@"C:\App\a.dll", 10, time, out _));
+
+                cache.Set(@"C:\App\a.dll", 10, time, "abc");
+                Assert.True(cache.TryGetHash(@"C:\App\a.dll", 10, time, out var hash));
+                Assert.Equal("abc", hash);
+                Assert.False(cache.TryGetHash(@"C:\App\a.dll", 11, time, out _));
+                Assert.False(cache.TryGetHash(@"C:\App\a.dll", 10, time.AddSeconds(1), out _));
+
+                cache.Set(@"C:\App\b.dll", 1, time, "def");
+                cache.RemoveEntriesExcept([@"c:\app\A.DLL"]);
+                cache.Save(path);
+                Assert.Single(Directory.GetFiles(Path.GetDirectoryName(path)!));
+
+                var loaded = FileHashCache.LoadOrCreate(path, "SHA256");
+                Assert.True(loaded.TryGetHash(@"c:\app\A.dll", 10, time, out hash));
+                Assert.Equal("abc", hash);
+                Assert.False(loaded.TryGetHash(@"C:\App\b.dll", 1, time, out _));
+                Assert.False(FileHashCache.LoadOrCreate(path, "MD5").TryGetHash(@"C:\App\a.dll", 10, time, out _));
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
+        public async Task DeferredUpdate_LaunchesOnceAndOnlyAfterASuccessfulDownload()
+        {
+            var launches = 0;
+            var failLaunch = true;
+            var gate = new TaskCompletionSource();
+            var update = new DeferredUpdate(_ => gate.Task, () =>
+            {
+                if (failLaunch) throw new IOException("no updater");
+                launches++;
+            });
+
+            Assert.Throws<InvalidOperationException>(() => update.TryLaunchUpdater(out _));
+            update.StartDownload();
+            Assert.Throws<InvalidOperationException>(() => update.StartDownload());
+            Assert.Throws<InvalidOperationException>(() => update.TryLaunchUpdater(out _));
+
+            gate.SetResult();
+            await update.DownloadTask;
+            Assert.False(update.TryLaunchUpdater(out var error));
+            Assert.IsType<IOException>(error);
+
+            failLaunch = false;
+            Assert.True(update.TryLaunchUpdater(out error));
+            Assert.Null(error);
+            Assert.Equal(1, launches);
+            Assert.Throws<InvalidOperationException>(() => update.TryLaunchUpdater(out _));
+        }
+
+        [Fact]
+        public async Task DeferredUpdate_FailedDownloadIsReportedAndNeverLaunches()
+        {
+            var launched = false;
+            var update = new DeferredUpdate(_ => throw new HttpRequestException("offline"), () => launched = true);
+            update.StartDownload();
+            await update.DownloadTask;
+            Assert.True(update.IsDownloadCompleted);
+            Assert.False(update.TryLaunchUpdater(out var error));
+            Assert.IsType<HttpRequestException>(error);
+            Assert.False(launched);
+        }
+
+        [Fact]
+        public async Task Updater_ReadsVersionListAndFindsOnlyVersionsTheServerHas()
+        {
+            var port = GetFreePort();
+            var url = $"http://127.0.0.1:{port}/versionlist/";
+            using var listener = new HttpListener();
+            listener.Prefixes.Add(url);
+            listener.Start();
+            var serving = Task.Run(async () =>
+            {
+                for (int i = 0; i < 3; i++)
+                {
+                    var context = await listener.GetContextAsync();
+                    var version = context.Request.QueryString["version"];
+                    var body = version switch
+                    {
+                        null => "4.2.0\r\n4.1.0\r\nnot a version\r\n",
+                        "4.2.0" => "0123abcd\tYukkuriMovieMaker.dll\n",
+                        _ => null,
+                    };
+                    context.Response.StatusCode = body is null ? 404 : 200;
+                    var bytes = Encoding.UTF8.GetBytes(body ?? "");
+                    await context.Response.OutputStream.WriteAsync(bytes);
+                    context.Response.Close();
+                }
+            });
+
+            var versions = (await Updater.GetVersionListAsync(url)).ToList();
+            Assert.Equal([new Version(4, 2, 0), new Version(4, 1, 0)], versions);
+            var updater = new Updater(url);
+            Assert.True(await updater.HasUpdateToAsync(new Version(4, 2, 0)));
+            Assert.False(await updater.HasUpdateToAsync(new Version(9, 9, 9)));
+            await serving;
+        }
+
+        private static int GetFreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+    }
+}
