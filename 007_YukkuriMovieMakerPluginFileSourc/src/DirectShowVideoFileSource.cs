@@ -112,7 +112,7 @@ namespace YukkuriMovieMaker.Plugin.FileSource.DirectShow
                 {
                     graph.AddFilter(gfilter, "SampleGrabber");
 
-                    using (var n = DS.CreateNullRendere())
+                    using (var n = DS.CreateNullRenderer())
                     {
                         renderer = n.QueryInterface<IBaseFilter>();
                     }

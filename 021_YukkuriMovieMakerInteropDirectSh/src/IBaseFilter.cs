@@ -7,7 +7,7 @@ namespace YukkuriMovieMaker.Interop.DirectShow
     /// IBaseFilter Interface
     /// </summary>
     [Guid("56a86895-0ad4-11ce-b03a-0020af0ba770")]
-    public class IBaseFilter : IMediaFilter
+    public partial class IBaseFilter : IMediaFilter
     {
         /// <summary>
         /// Derives from the media-filter wrapper; the pointer goes up unchanged.

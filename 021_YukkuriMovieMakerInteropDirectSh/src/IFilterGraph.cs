@@ -7,7 +7,7 @@ namespace YukkuriMovieMaker.Interop.DirectShow
     /// <p>The IFilterGraph interface enumerates filters and adds and removes filters. Note that <c><see cref="YukkuriMovieMaker.Interop.DirectShow.IFilterGraph" /></c> does not include the ability to render or control streaming. These functions belong to <c><see cref="YukkuriMovieMaker.Interop.DirectShow.IGraphBuilder" /></c> and <c><see cref="YukkuriMovieMaker.Interop.DirectShow.IMediaControl" /></c> respectively.</p>
     /// </summary>
     [System.Runtime.InteropServices.GuidAttribute("56a8689f-0ad4-11ce-b03a-0020af0ba770")]
-    public class IFilterGraph : SharpGen.Runtime.ComObject
+    public partial class IFilterGraph : SharpGen.Runtime.ComObject
     {
         /// <summary>
         /// Base wrapper of the graph hierarchy: IGraphBuilder, IFilterGraph2 and IFilterGraph3

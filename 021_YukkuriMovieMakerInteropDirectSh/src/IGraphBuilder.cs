@@ -7,7 +7,7 @@ namespace YukkuriMovieMaker.Interop.DirectShow
     /// <p>The <c><see cref="YukkuriMovieMaker.Interop.DirectShow.IGraphBuilder" /></c> interface allows you to build and manage a filter graph.</p>
     /// </summary>
     [System.Runtime.InteropServices.GuidAttribute("56a868a9-0ad4-11ce-b03a-0020af0ba770")]
-    public class IGraphBuilder : IFilterGraph
+    public partial class IGraphBuilder : IFilterGraph
     {
         /// <summary>
         /// Derives from the IFilterGraph wrapper and is the base of IFilterGraph2. The pointer is
