@@ -205,16 +205,6 @@ namespace YukkuriMovieMaker.Interop.DirectShow
         }
     }
 
-    public partial class IAMSetErrorLog
-    {
-        public unsafe IAMErrorLog GetErrorLog()
-        {
-            IntPtr value;
-            ((Result)((delegate* unmanaged[Stdcall]<IntPtr, void*, int>)this[3])(NativePointer, &value)).CheckError();
-            return value == IntPtr.Zero ? null : new IAMErrorLog(value);
-        }
-    }
-
     public partial class IAMStreamControl
     {
         public unsafe AmStreamInfo GetInfo()
