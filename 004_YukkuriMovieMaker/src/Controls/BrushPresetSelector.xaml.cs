@@ -24,7 +24,7 @@ namespace YukkuriMovieMaker.Controls
         /// not copy the matched preset back onto the brushes.
         /// </summary>
         private bool isUpdatingSelection;
-        private Brush[] brushes = [];
+        private Plugin.Brush.Brush[] brushes = [];
 
         public event EventHandler? BeginEdit;
 
@@ -52,7 +52,7 @@ namespace YukkuriMovieMaker.Controls
         /// Order matters: unsubscribe the old brushes before replacing the array, otherwise their
         /// handlers stay attached and keep updating this control.
         /// </summary>
-        public void SetBrushes(Brush[] brushes)
+        public void SetBrushes(Plugin.Brush.Brush[] brushes)
         {
             UnsubscribeBrushes();
             this.brushes = brushes;

@@ -15,7 +15,7 @@ namespace YukkuriMovieMaker.Controls
         private const double AlternateBlendAmount = 0.07;
 
         private readonly FrameworkElement element;
-        private Brush? brush;
+        private System.Windows.Media.Brush? brush;
         private Color backgroundColor;
         private Color alternateColor;
 
@@ -36,7 +36,7 @@ namespace YukkuriMovieMaker.Controls
         /// The cached brush is reused until either theme colour changes, so calling this on every
         /// render allocates only after a theme change.
         /// </summary>
-        public Brush GetBrush()
+        public System.Windows.Media.Brush GetBrush()
         {
             var backgroundColor = GetThemeColor(SystemColors.ControlBrushKey, SystemColors.ControlColor);
             var textColor = GetThemeColor(SystemColors.ControlTextBrushKey, SystemColors.ControlTextColor);
@@ -96,7 +96,7 @@ namespace YukkuriMovieMaker.Controls
                 (byte)Math.Round(source.B + (target.B - source.B) * amount));
         }
 
-        private static Brush CreateBrush(Color backgroundColor, Color alternateColor)
+        private static System.Windows.Media.Brush CreateBrush(Color backgroundColor, Color alternateColor)
         {
             var backgroundBrush = new SolidColorBrush(backgroundColor);
             backgroundBrush.Freeze();

@@ -651,7 +651,7 @@ namespace YukkuriMovieMaker.Controls
             }
 
 
-            public string? FilePath { get => filepath; set => Set(ref filepath, value, [nameof(FileName)]); }
+            public string? FilePath { get => filepath; set => Set(ref filepath, value, etcChangedPropertyNames: [nameof(FileName)]); }
             public string FileName
             {
                 get
@@ -697,7 +697,7 @@ namespace YukkuriMovieMaker.Controls
 
                     return source;
                 }
-                set => Set(ref source, value, []);
+                set => Set(ref source, value, etcChangedPropertyNames: []);
             }
 
             private Task? loadTask;

@@ -128,7 +128,7 @@ namespace YukkuriMovieMaker.Controls
             /// unset. The font size is the default size times Scale, so 12 at scale 1.5 gives 18.
             /// The run keeps this instance as its Tag, and serialization reads it from there.
             /// </summary>
-            public Run CreateRun(string line, FontWeight defaultFontWeight, FontStyle defaultFontStyle, double defaultFontSize, FontFamily defaultFontFamily, Brush defaultForeground)
+            public Run CreateRun(string line, FontWeight defaultFontWeight, FontStyle defaultFontStyle, double defaultFontSize, FontFamily defaultFontFamily, System.Windows.Media.Brush defaultForeground)
             {
 
                 Run run = new Run()
@@ -2130,7 +2130,7 @@ namespace YukkuriMovieMaker.Controls
             }
         }
 
-        private bool IsDefaultColor(Brush brush)
+        private bool IsDefaultColor(System.Windows.Media.Brush brush)
         {
             if (brush is not SolidColorBrush s)
             {

@@ -124,11 +124,11 @@ public abstract class SettingsBase<T> : Commons.ValidatableBindable, ISetting wh
         {
             if (loadBackup)
             {
-                Commons.Log.Default.Write(string.Format(Resources.Localization.Texts.LoadSettingsFileFailedMessage, version, typeof(T).Name), ex);
+                Commons.Log.Default.Write(string.Format(Resources.Localization.Texts.LoadBackUpSettingsFileFailedMessage, version, typeof(T).Name), ex);
             }
             else 
             {
-                Commons.Log.Default.Write(string.Format(Resources.Localization.Texts.LoadBackUpSettingsFileFailedMessage, version, typeof(T).Name), ex);
+                Commons.Log.Default.Write(string.Format(Resources.Localization.Texts.LoadSettingsFileFailedMessage, version, typeof(T).Name), ex);
             }
             
         }

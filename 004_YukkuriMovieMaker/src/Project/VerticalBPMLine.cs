@@ -15,7 +15,7 @@ namespace YukkuriMovieMaker.Project
         /// Yields an endless sequence of beat lines, starting at the beat at or before
         /// enumerateFrom; callers must stop enumerating themselves.
         /// </summary>
-        public IEnumerable<(int i, int frame)> GetLineFrames(VideoInfo videoInfo, int startFrame, int enumerateFrom)
+        public IEnumerable<(int index, int lineFrame)> GetLineFrames(VideoInfo videoInfo, int startFrame, int enumerateFrom)
         {
             if (bpm <= 0) yield break;
             // Beat index from elapsed minutes times BPM. At 30 fps, BPM 120, 45 frames after

@@ -16,7 +16,7 @@ namespace YukkuriMovieMaker.Project
         /// Endless sequence of lines every Frame frames from startFrame; a zero or negative spacing
         /// yields nothing.
         /// </summary>
-        public IEnumerable<(int i, int frame)> GetLineFrames(VideoInfo videoInfo, int startFrame, int enumerateFrom)
+        public IEnumerable<(int index, int lineFrame)> GetLineFrames(VideoInfo videoInfo, int startFrame, int enumerateFrom)
         {
             if (frame <= 0) yield break;
             // Integer division truncates toward zero, so before startFrame the first index can

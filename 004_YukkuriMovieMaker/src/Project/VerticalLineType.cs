@@ -25,9 +25,9 @@ namespace YukkuriMovieMaker.Project
     public interface IVerticalLine : INotifyPropertyChanged
     {
         /// <summary>
-        /// Yields (Start, End) frame pairs. startFrame and enumerateFrom are separate arguments, so
+        /// Yields (index, lineFrame) pairs: the line's number and its frame. startFrame and enumerateFrom are separate arguments, so
         /// where the lines are anchored and where enumeration begins can differ.
         /// </summary>
-        IEnumerable<(int Start, int End)> GetLineFrames(VideoInfo videoInfo, int startFrame, int enumerateFrom);
+        IEnumerable<(int index, int lineFrame)> GetLineFrames(VideoInfo videoInfo, int startFrame, int enumerateFrom);
     }
 }

@@ -16,7 +16,7 @@ namespace YukkuriMovieMaker.Project
         /// Endless sequence of lines every Span from startFrame, beginning at the line at or before
         /// enumerateFrom.
         /// </summary>
-        public IEnumerable<(int i, int frame)> GetLineFrames(VideoInfo videoInfo, int startFrame, int enumerateFrom)
+        public IEnumerable<(int index, int lineFrame)> GetLineFrames(VideoInfo videoInfo, int startFrame, int enumerateFrom)
         {
             if (span.Ticks <= 0) yield break;
             // With the default 500 ms span, 1.2 s elapsed gives floor(2.4) = 2, so the line at 1.0

@@ -284,6 +284,35 @@ namespace YukkuriMovieMaker.Settings
         /// </summary>
         public RoutedUICommandEx? this[CommandType commandType] => GetCommand(commandType);
 
+        private readonly Dictionary<string, RoutedUICommandEx> pluginCommands = [];
+
+        /// <summary>
+        /// The command of a built-in id (its key is a CommandType name) or of a plug-in command
+        /// registered through <see cref="CommandRegistry"/>.
+        /// </summary>
+        public RoutedUICommandEx GetCommand(ICommandId id)
+        {
+            if (CommandRegistry.TryGetBuiltInCommandType(id.Key, out var commandType) && GetCommand(commandType) is { } command)
+                return command;
+            return pluginCommands.TryGetValue(id.Key, out var pluginCommand) ? pluginCommand : throw new KeyNotFoundException(id.Key);
+        }
+
+        /// <summary>
+        /// Adds a plug-in command under its key, with its default gesture when it takes a shortcut;
+        /// false when the key is taken.
+        /// </summary>
+        public bool AddPluginCommand(string key, string name, bool supportsShortcutKey, Key defaultKey, ModifierKeys defaultModifierKeys)
+        {
+            if (pluginCommands.ContainsKey(key) || CommandRegistry.TryGetBuiltInCommandType(key, out _))
+                return false;
+            var command = new RoutedUICommandEx(name, key, GetType());
+            if (supportsShortcutKey && defaultKey != Key.None)
+                command.InputGestures.Add(new KeyGestureEx(defaultKey, defaultModifierKeys));
+            pluginCommands.Add(key, command);
+            return true;
+        }
+
+
         public override SettingsCategory Category => SettingsCategory.None;
 
         public override string Name => Texts.CommandSettingsName;

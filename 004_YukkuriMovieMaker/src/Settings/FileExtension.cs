@@ -2,17 +2,6 @@ using YukkuriMovieMaker.Commons;
 
 namespace YukkuriMovieMaker.Settings
 {
-    /// <summary>
-    /// Values are bit flags so a type can be combined, as in 動画 | 画像.
-    /// </summary>
-    public enum FileType
-    {
-        動画 = 1,
-        音声 = 2,
-        画像 = 4,
-        None = 8
-    }
-
     public class FileExtension : ValidatableBindable
     {
         FileType fileType = FileType.動画;

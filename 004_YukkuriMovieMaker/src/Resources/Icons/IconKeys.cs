@@ -11,7 +11,7 @@ namespace YukkuriMovieMaker.Resources.Icons
         /// </summary>
         public static string CreateKeyFromKebabCase(string kebabCase)
         {
-            return "DMI_" + string.Concat(kebabCase.Split('-').Select(s =>
+            return "MDI_" + string.Concat(kebabCase.Split('-').Select(s =>
                 char.ToUpperInvariant(s[0]) + s.Substring(1)
             ));
         }
