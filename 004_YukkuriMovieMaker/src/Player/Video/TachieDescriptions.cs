@@ -1,0 +1,16 @@
+using YukkuriMovieMaker.Plugin.Tachie;
+
+namespace YukkuriMovieMaker.Player.Video;
+
+/// <summary>One active face of a tachie: its place in its face item, the item's length and layer, and its parameter.</summary>
+public record TachieFaceDescription(FrameTime ItemPosition, FrameTime ItemDuration, int Layer, ITachieFaceParameter? FaceParameter);
+
+/// <summary>The parameters a tachie is drawn with: the character's, the item's and the active faces.</summary>
+public record TachieDescription(ITachieCharacterParameter? CharacterParameter, ITachieItemParameter? ItemParameter, IReadOnlyList<TachieFaceDescription> Faces);
+
+/// <summary>What <see cref="ITachieSource2.Update"/> gets: the item's description, the tachie and the voice volume (-1 when nobody speaks).</summary>
+public class TachieSourceDescription(TimelineItemSourceDescription item, TachieDescription tachie, double voiceVolume) : TimelineItemSourceDescription(item)
+{
+    public TachieDescription Tachie { get; } = tachie;
+    public double VoiceVolume { get; } = voiceVolume;
+}
