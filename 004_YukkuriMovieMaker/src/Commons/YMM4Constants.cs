@@ -1,5 +1,4 @@
 using YukkuriMovieMaker.Plugin;
-using YukkuriMovieMaker.ViewModels.Settings;
 
 namespace YukkuriMovieMaker.Commons
 {
