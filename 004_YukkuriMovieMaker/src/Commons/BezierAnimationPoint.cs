@@ -31,6 +31,8 @@ namespace YukkuriMovieMaker.Commons
             this.controlPoint2 = controlPoint2;
         }
 
+        public BezierAnimationPoint GetClone() => new(point, controlPoint1, controlPoint2);
+
         public static BezierAnimationPoint CreateStart() => new(new Vector2(0, 0), Vector2.Zero, new Vector2(1f / 3, 1f / 3));
         public static BezierAnimationPoint CreateEnd() => new(new Vector2(1, 1), new Vector2(-1f / 3, -1f / 3), Vector2.Zero);
         public static ImmutableList<BezierAnimationPoint> CreateDefaultPoints() => [CreateStart(), CreateEnd()];

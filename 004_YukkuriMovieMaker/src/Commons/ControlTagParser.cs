@@ -1243,7 +1243,7 @@ public static partial class ControlTagParser
         // Tags are keyed by display-element index, so several UTF-16 positions inside one emoji
         // share one slot. GroupBy yields unique keys, so TryAdd always adds, and tags keep their
         // parse order within a slot.
-        foreach (var group in timingTags.GroupBy(MapPos))
+        foreach (var group in timingTags.GroupBy(t => MapPos(t.Position)))
         {
             clearTimingPositions.TryAdd(group.Key, group.ToList());
         }

@@ -49,6 +49,12 @@ public record TextDecoration(
     int? StyleType)
 {
     public bool IsLineBreak { get; init; }
+
+    /// <summary>Whether this run changes anything from plain text.</summary>
+    public bool HasDecoration =>
+        IsBold || IsItalic || Scale != 1.0 || Font is not null || Foreground is not null || HideText
+        || OffsetX != 0 || OffsetY != 0 || IsAbsoluteX || IsAbsoluteY || DecorationColor is not null || RotationZ != 0
+        || IsStrikethrough || IsUnderline || CharacterSpacing is not null || StyleType is not null;
 }
 
 /// <summary>A ruby (reading) over Start..Start+Length of the tag-free text.</summary>

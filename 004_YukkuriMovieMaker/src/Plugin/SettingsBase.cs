@@ -117,7 +117,7 @@ public abstract class SettingsBase<T> : Commons.ValidatableBindable, ISetting wh
             {
                 // A missing file leaves the result null, so the caller moves on to the backup or
                 // an older version.
-                result = Json.Load<T>(path);
+                result = Json.Json.Load<T>(path);
             }
         }
         catch (Exception ex)

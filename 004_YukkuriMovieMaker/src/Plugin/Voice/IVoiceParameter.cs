@@ -8,5 +8,5 @@ public interface IVoiceParameter : IUndoRedoable
     /// <summary>
     /// Clones by a JSON round trip, so only serialized members are copied.
     /// </summary>
-    IVoiceParameter Clone() => Json.GetClone(this);
+    IVoiceParameter Clone() => Json.Json.GetClone(this);
 }

@@ -9,6 +9,6 @@ public interface IVoicePronounce : IUndoRedoable, IEditable
     IVoicePronounce Clone()
     {
         // Throws instead of returning null when the clone fails.
-        return Json.GetClone(this) ?? throw new NullReferenceException();
+        return Json.Json.GetClone(this) ?? throw new NullReferenceException();
     }
 }
