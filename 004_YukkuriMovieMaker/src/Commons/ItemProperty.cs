@@ -8,7 +8,7 @@ namespace YukkuriMovieMaker.Commons
     public class ItemProperty
     {
         private readonly PropertiesCache? cache;
-        public ItemProperty(object item, object propertyOwner, PropertyInfo propertyInfo, PropertiesCache? propertiesCache)
+        public ItemProperty(object item, object propertyOwner, PropertyInfo propertyInfo, PropertiesCache? propertiesCache = null)
         {
             cache = propertiesCache;
             Item = item;
