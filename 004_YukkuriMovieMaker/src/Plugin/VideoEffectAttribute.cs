@@ -1,4 +1,4 @@
-namespace YukkuriMovieMaker.Plugin
+namespace YukkuriMovieMaker.Plugin.Effects
 {
     /// <summary>
     /// Marks a video effect type: its name, categories and search keywords, looked up in
