@@ -8,7 +8,10 @@ using YukkuriMovieMaker.Player.Output;
 using YukkuriMovieMaker.Player.Video;
 using YukkuriMovieMaker.Plugin;
 using YukkuriMovieMaker.Project;
+using YukkuriMovieMaker.Resources.Localization;
 using YukkuriMovieMaker.Settings;
+using YukkuriMovieMaker.ViewModels;
+using YukkuriMovieMaker.Views;
 
 namespace YukkuriMovieMaker
 {
@@ -25,6 +28,128 @@ namespace YukkuriMovieMaker
             {
                 Log.Default.WriteDeveloperModeLog();
             }
+        }
+    }
+
+    public partial class App : Application
+    {
+        const uint ERROR_SYSTEM_INTEGRITY_POLICY_VIOLATION = 4551;
+
+        ProcessCommandServer? commandServer;
+
+        /// <summary>
+        /// The first argument is a project file or the name of one of <see cref="ProcessCommands"/>.
+        /// A second start hands it to the running editor and ends.
+        /// </summary>
+        [STAThread]
+        public static void Main(string[] args)
+        {
+            var argument = args.FirstOrDefault();
+            using var instance = new Mutex(true, "ymm4-instance:" + AppDirectories.ComputeSettingsDirectoryHash(), out var isFirstInstance);
+            if (!isFirstInstance)
+            {
+                using var client = new ProcessCommandClient();
+                if (client.TryConnectAsync().GetAwaiter().GetResult())
+                {
+                    if (argument is null)
+                        client.SendCommand(ProcessCommands.CreateNewWindow);
+                    else if (Enum.TryParse<ProcessCommands>(argument, out var command))
+                        client.SendCommand(command);
+                    else
+                        client.SendFilePath(Path.GetFullPath(argument));
+                    return;
+                }
+            }
+
+            var app = new App();
+            app.InitializeComponent();
+            app.Startup += (_, _) => app.Start(argument);
+            app.Run();
+        }
+
+        void Start(string? argument)
+        {
+            DispatcherUnhandledException += (_, e) =>
+            {
+                e.Handled = true;
+                ShowFeedback(new FeedbackViewModel(e.Exception, Texts.UnhandledExceptionMessage));
+            };
+
+            var splash = new Splash();
+            splash.Show();
+
+            // Settings and plug-ins load here, behind the splash.
+            var language = SettingsBase<YMMSettings>.Default.Language;
+            if (language is not Language.Default)
+            {
+                var culture = new System.Globalization.CultureInfo((int)language);
+                foreach (var localizer in PluginLoader.LocalizePlugins)
+                    localizer.SetCulture(culture);
+            }
+            _ = PluginLoader.Plugins.ToList();
+            Resources.MergedDictionaries.Add(ToolManager.ResourceDictionary);
+            if (SettingsBase<YMMSettings>.Default.MainWindowStates.IsEmpty)
+                SettingsBase<YMMSettings>.Default.MainWindowStates = [new MainWindowState()];
+
+            var viewModel = new MainViewModel(0);
+            var view = new MainView { DataContext = viewModel };
+            MainWindow = view;
+            view.Show();
+            splash.Close();
+
+            commandServer = new ProcessCommandServer();
+            commandServer.OpenFileCommandRequested += (_, file) => Dispatcher.InvokeAsync(() => viewModel.OpenProject(file));
+            commandServer.CreateNewProjectCommandRequested += (_, _) => Dispatcher.InvokeAsync(() => viewModel.CreateProject());
+            commandServer.OpenLatestProjectCommandRequested += (_, _) => Dispatcher.InvokeAsync(() => OpenLatestProject(viewModel));
+            commandServer.ShutdownRequested += (_, _) => Dispatcher.InvokeAsync(viewModel.Close);
+            commandServer.CreateNewWindowCommandRequested += (_, _) => Dispatcher.InvokeAsync(() => view.Activate());
+            JumpListService.Start();
+
+            if (Enum.TryParse<ProcessCommands>(argument, out var command))
+            {
+                if (command is ProcessCommands.CreateNewProject) viewModel.CreateProject();
+                else if (command is ProcessCommands.OpenLatestProject) OpenLatestProject(viewModel);
+            }
+            else if (argument is not null)
+            {
+                viewModel.OpenProject(argument);
+            }
+        }
+
+        static void OpenLatestProject(MainViewModel viewModel)
+        {
+            var latest = SettingsBase<FileSettings>.Default.Groups.Project.RecentFiles.Select(x => x.Path).FirstOrDefault(File.Exists);
+            if (latest is not null)
+                viewModel.OpenProject(latest);
+        }
+
+        static void ShowFeedback(FeedbackViewModel viewModel)
+        {
+            using (viewModel)
+            {
+                new Window { Content = new FeedbackView { DataContext = viewModel }, SizeToContent = SizeToContent.WidthAndHeight }.ShowDialog();
+            }
+        }
+
+        protected override void OnExit(ExitEventArgs e)
+        {
+            commandServer?.Dispose();
+            SettingManager.SaveAll();
+            base.OnExit(e);
+        }
+
+        /// <summary>
+        /// True when Windows' application control (code integrity) policy refused to load code
+        /// somewhere in the exception's chain.
+        /// </summary>
+        public static bool IsBlockedByApplicationControlPolicy(Exception exception)
+        {
+            for (Exception? e = exception; e is not null; e = e.InnerException)
+            {
+                if ((uint)e.HResult == (0x80070000 | ERROR_SYSTEM_INTEGRITY_POLICY_VIOLATION))
+                    return true;
+            }
+            return false;
         }
     }
 }
