@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Media;
+using TextDecoration = YukkuriMovieMaker.Commons.TextDecoration;
 using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Settings;
 
