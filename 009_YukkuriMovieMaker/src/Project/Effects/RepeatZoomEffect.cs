@@ -3,8 +3,6 @@ using System.ComponentModel.DataAnnotations;
 using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Controls;
 using YukkuriMovieMaker.Exo;
-using YukkuriMovieMaker.Exo.Layer.Layers;
-using YukkuriMovieMaker.Exo.Layer.Layers.Repeaters;
 using YukkuriMovieMaker.Plugin.Effects;
 using YukkuriMovieMaker.Resources.Localization;
 

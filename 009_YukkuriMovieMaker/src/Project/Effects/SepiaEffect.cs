@@ -4,7 +4,6 @@ using System.Windows.Media;
 using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Controls;
 using YukkuriMovieMaker.Exo;
-using YukkuriMovieMaker.Exo.Layer.Layers;
 using YukkuriMovieMaker.Plugin.Effects;
 using YukkuriMovieMaker.Resources.Localization;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Vortice.Direct2D1;
 using Vortice.DXGI;
 using YukkuriMovieMaker.Commons;
-using YukkuriMovieMaker.Exo.EffectExport;
 using YukkuriMovieMaker.Player.Video.Effects;
 using YukkuriMovieMaker.Project.Items;
 

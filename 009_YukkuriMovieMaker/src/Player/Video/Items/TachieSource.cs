@@ -4,7 +4,6 @@ using System.Linq;
 using System.Numerics;
 using Vortice.Direct2D1;
 using YukkuriMovieMaker.Commons;
-using YukkuriMovieMaker.Exo.EffectExport;
 using YukkuriMovieMaker.Player.Audio;
 using YukkuriMovieMaker.Player.Video.Effects;
 using YukkuriMovieMaker.Plugin;
