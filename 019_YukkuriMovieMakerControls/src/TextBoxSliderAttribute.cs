@@ -7,7 +7,6 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Data;
 using YukkuriMovieMaker.Commons;
-using YukkuriMovieMaker.Controls.Renderers;
 using YukkuriMovieMaker.Views.Converters;
 
 namespace YukkuriMovieMaker.Controls

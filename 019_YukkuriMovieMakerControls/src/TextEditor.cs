@@ -8,7 +8,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using YukkuriMovieMaker.Commons;
-using YukkuriMovieMaker.Controls.Renderers;
 using YukkuriMovieMaker.Views.Converters;
 using IOPath = System.IO.Path;
 

@@ -9,9 +9,7 @@ using System.Windows.Data;
 using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.ItemEditor;
 using YukkuriMovieMaker.Player.Video;
-using YukkuriMovieMaker.Player.Video.Effects;
 using YukkuriMovieMaker.Project;
-using YukkuriMovieMaker.Project.Items;
 
 namespace YukkuriMovieMaker.Controls
 {

@@ -9,7 +9,6 @@ using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Threading;
 using YukkuriMovieMaker.Commons;
-using YukkuriMovieMaker.Controls.PropertyEditor;
 using YukkuriMovieMaker.Exo;
 using YukkuriMovieMaker.Plugin;
 using YukkuriMovieMaker.Resources.Localization;

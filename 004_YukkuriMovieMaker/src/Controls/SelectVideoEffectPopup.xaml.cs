@@ -11,10 +11,8 @@ using YukkuriMovieMaker.Controls;
 using YukkuriMovieMaker.Plugin;
 using YukkuriMovieMaker.Plugin.Effects;
 using YukkuriMovieMaker.Settings;
-using YukkuriMovieMaker.Settings.EffectTemplates;
 using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Resources.Localization;
-using YukkuriMovieMaker.Settings.Editors;
 
 namespace YukkuriMovieMaker.Controls
 {
