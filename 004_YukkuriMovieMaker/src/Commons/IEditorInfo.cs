@@ -13,20 +13,20 @@ public interface IEditorInfo
     /// <summary>
     /// 時間の編集範囲、全時間からの相対位置
     /// </summary>
-    FrameTime TimelinePosition { get; }
+    Player.Video.FrameTime TimelinePosition { get; }
     /// <summary>
     /// 時間の編集範囲、全時間からの相対長さ
     /// </summary>
-    FrameTime TimelineDuration { get; }
+    Player.Video.FrameTime TimelineDuration { get; }
 
     /// <summary>
     /// 時間の編集範囲、アイテム自身からの相対位置
     /// </summary>
-    FrameTime ItemPosition { get; }
+    Player.Video.FrameTime ItemPosition { get; }
     /// <summary>
     /// 時間の編集範囲、アイテム自身からの相対時間
     /// </summary>
-    FrameTime ItemDuration { get; }
+    Player.Video.FrameTime ItemDuration { get; }
 
     /// <summary>
     /// レイヤー

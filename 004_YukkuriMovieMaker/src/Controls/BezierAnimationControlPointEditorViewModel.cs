@@ -8,7 +8,7 @@ namespace YukkuriMovieMaker.Controls
     /// View model for one control point (1 or 2) of a curve point. The control point is stored as
     /// an offset from its curve point in normalised space; Position is in canvas pixels, Y flipped.
     /// </summary>
-    internal class BezierAnimationControlPointEditorViewModel : Bindable, IPropertyEditorControl
+    internal class BezierAnimationControlPointEditorViewModel : Bindable, IPropertyEditorControl, IDisposable
     {
         private readonly BezierAnimation bezier;
         private readonly BezierAnimationPoint point;
@@ -72,11 +72,18 @@ namespace YukkuriMovieMaker.Controls
                     point.ControlPoint2 = offset;
             });
             EndDragCommand = new ActionCommand(_ => true, _ => EndEdit?.Invoke(this, EventArgs.Empty));
-            point.PropertyChanged += (s, e) =>
-            {
-                OnPropertyChanged(nameof(Position));
-                OnPropertyChanged(nameof(BasePosition));
-            };
+            point.PropertyChanged += Point_PropertyChanged;
+        }
+
+        private void Point_PropertyChanged(object? sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            OnPropertyChanged(nameof(Position));
+            OnPropertyChanged(nameof(BasePosition));
+        }
+
+        public void Dispose()
+        {
+            point.PropertyChanged -= Point_PropertyChanged;
         }
 
         /// <summary>Re-reads the line from the curve point to this control point.</summary>

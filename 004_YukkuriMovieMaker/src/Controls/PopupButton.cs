@@ -391,7 +391,7 @@ namespace YukkuriMovieMaker.Controls
                 var source = PresentationSource.FromVisual(popup.Child) as HwndSource;
                 if (source is not null)
                 {
-                    SetFocus(new Windows.Win32.Foundation.HWND(source.Handle));
+                    SetFocus(new global::Windows.Win32.Foundation.HWND(source.Handle));
                 }
             }
 

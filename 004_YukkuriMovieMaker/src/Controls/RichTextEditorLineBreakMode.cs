@@ -10,5 +10,8 @@ namespace YukkuriMovieMaker.Controls
         Enter,
         [Display(Name = nameof(Texts.RichTextEditorLineBreakModeShiftEnterName), Description = nameof(Texts.RichTextEditorLineBreakModeShiftEnterDesc), ResourceType = typeof(Texts))]
         ShiftEnter,
+        // 019's TextEditor names the same two modes after the Return key.
+        Return = Enter,
+        ShiftReturn = ShiftEnter,
     }
 }
