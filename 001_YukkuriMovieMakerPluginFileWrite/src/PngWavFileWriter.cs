@@ -9,6 +9,8 @@ using Vortice.DXGI;
 using System.IO;
 using Vortice.WIC;
 using Vortice.DCommon;
+using PixelFormat = Vortice.DCommon.PixelFormat;
+using AlphaMode = Vortice.DCommon.AlphaMode;
 
 namespace YukkuriMovieMaker.Plugin.FileWriter.PngWav
 {
