@@ -6,6 +6,7 @@ using Vortice.Direct2D1;
 using Vortice.DXGI;
 using Vortice.Mathematics;
 using YukkuriMovieMaker.Commons;
+using Size = Vortice.Mathematics.Size;
 
 namespace YukkuriMovieMaker.Plugin.FileSource.Svg
 {

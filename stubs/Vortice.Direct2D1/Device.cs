@@ -221,7 +221,7 @@ public partial class ID2D1SvgGlyphStyle : ID2D1Resource { public ID2D1SvgGlyphSt
 public partial class ID2D1DeviceContext5 : ID2D1DeviceContext4
 {
     public ID2D1DeviceContext5(IntPtr nativePtr) : base(nativePtr) { }
-    public ID2D1SvgDocument CreateSvgDocument(Vortice.WIC.IStream? inputXmlStream, Size viewportSize) => throw NotAvailable.Error();
+    public ID2D1SvgDocument CreateSvgDocument(SharpGen.Runtime.Win32.IStream? inputXmlStream, Size viewportSize) => throw NotAvailable.Error();
     public void DrawSvgDocument(ID2D1SvgDocument svgDocument) => throw NotAvailable.Error();
     public ID2D1ColorContext1 CreateColorContextFromDxgiColorSpace(Vortice.DXGI.ColorSpaceType colorSpace) => throw NotAvailable.Error();
 }

@@ -224,6 +224,8 @@ public partial class ID2D1SvgElement : ID2D1Resource
 {
     public ID2D1SvgElement(IntPtr nativePtr) : base(nativePtr) { }
     public bool IsAttributeSpecified(string name) => false;
+    public bool IsAttributeSpecified(string name, out bool inherited) { inherited = false; return false; }
+    public void SetAttributeValue(string name, SvgAttributePodType type, IntPtr value, int valueSizeInBytes) => throw NotAvailable.Error();
     public void GetAttributeValue(string name, SvgAttributePodType type, IntPtr value, int valueSizeInBytes) => throw NotAvailable.Error();
     public T GetAttributeValue<T>(string name, SvgAttributePodType type) where T : unmanaged => throw NotAvailable.Error();
 }
