@@ -25,7 +25,7 @@ class AcousticWaveEffect(YukkuriMovieMaker.Project.Effects.Audio.AcousticWaveEff
             // Positions count interleaved stereo samples, so halving gives the frame index; both
             // channels of one frame get the same tone value.
             var current = (position + i) / 2;
-            var freq = item.Tone == AcousticTone.Free
+            var freq = item.Tone == AcousticWaveTone.Custom
                 ? Math.Max(item.Frequency.GetValue(current, durationCount, Hz), 0)
                 : (double)item.Tone / 1000;
             var strength = (float)(item.Strength.GetValue(current, durationCount, Hz) / 100);

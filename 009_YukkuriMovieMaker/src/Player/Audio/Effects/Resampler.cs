@@ -1,6 +1,5 @@
 using Vortice.MediaFoundation;
 using YukkuriMovieMaker.Player.Audio;
-using YukkuriMovieMaker.Player.Audio.Mixer;
 using YukkuriMovieMaker.Project.Effects.Audio;
 
 namespace YukkuriMovieMaker.Player.Audio.Effects

@@ -1,4 +1,3 @@
-using static YukkuriMovieMaker.Constants;
 
 namespace YukkuriMovieMaker.Player.Audio.Effects
 {

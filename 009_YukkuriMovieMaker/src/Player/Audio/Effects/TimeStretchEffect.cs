@@ -1,4 +1,3 @@
-using YukkuriMovieMaker.Player.Audio.Mixer;
 using YukkuriMovieMaker.Project.Effects.Audio;
 using TimeStretchEffect_ = YukkuriMovieMaker.Project.Effects.Audio.TimeStretchEffect;
 
@@ -50,7 +49,7 @@ namespace YukkuriMovieMaker.Player.Audio.Effects
                         disposer.Collect(inputEffect);
                     }
                     break;
-                case TimeStretchAlgorithm.PhaseVocoder:
+                case TimeStretchAlgorithm.PhaseVocoderPhaseLocking:
                 default:
                     {
                         // For PhaseVocoder, the pitch shift of 1/rate cancels the pitch change

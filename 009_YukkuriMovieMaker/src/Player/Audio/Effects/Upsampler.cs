@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Player.Audio;
-using YukkuriMovieMaker.Player.Audio.Mixer;
 using YukkuriMovieMaker.Resources.Localization;
 
 namespace YukkuriMovieMaker.Player.Audio.Effects

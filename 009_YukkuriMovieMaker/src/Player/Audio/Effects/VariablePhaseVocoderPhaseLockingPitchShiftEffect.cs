@@ -2,7 +2,6 @@ using NWaves.Audio;
 using NWaves.Effects;
 using YukkuriMovieMaker.Project.Items;
 using YukkuriMovieMaker.Project.Effects.Audio;
-using static YukkuriMovieMaker.Constants;
 using System.Linq;
 
 namespace YukkuriMovieMaker.Player.Audio.Effects

@@ -1,6 +1,5 @@
 using SoundTouch;
 using YukkuriMovieMaker.Project.Items;
-using static YukkuriMovieMaker.Constants;
 
 namespace YukkuriMovieMaker.Player.Audio.Effects
 {

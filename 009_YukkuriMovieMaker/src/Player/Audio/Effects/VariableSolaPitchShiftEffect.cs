@@ -1,6 +1,5 @@
 using SoundTouch;
 using YukkuriMovieMaker.Project.Effects.Audio;
-using static YukkuriMovieMaker.Constants;
 
 namespace YukkuriMovieMaker.Player.Audio.Effects
 {

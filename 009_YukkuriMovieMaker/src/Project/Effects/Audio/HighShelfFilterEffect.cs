@@ -5,7 +5,6 @@ using YukkuriMovieMaker.Exo;
 using YukkuriMovieMaker.Player.Audio.Effects;
 using YukkuriMovieMaker.Plugin.Effects;
 using YukkuriMovieMaker.Project;
-using YukkuriMovieMaker.Project.Serialization;
 using YukkuriMovieMaker.Resources.Localization;
 
 namespace YukkuriMovieMaker.Project.Effects.Audio

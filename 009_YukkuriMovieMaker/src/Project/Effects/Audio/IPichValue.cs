@@ -13,4 +13,10 @@ internal interface IPichValue : IUndoRedoable, INotifyPropertyChanged
 	{
 		get; set;
 	}
+
+	/// <summary>
+	/// The rate at a frame of the item (length frames at hz); the value is not animated, so it is
+	/// Rate throughout.
+	/// </summary>
+	double GetRate(long frame, long length, int hz) => Rate;
 }

@@ -19,7 +19,7 @@ namespace YukkuriMovieMaker.Project.Effects.Audio
         public object? Convert(object value, Type targetType, object? parameter, CultureInfo culture)
         {
 			// A null value or one of another type collapses the controls instead of throwing.
-			if (value is AcousticWaveTone tone && tone == AcousticWaveTone.Default)
+			if (value is AcousticWaveTone tone && tone == AcousticWaveTone.Custom)
 				return System.Windows.Visibility.Visible;
 			else
 				return System.Windows.Visibility.Collapsed;

@@ -5,8 +5,6 @@ using YukkuriMovieMaker.Controls;
 using YukkuriMovieMaker.Exo;
 using YukkuriMovieMaker.Player.Audio.Effects;
 using YukkuriMovieMaker.Plugin.Effects;
-using YukkuriMovieMaker.Project.Serialization;
-using static YukkuriMovieMaker.Project.Serialization.LockObject;
 
 namespace YukkuriMovieMaker.Project.Effects.Audio
 {

@@ -4,7 +4,6 @@ using YukkuriMovieMaker.Controls;
 using YukkuriMovieMaker.Exo;
 using YukkuriMovieMaker.Player.Audio.Effects;
 using YukkuriMovieMaker.Plugin.Effects;
-using static YukkuriMovieMaker.Project.Serialization.LockObject;
 
 namespace YukkuriMovieMaker.Project.Effects.Audio
 {
