@@ -11,7 +11,7 @@ internal class PlaybackRateSolaTimeStretchEffect : SolaTimeStretchEffect
         get
         {
             // An unbounded source stays unbounded instead of being scaled by the tempo.
-            if (Source.Duration is long.MaxValue) return long.MaxValue;
+            if (Input.Duration is long.MaxValue) return long.MaxValue;
             return base.Duration;
         }
     }

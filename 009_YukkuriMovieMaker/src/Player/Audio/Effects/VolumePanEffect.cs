@@ -89,6 +89,6 @@ namespace YukkuriMovieMaker.Player.Audio.Effects
         /// Mute requires a constant animation whose first value is 0. Animated volumes never take
         /// the mute shortcut.
         /// </summary>
-        bool IsMute => volume.AnimationType == AnimationType.Constant && volume.Values.First().Value == 0;
+        bool IsMute => volume.AnimationType == AnimationType.なし && volume.Values.First().Value == 0;
     }
 }
