@@ -27,6 +27,24 @@ public class AudioTests
         protected override void seek(long position) { }
     }
 
+    /// <summary>Frame n holds (n, -n), or a 440 Hz sine on both channels.</summary>
+    sealed class RampStream(long duration, bool sine = false) : AudioStreamBase
+    {
+        public override int Hz => 48000;
+        public override long Duration => duration;
+        protected override int read(float[] destBuffer, int offset, int count)
+        {
+            var n = (int)Math.Max(0, Math.Min(count, duration - Position));
+            for (var i = 0; i < n; i++)
+            {
+                var frame = (Position + i) / 2;
+                destBuffer[offset + i] = sine ? (float)Math.Sin(2 * Math.PI * 440 * frame / Hz) : ((Position + i) % 2 == 0 ? frame : -frame);
+            }
+            return n;
+        }
+        protected override void seek(long position) { }
+    }
+
     static IAudioEffectProcessor CreateEffect(string name, params object[] args)
     {
         var type = typeof(AudioStreamBase).Assembly.GetType("YukkuriMovieMaker.Player.Audio.Effects." + name, true)!;
@@ -90,6 +108,39 @@ public class AudioTests
         Assert.Equal(10, effect.Read(buffer, 0, 10));
         Assert.All(buffer.Where((_, i) => i % 2 == 0), x => Assert.Equal(1f, x));
         Assert.All(buffer.Where((_, i) => i % 2 == 1), x => Assert.Equal(-1f, x));
+    }
+
+    [Fact]
+    public void ReverseKeepsLeftAndRightTogether()
+    {
+        var effect = CreateEffect("ReverseStreamEffect");
+        effect.Input = new RampStream(10);
+        effect.Seek(0);
+        var buffer = new float[10];
+        Assert.Equal(10, effect.Read(buffer, 0, 10));
+        Assert.Equal([4f, -4f, 3f, -3f, 2f, -2f, 1f, -1f, 0f, 0f], buffer);
+        Assert.Equal(0, effect.Read(buffer, 0, 10));
+    }
+
+    [Fact]
+    public void TimeStretchAtTempoTwoHalvesTheLength()
+    {
+        var effect = CreateEffect("SolaTimeStretchEffect", 2d, 1d);
+        effect.Input = new RampStream(96000, sine: true);
+        effect.Seek(0);
+        Assert.Equal(48000, effect.Duration);
+        var buffer = new float[4800];
+        long total = 0;
+        double energy = 0;
+        int r;
+        while ((r = effect.Read(buffer, 0, buffer.Length)) > 0)
+        {
+            total += r;
+            for (var i = 0; i < r; i++) energy += buffer[i] * buffer[i];
+        }
+        Assert.InRange(total, 47000, 49000);
+        // The tone is kept (RMS of a full-scale sine is about 0.7).
+        Assert.True(Math.Sqrt(energy / total) > 0.3);
     }
 
     [Fact]
