@@ -96,7 +96,7 @@ namespace YukkuriMovieMaker.Plugin.FileSource.Psd
                 new SizeI(Width, Height),
                 (nint)b,
                 Width * 4,
-                new BitmapProperties1(new PixelFormat(Format.B8G8R8A8_UNorm, AlphaMode.Premultiplied), 96, 96));
+                new BitmapProperties1(new PixelFormat(Format.B8G8R8A8_UNorm, Vortice.DCommon.AlphaMode.Premultiplied), 96, 96));
             }
         }
     }

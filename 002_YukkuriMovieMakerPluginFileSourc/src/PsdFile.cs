@@ -184,6 +184,26 @@ public class PsdFolder : PsdItem
     }
 
     /// <summary>
+    /// 記録されたパス（ルートからの名前を "/" でつないだもの）でアイテムを探し、見つからなければIDで探す
+    /// </summary>
+    public PsdItem? ResolveItem(string id, string path)
+    {
+        if (!string.IsNullOrEmpty(path))
+        {
+            PsdItem? current = this;
+            foreach (var name in path.Split('/'))
+            {
+                current = (current as PsdFolder)?.Items.FirstOrDefault(x => x.Name == name);
+                if (current is null)
+                    break;
+            }
+            if (current is not null && current != this)
+                return current;
+        }
+        return GetItemFrom(id);
+    }
+
+    /// <summary>
     /// 指定したIDのフォルダのアイテムを取得する
     /// </summary>
     /// <param name="id"></param>

@@ -2,6 +2,7 @@ using System.Numerics;
 
 using PsdParser;
 using PsdParser.AdditionalLayerInformations;
+using BlendMode = PsdParser.BlendMode;
 
 using Vortice.Direct2D1;
 using Vortice.Direct2D1.Effects;
@@ -116,7 +117,7 @@ namespace YukkuriMovieMaker.Plugin.FileSource.Psd
             {
                 // Items are walked in reverse, so the last item is drawn first and later items are
                 // drawn over it.
-                foreach (var item in folder.Items.Reverse())
+                foreach (var item in folder.Items.AsEnumerable().Reverse())
                 {
                     if (item.IsEnabled is false)
                     {

@@ -1,0 +1,163 @@
+using System.Buffers.Binary;
+using System.Text;
+using PsdParser;
+using PsdParser.AdditionalLayerInformations;
+using YukkuriMovieMaker.Plugin.FileSource.Psd;
+using Xunit;
+using PsdFile = PsdParser.PsdFile;
+
+namespace YukkuriMovieMaker.Tests;
+
+/// <summary>Issue 18 (tachie plug-ins and PSD): the PsdParser stand-in and the plug-ins' own rules.</summary>
+public class TachieTests
+{
+    // A .psd written by hand after the format description: 4x4 RGB, three records bottom-first
+    // (body raw, folder divider, eye RLE and hidden) and the folder "face" that opens above them.
+    static byte[] BuildPsd()
+    {
+        var ms = new MemoryStream();
+        void U8(byte v) => ms.WriteByte(v);
+        void I16(short v) { Span<byte> b = stackalloc byte[2]; BinaryPrimitives.WriteInt16BigEndian(b, v); ms.Write(b); }
+        void I32(int v) { Span<byte> b = stackalloc byte[4]; BinaryPrimitives.WriteInt32BigEndian(b, v); ms.Write(b); }
+        void Ascii(string s) => ms.Write(Encoding.ASCII.GetBytes(s));
+
+        Ascii("8BPS"); I16(1); ms.Write(new byte[6]); I16(3); I32(4); I32(4); I16(8); I16(3);
+        I32(0); I32(0);
+
+        // Each record: bounds, channels with their data, blend, opacity, clipping, flags, extra.
+        var layers = new (int t, int l, int b, int r, short compression, byte flags, string name, byte[] extra)[]
+        {
+            (0, 0, 2, 2, 0, 0, "body", []),
+            (0, 0, 0, 0, 0, 0, "</Layer group>", Block("lsct", Be(3))),
+            (1, 2, 3, 4, 1, 2, "eye", [.. Block("lyid", Be(7)), .. Block("luni", [.. Be(3), .. Encoding.BigEndianUnicode.GetBytes("目_A")])]),
+            (0, 0, 0, 0, 0, 0, "face", [.. Block("lsct", [.. Be(1), .. Encoding.ASCII.GetBytes("8BIMmul ")])]),
+        };
+        byte[] Channel(int w, int h, short compression, byte value)
+        {
+            var d = new MemoryStream();
+            d.Write([(byte)(compression >> 8), (byte)compression]);
+            if (compression == 0)
+                d.Write(Enumerable.Repeat(value, w * h).ToArray());
+            else
+            {
+                // Each row is one PackBits run: (1 - w) then the byte.
+                for (int y = 0; y < h; y++) d.Write([0, 2]);
+                for (int y = 0; y < h; y++) d.Write([(byte)(sbyte)(1 - w), value]);
+            }
+            return d.ToArray();
+        }
+        var channelData = new List<List<(short id, byte[] data)>>();
+        foreach (var x in layers)
+        {
+            var w = x.r - x.l; var h = x.b - x.t;
+            channelData.Add([(-1, Channel(w, h, x.compression, 200)), (0, Channel(w, h, x.compression, 10)), (1, Channel(w, h, x.compression, 20)), (2, Channel(w, h, x.compression, 30))]);
+        }
+
+        var info = new MemoryStream();
+        var saved = ms; ms = info;
+        I16((short)layers.Length);
+        for (int i = 0; i < layers.Length; i++)
+        {
+            var x = layers[i];
+            I32(x.t); I32(x.l); I32(x.b); I32(x.r);
+            I16(4);
+            foreach (var (id, data) in channelData[i]) { I16(id); I32(data.Length); }
+            Ascii("8BIM"); Ascii("norm"); U8(255); U8(0); U8(x.flags); U8(0);
+            var nameLength = (x.name.Length + 1 + 3) / 4 * 4;
+            I32(4 + 4 + nameLength + x.extra.Length);
+            I32(0); I32(0);
+            U8((byte)x.name.Length); Ascii(x.name); ms.Write(new byte[nameLength - 1 - x.name.Length]);
+            ms.Write(x.extra);
+        }
+        foreach (var c in channelData) foreach (var (_, data) in c) ms.Write(data);
+        ms = saved;
+        I32((int)info.Length + 4 + 4); I32((int)info.Length); ms.Write(info.ToArray()); I32(0);
+        return ms.ToArray();
+
+        static byte[] Be(int v) { var b = new byte[4]; BinaryPrimitives.WriteInt32BigEndian(b, v); return b; }
+        static byte[] Block(string key, byte[] data) => [.. Encoding.ASCII.GetBytes("8BIM" + key), .. Be(data.Length), .. data];
+    }
+
+    static string WritePsd()
+    {
+        var path = Path.Combine(Path.GetTempPath(), $"tachie-{Guid.NewGuid():N}.psd");
+        File.WriteAllBytes(path, BuildPsd());
+        return path;
+    }
+
+    [Fact]
+    public void PsdParser_ReadsHeaderRecordsAndPixels()
+    {
+        var path = WritePsd();
+        try
+        {
+            using var psd = new PsdFile(path);
+            Assert.Equal(4, psd.Header.Width);
+            Assert.Equal(4, psd.Header.Height);
+            var items = psd.LayerAndMaskInformationSection.LayerInfo.Items;
+            Assert.Equal(["body", "</Layer group>", "eye", "face"], items.Select(x => x.Record.LayerName));
+
+            var eye = items[2];
+            Assert.Equal((1, 2, 3, 4), (eye.Record.Top, eye.Record.Left, eye.Record.Bottom, eye.Record.Right));
+            Assert.True(eye.Record.LayerFlags.HasFlag(LayerFlags.Visible));
+            Assert.Equal("目_A", eye.Record.AdditionalLayerInformations.OfType<UnicodeLayerName>().Single().Name);
+            Assert.Equal(7, eye.Record.AdditionalLayerInformations.OfType<LayerID>().Single().Id);
+            // RLE channels decode to BGRA.
+            Assert.Equal(Enumerable.Repeat(new byte[] { 30, 20, 10, 200 }, 4).SelectMany(x => x), eye.Image.Read());
+            // Raw channels too, and a row can be read alone.
+            var line = new byte[2];
+            items[0].Image.ChannelImages.Single(x => x.ChannelId == ChannelId.TransparencyMask).ReadLine(line, 1);
+            Assert.Equal([200, 200], line);
+
+            var folder = items[3].Record.AdditionalLayerInformations.OfType<SectionDividerSetting>().Single();
+            Assert.Equal(SectionDividerSetting.LsctType.OpenFolder, folder.Type);
+            Assert.Equal(PsdParser.BlendMode.Multiply, folder.BlendMode);
+        }
+        finally
+        {
+            File.Delete(path);
+        }
+    }
+
+    [Fact]
+    public void PsdParser_RejectsAFileThatIsNotPsd()
+    {
+        Assert.Throws<InvalidDataException>(() => new PsdFile(Encoding.ASCII.GetBytes("GIF89a not a psd at all....")));
+    }
+
+    [Fact]
+    public void PsdFolder_BuildsTheLayerTreeAndTogglesLayers()
+    {
+        var path = WritePsd();
+        try
+        {
+            using var psd = new PsdFile(path);
+            var root = PsdFolder.Parse(psd);
+            Assert.Equal(["face", "body"], root.Items.Select(x => x.Name));
+            var face = Assert.IsType<PsdFolder>(root.Items[0]);
+            var eye = Assert.IsType<PsdLayer>(Assert.Single(face.Items));
+            Assert.Equal("目_A", eye.Name);
+            Assert.Equal("i7", eye.Id);
+            Assert.Equal("n0", root.Items[1].Id);
+            // The hidden bit leaves the eye disabled; the others start enabled.
+            Assert.False(eye.IsEnabled);
+            Assert.Equal(["n3", "n0"], root.GetEnableItems());
+
+            // An active layer enables its folder; a folder with none goes off.
+            root.SetActiveLayers(["i7"]);
+            Assert.True(face.IsEnabled);
+            Assert.Equal(["i7"], root.GetActiveLayers());
+            Assert.Same(eye, root.GetItemFrom("i7"));
+
+            // The layer buffer is premultiplied: 30 * 200 / 255 = 23.
+            var buffer = eye.LayerImageBuffer!;
+            Assert.Equal((2, 1, 2, 2), (buffer.X, buffer.Y, buffer.Width, buffer.Height));
+            Assert.Equal(new byte[] { 23, 15, 7, 200 }, buffer.ToBytes().Take(4));
+            Assert.Null(eye.LayerMaskBuffer);
+        }
+        finally
+        {
+            File.Delete(path);
+        }
+    }
+}
