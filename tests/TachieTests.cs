@@ -3,6 +3,7 @@ using System.Text;
 using PsdParser;
 using PsdParser.AdditionalLayerInformations;
 using YukkuriMovieMaker.Plugin.FileSource.Psd;
+using YukkuriMovieMaker.Plugin.Tachie.Psd;
 using Xunit;
 using PsdFile = PsdParser.PsdFile;
 
@@ -154,6 +155,81 @@ public class TachieTests
             Assert.Equal((2, 1, 2, 2), (buffer.X, buffer.Y, buffer.Width, buffer.Height));
             Assert.Equal(new byte[] { 23, 15, 7, 200 }, buffer.ToBytes().Take(4));
             Assert.Null(eye.LayerMaskBuffer);
+        }
+        finally
+        {
+            File.Delete(path);
+        }
+    }
+
+    [Fact]
+    public void PsdFolder_ResolvesARecordedPathBeforeTheStoredId()
+    {
+        var path = WritePsd();
+        try
+        {
+            using var psd = new PsdFile(path);
+            var root = PsdFolder.Parse(psd);
+            // The path of names wins over a stale id; a path that no longer matches falls back to
+            // the id; neither gives null.
+            Assert.Equal("i7", root.ResolveItem("i99", "face/目_A")?.Id);
+            Assert.Equal("n0", root.ResolveItem("n0", "face/gone")?.Id);
+            Assert.Equal("n3", root.ResolveItem("n3", "")?.Id);
+            Assert.Null(root.ResolveItem("i99", "body/x"));
+        }
+        finally
+        {
+            File.Delete(path);
+        }
+    }
+
+    [Fact]
+    public void PsdTachie_SwitchAndShiftPickOneSiblingAndSettingsRoundTrip()
+    {
+        var path = WritePsd();
+        try
+        {
+            using var psd = new PsdFile(path);
+            var root = PsdFolder.Parse(psd);
+            var shift = new ShiftLayerCommand();
+            var @switch = new SwitchLayerCommand();
+            var items = root.Items.Select(x => (IPsdItemViewModel<PsdItem>)new PsdItemViewModel<PsdItem>(x, shift, @switch)).ToList();
+            shift.Items = items;
+            @switch.Items = items;
+
+            @switch.Execute(items[1]);
+            Assert.Equal([false, true], items.Select(x => x.IsEnabled));
+            // Shifting wraps around the sibling list.
+            shift.Execute("1");
+            Assert.Equal([true, false], items.Select(x => x.IsEnabled));
+            shift.Execute(-1);
+            Assert.Equal([false, true], items.Select(x => x.IsEnabled));
+
+            // An animation is active when its first layer is among the shown layers.
+            var settings = new PsdFileSettings
+            {
+                Presets = [new PsdPreset("smile", ["i7", "n0"])],
+                EyeAnimations = [new PsdEyeAnimation(["i7", "n3"], 0.5, 3), new PsdEyeAnimation([], 0, 0)],
+                MouthAnimations = [new PsdMouthAnimation(["n0"])],
+            };
+            Assert.Single(settings.GetActiveEyeAnimations(["i7"]));
+            Assert.Empty(settings.GetActiveMouthAnimations(["i7"]));
+
+            // Saved beside the .psd as <name>-ymm.json and read back from there.
+            settings.SaveFromPsdFilePath(path);
+            var jsonPath = Path.Combine(Path.GetDirectoryName(path)!, Path.GetFileNameWithoutExtension(path) + "-ymm.json");
+            try
+            {
+                var loaded = PsdFileSettings.LoadFromPsdFilePath(path);
+                Assert.Equal("smile", Assert.Single(loaded.Presets).Name);
+                Assert.Equal(["i7", "n0"], loaded.Presets[0].Layers);
+                Assert.Equal(3, loaded.EyeAnimations[0].Interval);
+                Assert.Same(loaded, PsdFileSettings.LoadFromPsdFilePath(path));
+            }
+            finally
+            {
+                File.Delete(jsonPath);
+            }
         }
         finally
         {
