@@ -22,6 +22,12 @@ namespace Windows.Win32
         [DllImport("USER32.dll", ExactSpelling = true)]
         public static extern int ShowCursor(BOOL bShow);
 
+        [DllImport("USER32.dll", ExactSpelling = true, SetLastError = true)]
+        public static extern HWND GetTopWindow(HWND hWnd);
+
+        [DllImport("USER32.dll", ExactSpelling = true, SetLastError = true)]
+        public static extern HWND GetWindow(HWND hWnd, global::Windows.Win32.UI.WindowsAndMessaging.GET_WINDOW_CMD uCmd);
+
         [DllImport("OLE32.dll", ExactSpelling = true)]
         private static extern HRESULT CLSIDFromString(char* lpsz, Guid* pclsid);
 
@@ -134,4 +140,9 @@ namespace Windows.Win32.UI.Input.Ime
         void GetPhonetic([MarshalAs(UnmanagedType.BStr)] string @string, int start, int length, [MarshalAs(UnmanagedType.BStr)] out string phonetic);
         void GetConversion([MarshalAs(UnmanagedType.BStr)] string @string, int start, int length, [MarshalAs(UnmanagedType.BStr)] out string result);
     }
+}
+
+namespace Windows.Win32.UI.WindowsAndMessaging
+{
+    public enum GET_WINDOW_CMD : uint { GW_HWNDFIRST = 0, GW_HWNDLAST = 1, GW_HWNDNEXT = 2, GW_HWNDPREV = 3, GW_OWNER = 4, GW_CHILD = 5, GW_ENABLEDPOPUP = 6 }
 }

@@ -11,12 +11,31 @@ namespace YukkuriMovieMaker.Commons
         private static partial Regex ActiveObjectEntryRegex();
 
         /// <summary>
+        /// The served SharpGen.Runtime (2.4.2-beta) has no ReportActiveObjects; this builds the
+        /// same report from FindActiveObjects: one entry per live object, then the count per type.
+        /// </summary>
+        static string ReportActiveObjects()
+        {
+            var objects = SharpGen.Runtime.Diagnostics.ObjectTracker.FindActiveObjects()
+                .Select(x => x.TryGetTarget(out var o) ? o : null)
+                .OfType<SharpGen.Runtime.CppObject>()
+                .ToList();
+            var text = new System.Text.StringBuilder();
+            foreach (var (o, i) in objects.Select((o, i) => (o, i)))
+                text.Append($"[{i}]: Active C++ Object: [0x{o.NativePointer:X}] Class: [{o.GetType().FullName}] Time [] Stack:\r\n");
+            text.Append("Count per Type:\r\n");
+            foreach (var g in objects.GroupBy(x => x.GetType().Name))
+                text.Append($"{g.Key} : {g.Count()}\r\n");
+            return text.ToString();
+        }
+
+        /// <summary>
         /// When ignoreKnownBenign is set, entries for Vortice classes ending in "Shadow" are
         /// removed with their Count per Type line.
         /// </summary>
         public static string ReportActiveObjects(bool ignoreKnownBenign)
         {
-            var report = SharpGen.Runtime.Diagnostics.ObjectTracker.ReportActiveObjects();
+            var report = ReportActiveObjects();
             if (ignoreKnownBenign)
             {
                 foreach (Match m in ActiveObjectEntryRegex().Matches(report))

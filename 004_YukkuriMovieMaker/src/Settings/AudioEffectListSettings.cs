@@ -42,11 +42,11 @@ namespace YukkuriMovieMaker.Settings
                     .ThenBy(x => x.Item3 ? string.Empty : GetDefaultOrderKey(x.Item4), new CompareText())
                     .ThenBy(x => x.Item3 ? string.Empty : x.Name, new CompareText())
                     .Select(x => x.Item5),
-                orderedIds: null,
-                strings: null,
+                getFavoriteDisplayMode: null,
+                setFavoriteDisplayMode: null,
                 setOrder: SetOrder,
-                splitCategories: EffectTypeGrouping.SplitCategories,
-                categoryHeaderText: Texts.EffectTypeListCategoryColumnHeader);
+                groupNameSplitter: EffectTypeGrouping.SplitCategories,
+                groupNameColumnHeaderText: Texts.EffectTypeListCategoryColumnHeader);
 
         /// <summary>
         /// Matches the first template whose name equals the given one, treating a null name as

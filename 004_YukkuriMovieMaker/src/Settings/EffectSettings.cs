@@ -64,6 +64,37 @@ namespace YukkuriMovieMaker.Settings
         public List<string> RecentAudioEffects { get; } = new List<string>();
 
         /// <summary>
+        /// When each effect id was first seen; ids present at the first update (a fresh settings
+        /// file) are stamped with the minimum date, so they never count as new.
+        /// </summary>
+        public Dictionary<string, DateTime> KnownVideoEffects { get; } = new Dictionary<string, DateTime>();
+
+        public Dictionary<string, DateTime> KnownAudioEffects { get; } = new Dictionary<string, DateTime>();
+
+        static readonly TimeSpan NewEffectPeriod = TimeSpan.FromDays(14);
+
+        public void UpdateKnownVideoEffects(IEnumerable<string> ids) => UpdateKnown(KnownVideoEffects, ids);
+
+        public void UpdateKnownAudioEffects(IEnumerable<string> ids) => UpdateKnown(KnownAudioEffects, ids);
+
+        /// <summary>
+        /// An effect is new for two weeks after an update first saw it.
+        /// </summary>
+        public bool IsNewVideoEffect(string id) => IsNew(KnownVideoEffects, id);
+
+        public bool IsNewAudioEffect(string id) => IsNew(KnownAudioEffects, id);
+
+        static void UpdateKnown(Dictionary<string, DateTime> known, IEnumerable<string> ids)
+        {
+            var firstSeen = known.Count == 0 ? DateTime.MinValue : DateTime.Now;
+            foreach (var id in ids)
+                known.TryAdd(id, firstSeen);
+        }
+
+        static bool IsNew(Dictionary<string, DateTime> known, string id) =>
+            known.TryGetValue(id, out var firstSeen) && DateTime.Now - firstSeen < NewEffectPeriod;
+
+        /// <summary>
         /// Moves the name to the front without duplicates and keeps at most 50 entries.
         /// </summary>
         public void AddRecentVideoEffect(string effectName)

@@ -1,6 +1,9 @@
 using Newtonsoft.Json;
 using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Resources.Localization;
+using FontStretch = Vortice.DirectWrite.FontStretch;
+using FontStyle = Vortice.DirectWrite.FontStyle;
+using FontWeight = Vortice.DirectWrite.FontWeight;
 
 namespace YukkuriMovieMaker.Settings
 {

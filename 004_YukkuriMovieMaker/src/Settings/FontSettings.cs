@@ -8,6 +8,9 @@ using Vortice.DirectWrite;
 using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Plugin;
 using YukkuriMovieMaker.Resources.Localization;
+using FontStretch = Vortice.DirectWrite.FontStretch;
+using FontStyle = Vortice.DirectWrite.FontStyle;
+using FontWeight = Vortice.DirectWrite.FontWeight;
 
 namespace YukkuriMovieMaker.Settings
 {

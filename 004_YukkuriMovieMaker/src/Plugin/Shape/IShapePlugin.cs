@@ -21,4 +21,14 @@ public interface IShapePlugin : IPlugin
     /// Exo用のマスク図形プロパティ文字列の取得に対応しているかどうか
     /// </summary>
     bool IsExoMaskSupported { get; }
+
+    /// <summary>
+    /// The group the plug-in is listed under until the user moves it; null lists it ungrouped.
+    /// </summary>
+    string? DefaultGroupName => null;
+
+    /// <summary>
+    /// Its place in the list until the user reorders it; lower comes first.
+    /// </summary>
+    int DefaultOrder => 0;
 }

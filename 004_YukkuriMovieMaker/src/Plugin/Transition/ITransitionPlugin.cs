@@ -9,4 +9,14 @@ public interface ITransitionPlugin : IPlugin
     /// Each call returns a fresh parameter instance.
     /// </summary>
     ITransitionParameter CreateTransitionParameter();
+
+    /// <summary>
+    /// The group the plug-in is listed under until the user moves it; null lists it ungrouped.
+    /// </summary>
+    string? DefaultGroupName => null;
+
+    /// <summary>
+    /// Its place in the list until the user reorders it; lower comes first.
+    /// </summary>
+    int DefaultOrder => 0;
 }
