@@ -7,5 +7,14 @@ public enum PropertyEditorSize
 {
     Normal,
     FullWidth,
-    Half
+    Half,
+    // The sizes below are the ones the editor attributes name.
+    Default,
+    Small,
+    Large,
+    Larger,
+    Double,
+    Full,
+    FillEditor,
+    Custom,
 }

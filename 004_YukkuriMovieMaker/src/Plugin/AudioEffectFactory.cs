@@ -25,6 +25,10 @@ namespace YukkuriMovieMaker.Plugin
         /// </summary>
         public string[] Categories => IsUserEffect ? [Texts.PluginEffectCategoryName, .. attribute.GetCategories()] : attribute.GetCategories();
         public string[] Keywords => attribute.Keywords;
+        /// <summary>
+        /// The effect's own categories, without the plug-in category.
+        /// </summary>
+        public string[] DefaultCategories => attribute.GetCategories();
         public bool IsUserEffect { get; }
         public AudioEffectFactory(Type effectType)
         {
@@ -71,6 +75,13 @@ namespace YukkuriMovieMaker.Plugin
             this.IsAviUtlSupported = attrs.All(x => x.IsAviUtlSupported);
             IsUserEffect = template.Effects.Select(x => x.GetType()).Any(t => PluginLoader.UserAudioEffects.Contains(t));
         }
+
+        /// <summary>
+        /// The template's categories as the user types them (display names, comma separated).
+        /// </summary>
+        public string CategoryText => Controls.EffectTypeGrouping.JoinCategories(template.Categories.Select(x => Controls.EffectTypeGrouping.ResolveCategoryName(x, typeof(AudioEffectCategories))));
+
+        public void SetCategoryText(string text) => template.Categories = Controls.EffectTypeGrouping.ParseTemplateCategoryText(text, typeof(AudioEffectCategories));
 
         public IEnumerable<IAudioEffect> Create()
         {

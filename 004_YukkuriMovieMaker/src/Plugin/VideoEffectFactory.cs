@@ -33,6 +33,10 @@ public class VideoEffectFactory : IEffectInfo
     }
 
     public string[] Keywords => attribute.Keywords;
+    /// <summary>
+    /// The effect's own categories, without the plug-in category.
+    /// </summary>
+    public string[] DefaultCategories => attribute.GetCategories();
 
     public bool IsUserEffect { get; }
 

@@ -20,6 +20,13 @@ public class VideoEffectTemplateFactory : IEffectInfo
     public string[] Keywords => Array.Empty<string>();
     public bool IsUserEffect { get; }
 
+    /// <summary>
+    /// The template's categories as the user types them (display names, comma separated).
+    /// </summary>
+    public string CategoryText => Controls.EffectTypeGrouping.JoinCategories(template.Categories.Select(x => Controls.EffectTypeGrouping.ResolveCategoryName(x, typeof(VideoEffectCategories))));
+
+    public void SetCategoryText(string text) => template.Categories = Controls.EffectTypeGrouping.ParseTemplateCategoryText(text, typeof(VideoEffectCategories));
+
     public VideoEffectTemplateFactory(EffectTemplate<IVideoEffect> template)
     {
         this.template = template;

@@ -13,6 +13,13 @@ namespace YukkuriMovieMaker.Settings
 
         public ObservableCollection<T> Effects { get; } = new ObservableCollection<T>();
 
+        string[] categories = [];
+        /// <summary>
+        /// The categories (as category keys) the user gave the template; empty lists it under the
+        /// template group only.
+        /// </summary>
+        public string[] Categories { get => categories; set => Set(ref categories, value); }
+
         public EffectTemplate()
         {
 

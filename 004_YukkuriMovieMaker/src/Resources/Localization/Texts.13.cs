@@ -1,0 +1,7 @@
+namespace YukkuriMovieMaker.Resources.Localization
+{
+    public partial class Texts
+    {
+        public static string VideoEffectTypeListSettingsName => GetString(nameof(VideoEffectTypeListSettingsName));
+    }
+}
