@@ -1,4 +1,8 @@
+using System.Text;
 using YukkuriMovieMaker.Commons;
+using YukkuriMovieMaker.Controls;
+using YukkuriMovieMaker.Plugin;
+using YukkuriMovieMaker.Settings;
 using Xunit;
 
 namespace YukkuriMovieMaker.Tests;
@@ -67,5 +71,120 @@ public class SdkTests
     {
         Assert.Equal(20000, H264Level.Level4.GetMaximumVideoBitRateKbpsWithProfile(H264Profile.Main));
         Assert.Equal(25000, H264Level.Level4.GetMaximumVideoBitRateKbpsWithProfile(H264Profile.High));
+    }
+
+    /// <summary>Written only by SettingsBase_SavesAndLoadsBack; its file name is its own full name.</summary>
+    public class SdkTestsSettings9f3c : SettingsBase<SdkTestsSettings9f3c>
+    {
+        public override SettingsCategory Category => SettingsCategory.Internal;
+        public override string Name => nameof(SdkTestsSettings9f3c);
+        public override bool HasSettingView => false;
+        public override object SettingView => throw new NotSupportedException();
+        public bool Initialized { get; private set; }
+        int value = 1;
+        public int Value { get => value; set => Set(ref this.value, value); }
+        public List<string> Names { get; } = [];
+        public override void Initialize() => Initialized = true;
+    }
+
+    [Fact]
+    public void SettingsBase_SavesAndLoadsBack()
+    {
+        var versionDir = Path.Combine(AppDirectories.SettingDirectory, AppVersion.Current.ToString());
+        var path = Path.Combine(versionDir, typeof(SdkTestsSettings9f3c).FullName + ".json");
+        var created = new[] { AppDirectories.UserDirectory, AppDirectories.SettingDirectory, versionDir }.Where(x => !Directory.Exists(x)).ToList();
+        try
+        {
+            // A file written beforehand is what Default loads; Initialize runs on the loaded copy.
+            Directory.CreateDirectory(versionDir);
+            File.WriteAllText(path, "{\"Value\": 42, \"Names\": [\"a\"]}");
+            var settings = SdkTestsSettings9f3c.Default;
+            Assert.Equal(42, settings.Value);
+            Assert.Equal(["a"], settings.Names);
+            Assert.True(settings.Initialized);
+
+            settings.Value = 7;
+            settings.Names.Add("b");
+            settings.Save();
+            var loaded = Json.Json.Load<SdkTestsSettings9f3c>(path)!;
+            Assert.Equal(7, loaded.Value);
+            Assert.Equal(["a", "b"], loaded.Names);
+            Assert.True(File.Exists(path + ".bak"));
+        }
+        finally
+        {
+            File.Delete(path);
+            File.Delete(path + ".bak");
+            foreach (var dir in Enumerable.Reverse(created))
+                if (Directory.Exists(dir) && !Directory.EnumerateFileSystemEntries(dir).Any())
+                    Directory.Delete(dir);
+        }
+    }
+
+    public class PlainEffect
+    {
+        public double Strength { get; set; }
+    }
+
+    [Fact]
+    public void EffectTemplate_SavesAndLoadsWithCategories()
+    {
+        var path = Path.Combine(Path.GetTempPath(), $"sdk-{Guid.NewGuid():N}.json");
+        try
+        {
+            var source = new PlainEffect { Strength = 3 };
+            var template = new EffectTemplate<PlainEffect>("glow", [source]) { Categories = ["YMM4Key_EffectTemplateGroupName", "mine"] };
+            source.Strength = 9; // the template holds clones
+            Json.Json.Save(template, path);
+
+            var loaded = Json.Json.Load<EffectTemplate<PlainEffect>>(path)!;
+            Assert.Equal("glow", loaded.Name);
+            Assert.Equal(3, Assert.Single(loaded.CreateEffects()).Strength);
+            Assert.Equal(["YMM4Key_EffectTemplateGroupName", "mine"], loaded.Categories);
+        }
+        finally
+        {
+            File.Delete(path);
+        }
+    }
+
+    [Fact]
+    public void EffectTypeGrouping_SplitsAndDropsTheTemplateGroupAlone()
+    {
+        Assert.Equal(["a", "b"], EffectTypeGrouping.SplitCategories(" a、b ,a,, "));
+        Assert.Equal(["a", "b"], EffectTypeGrouping.ParseTemplateCategoryText("a, b", typeof(YukkuriMovieMaker.Plugin.Effects.AudioEffectCategories)));
+    }
+
+    [Fact]
+    public void EncodingChecker_TellsShiftJisFromUtf8()
+    {
+        Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+        using var sjis = new MemoryStream(Encoding.GetEncoding(932).GetBytes("ゆっくり"));
+        Assert.Equal(932, EncodingChecker.GetAvailableEncodings(sjis).First().CodePage);
+        Assert.Equal(0, sjis.Position);
+
+        using var utf8 = new MemoryStream(Encoding.UTF8.GetBytes("ゆっくり"));
+        Assert.Equal(65001, EncodingChecker.GetAvailableEncodings(utf8).First().CodePage);
+
+        using var invalid = new MemoryStream([0xFF, 0xFF, 0xFF]);
+        Assert.Empty(EncodingChecker.GetAvailableEncodings(invalid));
+    }
+
+    [Fact]
+    public void PluginTypeGrouping_OrdersGroupsBySortKeyAndFavouritesFirst()
+    {
+        var items = new[] { ("c", "B", 30.0, false), ("a", "A", 20.0, false), ("b", "B", 10.0, false), ("d", "A", 40.0, true) };
+        string Order(FavoriteDisplayMode mode) => string.Concat(PluginTypeGrouping.Order(items, x => x.Item4, x => x.Item2, x => x.Item3, mode).Select(x => x.Item1));
+        Assert.Equal("dbca", Order(FavoriteDisplayMode.GroupHeader));
+        Assert.Equal("bcda", Order(FavoriteDisplayMode.Float));
+        Assert.Equal("B", PluginTypeGrouping.GetDisplayGroupName(false, "B", FavoriteDisplayMode.GroupHeader));
+        Assert.Equal("A", PluginTypeGrouping.GetDisplayGroupName(true, "A", FavoriteDisplayMode.Float));
+    }
+
+    [Fact]
+    public void CompareText_ComparesNumbersByValueAndIgnoresCase()
+    {
+        var sorted = new[] { "item10", "Item2", "item1" }.OrderBy(x => x, new CompareText()).ToArray();
+        Assert.Equal(["item1", "Item2", "item10"], sorted);
     }
 }
