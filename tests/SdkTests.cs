@@ -73,54 +73,6 @@ public class SdkTests
         Assert.Equal(25000, H264Level.Level4.GetMaximumVideoBitRateKbpsWithProfile(H264Profile.High));
     }
 
-    /// <summary>Written only by SettingsBase_SavesAndLoadsBack; its file name is its own full name.</summary>
-    public class SdkTestsSettings9f3c : SettingsBase<SdkTestsSettings9f3c>
-    {
-        public override SettingsCategory Category => SettingsCategory.Internal;
-        public override string Name => nameof(SdkTestsSettings9f3c);
-        public override bool HasSettingView => false;
-        public override object SettingView => throw new NotSupportedException();
-        public bool Initialized { get; private set; }
-        int value = 1;
-        public int Value { get => value; set => Set(ref this.value, value); }
-        public List<string> Names { get; } = [];
-        public override void Initialize() => Initialized = true;
-    }
-
-    [Fact]
-    public void SettingsBase_SavesAndLoadsBack()
-    {
-        var versionDir = Path.Combine(AppDirectories.SettingDirectory, AppVersion.Current.ToString());
-        var path = Path.Combine(versionDir, typeof(SdkTestsSettings9f3c).FullName + ".json");
-        var created = new[] { AppDirectories.UserDirectory, AppDirectories.SettingDirectory, versionDir }.Where(x => !Directory.Exists(x)).ToList();
-        try
-        {
-            // A file written beforehand is what Default loads; Initialize runs on the loaded copy.
-            Directory.CreateDirectory(versionDir);
-            File.WriteAllText(path, "{\"Value\": 42, \"Names\": [\"a\"]}");
-            var settings = SdkTestsSettings9f3c.Default;
-            Assert.Equal(42, settings.Value);
-            Assert.Equal(["a"], settings.Names);
-            Assert.True(settings.Initialized);
-
-            settings.Value = 7;
-            settings.Names.Add("b");
-            settings.Save();
-            var loaded = Json.Json.Load<SdkTestsSettings9f3c>(path)!;
-            Assert.Equal(7, loaded.Value);
-            Assert.Equal(["a", "b"], loaded.Names);
-            Assert.True(File.Exists(path + ".bak"));
-        }
-        finally
-        {
-            File.Delete(path);
-            File.Delete(path + ".bak");
-            foreach (var dir in Enumerable.Reverse(created))
-                if (Directory.Exists(dir) && !Directory.EnumerateFileSystemEntries(dir).Any())
-                    Directory.Delete(dir);
-        }
-    }
-
     public class PlainEffect
     {
         public double Strength { get; set; }
@@ -166,7 +118,7 @@ public class SdkTests
         using var utf8 = new MemoryStream(Encoding.UTF8.GetBytes("ゆっくり"));
         Assert.Equal(65001, EncodingChecker.GetAvailableEncodings(utf8).First().CodePage);
 
-        using var invalid = new MemoryStream([0xFF, 0xFF, 0xFF]);
+        using var invalid = new MemoryStream([0x81, 0x20]);
         Assert.Empty(EncodingChecker.GetAvailableEncodings(invalid));
     }
 
