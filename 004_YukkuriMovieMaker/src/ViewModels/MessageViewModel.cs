@@ -1,12 +1,12 @@
-using System;
+using YukkuriMovieMaker.Commons;
 
 namespace YukkuriMovieMaker.ViewModels
 {
     /// <summary>
-    /// A request a view model sends to its view. Invoke raises Requested and returns after the
-    /// handlers (a MessageBehavior in the view) have filled in the args.
+    /// A request a view model sends to its view (a dialog to show, say): Invoke raises Requested and
+    /// returns once the view's handlers have run, so the handlers can write results into the args.
     /// </summary>
-    public class MessageViewModel<T> where T : EventArgs
+    public class MessageViewModel<T> : Bindable where T : EventArgs
     {
         public event EventHandler<T>? Requested;
 

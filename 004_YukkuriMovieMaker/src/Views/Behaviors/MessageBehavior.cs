@@ -1,33 +1,39 @@
-using System;
-using System.Windows;
 using Microsoft.Xaml.Behaviors;
 using YukkuriMovieMaker.ViewModels;
 
 namespace YukkuriMovieMaker.Views.Behaviors
 {
     /// <summary>
-    /// Listens to a MessageViewModel bound to ViewModel and answers its requests in OnRequested.
+    /// Answers the requests of the message view model bound to Message on the element it is
+    /// attached to.
     /// </summary>
     public abstract class MessageBehavior<TViewModel, TEventArgs> : Behavior<FrameworkElement>
         where TViewModel : MessageViewModel<TEventArgs>
         where TEventArgs : EventArgs
     {
-        public static readonly DependencyProperty ViewModelProperty =
-            DependencyProperty.Register(nameof(ViewModel), typeof(TViewModel), typeof(MessageBehavior<TViewModel, TEventArgs>), new PropertyMetadata(null, OnViewModelChanged));
+        public static readonly DependencyProperty MessageProperty =
+            DependencyProperty.Register(nameof(Message), typeof(TViewModel), typeof(MessageBehavior<TViewModel, TEventArgs>), new PropertyMetadata(null, OnMessageChanged));
 
-        public TViewModel? ViewModel
+        public TViewModel? Message
         {
-            get => (TViewModel?)GetValue(ViewModelProperty);
-            set => SetValue(ViewModelProperty, value);
+            get => (TViewModel?)GetValue(MessageProperty);
+            set => SetValue(MessageProperty, value);
         }
 
-        private static void OnViewModelChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        static void OnMessageChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var behavior = (MessageBehavior<TViewModel, TEventArgs>)d;
-            if (e.OldValue is TViewModel oldViewModel)
-                oldViewModel.Requested -= behavior.OnRequested;
-            if (e.NewValue is TViewModel newViewModel)
-                newViewModel.Requested += behavior.OnRequested;
+            if (e.OldValue is TViewModel oldValue)
+                oldValue.Requested -= behavior.OnRequested;
+            if (e.NewValue is TViewModel newValue)
+                newValue.Requested += behavior.OnRequested;
+        }
+
+        protected override void OnDetaching()
+        {
+            if (Message is TViewModel message)
+                message.Requested -= OnRequested;
+            base.OnDetaching();
         }
 
         protected abstract void OnRequested(object? sender, TEventArgs e);
