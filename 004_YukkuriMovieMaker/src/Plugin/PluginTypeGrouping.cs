@@ -1,6 +1,8 @@
 using YukkuriMovieMaker.Resources.Localization;
 using YukkuriMovieMaker.Settings;
 
+using YukkuriMovieMaker.Controls;
+
 namespace YukkuriMovieMaker.Plugin
 {
     /// <summary>

@@ -2,6 +2,8 @@ using System.Collections.Immutable;
 using YukkuriMovieMaker.Plugin;
 using YukkuriMovieMaker.Resources.Localization;
 
+using YukkuriMovieMaker.Controls;
+
 namespace YukkuriMovieMaker.Settings
 {
     /// <summary>
