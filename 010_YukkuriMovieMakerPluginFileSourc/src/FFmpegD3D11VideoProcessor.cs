@@ -3,7 +3,6 @@ using System.Runtime.InteropServices;
 using Vortice;
 using Vortice.Direct2D1;
 using Vortice.Direct3D11;
-using Vortice.DirectX;
 using Vortice.DXGI;
 using Vortice.Mathematics;
 using YukkuriMovieMaker.Commons;

@@ -7,6 +7,8 @@ using SharpGen.Runtime;
 using YukkuriMovieMaker.Commons;
 using System.Diagnostics.CodeAnalysis;
 using FFmpeg.AutoGen;
+using ID3D11Texture2D = Vortice.Direct3D11.ID3D11Texture2D;
+using ID3D11DeviceContext = Vortice.Direct3D11.ID3D11DeviceContext;
 
 namespace YukkuriMovieMaker.Plugin.FileSource.FFmpeg;
 

@@ -126,6 +126,7 @@ public partial class ID2D1RenderTarget : ID2D1Resource
     public ID2D1BitmapBrush CreateBitmapBrush(ID2D1Bitmap bitmap, BitmapBrushProperties? bitmapBrushProperties = null, BrushProperties? brushProperties = null) => throw NotAvailable.Error();
     public ID2D1Layer CreateLayer(Size? size = null) => throw NotAvailable.Error();
     public ID2D1Bitmap CreateBitmap(SizeI size, BitmapProperties bitmapProperties) => throw NotAvailable.Error();
+    public ID2D1Bitmap CreateBitmap(SizeI size, IntPtr srcData, int pitch, BitmapProperties bitmapProperties) => throw NotAvailable.Error();
 
     public void DrawLine(Vector2 point0, Vector2 point1, ID2D1Brush brush, float strokeWidth = 1, ID2D1StrokeStyle? strokeStyle = null) => throw NotAvailable.Error();
     public void DrawRectangle(RawRectF rect, ID2D1Brush brush, float strokeWidth = 1, ID2D1StrokeStyle? strokeStyle = null) => throw NotAvailable.Error();

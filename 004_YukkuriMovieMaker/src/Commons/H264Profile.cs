@@ -8,6 +8,10 @@ namespace YukkuriMovieMaker.Commons;
 public enum H264Profile
 {
     /// <summary>
+    /// Left to the encoder (the value a setting holds before one is chosen)
+    /// </summary>
+    Auto = 0,
+    /// <summary>
     /// Baseline profile
     /// </summary>
     [Display(Name = "H264ProfileBaselineName", Description = "H264ProfileBaselineDesc", ResourceType = typeof(Texts))]

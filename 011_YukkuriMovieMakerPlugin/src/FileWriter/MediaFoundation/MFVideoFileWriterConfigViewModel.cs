@@ -286,7 +286,7 @@ class MFVideoFileWriterConfigViewModel : Bindable
             var videoQuality = 6_000_000L;
             // Auto is resolved to the Hight profile so the calculation always has a concrete
             // profile.
-            var profile = settings.H264Profile is H264Profile.Auto ? H264Profile.Hight : settings.H264Profile;
+            var profile = settings.H264Profile is H264Profile.Auto ? H264Profile.High : settings.H264Profile;
             // If no level ID matches, as with Auto, Level5_2 is used as the fallback.
             var level = H264Levels.Levels.Where(x => x.ID == (int)settings.H264Level).DefaultIfEmpty(H264Levels.Level5_2).First();
 
