@@ -362,13 +362,13 @@ namespace YukkuriMovieMaker.Plugin.FileSource.FFmpeg
             }
 
             endOfStream = false;
+            // Despite its name this is one tick (100 ns) per unit, matching TimeSpan ticks.
+            var microSecondsRational = new AVRational { num = 1, den = 10000000 };
             try
             {
                 // Seek lands one second before the target, but not before the stream start, so the
                 // decode loop below can move forward to the exact sample.
                 var seekReferenceTime = Math.Max(streamStartTime.Ticks, time.Ticks - TimeSpan.FromSeconds(1).Ticks);
-                // Despite its name this is one tick (100 ns) per unit, matching TimeSpan ticks.
-                var microSecondsRational = new AVRational { num = 1, den = 10000000 };
 
                 if (ShouldSeekByVideoStream(seekReferenceTime))
                 {

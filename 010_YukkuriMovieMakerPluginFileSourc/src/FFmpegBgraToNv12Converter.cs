@@ -43,10 +43,10 @@ namespace YukkuriMovieMaker.Plugin.FileSource.FFmpeg
                 var contentDesc = new VideoProcessorContentDescription
                 {
                     InputFrameFormat = VideoFrameFormat.Progressive,
-                    InputWidth = width,
-                    InputHeight = height,
-                    OutputWidth = width,
-                    OutputHeight = height,
+                    InputWidth = (uint)width,
+                    InputHeight = (uint)height,
+                    OutputWidth = (uint)width,
+                    OutputHeight = (uint)height,
                     Usage = VideoUsage.PlaybackNormal,
                 };
 
@@ -58,8 +58,8 @@ namespace YukkuriMovieMaker.Plugin.FileSource.FFmpeg
 
                 var nv12Desc = new Texture2DDescription
                 {
-                    Width = width,
-                    Height = height,
+                    Width = (uint)width,
+                    Height = (uint)height,
                     MipLevels = 1,
                     ArraySize = 1,
                     Format = Format.NV12,
@@ -79,8 +79,8 @@ namespace YukkuriMovieMaker.Plugin.FileSource.FFmpeg
 
                 var nv12StagingDesc = new Texture2DDescription
                 {
-                    Width = width,
-                    Height = height,
+                    Width = (uint)width,
+                    Height = (uint)height,
                     MipLevels = 1,
                     ArraySize = 1,
                     Format = Format.NV12,

@@ -64,6 +64,13 @@ internal static partial class FFmpegColorConversion
     /// </summary>
     public static int GetSwsSrcRange(AVColorRange range, AVPixelFormat pixelFormat)
         => IsFullRange(range) || IsDeprecatedFullRangePixelFormat(pixelFormat) ? 1 : 0;
+
+    /// <summary>
+    /// The YUVJ formats are the old way of marking full-range (JPEG) YUV.
+    /// </summary>
+    public static bool IsDeprecatedFullRangePixelFormat(AVPixelFormat pixelFormat)
+        => pixelFormat is AVPixelFormat.AV_PIX_FMT_YUVJ420P or AVPixelFormat.AV_PIX_FMT_YUVJ422P
+            or AVPixelFormat.AV_PIX_FMT_YUVJ444P or AVPixelFormat.AV_PIX_FMT_YUVJ440P or AVPixelFormat.AV_PIX_FMT_YUVJ411P;
     /// <summary>
     /// 色不明のだったらSDTVだろという法則
     /// </summary>

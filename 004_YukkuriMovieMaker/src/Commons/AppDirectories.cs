@@ -29,6 +29,8 @@ namespace YukkuriMovieMaker.Commons
 
         public static string ResourceDirectory { get; }
 
+        public static string UserResourceDirectory { get; }
+
         public static string Desktop => Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
         public static string Documents => Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
 
@@ -79,6 +81,7 @@ namespace YukkuriMovieMaker.Commons
             LogDirectory = Path.Combine(UserDirectory, "log");
             SettingDirectory = Path.Combine(UserDirectory, "setting");
             ResourceDirectory = Path.Combine(AppDirectory, "Resources");
+            UserResourceDirectory = Path.Combine(UserDirectory, "resources");
             // Temp lives under local app data even when portable, split per settings folder so
             // separate installs do not share temp files.
             TemporaryDirectory = Path.Combine(

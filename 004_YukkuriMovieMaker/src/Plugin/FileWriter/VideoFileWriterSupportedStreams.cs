@@ -9,4 +9,5 @@ public enum VideoFileWriterSupportedStreams
     None,
     Audio = 0b1,
     Video = 0b10,
+    Both = Audio | Video,
 }
