@@ -198,6 +198,8 @@ public sealed partial class ColorManagement : ID2D1Effect
     public ColorManagementRenderingIntent SourceRenderingIntent { get => GetValue<ColorManagementRenderingIntent>(1); set => SetValue(1, value); }
     public ColorManagementRenderingIntent DestinationRenderingIntent { get => GetValue<ColorManagementRenderingIntent>(3); set => SetValue(3, value); }
     public ColorManagementAlphaMode AlphaMode { get => GetValue<ColorManagementAlphaMode>(4); set => SetValue(4, value); }
+    public ID2D1ColorContext? SourceColorContext { get; set; }
+    public ID2D1ColorContext? DestinationColorContext { get; set; }
     public ColorManagementQuality Quality { get => GetValue<ColorManagementQuality>(5); set => SetValue(5, value); }
 }
 

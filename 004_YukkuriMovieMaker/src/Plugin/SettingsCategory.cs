@@ -15,4 +15,5 @@ public enum SettingsCategory
     None,
     [Display(Name = nameof(Texts.SettingsCategoryVoiceName), Description = nameof(Texts.SettingsCategoryVoiceDesc), ResourceType = typeof(Texts))]
     Voice,
+    VideoWriter,
 }

@@ -11,4 +11,6 @@ public enum VideoFileWriterOutputPath
     Directory,
     /// <summary>ファイルの保存先の選択が必要。</summary>
     File,
+    /// <summary>ファイルの保存先の選択が必要。拡張子はプラグインが決める。</summary>
+    Fixed_File,
 }

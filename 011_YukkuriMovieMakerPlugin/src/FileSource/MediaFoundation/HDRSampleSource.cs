@@ -40,7 +40,7 @@ internal class HDRSampleSource : ISampleSource
 		disposer.Collect(bitmap);
 		hdrToneMapEffect = new HdrToneMap(devices.DeviceContext);
 		disposer.Collect(hdrToneMapEffect);
-		hdrToneMapEffect.DisplayMode = HDRToneMapDisplayMode.Sdr;
+		hdrToneMapEffect.DisplayMode = HdrToneMapDisplayMode.Sdr;
 		hdrToneMapEffect.SetInput(0, bitmap, true);
 		hdrToneMapEffect.InputMaxLuminance = maxLuminance;
 		// The tone map targets an SDR display with a 100-nit peak.
@@ -48,7 +48,7 @@ internal class HDRSampleSource : ISampleSource
 
 		whiteLevelAdjustmentEffect = new WhiteLevelAdjustment(devices.DeviceContext);
 		disposer.Collect(whiteLevelAdjustmentEffect);
-		whiteLevelAdjustmentEffect.InputWhiteLebel = 100;
+		whiteLevelAdjustmentEffect.InputWhiteLevel = 100;
 		// Maps the 100-nit white from the tone map to an output white level of 125.
 		whiteLevelAdjustmentEffect.OutputWhiteLevel = 125;
 		using (var effectOutput = hdrToneMapEffect.Output)

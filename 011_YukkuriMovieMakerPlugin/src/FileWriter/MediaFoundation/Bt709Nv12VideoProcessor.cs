@@ -1,3 +1,4 @@
+using Vortice;
 using Vortice.Direct3D11;
 using Vortice.DXGI;
 using Vortice.Mathematics;
@@ -30,10 +31,10 @@ internal sealed class Bt709Nv12VideoProcessor : IDisposable
         enumerator = this.videoDevice.CreateVideoProcessorEnumerator(new VideoProcessorContentDescription
         {
             InputFrameFormat = VideoFrameFormat.Progressive,
-            InputWidth = width,
-            InputHeight = height,
-            OutputWidth = width,
-            OutputHeight = height,
+            InputWidth = (uint)width,
+            InputHeight = (uint)height,
+            OutputWidth = (uint)width,
+            OutputHeight = (uint)height,
             Usage = VideoUsage.PlaybackNormal,
         });
 

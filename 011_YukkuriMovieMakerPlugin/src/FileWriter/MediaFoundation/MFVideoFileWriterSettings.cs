@@ -1,4 +1,5 @@
 using System.ComponentModel.DataAnnotations;
+using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Resources.Localization;
 
 namespace YukkuriMovieMaker.Plugin.FileWriter.MediaFoundation;
