@@ -91,10 +91,10 @@ public sealed class FFmpegD3D11VideoProcessor : IDisposable
             var contentDesc = new VideoProcessorContentDescription
             {
                 InputFrameFormat = VideoFrameFormat.Progressive,
-                InputWidth = this.inputWidth,
-                InputHeight = this.inputHeight,
-                OutputWidth = outputWidth,
-                OutputHeight = outputHeight,
+                InputWidth = (uint)this.inputWidth,
+                InputHeight = (uint)this.inputHeight,
+                OutputWidth = (uint)outputWidth,
+                OutputHeight = (uint)outputHeight,
                 Usage = VideoUsage.PlaybackNormal
             };
             // The enumerator is created from the content description. Its sizes must match the
@@ -110,8 +110,8 @@ public sealed class FFmpegD3D11VideoProcessor : IDisposable
             // VideoProcessor 出力テクスチャ（B8G8R8A8 RTV + SRV）
             var outputDesc = new Texture2DDescription
             {
-                Width = outputWidth,
-                Height = outputHeight,
+                Width = (uint)outputWidth,
+                Height = (uint)outputHeight,
                 MipLevels = 1,
                 ArraySize = 1,
                 Format = Vortice.DXGI.Format.B8G8R8A8_UNorm,
@@ -123,7 +123,7 @@ public sealed class FFmpegD3D11VideoProcessor : IDisposable
             };
             // The texture needs RenderTarget binding for the processor output view, and
             // ShaderResource binding so the bridge can read it.
-            vpOutputTexture = devices.D3D.Device.CreateTexture2D(outputDesc, null)
+            vpOutputTexture = devices.D3D.Device.CreateTexture2D(outputDesc)
                 ?? throw new InvalidOperationException("CreateTexture2D が null を返しました");
 
             // VideoProcessorOutputView
@@ -223,7 +223,7 @@ public sealed class FFmpegD3D11VideoProcessor : IDisposable
                 Texture2D = new Texture2DVideoProcessorInputView
                 {
                     MipSlice = 0,
-                    ArraySlice = (int)arraySlice
+                    ArraySlice = (uint)arraySlice
                 }
             };
 

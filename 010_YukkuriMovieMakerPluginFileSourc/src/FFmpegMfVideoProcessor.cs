@@ -176,7 +176,7 @@ public sealed class FFmpegMfVideoProcessor : IDisposable
                 // クロップ: width x height にコピー
                 ID3D11DeviceContext ctx = devices.D3D.DeviceContext;
                 var cropBox = new Box(0, 0, 0, width, height, 1);
-                ctx.CopySubresourceRegion(croppedInputTexture, 0, 0, 0, 0, srcTexture, (int)arraySlice, cropBox);
+                ctx.CopySubresourceRegion(croppedInputTexture, 0, 0, 0, 0, srcTexture, (uint)arraySlice, cropBox);
 
                 // DirectX11テクスチャからIMFSampleへ変換
                 using (IMFMediaBuffer mediaBuffer = MediaFactory.MFCreateDXGISurfaceBuffer(typeof(ID3D11Texture2D).GUID, croppedInputTexture, 0, false))
