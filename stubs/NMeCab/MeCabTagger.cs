@@ -1,6 +1,6 @@
 // Stand-in for NMeCab: MeCabTagger, MeCabNode and MeCabNodeStat as the project calls them
 // (MeCabTagger.Create(dicDir), Parse(text) -> MeCabNode[], node Surface/Feature/Stat/Prev/Next).
-// The analysis is done by the system's MeCab through its C API (libmecab.so.2: mecab_new2,
+// The analysis is done by the system's MeCab through its C API (libmecab.so.2: mecab_new,
 // mecab_sparse_tonode, the mecab_node_t fields); the nodes are copied out at once, so they stay
 // valid after the next parse. Written from the project's callers.
 using System.Runtime.InteropServices;
@@ -37,7 +37,7 @@ namespace NMeCab
         /// <summary>Opens the dictionary in <paramref name="dicDir"/> (a compiled MeCab dictionary: sys.dic, matrix.bin, char.bin, unk.dic, dicrc).</summary>
         public static MeCabTagger Create(string? dicDir = null)
         {
-            var args = new StringBuilder("mecab");
+            var args = new List<string> { "mecab" };
             if (!string.IsNullOrEmpty(dicDir))
             {
                 if (!Directory.Exists(dicDir))
@@ -51,12 +51,21 @@ namespace NMeCab
                 // The dictionary's own dicrc carries its settings; an empty rc file keeps MeCab
                 // from requiring /etc/mecabrc.
                 var rc = File.Exists("/etc/mecabrc") ? "/etc/mecabrc" : "/dev/null";
-                args.Append(" -r \"").Append(rc).Append("\" -d \"").Append(dicDir).Append('"');
+                args.AddRange(["-r", rc, "-d", dicDir]);
             }
             IntPtr m;
             try
             {
-                m = Native.mecab_new2(args.ToString());
+                var argv = args.Select(Marshal.StringToCoTaskMemUTF8).ToArray();
+                try
+                {
+                    m = Native.mecab_new(argv.Length, argv);
+                }
+                finally
+                {
+                    foreach (var a in argv)
+                        Marshal.FreeCoTaskMem(a);
+                }
             }
             catch (DllNotFoundException ex)
             {
@@ -119,7 +128,7 @@ namespace NMeCab
             const string Lib = "libmecab.so.2";
 
             [DllImport(Lib, CallingConvention = CallingConvention.Cdecl)]
-            public static extern IntPtr mecab_new2([MarshalAs(UnmanagedType.LPUTF8Str)] string arg);
+            public static extern IntPtr mecab_new(int argc, IntPtr[] argv);
 
             [DllImport(Lib, CallingConvention = CallingConvention.Cdecl)]
             public static extern IntPtr mecab_sparse_tonode(IntPtr mecab, IntPtr str);
