@@ -1,6 +1,10 @@
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
 using NMeCab;
 using YukkuriMovieMaker.KanjiToYomi.Core;
+using YukkuriMovieMaker.Voice;
 using Xunit;
 
 namespace YukkuriMovieMaker.Tests;
@@ -35,5 +39,95 @@ public class VoiceTests
         // A word MeCab does not know has no reading field, and the reader falls back to its surface.
         var unknown = tagger.Parse("ｘｙｚｚｙ").First();
         Assert.Equal(unknown.Surface, GetPron(unknown));
+    }
+
+    static readonly Type voicevoxApi = typeof(VOICEVOXAudioQuery).Assembly.GetType("YukkuriMovieMaker.Voice.VOICEVOXAPI", true)!;
+
+    static async Task<T> CallApi<T>(string name, params object[] args) => await (Task<T>)voicevoxApi.GetMethod(name)!.Invoke(null, args)!;
+    static async Task CallApi(string name, params object[] args) => await (Task)voicevoxApi.GetMethod(name)!.Invoke(null, args)!;
+
+    /// <summary>
+    /// VOICEVOX-style synthesis: the client asks a loopback engine for an audio query, reads it into
+    /// VOICEVOXAudioQuery, changes a parameter and posts it back to /synthesis, which writes the WAV file.
+    /// </summary>
+    [Fact]
+    public async Task VOICEVOXClientGetsAudioQueryAndWritesSynthesizedWav()
+    {
+        var url = $"http://127.0.0.1:{FreePort()}/";
+        using var listener = new HttpListener();
+        listener.Prefixes.Add(url);
+        listener.Start();
+        var wav = MakeWav(24000, 240);
+        string? postedQuery = null, audioQueryUrl = null, synthesisUrl = null;
+        var serving = Task.Run(async () =>
+        {
+            for (var i = 0; i < 2; i++)
+            {
+                var ctx = await listener.GetContextAsync();
+                var path = ctx.Request.Url!.AbsolutePath;
+                byte[] body;
+                if (path == "/audio_query")
+                {
+                    audioQueryUrl = ctx.Request.Url.Query;
+                    body = Encoding.UTF8.GetBytes("""{"accent_phrases":[],"speedScale":1.0,"pitchScale":0.0,"intonationScale":1.0,"volumeScale":1.0,"prePhonemeLength":0.1,"postPhonemeLength":0.1,"outputSamplingRate":24000,"outputStereo":false,"kana":"コンニチワ'"}""");
+                    ctx.Response.ContentType = "application/json";
+                }
+                else
+                {
+                    synthesisUrl = path + ctx.Request.Url.Query;
+                    postedQuery = await new StreamReader(ctx.Request.InputStream).ReadToEndAsync();
+                    body = wav;
+                    ctx.Response.ContentType = "audio/wav";
+                }
+                await ctx.Response.OutputStream.WriteAsync(body);
+                ctx.Response.Close();
+            }
+        });
+
+        var json = await CallApi<string>("AudioQueryJsonAsync", url, "こんにちは", "3");
+        var query = Newtonsoft.Json.JsonConvert.DeserializeObject<VOICEVOXAudioQuery>(json)!;
+        Assert.Equal("コンニチワ'", query.Kana);
+        query.SpeedScale = 1.5;
+        var file = Path.Combine(Path.GetTempPath(), "ymm-voicevox-" + Guid.NewGuid().ToString("N") + ".wav");
+        try
+        {
+            await CallApi("SynthesisAsync", url, "3", query, file);
+            await serving;
+            Assert.Contains("speaker=3", audioQueryUrl);
+            Assert.Contains(WebUtility.UrlEncode("こんにちは"), audioQueryUrl!, StringComparison.OrdinalIgnoreCase);
+            Assert.Equal("/synthesis?speaker=3", synthesisUrl);
+            Assert.Contains("\"speedScale\":1.5", postedQuery);
+            Assert.Equal(wav, File.ReadAllBytes(file));
+        }
+        finally
+        {
+            File.Delete(file);
+        }
+        // The local engine is started only for a loopback URL whose port nobody listens on.
+        var needLaunch = voicevoxApi.GetMethod("NeedLaunchLocalServer")!;
+        Assert.False((bool)needLaunch.Invoke(null, [url])!);
+        Assert.True((bool)needLaunch.Invoke(null, [$"http://127.0.0.1:{FreePort()}/"])!);
+        Assert.False((bool)needLaunch.Invoke(null, ["http://example.invalid:50021/"])!);
+    }
+
+    static int FreePort()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        return port;
+    }
+
+    static byte[] MakeWav(int rate, int samples)
+    {
+        using var ms = new MemoryStream();
+        using var w = new BinaryWriter(ms);
+        w.Write("RIFF"u8); w.Write(36 + samples * 2); w.Write("WAVE"u8);
+        w.Write("fmt "u8); w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(rate); w.Write(rate * 2); w.Write((short)2); w.Write((short)16);
+        w.Write("data"u8); w.Write(samples * 2);
+        for (var i = 0; i < samples; i++) w.Write((short)(Math.Sin(i * 0.1) * 8000));
+        w.Flush();
+        return ms.ToArray();
     }
 }
