@@ -1,0 +1,58 @@
+// Stand-in for Microsoft.CognitiveServices.Speech: SpeechConfig, SpeechSynthesizer and its result as the
+// Azure TTS speaker uses them. The cloud service is not available here: SpeakTextAsync throws
+// NotSupportedException. Written from the project's callers.
+namespace Microsoft.CognitiveServices.Speech
+{
+    public enum SpeechSynthesisOutputFormat
+    {
+        Riff16Khz16BitMonoPcm = 2,
+        Audio16Khz128KBitRateMonoMp3 = 4,
+        Riff24Khz16BitMonoPcm = 8,
+        Audio48Khz192KBitRateMonoMp3 = 22,
+        Riff48Khz16BitMonoPcm = 21,
+    }
+
+    public enum ResultReason
+    {
+        Canceled = 1,
+        SynthesizingAudioCompleted = 10,
+    }
+
+    public class SpeechConfig
+    {
+        public string SubscriptionKey { get; }
+        public string Region { get; }
+        public string SpeechSynthesisVoiceName { get; set; } = "";
+        public SpeechSynthesisOutputFormat OutputFormat { get; private set; }
+
+        SpeechConfig(string subscriptionKey, string region)
+        {
+            SubscriptionKey = subscriptionKey;
+            Region = region;
+        }
+
+        public static SpeechConfig FromSubscription(string subscriptionKey, string region) => new(subscriptionKey, region);
+
+        public void SetSpeechSynthesisOutputFormat(SpeechSynthesisOutputFormat format) => OutputFormat = format;
+    }
+
+    public class SpeechSynthesisResult
+    {
+        public ResultReason Reason { get; init; }
+        public byte[] AudioData { get; init; } = [];
+    }
+
+    public sealed class SpeechSynthesizer : IDisposable
+    {
+        public SpeechSynthesizer(SpeechConfig speechConfig)
+        {
+        }
+
+        public Task<SpeechSynthesisResult> SpeakTextAsync(string text) =>
+            throw new NotSupportedException("Microsoft Azure Text-to-Speech is not available in this build.");
+
+        public void Dispose()
+        {
+        }
+    }
+}
