@@ -130,4 +130,46 @@ public class VoiceTests
         w.Flush();
         return ms.ToArray();
     }
+
+    /// <summary>
+    /// The command-line engine: the start info built from a registered command's template runs the
+    /// program, which writes the text to the voice file; quotes and spaces in the text survive the
+    /// escaping, and templates the escaping cannot keep apart are refused.
+    /// </summary>
+    [Fact]
+    public async Task CommandLineEngineRunsProgramThatWritesTheFile()
+    {
+        var factory = typeof(VOICEVOXAudioQuery).Assembly.GetType("YukkuriMovieMaker.Voice.CommandLineVoiceProcessStartInfoFactory", true)!;
+        var create = factory.GetMethod("Create")!;
+        var command = new CommandLineVoiceCommand
+        {
+            Path = "/bin/sh",
+            Args = "-c \"printf %s \\\"$1\\\" > \\\"$2\\\"\" sh $text $file",
+        };
+        var text = "He said \"hi\" to C:\\dir\\";
+        var file = Path.Combine(Path.GetTempPath(), "ymm-cmdline-" + Guid.NewGuid().ToString("N") + ".txt");
+        try
+        {
+            var psi = (System.Diagnostics.ProcessStartInfo)create.Invoke(null, [command, text, file, ""])!;
+            using (var process = System.Diagnostics.Process.Start(psi)!)
+                await process.WaitForExitAsync();
+            Assert.Equal(text, File.ReadAllText(file));
+        }
+        finally
+        {
+            File.Delete(file);
+        }
+
+        // Two placeholders side by side, or a quote touching an unquoted one, cannot be split back apart.
+        var replace = factory.GetMethod("ReplacePlaceholders")!;
+        foreach (var bad in new[] { "$text$file", "\"x\"$text", "$text\"" })
+        {
+            var ex = Assert.Throws<TargetInvocationException>(() => replace.Invoke(null, [bad, "a", "b", "", false]));
+            Assert.IsType<InvalidOperationException>(ex.InnerException);
+        }
+        Assert.Equal("\"a b\" \"c\\\\\"", replace.Invoke(null, ["$text $file", "a b", "c\\", "", false]));
+        // Without a program path nothing is started.
+        var none = Assert.Throws<TargetInvocationException>(() => create.Invoke(null, [new CommandLineVoiceCommand { Path = " " }, "t", file, ""]));
+        Assert.IsType<InvalidOperationException>(none.InnerException);
+    }
 }
