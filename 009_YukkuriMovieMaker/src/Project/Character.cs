@@ -24,6 +24,7 @@ using YukkuriMovieMaker.Plugin.Voice;
 using YukkuriMovieMaker.Project.Items;
 using YukkuriMovieMaker.Resources.Localization;
 using YukkuriMovieMaker.UndoRedo;
+using Style = YukkuriMovieMaker.Project.Items.Style;
 
 namespace YukkuriMovieMaker.Project
 {

@@ -21,7 +21,7 @@ namespace YukkuriMovieMaker.Project
         {
             // Setting Items also raises change notifications for the four per-layer views, since
             // they read straight from this list.
-            get => items; set => Set(ref items, value, OnValueChanged: [nameof(IsVisibles), nameof(Labels), nameof(Colors), nameof(Volumes)]);
+            get => items; set => Set(ref items, value, etcChangedPropertyNames: [nameof(IsVisibles), nameof(Labels), nameof(Colors), nameof(Volumes)]);
         }
 
         [JsonIgnore]

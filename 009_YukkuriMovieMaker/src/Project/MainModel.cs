@@ -15,6 +15,7 @@ using YukkuriMovieMaker.Resources.Localization;
 using YukkuriMovieMaker.Settings;
 using YukkuriMovieMaker.UndoRedo;
 using YukkuriMovieMaker.Views.Dock;
+using TextDecoration = YukkuriMovieMaker.Commons.TextDecoration;
 
 namespace YukkuriMovieMaker.Project
 {

@@ -14,6 +14,7 @@ using YukkuriMovieMaker.Project;
 using YukkuriMovieMaker.Settings;
 using YukkuriMovieMaker.ViewModels.CommandParameter;
 using YukkuriMovieMaker.Views.Behaviors.FocusBehavior;
+using TextDecoration = YukkuriMovieMaker.Commons.TextDecoration;
 
 namespace YukkuriMovieMaker.ViewModels
 {

@@ -20,6 +20,7 @@ using YukkuriMovieMaker.ViewModels.CommandParameter;
 using YukkuriMovieMaker.Views.Behaviors;
 using YukkuriMovieMaker.UndoRedo;
 using System.Collections.Generic;
+using TextDecoration = YukkuriMovieMaker.Commons.TextDecoration;
 
 namespace YukkuriMovieMaker.ViewModels
 {

@@ -54,7 +54,7 @@ namespace YukkuriMovieMaker.Project.Items
         /// source.
         /// </summary>
         IItem GetClone();
-        (IItem, IItem) Split(int frame);
+        (IItem item1, IItem item2) Split(int frame);
         /// <summary>
         /// Recomputes the frame-based values for a new frame rate.
         /// </summary>

@@ -45,7 +45,7 @@ namespace YukkuriMovieMaker.Project.Items
                 // Width/height sizing exports width, height, stroke and round as the four tracks,
                 // while object-scale sizing exports round, size, stroke and aspect ratio. The
                 // script name and the color line differ between the two.
-                if (SizeMode != ShapeSizeMode.ObjectScale)
+                if (SizeMode != SizeMode.SizeAspect)
                 {
                     return [
                     $"""
@@ -100,7 +100,7 @@ namespace YukkuriMovieMaker.Project.Items
             var fps = desc.VideoInfo.FPS;
             if (Round.AnimationType != 0 || Round.ActiveValues.First().Value != 0)
             {
-                if (SizeMode != ShapeSizeMode.ObjectScale)
+                if (SizeMode != SizeMode.SizeAspect)
                 {
                     return [
                     $"""

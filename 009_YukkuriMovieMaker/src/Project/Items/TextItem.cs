@@ -17,6 +17,7 @@ using YukkuriMovieMaker.Player.Video.Items;
 using YukkuriMovieMaker.Plugin;
 using YukkuriMovieMaker.Resources.Localization;
 using YukkuriMovieMaker.Settings;
+using TextDecoration = YukkuriMovieMaker.Commons.TextDecoration;
 
 namespace YukkuriMovieMaker.Project.Items
 {

@@ -85,7 +85,7 @@ namespace YukkuriMovieMaker.Project.Items
         #endregion
 
         #region Blend
-        public YukkuriMovieMaker.Commons.Blend Blend => Commons.Blend.Normal;
+        public Blend Blend => Blend.Normal;
         #endregion
         #region IsAlwaysOnTop
         public bool IsAlwaysOnTop => false;

@@ -122,7 +122,7 @@ namespace YukkuriMovieMaker.Project.Items
             // differs by mode.
             return SizeMode switch
             {
-                ShapeSizeMode.WH => [
+                SizeMode.WidthHeight => [
                     $"_name=テキスト\r\ntext={ExoHelper.GetExoHexString("楔形")}",
                     $"_name=アニメーション効果\r\n" +
                         $"track0={Dent.ToExoString(keyFrameIndex, "F2", fps)}\r\n" +
@@ -159,7 +159,7 @@ namespace YukkuriMovieMaker.Project.Items
             // makes two blocks in WH mode and three otherwise.
             return SizeMode switch
             {
-                ShapeSizeMode.WH =>
+                SizeMode.WidthHeight =>
                 [
                     $"_name=アニメーション効果\r\n" +
                         $"track0={Dent.ToExoString(keyFrameIndex, "F2", fps)}\r\n" +
