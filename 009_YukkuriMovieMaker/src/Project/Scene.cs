@@ -3,6 +3,7 @@ using YukkuriMovieMaker.Player.Audio;
 using YukkuriMovieMaker.Player.Audio.Effects;
 using YukkuriMovieMaker.Player.Video;
 using YukkuriMovieMaker.Project.Items;
+using FrameTime = YukkuriMovieMaker.Player.Video.FrameTime;
 
 namespace YukkuriMovieMaker.Project
 {

@@ -15,6 +15,7 @@ using YukkuriMovieMaker.Settings;
 using Vortice.Direct2D1;
 using System.Collections.Generic;
 using System.Linq;
+using Size = System.Drawing.Size;
 
 namespace YukkuriMovieMaker.Project.Items
 {

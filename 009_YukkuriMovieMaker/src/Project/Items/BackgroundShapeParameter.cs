@@ -8,6 +8,7 @@ using YukkuriMovieMaker.Plugin.Shape;
 using System.Windows.Media;
 using System.Collections.Generic;
 using System.Drawing;
+using Size = System.Drawing.Size;
 
 namespace YukkuriMovieMaker.Project.Items
 {

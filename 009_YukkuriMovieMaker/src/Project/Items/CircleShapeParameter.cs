@@ -5,6 +5,7 @@ using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Player.Video.Items.ShapeGeometry;
 using Vortice.Direct2D1;
 using System.Drawing;
+using Size = System.Drawing.Size;
 
 namespace YukkuriMovieMaker.Project.Items
 {

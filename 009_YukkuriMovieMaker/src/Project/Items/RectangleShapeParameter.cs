@@ -10,7 +10,6 @@ using YukkuriMovieMaker.Plugin.Shape;
 using YukkuriMovieMaker.Player.Video.Items.ShapeGeometry;
 using YukkuriMovieMaker.Resources.Localization;
 using YukkuriMovieMaker.Shape;
-using YukkuriMovieMaker.Utils;
 
 namespace YukkuriMovieMaker.Project.Items
 {

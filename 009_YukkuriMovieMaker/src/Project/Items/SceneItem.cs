@@ -5,7 +5,6 @@ using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Controls;
 using YukkuriMovieMaker.Exo;
 using YukkuriMovieMaker.ItemEditor.PropertyEditors;
-using YukkuriMovieMaker.Language;
 using YukkuriMovieMaker.Player.Audio.Items;
 using YukkuriMovieMaker.Player.Audio.Effects;
 using YukkuriMovieMaker.Player.Video;

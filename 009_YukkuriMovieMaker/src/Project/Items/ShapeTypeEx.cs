@@ -12,7 +12,6 @@ using YukkuriMovieMaker.Settings;
 using YukkuriMovieMaker.Shape;
 using YukkuriMovieMaker.Tachie.ImportFromPsd;
 using YukkuriMovieMaker.UndoRedo;
-using YukkuriMovieMaker.Utils;
 
 namespace YukkuriMovieMaker.Project.Items
 {

@@ -10,7 +10,6 @@ using YukkuriMovieMaker.Plugin;
 using YukkuriMovieMaker.Plugin.Brush;
 using YukkuriMovieMaker.Plugin.Shape;
 using YukkuriMovieMaker.Resources.Localization;
-using YukkuriMovieMaker.Utils;
 
 namespace YukkuriMovieMaker.Project.Items
 {

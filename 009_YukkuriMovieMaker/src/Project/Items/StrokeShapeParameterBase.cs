@@ -8,7 +8,6 @@ using YukkuriMovieMaker.Player.Video;
 using YukkuriMovieMaker.Plugin.Brush;
 using YukkuriMovieMaker.Plugin.Shape;
 using YukkuriMovieMaker.Resources.Localization;
-using YukkuriMovieMaker.Utils;
 using Brush = YukkuriMovieMaker.Plugin.Brush.Brush;
 
 namespace YukkuriMovieMaker.Project.Items

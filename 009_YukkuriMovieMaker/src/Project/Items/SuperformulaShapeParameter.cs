@@ -4,14 +4,12 @@ using Vortice.Direct2D1;
 using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Controls;
 using YukkuriMovieMaker.Exo;
-using YukkuriMovieMaker.Extensions;
 using YukkuriMovieMaker.ItemEditor;
 using YukkuriMovieMaker.Plugin;
 using YukkuriMovieMaker.Plugin.Brush;
 using YukkuriMovieMaker.Plugin.Shape;
 using YukkuriMovieMaker.Player.Video.Items.ShapeGeometry;
 using YukkuriMovieMaker.Resources.Localization;
-using YukkuriMovieMaker.Utils;
 using static YukkuriMovieMaker.Player.Video.Items.ShapeGeometry.SuperformulaGeometryFactory;
 
 namespace YukkuriMovieMaker.Project.Items

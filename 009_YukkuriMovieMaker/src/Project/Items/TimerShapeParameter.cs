@@ -5,7 +5,6 @@ using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Controls;
 using YukkuriMovieMaker.Exo;
 using YukkuriMovieMaker.Plugin.Shape;
-using YukkuriMovieMaker.Project.Serialize;
 using YukkuriMovieMaker.Resources;
 using YukkuriMovieMaker.Resources.Localization;
 using YukkuriMovieMaker.Settings;

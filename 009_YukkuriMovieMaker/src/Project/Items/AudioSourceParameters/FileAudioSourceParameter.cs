@@ -1,7 +1,6 @@
 using System.ComponentModel.DataAnnotations;
 using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Controls;
-using YukkuriMovieMaker.Project.Capture;
 using YukkuriMovieMaker.Resources.Localization;
 using YukkuriMovieMaker.Settings;
 
