@@ -3,7 +3,6 @@ using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Controls;
 using YukkuriMovieMaker.Exo;
 using YukkuriMovieMaker.Plugin;
-using YukkuriMovieMaker.Plugin.Community;
 using YukkuriMovieMaker.Plugin.Shape;
 using YukkuriMovieMaker.Resources.Localization;
 using YukkuriMovieMaker.Settings;

@@ -2,7 +2,6 @@ using System.ComponentModel.DataAnnotations;
 using System.Diagnostics.CodeAnalysis;
 using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Plugin;
-using YukkuriMovieMaker.Plugin.Community.Item.Group;
 using YukkuriMovieMaker.Resources.Localization;
 using YukkuriMovieMaker.Settings;
 

@@ -3,7 +3,6 @@ using System.Numerics;
 using System.Text.RegularExpressions;
 using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Exo;
-using YukkuriMovieMaker.Exo.Effects;
 using YukkuriMovieMaker.Plugin.Effects;
 using YukkuriMovieMaker.Player.Video;
 

@@ -7,7 +7,6 @@ using YukkuriMovieMaker.Plugin;
 using YukkuriMovieMaker.Plugin.Shape;
 using YukkuriMovieMaker.Player.Video;
 using YukkuriMovieMaker.Player.Video.Items;
-using YukkuriMovieMaker.Project.Items.Interfaces;
 using YukkuriMovieMaker.Resources.Localization;
 using YukkuriMovieMaker.Settings;
 using YukkuriMovieMaker.Shape;

@@ -8,7 +8,7 @@ using YukkuriMovieMaker.Plugin.Shape;
 using YukkuriMovieMaker.Resources;
 using YukkuriMovieMaker.Resources.Localization;
 using YukkuriMovieMaker.Settings;
-using YukkuriMovieMaker.Views.ItemEditors.ShapeItemEditors;
+using System.Windows.Media;
 
 namespace YukkuriMovieMaker.Project.Items
 {
