@@ -10,7 +10,6 @@ using YukkuriMovieMaker.Plugin.Shape;
 using YukkuriMovieMaker.Plugin.Voice;
 using YukkuriMovieMaker.Project;
 using YukkuriMovieMaker.Project.Items;
-using YukkuriMovieMaker.Resources.Language;
 using YukkuriMovieMaker.UndoRedo;
 using FrameTime = YukkuriMovieMaker.Player.Video.FrameTime;
 

@@ -13,7 +13,7 @@ using YukkuriMovieMaker.Plugin;
 using YukkuriMovieMaker.Project;
 using YukkuriMovieMaker.Settings;
 using YukkuriMovieMaker.ViewModels.CommandParameter;
-using YukkuriMovieMaker.Views.Behaviors.FocusBehavior;
+using static YukkuriMovieMaker.Views.Behaviors.FocusBehavior;
 using TextDecoration = YukkuriMovieMaker.Commons.TextDecoration;
 
 namespace YukkuriMovieMaker.ViewModels

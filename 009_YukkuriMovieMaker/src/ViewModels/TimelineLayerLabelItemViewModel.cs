@@ -10,7 +10,6 @@ using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Controls;
 using YukkuriMovieMaker.Plugin;
 using YukkuriMovieMaker.Project;
-using YukkuriMovieMaker.Resources.Languages;
 using YukkuriMovieMaker.Settings;
 using YukkuriMovieMaker.Views.Behaviors;
 

@@ -1,0 +1,123 @@
+using Microsoft.Xaml.Behaviors;
+using System.Windows;
+using System.Windows.Input;
+
+namespace YukkuriMovieMaker.Views.Behaviors
+{
+    /// <summary>
+    /// Turns a mouse drag on the element into start, delta and complete commands, each given the
+    /// point where the drag began and the offset from it, both in the element's coordinates.
+    /// </summary>
+    public class DragBehavior : Behavior<FrameworkElement>
+    {
+        public class DragCommandParameter(Point dragFrom, Vector delta)
+        {
+            public Point DragFrom { get; } = dragFrom;
+            public Vector Delta { get; } = delta;
+            /// <summary>
+            /// Set by a command that took the mouse event, so that it goes no further.
+            /// </summary>
+            public bool Handled { get; set; }
+        }
+
+        public ICommand? DragStartCommand
+        {
+            get => (ICommand?)GetValue(DragStartCommandProperty);
+            set => SetValue(DragStartCommandProperty, value);
+        }
+        public static readonly DependencyProperty DragStartCommandProperty =
+            DependencyProperty.Register(nameof(DragStartCommand), typeof(ICommand), typeof(DragBehavior), new PropertyMetadata(null));
+
+        public ICommand? DragDeltaCommand
+        {
+            get => (ICommand?)GetValue(DragDeltaCommandProperty);
+            set => SetValue(DragDeltaCommandProperty, value);
+        }
+        public static readonly DependencyProperty DragDeltaCommandProperty =
+            DependencyProperty.Register(nameof(DragDeltaCommand), typeof(ICommand), typeof(DragBehavior), new PropertyMetadata(null));
+
+        public ICommand? DragCompleteCommand
+        {
+            get => (ICommand?)GetValue(DragCompleteCommandProperty);
+            set => SetValue(DragCompleteCommandProperty, value);
+        }
+        public static readonly DependencyProperty DragCompleteCommandProperty =
+            DependencyProperty.Register(nameof(DragCompleteCommand), typeof(ICommand), typeof(DragBehavior), new PropertyMetadata(null));
+
+        public MouseButton MouseButton
+        {
+            get => (MouseButton)GetValue(MouseButtonProperty);
+            set => SetValue(MouseButtonProperty, value);
+        }
+        public static readonly DependencyProperty MouseButtonProperty =
+            DependencyProperty.Register(nameof(MouseButton), typeof(MouseButton), typeof(DragBehavior), new PropertyMetadata(MouseButton.Left));
+
+        private bool isDragging;
+        private Point dragFrom;
+
+        protected override void OnAttached()
+        {
+            base.OnAttached();
+            AssociatedObject.MouseDown += AssociatedObject_MouseDown;
+            AssociatedObject.MouseMove += AssociatedObject_MouseMove;
+            AssociatedObject.MouseUp += AssociatedObject_MouseUp;
+            AssociatedObject.LostMouseCapture += AssociatedObject_LostMouseCapture;
+        }
+
+        protected override void OnDetaching()
+        {
+            AssociatedObject.MouseDown -= AssociatedObject_MouseDown;
+            AssociatedObject.MouseMove -= AssociatedObject_MouseMove;
+            AssociatedObject.MouseUp -= AssociatedObject_MouseUp;
+            AssociatedObject.LostMouseCapture -= AssociatedObject_LostMouseCapture;
+            base.OnDetaching();
+        }
+
+        private void AssociatedObject_MouseDown(object sender, MouseButtonEventArgs e)
+        {
+            if (e.ChangedButton != MouseButton || isDragging)
+                return;
+            dragFrom = e.GetPosition(AssociatedObject);
+            isDragging = true;
+            AssociatedObject.CaptureMouse();
+            e.Handled = Execute(DragStartCommand, default);
+        }
+
+        private void AssociatedObject_MouseMove(object sender, MouseEventArgs e)
+        {
+            if (!isDragging)
+                return;
+            e.Handled = Execute(DragDeltaCommand, e.GetPosition(AssociatedObject) - dragFrom);
+        }
+
+        private void AssociatedObject_MouseUp(object sender, MouseButtonEventArgs e)
+        {
+            if (e.ChangedButton != MouseButton || !isDragging)
+                return;
+            e.Handled = Complete(e.GetPosition(AssociatedObject) - dragFrom);
+        }
+
+        private void AssociatedObject_LostMouseCapture(object sender, MouseEventArgs e)
+        {
+            if (isDragging)
+                Complete(e.GetPosition(AssociatedObject) - dragFrom);
+        }
+
+        private bool Complete(Vector delta)
+        {
+            isDragging = false;
+            var handled = Execute(DragCompleteCommand, delta);
+            if (AssociatedObject.IsMouseCaptured)
+                AssociatedObject.ReleaseMouseCapture();
+            return handled;
+        }
+
+        private bool Execute(ICommand? command, Vector delta)
+        {
+            var parameter = new DragCommandParameter(dragFrom, delta);
+            if (command?.CanExecute(parameter) is true)
+                command.Execute(parameter);
+            return parameter.Handled;
+        }
+    }
+}
