@@ -5,11 +5,10 @@ using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Controls;
 using YukkuriMovieMaker.Exo;
 using YukkuriMovieMaker.Plugin.Shape;
-using YukkuriMovieMaker.Project.Serialize;
 using YukkuriMovieMaker.Resources;
 using YukkuriMovieMaker.Resources.Localization;
 using YukkuriMovieMaker.Settings;
-using YukkuriMovieMaker.Views.ItemEditors.ShapeItemEditors;
+using System.Windows.Media;
 
 namespace YukkuriMovieMaker.Project.Items
 {
