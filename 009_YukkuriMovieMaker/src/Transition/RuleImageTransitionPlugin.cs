@@ -2,7 +2,6 @@ using System.ComponentModel.DataAnnotations;
 using System.Runtime.CompilerServices;
 using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Controls;
-using YukkuriMovieMaker.Exceptions;
 using YukkuriMovieMaker.Plugin.Transition;
 using YukkuriMovieMaker.Player.Video;
 using YukkuriMovieMaker.ResourceLoader;

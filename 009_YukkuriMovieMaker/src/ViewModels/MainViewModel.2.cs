@@ -6,7 +6,6 @@ using Reactive.Bindings;
 using Reactive.Bindings.Extensions;
 using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Controls;
-using YukkuriMovieMaker.Exceptions;
 using YukkuriMovieMaker.Exo;
 using YukkuriMovieMaker.Player.Audio;
 using YukkuriMovieMaker.Plugin;

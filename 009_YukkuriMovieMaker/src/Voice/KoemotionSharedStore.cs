@@ -7,7 +7,6 @@ using System.Text.Json;
 using System.Threading;
 using System.Windows;
 using YukkuriMovieMaker.Commons;
-using YukkuriMovieMaker.Exceptions;
 using YukkuriMovieMaker.Plugin;
 using YukkuriMovieMaker.Plugin.Voice;
 using YukkuriMovieMaker.UndoRedo;

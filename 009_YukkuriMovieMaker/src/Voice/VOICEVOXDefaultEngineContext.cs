@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using YukkuriMovieMaker.Exceptions;
 using YukkuriMovieMaker.Json;
 using YukkuriMovieMaker.Plugin.Voice;
 using YukkuriMovieMaker.Resources.Localization;
