@@ -30,7 +30,7 @@ namespace YukkuriMovieMaker.Player.Video
         private readonly DisposeCollector frameBuffers = new();
         private ID2D1CommandList commandList;
         private readonly ID2D1SolidColorBrush transparentBrush;
-        public TimelineSource(IGraphicsDevicesAndContext devices, Scene scene, IItemPicker itemPicker)
+        public TimelineSource(IGraphicsDevicesAndContext devices, Scene scene, IItemPicker? itemPicker = null)
         {
             this.devices = devices;
             this.scene = scene;

@@ -5,6 +5,7 @@ using Vortice.Mathematics;
 using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Project.Items;
 using YukkuriMovieMaker.Resources.Localization;
+using Style = YukkuriMovieMaker.Project.Items.Style;
 
 namespace YukkuriMovieMaker.Player.Video.Items
 {

@@ -5,6 +5,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Plugin;
+using TextDecoration = YukkuriMovieMaker.Commons.TextDecoration;
 
 namespace YukkuriMovieMaker.Player.Video.Items
 {

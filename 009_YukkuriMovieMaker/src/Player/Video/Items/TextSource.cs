@@ -10,6 +10,7 @@ using YukkuriMovieMaker.Plugin;
 using Color = System.Windows.Media.Color;
 using Font = YukkuriMovieMaker.Settings.Font;
 using Style = YukkuriMovieMaker.Project.Items.Style;
+using TextDecoration = YukkuriMovieMaker.Commons.TextDecoration;
 
 namespace YukkuriMovieMaker.Player.Video.Items
 {

@@ -1,4 +1,5 @@
 using System.Drawing;
+using Size = System.Drawing.Size;
 using System.Numerics;
 using Vortice.Direct2D1;
 using YukkuriMovieMaker.Commons;

@@ -6,8 +6,8 @@ using Vortice.Mathematics;
 using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Project.Items;
 using YukkuriMovieMaker.Resources.Localization;
-using YukkuriMovieMaker.Utils;
 using Color = Vortice.Mathematics.Color;
+using Style = YukkuriMovieMaker.Project.Items.Style;
 
 namespace YukkuriMovieMaker.Player.Video.Items.Text
 {
