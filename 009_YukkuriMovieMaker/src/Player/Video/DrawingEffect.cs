@@ -13,8 +13,8 @@ namespace YukkuriMovieMaker.Player.Video.Effects
     public class DrawingEffect(IGraphicsDevicesAndContext devices) : VideoEffectProcessorBase(devices)
     {
         /// <summary>
-        /// Distance of the eye from the screen plane; the camera effects place their pivots at the
-        /// same depth.
+        /// Distance of the eye from the screen plane. The eye sits at z = -PerspectiveDepth (as the
+        /// camera effects place it), so a larger z is farther away and drawn smaller.
         /// </summary>
         public const float PerspectiveDepth = 1000f;
 
@@ -45,7 +45,7 @@ namespace YukkuriMovieMaker.Player.Video.Effects
                 * Matrix4x4.CreateRotationZ(desc.Rotation.Z * MathF.PI / 180)
                 * Matrix4x4.CreateTranslation(desc.Draw);
             var perspective = Matrix4x4.Identity;
-            perspective.M34 = -1f / PerspectiveDepth;
+            perspective.M34 = 1f / PerspectiveDepth;
             return world * desc.Camera * perspective;
         }
 

@@ -1,0 +1,44 @@
+using System.Collections.Immutable;
+using System.Numerics;
+using Vortice.Direct2D1;
+using YukkuriMovieMaker.Player.Video;
+using YukkuriMovieMaker.Player.Video.Effects;
+using Xunit;
+
+namespace YukkuriMovieMaker.Tests;
+
+public class VideoTests
+{
+    static DrawDescription Desc(Vector3 draw, Vector2 center, float zoom, float rotationZ, bool invert) =>
+        new(draw, center, new Vector2(zoom, zoom), new Vector3(0, 0, rotationZ), Matrix4x4.Identity,
+            InterpolationMode.Linear, 1d, invert, ImmutableList<VideoEffectController>.Empty);
+
+    static Vector2 Project(Matrix4x4 m, Vector3 p)
+    {
+        var v = Vector4.Transform(new Vector4(p, 1), m);
+        return new Vector2(v.X / v.W, v.Y / v.W);
+    }
+
+    [Fact]
+    public void DrawingTransformPlacesCenterAtDrawPointThenZoomsAndRotates()
+    {
+        var m = DrawingEffect.CreateTransform(Desc(new(100, 50, 0), new(10, 0), 2, 90, false));
+        var center = Project(m, new(10, 0, 0));
+        Assert.Equal(100, center.X, 3);
+        Assert.Equal(50, center.Y, 3);
+        // one pixel right of the center: zoomed to 2, turned 90 degrees, so it lands 2 below
+        var right = Project(m, new(11, 0, 0));
+        Assert.Equal(100, right.X, 3);
+        Assert.Equal(52, right.Y, 3);
+    }
+
+    [Fact]
+    public void DrawingTransformFlipsWhenInvertedAndShrinksWithDepth()
+    {
+        var flipped = Project(DrawingEffect.CreateTransform(Desc(default, default, 1, 0, true)), new(5, 0, 0));
+        Assert.Equal(-5, flipped.X, 3);
+        // at z = PerspectiveDepth the picture is twice as far from the eye: half the size
+        var far = Project(DrawingEffect.CreateTransform(Desc(new(0, 0, DrawingEffect.PerspectiveDepth), default, 1, 0, false)), new(10, 0, 0));
+        Assert.Equal(5, far.X, 3);
+    }
+}
