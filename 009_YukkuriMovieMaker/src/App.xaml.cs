@@ -4,7 +4,6 @@ using System.Windows.Threading;
 using SharpGen.Runtime;
 using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Exo;
-using YukkuriMovieMaker.Player.Output;
 using YukkuriMovieMaker.Player.Video;
 using YukkuriMovieMaker.Plugin;
 using YukkuriMovieMaker.Project;

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Threading;
 using YukkuriMovieMaker.Commons;
-using YukkuriMovieMaker.Controls.Dialogs;
 
 namespace YukkuriMovieMaker
 {

@@ -1,7 +1,6 @@
 using System.Collections.Immutable;
 using System.IO;
 using YukkuriMovieMaker.Plugin;
-using YukkuriMovieMaker.Plugin.Settings;
 using YukkuriMovieMaker.Plugin.Voice;
 using YukkuriMovieMaker.Project;
 using YukkuriMovieMaker.Resources.Localization;

@@ -1,6 +1,5 @@
 using YukkuriMovieMaker.Player.Video;
 using YukkuriMovieMaker.Plugin;
-using YukkuriMovieMaker.Plugin.Settings;
 
 namespace YukkuriMovieMaker.Settings
 {

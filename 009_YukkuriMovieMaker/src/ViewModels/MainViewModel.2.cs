@@ -13,9 +13,6 @@ using YukkuriMovieMaker.Project;
 using YukkuriMovieMaker.Project.Items;
 using YukkuriMovieMaker.Resources.Localization;
 using YukkuriMovieMaker.Settings;
-using YukkuriMovieMaker.Services;
-using YukkuriMovieMaker.Utils;
-using YukkuriMovieMaker.View;
 using YukkuriMovieMaker.Views.Dock;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
@@ -24,9 +21,7 @@ using System.Reactive.Linq;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
-using YukkuriMovieMaker.Project.Serialization;
 using KeyEventArgs = System.Windows.Input.KeyEventArgs;
-using YukkuriMovieMaker.Window.Export;
 using Vortice.DXGI;
 
 namespace YukkuriMovieMaker.ViewModels

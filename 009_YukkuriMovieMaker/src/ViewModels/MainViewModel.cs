@@ -16,7 +16,7 @@ namespace YukkuriMovieMaker.ViewModels
         public IReadOnlyReactiveProperty<StatusBarViewModel> StatusBarViewModel { get; }
         public IReactiveProperty<INotifyPropertyChanged?> ModalViewModel { get; }
 
-        public WindowState WindowState { get; }
+        public Settings.WindowState WindowState { get; }
 
         public AddTemplateContextMenuViewModel AddTemplateContextMenuViewModel { get; }
         public AddTemplateContextMenuViewModel AddSceneTimelineTemplateContextMenuViewModel { get; }

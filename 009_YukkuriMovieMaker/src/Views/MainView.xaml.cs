@@ -11,6 +11,17 @@ namespace YukkuriMovieMaker.Views
         public MainView()
         {
             InitializeComponent();
+            DataContextChanged += (_, _) =>
+            {
+                // The modal host: setting ModalViewModel.Value shows its dialog and returns only
+                // when the dialog has closed, as the callers read the result right after.
+                if (DataContext is MainViewModel vm)
+                    vm.ModalViewModel.Subscribe(modal =>
+                    {
+                        if (modal is not null)
+                            new Window { Owner = this, Content = modal, DataContext = modal, SizeToContent = SizeToContent.WidthAndHeight, WindowStartupLocation = WindowStartupLocation.CenterOwner }.ShowDialog();
+                    });
+            };
         }
 
         private void docker_Loaded(object sender, RoutedEventArgs e)
@@ -19,6 +30,7 @@ namespace YukkuriMovieMaker.Views
             var vm = (MainViewModel)DataContext;
             // The dock manager is handed over before the saved layout is restored into it.
             vm.LayoutService.Manager = docker;
+            CommandBindings.AddRange(vm.CommandBindings);
 
             vm.RestoreLayoutCommand.Execute(null);
         }

@@ -1,0 +1,198 @@
+using System.ComponentModel;
+using System.Windows;
+using System.Windows.Input;
+using YukkuriMovieMaker.Commons;
+using YukkuriMovieMaker.Project;
+using YukkuriMovieMaker.Settings;
+
+namespace YukkuriMovieMaker.ViewModels
+{
+    // The members the other three parts call and nobody had written yet.
+    partial class MainViewModel
+    {
+        MessageBoxResult ShowMessageBox(string message, string caption, MessageBoxButton button = MessageBoxButton.OK)
+        {
+            return MessageBoxViewModel.Show(message, caption, button);
+        }
+
+        IEnumerable<string> ShowOpenFileDialog(FileGroup group)
+        {
+            var file = OpenFileDialogViewModel.Show(group.CreateDialogFilter());
+            if (string.IsNullOrEmpty(file))
+                return [];
+            group.AddRecentFile(file);
+            return [file];
+        }
+
+        string? ShowSaveFileDialog(FileGroup group, string fileName, string? filter = null)
+        {
+            var file = SaveFileDialogViewModel.Show(filter ?? group.CreateDialogFilter(), fileName);
+            if (!string.IsNullOrEmpty(file))
+                group.AddRecentFile(file);
+            return file;
+        }
+
+        static string? ShowSelectFolderDialog(DirectoryGroup group)
+        {
+            using var dialog = group.CreateFolderBrowserDialog();
+            if (dialog.ShowDialog() != System.Windows.Forms.DialogResult.OK)
+                return null;
+            group.DialogDirectory = dialog.SelectedPath;
+            return dialog.SelectedPath;
+        }
+
+        /// <summary>
+        /// The plainest set: the file commands of the main menu.
+        /// </summary>
+        IEnumerable<CommandBinding> CreateCommandBindings()
+        {
+            yield return new CommandBinding(ApplicationCommands.New, (_, _) => CreateProject());
+            yield return new CommandBinding(ApplicationCommands.Open, (_, _) => OpenProject());
+            yield return new CommandBinding(ApplicationCommands.Save, (_, _) => SaveProject(model.ProjectFilePath));
+            yield return new CommandBinding(ApplicationCommands.SaveAs, (_, _) => SaveProject());
+            yield return new CommandBinding(ApplicationCommands.Close, (_, _) => Close());
+        }
+
+        void RestoreLayout(string? layoutXml)
+        {
+            var sceneGuids = DocumentViewModels.Select(x => x.SceneId).ToArray();
+            var anchorableIds = AnchorableAreaViewModels.Select(x => x.Id).ToArray();
+            if (!LayoutService.TryLoadLayoutXml(layoutXml ?? string.Empty, sceneGuids, anchorableIds, out var visibilities))
+                LayoutService.TryLoadLayoutXml(Views.Dock.DefaultLayout.Create(), sceneGuids, anchorableIds, out visibilities);
+            foreach (var visibility in visibilities ?? [])
+            {
+                if (AnchorableAreaViewModels.FirstOrDefault(x => x.Id == visibility.ContentId) is IToolAreaViewModel tool)
+                    tool.IsVisible = visibility.IsVisible;
+            }
+            LayoutService.UpdateLayout();
+        }
+
+        static (VideoInfo, TimelineVerticalLine) CreateVideoInfo()
+        {
+            var settings = YMMSettings.Default;
+            return (new VideoInfo
+            {
+                Width = settings.DefaultVideoWidth,
+                Height = settings.DefaultVideoHeight,
+                FPS = settings.DefaultVideoFPS,
+                Hz = settings.DefaultVideoHz,
+            }, settings.DefaultTimelineVerticalLine.GetClone());
+        }
+
+        static void SaveVideoInfoToDefault(VideoInfo videoInfo, TimelineVerticalLine verticalLine)
+        {
+            var settings = YMMSettings.Default;
+            settings.DefaultVideoWidth = videoInfo.Width;
+            settings.DefaultVideoHeight = videoInfo.Height;
+            settings.DefaultVideoFPS = videoInfo.FPS;
+            settings.DefaultVideoHz = videoInfo.Hz;
+            settings.DefaultTimelineVerticalLine = verticalLine.GetClone();
+        }
+
+        ScenePreviewToolAreaViewModel? CreateScenePreviewViewModel(Guid sceneId)
+        {
+            var timeline = model.Scenes.Timelines.FirstOrDefault(x => x.ID == sceneId);
+            if (timeline is null)
+                return null;
+            var area = new ScenePreviewToolAreaViewModel(model.Scenes, timeline, model.UndoRedoManager, AsyncAwaitStatus);
+            AnchorableAreaViewModels.Add(area);
+            return area;
+        }
+
+        void ShowItemEditorIfItemSelected()
+        {
+            if (model.Timeline?.SelectedItems.Any() is true)
+                LayoutService.Show(itemEditorAreaViewModel.Id);
+        }
+
+        async void DeleteSceneAsync(Guid sceneId)
+        {
+            var timeline = model.Scenes.Timelines.FirstOrDefault(x => x.ID == sceneId);
+            if (timeline is null)
+                return;
+            await PausePreviewAsync();
+            model.DeleteScene(timeline);
+        }
+
+        /// <summary>
+        /// The preview pane of the current scene, when one is open.
+        /// </summary>
+        PreviewViewModel? GetPreviewViewModelOfScene()
+        {
+            return AnchorableAreaViewModels.OfType<ScenePreviewToolAreaViewModel>()
+                .Where(x => x.SceneId == model.Timeline.ID && x.IsSelected)
+                .Select(x => x.ViewModel)
+                .OfType<PreviewViewModel>()
+                .FirstOrDefault();
+        }
+
+        StatusBarViewModel? CreateStatusBarViewModel(Timeline? timeline) => timeline is null ? null : BuildStatusBarViewModel(timeline);
+
+        IEnumerable<PreviewViewModel> AllPreviewViewModels() =>
+            AnchorableAreaViewModels.Select(x => x.ViewModel).OfType<PreviewViewModel>();
+
+        void UpdateAudioLevelMeterBindings()
+        {
+            foreach (var document in DocumentViewModels)
+            {
+                if (document.ViewModel is TimelineViewModel timeline)
+                    UpdateAudioLevelMeterBinding(timeline);
+            }
+        }
+
+        /// <summary>
+        /// Plainest form: the level meter follows whichever view plays; nothing is rebound here.
+        /// </summary>
+        static void UpdateAudioLevelMeterBinding(TimelineViewModel timeline)
+        {
+        }
+
+        async Task PausePreviewAsync()
+        {
+            foreach (var preview in AllPreviewViewModels())
+            {
+                if (preview.IsPlaying)
+                    await preview.TogglePlayAsync();
+            }
+        }
+
+        async Task StopPreviewPlayerThreadAsync()
+        {
+            foreach (var preview in AllPreviewViewModels())
+                await preview.StopPlayerThreadAsync();
+        }
+
+        async Task RestartPreviewPlayerThreadAsync()
+        {
+            foreach (var preview in AllPreviewViewModels())
+                await preview.RestartPlayerThreadAsync();
+        }
+
+        void MainViewModel_PropertyChanged(object? sender, PropertyChangedEventArgs e)
+        {
+        }
+
+        void Model_PropertyChanged(object? sender, PropertyChangedEventArgs e)
+        {
+            OnPropertyChanged(nameof(IsSaved));
+            OnPropertyChanged(nameof(ActiveTimelineViewModel));
+        }
+
+        void Scenes_PropertyChanged(object? sender, PropertyChangedEventArgs e)
+        {
+            OnPropertyChanged(nameof(HasAnySceneOrSceneItems));
+        }
+
+        void Timeline_PropertyChanged(object? sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == nameof(Timeline.SelectedItems))
+                ShowItemEditorIfItemSelected();
+        }
+
+        void UndoRedoManager_HistoryChanged(object? sender, EventArgs e)
+        {
+            OnPropertyChanged(nameof(IsEmptyProject));
+            OnPropertyChanged(nameof(HasAnySceneOrSceneItems));
+        }
+    }
+}
