@@ -90,6 +90,15 @@ namespace YukkuriMovieMaker.Commons
             IsQuadratic = other.isQuadratic;
         }
 
+        /// <summary>
+        /// Turns the curve half a turn about the square's centre, so f(t) becomes 1 - f(1 - t):
+        /// the points run backwards and each point's two control points swap sides.
+        /// </summary>
+        public void Reverse()
+        {
+            Points = [.. Points.Reverse().Select(x => new BezierAnimationPoint(Vector2.One - x.Point, -x.ControlPoint2, -x.ControlPoint1))];
+        }
+
         public double GetAnimation(double rate)
         {
             if (IsQuadratic)

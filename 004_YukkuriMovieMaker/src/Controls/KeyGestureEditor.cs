@@ -78,6 +78,16 @@ namespace YukkuriMovieMaker.Controls
             keyComboBox.SelectionChanged -= ComboBox_SelectionChanged;
         }
 
+        void AddEvent()
+        {
+            if (modifiersComboBox == null || keyComboBox == null)
+            {
+                return;
+            }
+            modifiersComboBox.SelectionChanged += ComboBox_SelectionChanged;
+            keyComboBox.SelectionChanged += ComboBox_SelectionChanged;
+        }
+
         private void ComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             // Both boxes must hold a selection; a half-chosen gesture is not written.

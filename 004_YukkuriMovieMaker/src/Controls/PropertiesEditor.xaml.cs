@@ -3,6 +3,7 @@ using System.Collections.ObjectModel;
 using System.Reflection;
 using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.ItemEditor;
+using YukkuriMovieMaker.Settings;
 using Style = System.Windows.Style;
 
 namespace YukkuriMovieMaker.Controls
@@ -395,7 +396,7 @@ namespace YukkuriMovieMaker.Controls
                     // group.Name then no longer equals the empty key used in groupIndexByControl
                     // below, so such items are always removed and reinserted.
                     Groups[i].Name = string.IsNullOrEmpty(newGroups[i].Key)
-                        ? Resources.Localization.Texts.EditorOtherGroupName 
+                        ? YukkuriMovieMaker.Resources.Localization.Texts.EditorOtherGroupName 
                         : newGroups[i].Key;
                     // Setting the key also clears any temporary expansion when the key actually
                     // changes.

@@ -133,6 +133,14 @@ namespace YukkuriMovieMaker.Settings
         EditorLabelPosition editorLabelPosition = EditorLabelPosition.Center;
         public EditorLabelPosition EditorLabelPosition { get => editorLabelPosition; set => Set(ref editorLabelPosition, value); }
 
+        /// <summary>
+        /// Keys of the property-editor groups the user collapsed; a group not listed is open.
+        /// </summary>
+        ImmutableHashSet<string> collapsedEditorGroups = [];
+        public ImmutableHashSet<string> CollapsedEditorGroups { get => collapsedEditorGroups; set => Set(ref collapsedEditorGroups, value); }
+        public bool IsEditorGroupExpanded(string groupKey) => !CollapsedEditorGroups.Contains(groupKey);
+        public void SetEditorGroupExpanded(string groupKey, bool isExpanded) => CollapsedEditorGroups = isExpanded ? CollapsedEditorGroups.Remove(groupKey) : CollapsedEditorGroups.Add(groupKey);
+
         ResamplerMode voiceUpsamplingMode;
         public ResamplerMode VoiceUpsamplingMode { get => voiceUpsamplingMode; set => Set(ref voiceUpsamplingMode, value); }
         /// <summary>
