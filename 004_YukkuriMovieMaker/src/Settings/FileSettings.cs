@@ -4,21 +4,17 @@ using YukkuriMovieMaker.Resources.Localization;
 namespace YukkuriMovieMaker.Settings
 {
     /// <summary>
-    /// The file extensions and their types, and the file groups (dialog filters, recent files)
-    /// built on them. Written from its callers: they read Groups and FileExtensions.
+    /// Which extension is which file type, and the file groups (recent files, dialog filters)
+    /// built on that list.
     /// </summary>
     public class FileSettings : SettingsBase<FileSettings>
     {
         public override SettingsCategory Category => SettingsCategory.None;
         public override string Name => Texts.FileSettingsName;
         public override bool HasSettingView => false;
-        public override object SettingView => throw new NotSupportedException();
+        public override object SettingView => throw new NotImplementedException();
 
-        /// <summary>
-        /// Filled in place when loaded, so the groups keep looking at the same collection.
-        /// </summary>
         public FileExtensions FileExtensions { get; } = [];
-
         public FileGroups Groups { get; }
 
         public FileSettings()
