@@ -1,3 +1,4 @@
+using YukkuriMovieMaker.Commons;
 using Vortice.Direct2D1;
 using Vortice.Direct2D1.Effects;
 using YukkuriMovieMaker.Player.Video.Effects.CustomEffects;

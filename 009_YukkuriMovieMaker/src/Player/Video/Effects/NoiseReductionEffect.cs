@@ -1,3 +1,4 @@
+using YukkuriMovieMaker.Commons;
 using Vortice.Direct2D1;
 using YukkuriMovieMaker.Player.Video.Effects.CustomEffects;
 using YukkuriMovieMaker.Project.Effects;

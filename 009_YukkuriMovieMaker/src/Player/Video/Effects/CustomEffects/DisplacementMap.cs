@@ -1,3 +1,4 @@
+using Vortice;
 using System.Numerics;
 using System.Windows;
 using Vortice.Direct2D1;

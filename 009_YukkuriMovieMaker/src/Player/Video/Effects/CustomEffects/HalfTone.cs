@@ -1,3 +1,4 @@
+using Vortice;
 using System.Numerics;
 using Vortice.Direct2D1;
 using YukkuriMovieMaker.Commons;
