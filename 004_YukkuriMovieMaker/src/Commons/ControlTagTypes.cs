@@ -29,30 +29,28 @@ public record TimingTag(int Position, TimingTagType Type, double Value, Arithmet
 public record TextDecoration(
     int Start,
     int Length,
-    bool IsBold,
-    bool IsItalic,
-    double Scale,
-    string? Font,
-    Color? Foreground,
-    bool HideText,
-    double OffsetX,
-    double OffsetY,
-    bool IsAbsoluteX,
-    bool IsAbsoluteY,
-    Color? DecorationColor,
-    double RotationZ,
-    bool IsStrikethrough,
-    bool IsUnderline,
-    int RotationGroupId,
-    int PositionGroupId,
-    double? CharacterSpacing,
-    int? StyleType)
+    bool IsBold = false,
+    bool IsItalic = false,
+    double Scale = 1.0,
+    string? Font = null,
+    Color? Foreground = null,
+    bool IsLineBreak = false,
+    double OffsetX = 0,
+    double OffsetY = 0,
+    bool IsAbsoluteX = false,
+    bool IsAbsoluteY = false,
+    Color? DecorationColor = null,
+    double RotationZ = 0,
+    bool IsStrikethrough = false,
+    bool IsUnderline = false,
+    int RotationGroupId = 0,
+    int PositionGroupId = 0,
+    double? CharacterSpacing = null,
+    int? StyleType = null)
 {
-    public bool IsLineBreak { get; init; }
-
     /// <summary>Whether this run changes anything from plain text.</summary>
     public bool HasDecoration =>
-        IsBold || IsItalic || Scale != 1.0 || Font is not null || Foreground is not null || HideText
+        IsBold || IsItalic || Scale != 1.0 || Font is not null || Foreground is not null
         || OffsetX != 0 || OffsetY != 0 || IsAbsoluteX || IsAbsoluteY || DecorationColor is not null || RotationZ != 0
         || IsStrikethrough || IsUnderline || CharacterSpacing is not null || StyleType is not null;
 }

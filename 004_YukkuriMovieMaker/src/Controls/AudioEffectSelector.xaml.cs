@@ -368,7 +368,7 @@ namespace YukkuriMovieMaker.Controls
                     var templateFactories = EffectFactories.AudioEffectTemplateFactories.ToList();
 
                     var vm = new EffectTemplateEditorViewModel(Texts.EffectTemplateEditorPlaceHolder, Texts.EffectTypeListCategoryColumnHeader,
-                                                               templateFactories.Select(x => (x.Name, x.InheritableCategoryText)),
+                                                               templateFactories.Select(x => (x.Name, x.CategoryText)),
                                                                EffectFactories.AudioEffectFactories
                                                                    .Where(x => !x.IsObsolete)
                                                                    .SelectMany(x => x.Categories)

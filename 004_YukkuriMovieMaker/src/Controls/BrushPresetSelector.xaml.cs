@@ -99,11 +99,11 @@ namespace YukkuriMovieMaker.Controls
 
         private void Brush_PropertyChanged(object? sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == nameof(Brush.Type) || e.PropertyName == nameof(Brush.Parameter))
+            if (e.PropertyName == nameof(Plugin.Brush.Brush.Type) || e.PropertyName == nameof(Plugin.Brush.Brush.Parameter))
             {
                 // A replaced Parameter object needs its own subscription, or edits made inside it
                 // would no longer refresh the matched preset.
-                if (e.PropertyName == nameof(Brush.Parameter) && sender is Brush brush && brush.Parameter is INotifyPropertyChanged param)
+                if (e.PropertyName == nameof(Plugin.Brush.Brush.Parameter) && sender is Plugin.Brush.Brush brush && brush.Parameter is INotifyPropertyChanged param)
                 {
                     param.PropertyChanged += BrushParameter_PropertyChanged;
                 }

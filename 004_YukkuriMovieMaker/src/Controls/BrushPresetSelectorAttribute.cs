@@ -15,7 +15,7 @@ namespace YukkuriMovieMaker.Controls
         {
             // Only owners that are Brush are used; with none, the control keeps whatever brushes
             // it had before.
-            var brushes = itemProperties.Select(p => p.PropertyOwner).OfType<Brush>().ToArray();
+            var brushes = itemProperties.Select(p => p.PropertyOwner).OfType<Plugin.Brush.Brush>().ToArray();
             if (brushes.Length != 0)
             {
                 ((BrushPresetSelector)control).SetBrushes(brushes);

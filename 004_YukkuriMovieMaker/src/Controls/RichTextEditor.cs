@@ -332,7 +332,7 @@ namespace YukkuriMovieMaker.Controls
             }
             if (appliedIsTextWrapping != SettingsBase<ControlSettings>.Default.TextEditor.IsTextWrapping)
             {
-                TextEditor_PropertyChanged(SettingsBase<ControlSettings>.Default.TextEditor, new(nameof(Settings.IsTextWrapping)));
+                TextEditor_PropertyChanged(SettingsBase<ControlSettings>.Default.TextEditor, new(nameof(TextEditorSettings.IsTextWrapping)));
             }
 
         }
@@ -795,7 +795,7 @@ namespace YukkuriMovieMaker.Controls
 
         private void TextEditor_PropertyChanged(object? sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
-            if (e.PropertyName is nameof(Settings.IsTextWrapping))
+            if (e.PropertyName is nameof(TextEditorSettings.IsTextWrapping))
             {
                 if (richTextBox is null)
                 {
@@ -1901,7 +1901,7 @@ namespace YukkuriMovieMaker.Controls
                 else
                 {
                     var br = "\r\n";
-                    var c = new TextDecoration(newText.Length, br.Length, isLineBreak: true);
+                    var c = new TextDecoration(newText.Length, br.Length, IsLineBreak: true);
                     newText += br;
                     decorations.Add(c);
                 }
@@ -2285,7 +2285,7 @@ namespace YukkuriMovieMaker.Controls
                         // A break always closes the current segment, even an empty one, so a
                         // zero-length entry can come before a break.
                         list.Add(CreateTextDecoration());
-                        list.Add(new TextDecoration(currentDecorationPosition + currentDecoration.Length, rune.Length, isLineBreak: true));
+                        list.Add(new TextDecoration(currentDecorationPosition + currentDecoration.Length, rune.Length, IsLineBreak: true));
                         currentDecorationPosition = currentDecorationPosition + currentDecoration.Length + rune.Length;
                         currentDecoration = "";
                         continue;

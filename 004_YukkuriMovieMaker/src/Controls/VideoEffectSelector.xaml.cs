@@ -350,7 +350,7 @@ namespace YukkuriMovieMaker.Controls
                 }
 
                 var templateFactories = EffectFactories.VideoEffectTemplateFactories.ToList();
-                var viewModel = new EffectTemplateEditorViewModel(Texts.EffectTemplateEditorPlaceHolder, Texts.EffectTypeListCategoryColumnHeader, templateFactories.Select(x => (x.Name, x.InheritableCategoryText)), EffectFactories.VideoEffectFactories.Where(x => !x.IsObsolete).SelectMany(x => x.Categories).Concat(templateFactories.SelectMany(x => x.Categories)).Where(x => x != Texts.PluginEffectCategoryName).Distinct().OrderBy(x => x, new CompareText()));
+                var viewModel = new EffectTemplateEditorViewModel(Texts.EffectTemplateEditorPlaceHolder, Texts.EffectTypeListCategoryColumnHeader, templateFactories.Select(x => (x.Name, x.CategoryText)), EffectFactories.VideoEffectFactories.Where(x => !x.IsObsolete).SelectMany(x => x.Categories).Concat(templateFactories.SelectMany(x => x.Categories)).Where(x => x != Texts.PluginEffectCategoryName).Distinct().OrderBy(x => x, new CompareText()));
                 var window = new Window
                 {
                     DataContext = viewModel,
@@ -489,7 +489,7 @@ namespace YukkuriMovieMaker.Controls
                             // list's own instances, so every matching list receives copies of the
                             // same effects.
                             var originalEffects = SelectedEffects.OrderBy(effect => Effects.IndexOf(effect)).ToList();
-                            var cloneEffects = originalEffects.OfType<IVideoEffect>().Select(x => Json.GetClone(x)).ToList()!;
+                            var cloneEffects = originalEffects.OfType<IVideoEffect>().Select(x => Json.Json.GetClone(x)).ToList()!;
                             builder.InsertRange(insertIndex, cloneEffects);
                             ItemProperties[i].SetValue(builder.ToImmutable());
                         }

@@ -40,6 +40,11 @@ public class VideoEffectFactory : IEffectInfo
 
     public bool IsUserEffect { get; }
 
+    /// <summary>
+    /// The remark a new effect of this type starts with, shown beside the name in the picker.
+    /// </summary>
+    public string? DisplayRemark => Create().Remark;
+
     public VideoEffectFactory(Type effectType)
     {
         this.EffectType = effectType;

@@ -53,8 +53,18 @@ namespace YukkuriMovieMaker.Settings
 
         [JsonIgnore]
         public FileItemGroup FileItems { get; }
+        readonly FileExtensions extensions;
+
+        /// <summary>
+        /// Groups that file selectors name by their own key (CustomFileGroupKey), made on first use.
+        /// Not saved: a FileGroup read back from JSON would lack the extension list.
+        /// </summary>
+        [JsonIgnore]
+        public Dictionary<string, FileGroup> CustomGroups { get; } = [];
+
         public FileGroups(FileExtensions extensions)
         {
+            this.extensions = extensions;
             None = new(FileGroupType.None, FileType.None, extensions);
             VideoItem = new(FileGroupType.VideoItem, FileType.動画, extensions);
             AudioItem = new(FileGroupType.AudioItem, FileType.音声, extensions);
@@ -114,6 +124,13 @@ namespace YukkuriMovieMaker.Settings
         public FileGroup? GetGroup(FileGroupType type)
         {
             return All.Where(x => x.FileGroupType == type).FirstOrDefault();
+        }
+
+        public FileGroup GetCustomGroup(string key)
+        {
+            if (!CustomGroups.TryGetValue(key, out var group))
+                CustomGroups[key] = group = new(FileGroupType.None, FileType.None, extensions);
+            return group;
         }
 
         public void RemoveDeletedFiles()
