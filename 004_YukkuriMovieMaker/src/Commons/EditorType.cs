@@ -8,4 +8,6 @@ public enum EditorType
     None,
     ItemEditor,
     CharacterEditor,
+    Tachie,
+    Character = CharacterEditor,
 }

@@ -44,7 +44,7 @@ public interface ISceneInfo
     /// <summary>
     /// Length of the scene measured in frames.
     /// </summary>
-    FrameTime Duration { get; }
+    Player.Video.FrameTime Duration { get; }
 
     /// <summary>
     /// 動画ソースを作成する

@@ -589,4 +589,18 @@ public enum CommandType
     [Obsolete("未使用")]
     [Display(Name = nameof(Texts.CommandTypeSelectSceneName), Description = nameof(Texts.CommandTypeSelectSceneName), AutoGenerateField = false, ResourceType = typeof(Texts))]
     SelectScene,
+    [Display(AutoGenerateField = false)]
+    VoiceDefault,
+    [Display(AutoGenerateField = false)]
+    VoiceUseDefault,
+    [Display(AutoGenerateField = false)]
+    VoiceUseDefaultWithoutPhono,
+    [Display(AutoGenerateField = false)]
+    MoveTimelineCursor,
+    [Display(AutoGenerateField = false)]
+    ItemDefault = SetToDefaultItem,
+    [Display(AutoGenerateField = false)]
+    New = CreateProject,
+    [Display(AutoGenerateField = false)]
+    Open = OpenProject,
 }

@@ -58,5 +58,9 @@ namespace YukkuriMovieMaker.Settings
         /// ピクセルシェーダ
         /// </summary>
         PixelShaderSource,
+        Video = VideoItem,
+        Audio = AudioItem,
+        Image = ImageItem,
+        音声データファイル = AudioItem,
     }
 }

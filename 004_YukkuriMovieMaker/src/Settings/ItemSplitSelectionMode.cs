@@ -18,5 +18,15 @@ namespace YukkuriMovieMaker.Settings
         Center,
         [Display(Name = nameof(Texts.ItemSplitSelectionModeBothName), Description = nameof(Texts.ItemSplitSelectionModeBothDesc), ResourceType = typeof(Texts))]
         Both,
+        [Display(AutoGenerateField = false)]
+        Temporal,
+        [Display(AutoGenerateField = false)]
+        NoSelection = None,
+        [Display(AutoGenerateField = false)]
+        Left = LeftOnly,
+        [Display(AutoGenerateField = false)]
+        Right = RightOnly,
+        [Display(AutoGenerateField = false)]
+        SplittedItems = Both,
     }
 }

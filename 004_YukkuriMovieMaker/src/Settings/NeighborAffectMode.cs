@@ -14,5 +14,13 @@ namespace YukkuriMovieMaker.Settings
         None,
         [Display(Name = nameof(Texts.NeighborAffectModeStretchName), Description = nameof(Texts.NeighborAffectModeStretchName), ResourceType = typeof(Texts))]
         Stretch,
+        [Display(AutoGenerateField = false)]
+        Direct,
+        [Display(AutoGenerateField = false)]
+        Chain,
+        [Display(AutoGenerateField = false)]
+        FrontOnly,
+        [Display(AutoGenerateField = false)]
+        Both,
     }
 }

@@ -369,7 +369,7 @@ namespace YukkuriMovieMaker.Project
             }
             // Items are cloned before writing to the clipboard.
             items = items.Select(x => x.GetClone()).ToArray();
-            DataObjectFormatHandler.CopyObjectToClipboardAsYMM4Json(DataObjectFormatHandler.YMM4JsonKeys.JsonData, items.ToArray());
+            DataObjectFormatHandler.CopyObjectToClipboardAsYMM4Json(DataObjectFormatHandler.YMM4JsonKeys.ItemArray, items.ToArray());
         }
 
         /// <summary>
