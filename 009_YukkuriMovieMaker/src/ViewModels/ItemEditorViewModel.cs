@@ -329,7 +329,7 @@ namespace YukkuriMovieMaker.ViewModels
                         x.TachieFaceParameter)).ToList()
                     );
             }
-            EditorInfo = new ItemEditor.EditorInfo(frame, length, itemFrame, itemLength, layer, tachieDescription, voice, new Scene(timeline, scenes, Enumerable.Empty<Guid>()), EditorType.Tachie, item?.KeyFrames, item);
+            EditorInfo = new ItemEditor.EditorInfo(frame, length, itemFrame, itemLength, layer, tachieDescription, voice, new Scene(timeline, scenes, Array.Empty<Guid>()), EditorType.Tachie, item?.KeyFrames, item);
         }
 
         internal void FocusToDefaultPropertyEditor()
