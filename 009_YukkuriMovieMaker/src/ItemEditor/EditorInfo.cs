@@ -2,6 +2,7 @@ using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Player.Audio.Effects;
 using YukkuriMovieMaker.Player.Video;
 using YukkuriMovieMaker.Plugin.Voice;
+using FrameTime = YukkuriMovieMaker.Player.Video.FrameTime;
 using YukkuriMovieMaker.Project;
 using YukkuriMovieMaker.Project.Items;
 

@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using YukkuriMovieMaker.ViewModels.LayerSetting;
 
 namespace YukkuriMovieMaker.Views
 {
