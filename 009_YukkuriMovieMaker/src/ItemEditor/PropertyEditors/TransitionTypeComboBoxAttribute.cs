@@ -1,0 +1,57 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Data;
+using YukkuriMovieMaker.Commons;
+using YukkuriMovieMaker.Views.Converters;
+using YukkuriMovieMaker.Plugin;
+
+namespace YukkuriMovieMaker.Controls
+{
+    /// <summary>
+    /// Chooses a transition plug-in; the value is the plug-in's type.
+    /// </summary>
+    public class TransitionTypeComboBoxAttribute : PropertyEditorAttribute2
+    {
+        public override FrameworkElement Create() => new TransitionTypeComboBox();
+
+        public override void SetBindings(FrameworkElement control, ItemProperty[] itemProperties)
+        {
+            var c = (TransitionTypeComboBox)control;
+            c.SetBinding(Selector.SelectedValueProperty, ItemPropertiesBinding.Create2(itemProperties));
+        }
+
+        public override void ClearBindings(FrameworkElement control)
+        {
+            BindingOperations.ClearBinding(control, Selector.SelectedValueProperty);
+        }
+    }
+
+    /// <summary>
+    /// Lists the loaded transition plug-ins; a choice made by the user is one edit.
+    /// </summary>
+    public class TransitionTypeComboBox : ComboBox, IPropertyEditorControl
+    {
+        public event EventHandler? BeginEdit;
+        public event EventHandler? EndEdit;
+
+        public TransitionTypeComboBox()
+        {
+            ItemsSource = PluginLoader.TransitionPlugins.Select(x => new PluginTypeItem(x.Name, x.GetType())).ToList();
+            DisplayMemberPath = nameof(PluginTypeItem.Name);
+            SelectedValuePath = nameof(PluginTypeItem.Type);
+        }
+
+        protected override void OnSelectionChanged(SelectionChangedEventArgs e)
+        {
+            if (!IsDropDownOpen && !IsKeyboardFocusWithin)
+            {
+                base.OnSelectionChanged(e);
+                return;
+            }
+            BeginEdit?.Invoke(this, EventArgs.Empty);
+            base.OnSelectionChanged(e);
+            EndEdit?.Invoke(this, EventArgs.Empty);
+        }
+    }
+}
