@@ -173,3 +173,35 @@ public class VoiceTests
         Assert.IsType<InvalidOperationException>(none.InnerException);
     }
 }
+
+public class VoiceRulesTests
+{
+    /// <summary>
+    /// The phonics rules read an English word in hiragana: a short vowel before a final consonant
+    /// gets "っ" (tip), a vowel before a silent e is long (make), an empty word reads as nothing.
+    /// </summary>
+    [Fact]
+    public void PhonicsRulesReadEnglishWords()
+    {
+        Assert.Equal("てぃっぷ", KanjiToYomi.Etc.PhonicsRules.PhonicsRules.ApplyRules("tip"));
+        Assert.Equal("めいく", KanjiToYomi.Etc.PhonicsRules.PhonicsRules.ApplyRules("make"));
+        Assert.Equal("", KanjiToYomi.Etc.PhonicsRules.PhonicsRules.ApplyRules(""));
+    }
+
+    /// <summary>
+    /// The normalisers: full-width letters and digits become half-width, half-width katakana
+    /// full-width (with its voiced mark), katakana hiragana, upper-case words are spelled out,
+    /// hiragana becomes romaji with a doubled consonant for "っ".
+    /// </summary>
+    [Fact]
+    public void NormalisersConvertScripts()
+    {
+        Assert.Equal("ABc123", KanjiToYomi.Etc.Number.Normalize(KanjiToYomi.Etc.Alphabet.Normalize("ＡＢｃ１２３")));
+        Assert.Equal("ガキ", KanjiToYomi.Etc.Katakana.Normalize("ｶﾞｷ"));
+        Assert.Equal("かたかなー", KanjiToYomi.Etc.Katakana.ToHiragana("カタカナー"));
+        Assert.Equal("カナ", KanjiToYomi.Etc.Hiragana.ToKatakana("かな"));
+        Assert.Equal("わいえむえむでtip", KanjiToYomi.Etc.Alphabet.ToHiraganaOnlyUpperText("YMMでtip"));
+        Assert.Equal("てぃっぷ", KanjiToYomi.Etc.Alphabet.ToHiraganaPhonics("Tip"));
+        Assert.Equal("kyouhagakkou", KanjiToYomi.Etc.Hiragana.ToAlphabet("きょうはがっこう"));
+    }
+}

@@ -57,8 +57,8 @@ namespace YukkuriMovieMaker.KanjiToYomi
             // converter.
             var converter = format switch
             {
-                SupportedTextFormat.Kana => ATKanjiToYomi ??= new ATKanjiToYomi(),
-                SupportedTextFormat.KanaLite => ATLiteKanjiToYomi ??= new ATLiteKanjiToYomi(),
+                SupportedTextFormat.Kana or SupportedTextFormat.Yukkuri => ATKanjiToYomi ??= new ATKanjiToYomi(),
+                SupportedTextFormat.KanaLite or SupportedTextFormat.YukkuriLite => ATLiteKanjiToYomi ??= new ATLiteKanjiToYomi(),
                 SupportedTextFormat.English => SAPIEnKanjiToYomi ??= new SAPIEnKanjiToYomi(),
                 SupportedTextFormat.Japanese => SAPIJaKanjiToYomi ??= new SAPIJaKanjiToYomi(),
                 _ => SAPIJaKanjiToYomi ??= new SAPIJaKanjiToYomi()

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Text;
 using System.ComponentModel.DataAnnotations;
 using System.Text.RegularExpressions;
 using YukkuriMovieMaker.Commons;
@@ -104,6 +106,39 @@ namespace YukkuriMovieMaker.KanjiToYomi
 			catch (Exception ex)
 			{
 				// An invalid pattern throws here; the rule then leaves the text unchanged.
+				Log.Default.Write("failed to replace text", ex);
+				return text;
+			}
+		}
+
+		/// <summary>
+		/// Convert that also reports where in the result each replacement stands (for the
+		/// conversion trace); a plain From is matched literally.
+		/// </summary>
+		internal string Convert(string text, List<CharacterRange> ranges)
+		{
+			if (!IsEnabled || string.IsNullOrEmpty(From) || string.IsNullOrEmpty(text))
+				return text;
+
+			try
+			{
+				var options = IgnoreCase ? RegexOptions.IgnoreCase | RegexOptions.CultureInvariant : RegexOptions.None;
+				var regex = new Regex(IsRegex ? From : Regex.Escape(From), options);
+				var builder = new StringBuilder();
+				var last = 0;
+				foreach (Match match in regex.Matches(text))
+				{
+					builder.Append(text, last, match.Index - last);
+					var replaced = IsRegex ? match.Result(To ?? string.Empty) : To ?? string.Empty;
+					ranges.Add(new CharacterRange(builder.Length, replaced.Length));
+					builder.Append(replaced);
+					last = match.Index + match.Length;
+				}
+				builder.Append(text, last, text.Length - last);
+				return builder.ToString();
+			}
+			catch (Exception ex)
+			{
 				Log.Default.Write("failed to replace text", ex);
 				return text;
 			}

@@ -1,5 +1,4 @@
 using YukkuriMovieMaker.Plugin;
-using YukkuriMovieMaker.Plugin.Settings;
 
 namespace YukkuriMovieMaker.Settings
 {

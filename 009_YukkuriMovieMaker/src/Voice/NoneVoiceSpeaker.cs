@@ -18,7 +18,7 @@ namespace YukkuriMovieMaker.Voice
         public string API => "None";
         public string ID => "None";
         public bool IsVoiceDataCachingRequired => false;
-        public SupportedTextFormat Format => SupportedTextFormat.None;
+        public SupportedTextFormat Format => SupportedTextFormat.Text;
         public IVoiceLicense? License => null;
         public IVoiceResource? Resource => null;
 

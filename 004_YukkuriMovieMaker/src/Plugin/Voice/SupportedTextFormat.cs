@@ -9,6 +9,10 @@ namespace YukkuriMovieMaker.Plugin.Voice
         English,
         Yukkuri,
         YukkuriLite,
-        Custom
+        Custom,
+        Kana,
+        KanaLite,
+        Japanese,
+        Pronounce
     }
 }

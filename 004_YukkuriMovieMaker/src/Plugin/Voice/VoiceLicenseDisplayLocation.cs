@@ -8,6 +8,10 @@ namespace YukkuriMovieMaker.Plugin.Voice
     {
         None = 0,
         ItemEditor = 1,
-        CharacterEditor = 2
+        CharacterEditor = 2,
+        Both = ItemEditor | CharacterEditor,
+        StatusBar = 4,
+        FromUrl = 8,
+        Details = 16
     }
 }
