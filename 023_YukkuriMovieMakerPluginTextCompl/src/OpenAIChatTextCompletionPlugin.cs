@@ -76,7 +76,7 @@ namespace YukkuriMovieMaker.Plugin.TextCompletion.OpenAI
             {
                 // The resized bitmap replaces the local reference only; the caller's bitmap is
                 // left as is and the new one is never disposed here.
-                bitmap = new Bitmap(bitmap, new Size((int)(bitmap.Width / scale), (int)(bitmap.Height / scale)));
+                bitmap = new Bitmap(bitmap, new System.Drawing.Size((int)(bitmap.Width / scale), (int)(bitmap.Height / scale)));
             }
             var stream = new MemoryStream();
             bitmap.Save(stream, System.Drawing.Imaging.ImageFormat.Jpeg);
