@@ -9,9 +9,9 @@ namespace YukkuriMovieMaker.ViewModels
 {
     internal class TemplateEditorViewModel : Bindable, IDisposable
     {
-        public ObservableCollection<TemplateItemEditorViewModel> Templates { get; } = [];
-        TemplateItemEditorViewModel currentTemplate;
-        public TemplateItemEditorViewModel CurrentTemplate
+        public ObservableCollection<TemplateEditorItemViewModel> Templates { get; } = [];
+        TemplateEditorItemViewModel currentTemplate;
+        public TemplateEditorItemViewModel CurrentTemplate
         {
             get => currentTemplate;
             set => Set(ref currentTemplate, value);
@@ -31,7 +31,7 @@ namespace YukkuriMovieMaker.ViewModels
         {
             foreach (var template in SettingsBase<ItemSettings>.Default.Templates)
             {
-                Templates.Add(new(template));
+                Templates.Add(new(template, default));
             }
             // The handler is removed in Dispose; until then the settings list holds a reference to
             // this view model.
@@ -47,7 +47,7 @@ namespace YukkuriMovieMaker.ViewModels
             {
                 foreach (var item in e.NewItems.OfType<ItemTemplate>())
                 {
-                    Templates.Add(new(item));
+                    Templates.Add(new(item, default));
                 }
             }
             if (e.OldItems is not null)
