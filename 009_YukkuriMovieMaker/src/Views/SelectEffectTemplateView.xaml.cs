@@ -1,0 +1,22 @@
+using YukkuriMovieMaker.ViewModels;
+
+namespace YukkuriMovieMaker.Views
+{
+    /// <summary>
+    /// SelectEffectTemplateView.xaml の相互作用ロジック
+    /// </summary>
+    public partial class SelectEffectTemplateView : System.Windows.Controls.UserControl
+    {
+        public SelectEffectTemplateView()
+        {
+            InitializeComponent();
+        }
+
+        // SelectedItems of a ListBox cannot be bound, so it is handed to the view model here.
+        private void ListBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (DataContext is SelectEffectTemplateViewModel viewModel)
+                viewModel.SelectedTemplates = listBox.SelectedItems;
+        }
+    }
+}
