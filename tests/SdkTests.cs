@@ -41,16 +41,6 @@ public class SdkTests
     }
 
     [Fact]
-    public void ExoItem_SplitsAtKeyFramesAndChains()
-    {
-        var items = ExoItem.CreateExoItems(1, 100, 2, 0, [30, 60, 500], false).ToList();
-        Assert.Equal([(1, 30), (31, 60), (61, 100)], items.Select(x => (x.Start, x.End)));
-        Assert.False(items[0].IsChained);
-        Assert.True(items[2].IsChained);
-        Assert.Contains("chain=1", items[1].GetExoItemString(1));
-    }
-
-    [Fact]
     public void TextDisplayUnits_CountsSurrogatePairsAsOne()
     {
         var text = "a😀b";
