@@ -7,7 +7,6 @@ using System.Windows.Media.Effects;
 using Vortice.Direct2D1;
 using YukkuriMovieMaker.Brush;
 using YukkuriMovieMaker.Commons;
-using YukkuriMovieMaker.ItemEditor.Resources;
 using YukkuriMovieMaker.Views.Behaviors;
 
 namespace YukkuriMovieMaker.ItemEditor.PropertyEditors;

@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Input;
 using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Controls;
-using YukkuriMovieMaker.Plugin.Community;
 using YukkuriMovieMaker.Project;
 using YukkuriMovieMaker.Project.Effects;
 using YukkuriMovieMaker.Views.Behaviors;
