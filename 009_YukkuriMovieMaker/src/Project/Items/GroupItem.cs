@@ -1,3 +1,4 @@
+global using GroupItem = YukkuriMovieMaker.Project.Items.GroupItem;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using System.Windows.Media;

@@ -8,10 +8,10 @@ using YukkuriMovieMaker.Player.Video;
 using YukkuriMovieMaker.Plugin.Brush;
 using YukkuriMovieMaker.Plugin.Shape;
 using YukkuriMovieMaker.Resources.Localization;
-using Brush = YukkuriMovieMaker.Plugin.Brush.Brush;
 
 namespace YukkuriMovieMaker.Project.Items
 {
+    using Brush = YukkuriMovieMaker.Plugin.Brush.Brush;
     public abstract class StrokeShapeParameterBase : GeometryShapeParameterBase, IFileItem, IResourceItem
     {
         [Display(Name = "StrokeShapeParameterBaseStrokeThicknessName", Description = "StrokeShapeParameterBaseStrokeThicknessDesc", Order = 30, ResourceType = typeof(Texts))]
