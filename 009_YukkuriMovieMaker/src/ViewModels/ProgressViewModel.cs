@@ -2,6 +2,7 @@ using Reactive.Bindings;
 using Reactive.Bindings.Extensions;
 using System.ComponentModel;
 using System.Reactive.Disposables;
+using System.Reactive.Linq;
 using System.Threading.Tasks;
 using System.Windows.Threading;
 using YukkuriMovieMaker.Commons;

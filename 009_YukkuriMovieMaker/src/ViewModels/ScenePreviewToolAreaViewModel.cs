@@ -1,6 +1,5 @@
 using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Project;
-using YukkuriMovieMaker.ViewModels.PropertyEdit;
 using YukkuriMovieMaker.UndoRedo;
 
 namespace YukkuriMovieMaker.ViewModels

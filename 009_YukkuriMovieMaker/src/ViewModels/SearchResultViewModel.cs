@@ -3,12 +3,10 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows;
 using YukkuriMovieMaker.Commons;
-using YukkuriMovieMaker.Messaging;
 using YukkuriMovieMaker.Player.Video;
 using YukkuriMovieMaker.Plugin;
 using YukkuriMovieMaker.Project;
 using YukkuriMovieMaker.Project.Items;
-using YukkuriMovieMaker.ViewModels.Home;
 
 namespace YukkuriMovieMaker.ViewModels
 {

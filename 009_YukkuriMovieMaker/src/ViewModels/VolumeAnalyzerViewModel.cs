@@ -22,18 +22,4 @@ namespace YukkuriMovieMaker.ViewModels
         public double Width { get; }
         public double Height { get; }
     }
-
-    /// <summary>
-    /// Registers the volume analysis tool by pairing its view model and view types with a localized
-    /// name.
-    /// </summary>
-    class VolumeAnalyzerTool
-        : IToolPlugin
-    {
-        public Type ViewModelType => typeof(VolumeAnalyzerViewModel);
-
-        public Type ViewType => typeof(VolumeAnalyzerView);
-
-        public string Name => Texts.VolumeAnalyzerToolName;
-    }
 }

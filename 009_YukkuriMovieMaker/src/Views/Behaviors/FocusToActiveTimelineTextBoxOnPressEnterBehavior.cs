@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using YukkuriMovieMaker.Commons;
-using YukkuriMovieMaker.Commons.FocusHelper;
+using static YukkuriMovieMaker.Commons.FocusHelper;
 using YukkuriMovieMaker.Plugin;
 using YukkuriMovieMaker.Settings;
 using YukkuriMovieMaker.ViewModels;

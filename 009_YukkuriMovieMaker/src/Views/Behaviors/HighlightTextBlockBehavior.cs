@@ -21,7 +21,7 @@ namespace YukkuriMovieMaker.Views.Behaviors
         /// A single frozen brush is shared by every Run. Freezing lets it be reused across elements
         /// without change tracking.
         /// </summary>
-        private static readonly Brush highlightBrush;
+        private static readonly System.Windows.Media.Brush highlightBrush;
 
         static HighlightTextBlockBehavior()
         {
