@@ -77,7 +77,11 @@ public record DrawDescription(
     InterpolationMode ZoomInterpolationMode,
     double Opacity,
     bool Invert,
-    IImmutableList<VideoEffectController> Controllers);
+    IImmutableList<VideoEffectController> Controllers)
+{
+    /// <summary>How the item turns to face the camera; null when no billboard effect applies.</summary>
+    public BillboardMode? Billboard { get; init; }
+}
 
 /// <summary>Handles shown on the preview for a source, joined as <see cref="Connection"/> says.</summary>
 public class VideoController(IEnumerable<ControllerPoint> points, VideoControllerPointConnection connection = VideoControllerPointConnection.None)

@@ -36,7 +36,7 @@ namespace YukkuriMovieMaker.Project.Effects
         }
 
         [Display(GroupName = nameof(Texts.BackgroundImageGroupName), Name = nameof(Texts.BackgroundImageEffectFilePathName), Description = nameof(Texts.BackgroundImageEffectFilePathDesc), Order = 150, ResourceType = typeof(Texts))]
-        [FileSelector(FileGroupType.画像動画ファイル, ShowThumbnail = true)]
+        [FileSelector(FileGroupType.ImageItem, ShowThumbnail = true)]
         public string FilePath
         {
             get => filePath;

@@ -13,7 +13,7 @@ namespace YukkuriMovieMaker.Project.Effects
     /// Camera effect with no AviUtl counterpart, so the attribute marks it unsupported and the exo
     /// export below writes nothing.
     /// </summary>
-    [VideoEffect(nameof(Texts.CameraLookAtEffectName), [Texts.EffectCategoryCameraName], ["カメラ", "camera"], true, true, ResourceType = typeof(Texts), IsAviUtlSupported = false)]
+    [VideoEffect(nameof(Texts.CameraLookAtEffectName), [VideoEffectCategories.Camera], ["カメラ", "camera"], true, true, ResourceType = typeof(Texts), IsAviUtlSupported = false)]
     internal class CameraLookAtEffect : VideoEffectBase
     {
         /// <summary>

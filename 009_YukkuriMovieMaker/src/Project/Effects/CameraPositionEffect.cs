@@ -12,7 +12,7 @@ namespace YukkuriMovieMaker.Project.Effects
     /// <summary>
     /// Same export rule as the aim-at camera: not supported in AviUtl, no filter text is written.
     /// </summary>
-    [VideoEffect(nameof(Texts.CameraPositionEffectName), [Texts.EffectCategoryCameraName], ["カメラ", "camera"], true, true, ResourceType = typeof(Texts), IsAviUtlSupported = false)]
+    [VideoEffect(nameof(Texts.CameraPositionEffectName), [VideoEffectCategories.Camera], ["カメラ", "camera"], true, true, ResourceType = typeof(Texts), IsAviUtlSupported = false)]
     internal class CameraPositionEffect : VideoEffectBase
     {
         /// <summary>

@@ -12,7 +12,7 @@ namespace YukkuriMovieMaker.Project.Effects
     /// <summary>
     /// Orbit camera; like the other camera effects it has no AviUtl export.
     /// </summary>
-    [VideoEffect(nameof(Texts.CameraWraparoundEffectName), [Texts.EffectCategoryCameraName], ["カメラ", "camera"], true, true, ResourceType = typeof(Texts), IsAviUtlSupported = false)]
+    [VideoEffect(nameof(Texts.CameraWraparoundEffectName), [VideoEffectCategories.Camera], ["カメラ", "camera"], true, true, ResourceType = typeof(Texts), IsAviUtlSupported = false)]
     internal class CameraWraparoundEffect : VideoEffectBase
     {
         /// <summary>

@@ -15,7 +15,7 @@ namespace YukkuriMovieMaker.Project.Effects
     /// Drawing reference point for an item, placed in the drawing category; unlike the camera
     /// effects it does export to AviUtl.
     /// </summary>
-    [VideoEffect(nameof(Texts.CenterPointEffectName), [Texts.EffectCategoryDrawingName], ["描画基準", "center point", "base point"], false, true, ResourceType = typeof(Texts))]
+    [VideoEffect(nameof(Texts.CenterPointEffectName), [VideoEffectCategories.Drawing], ["描画基準", "center point", "base point"], false, true, ResourceType = typeof(Texts))]
     internal class CenterPointEffect : VideoEffectBase
     {
         /// <summary>

@@ -13,7 +13,7 @@ namespace YukkuriMovieMaker.Project.Effects
     /// <summary>
     /// Superseded by ChromaKeyEffect2 but kept public so existing projects can still open.
     /// </summary>
-    [VideoEffect(nameof(Texts.ChromaKeyEffectName), [Texts.EffectCategoryCompositionName], ["chromakey"], false, true, ResourceType = typeof(Texts))]
+    [VideoEffect(nameof(Texts.ChromaKeyEffectName), [VideoEffectCategories.Composition], ["chromakey"], false, true, ResourceType = typeof(Texts))]
     [Obsolete("Use ChromaKeyEffect2")]
     public class ChromaKeyEffect : VideoEffectBase
     {

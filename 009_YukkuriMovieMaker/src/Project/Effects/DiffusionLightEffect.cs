@@ -8,7 +8,6 @@ using YukkuriMovieMaker.Player.Video;
 using YukkuriMovieMaker.Player.Video.Effects;
 using YukkuriMovieMaker.Plugin.Effects;
 using YukkuriMovieMaker.Project.Items;
-using YukkuriMovieMaker.Project.Renderers;
 using YukkuriMovieMaker.Resources.Localization;
 using YukkuriMovieMaker.Settings;
 using System.Collections.Generic;

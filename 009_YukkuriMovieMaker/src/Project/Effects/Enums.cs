@@ -26,6 +26,59 @@ namespace YukkuriMovieMaker.Project.Effects
         Custom,
     }
     /// <summary>
+    /// Horizontal anchor of the centre point; the exo export writes the member number as track0,
+    /// so the order matches CenterPointVertical (Origin first, Custom last).
+    /// </summary>
+    enum CenterPointHorizontal
+    {
+        [Display(Name = nameof(Texts.CenterPointHorizontalOriginName), Description = nameof(Texts.CenterPointHorizontalOriginDesc), ResourceType = typeof(Texts), Order = 1)]
+        Origin,
+        [Display(Name = nameof(Texts.CenterPointHorizontalLeftName), Description = nameof(Texts.CenterPointHorizontalLeftDesc), ResourceType = typeof(Texts), Order = 2)]
+        Left,
+        [Display(Name = nameof(Texts.CenterPointHorizontalCenterName), Description = nameof(Texts.CenterPointHorizontalCenterDesc), ResourceType = typeof(Texts), Order = 3)]
+        Center,
+        [Display(Name = nameof(Texts.CenterPointHorizontalRightName), Description = nameof(Texts.CenterPointHorizontalRightDesc), ResourceType = typeof(Texts), Order = 4)]
+        Right,
+        [Display(Name = nameof(Texts.CenterPointHorizontalCustomName), Description = nameof(Texts.CenterPointHorizontalCustomDesc), ResourceType = typeof(Texts), Order = 5)]
+        Custom,
+    }
+    /// <summary>
+    /// The single combined anchor of older projects, read only through CenterPointEffect.Mode.
+    /// </summary>
+    enum CenterPointMode
+    {
+        [Display(Name = nameof(Texts.CenterPointModeCustomName), Description = nameof(Texts.CenterPointModeCustomDesc), ResourceType = typeof(Texts))]
+        Custom,
+        [Display(Name = nameof(Texts.CenterPointModeLeftTopName), Description = nameof(Texts.CenterPointModeLeftTopDesc), ResourceType = typeof(Texts))]
+        LeftTop,
+        [Display(Name = nameof(Texts.CenterPointModeCenterTopName), Description = nameof(Texts.CenterPointModeCenterTopDesc), ResourceType = typeof(Texts))]
+        CenterTop,
+        [Display(Name = nameof(Texts.CenterPointModeRightTopName), Description = nameof(Texts.CenterPointModeRightTopDesc), ResourceType = typeof(Texts))]
+        RightTop,
+        [Display(Name = nameof(Texts.CenterPointModeLeftCenterName), Description = nameof(Texts.CenterPointModeLeftCenterDesc), ResourceType = typeof(Texts))]
+        LeftCenter,
+        [Display(Name = nameof(Texts.CenterPointModeCenterCenterName), Description = nameof(Texts.CenterPointModeCenterCenterDesc), ResourceType = typeof(Texts))]
+        CenterCenter,
+        [Display(Name = nameof(Texts.CenterPointModeRightCenterName), Description = nameof(Texts.CenterPointModeRightCenterDesc), ResourceType = typeof(Texts))]
+        RightCenter,
+        [Display(Name = nameof(Texts.CenterPointModeLeftBottomName), Description = nameof(Texts.CenterPointModeLeftBottomDesc), ResourceType = typeof(Texts))]
+        LeftBottom,
+        [Display(Name = nameof(Texts.CenterPointModeCenterBottomName), Description = nameof(Texts.CenterPointModeCenterBottomDesc), ResourceType = typeof(Texts))]
+        CenterBottom,
+        [Display(Name = nameof(Texts.CenterPointModeRightBottomName), Description = nameof(Texts.CenterPointModeRightBottomDesc), ResourceType = typeof(Texts))]
+        RightBottom,
+    }
+    /// <summary>
+    /// How the field of view is applied: Perspective (the default) or a fixed camera distance.
+    /// </summary>
+    public enum CameraFovMode
+    {
+        [Display(Name = nameof(Texts.CameraFovModePerspectiveName), Description = nameof(Texts.CameraFovModePerspectiveDesc), ResourceType = typeof(Texts), Order = 1)]
+        Perspective,
+        [Display(Name = nameof(Texts.CameraFovModeFixedCameraName), Description = nameof(Texts.CameraFovModeFixedCameraDesc), ResourceType = typeof(Texts), Order = 2)]
+        FixedCamera,
+    }
+    /// <summary>
     /// Members here have no explicit values, so RGB is 0, YUV 1, YUVIgnoreLuma 2 and CIEDE2000 3.
     /// Reordering them changes which number maps to which distance mode.
     /// </summary>

@@ -43,7 +43,7 @@ namespace YukkuriMovieMaker.Project.Effects
         public Animation Round { get; } = new Animation(0, 0, 100000);
 
         [Display(GroupName = nameof(Texts.FillBackgroundEffectBrushGroupName), Order = 50, ResourceType = typeof(Texts), AutoGenerateField = true)]
-        public Brush Brush { get; } = new Brush();
+        public Plugin.Brush.Brush Brush { get; } = new Plugin.Brush.Brush();
 
         [Display(GroupName = nameof(Texts.MarginGroupName), Name = nameof(Texts.FillBackgroundEffectTopName), Description = nameof(Texts.FillBackgroundEffectTopDesc), Order = 100, ResourceType = typeof(Texts))]
         [AnimationSlider("F1", "px", -100, 100)]

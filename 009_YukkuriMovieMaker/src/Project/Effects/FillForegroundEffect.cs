@@ -31,7 +31,7 @@ namespace YukkuriMovieMaker.Project.Effects
         public Animation Opacity { get; } = new Animation(100, 0, 100);
 
         [Display(GroupName = nameof(Texts.FillForegroundEffectBrushGroupName), ResourceType = typeof(Texts), Order = 200, AutoGenerateField = true)]
-        public Brush Brush { get; } = new Brush();
+        public Plugin.Brush.Brush Brush { get; } = new Plugin.Brush.Brush();
 
         public override IEnumerable<string> CreateExoVideoFilters(int keyFrameIndex, ExoOutputDescription exoOutputDescription)
         {

@@ -11,7 +11,6 @@ using YukkuriMovieMaker.Plugin.Effects;
 using YukkuriMovieMaker.Player.Video;
 using YukkuriMovieMaker.Player.Video.Effects;
 using YukkuriMovieMaker.Resources.Localization;
-using YukkuriMovieMaker.Shader;
 
 namespace YukkuriMovieMaker.Project.Effects
 {

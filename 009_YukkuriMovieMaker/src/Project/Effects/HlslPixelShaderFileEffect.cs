@@ -9,7 +9,6 @@ using YukkuriMovieMaker.Player.Video;
 using YukkuriMovieMaker.Player.Video.Effects;
 using YukkuriMovieMaker.Resources.Localization;
 using YukkuriMovieMaker.Settings;
-using YukkuriMovieMaker.Shader;
 
 namespace YukkuriMovieMaker.Project.Effects
 {

@@ -8,7 +8,6 @@ using YukkuriMovieMaker.Player.Video;
 
 using YukkuriMovieMaker.Player.Video.Effects;
 using YukkuriMovieMaker.Resources.Localization;
-using static YukkuriMovieMaker.Commons.PropertyPickup;
 
 namespace YukkuriMovieMaker.Project.Effects
 {

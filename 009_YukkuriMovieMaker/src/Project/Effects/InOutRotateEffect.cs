@@ -13,7 +13,7 @@ namespace YukkuriMovieMaker.Project.Effects
     /// Rotating in and out as a transition; the exported filter carries all three axis angles even
     /// though 3D rendering is available only in this editor.
     /// </summary>
-    [VideoEffect(nameof(Texts.InOutRotateEffectName), [Texts.EffectCategoryTransitionName], ["rotation", "rotate", "angle"], true, true, ResourceType = typeof(Texts))]
+    [VideoEffect(nameof(Texts.InOutRotateEffectName), [VideoEffectCategories.Transition], ["rotation", "rotate", "angle"], true, true, ResourceType = typeof(Texts))]
     internal class InOutRotateEffect : InOutEffectBase
     {
         public override string Label => CreateLabelText(Texts.InOutRotateEffectLabel, Texts.InOutRotateEffectLabel);

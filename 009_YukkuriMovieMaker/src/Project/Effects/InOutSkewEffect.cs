@@ -10,7 +10,7 @@ namespace YukkuriMovieMaker.Project.Effects
     /// <summary>
     /// Marked as not supported for the older editor, yet a filter text is still produced on export.
     /// </summary>
-    [VideoEffect(nameof(Texts.InOutSkewEffectName), [Texts.EffectCategoryTransitionName], ["skew"], true, true, IsAviUtlSupported = false, ResourceType = typeof(Texts))]
+    [VideoEffect(nameof(Texts.InOutSkewEffectName), [VideoEffectCategories.Transition], ["skew"], true, true, IsAviUtlSupported = false, ResourceType = typeof(Texts))]
     internal class InOutSkewEffect : InOutEffectBase
     {
         public override string Label => CreateLabelText(Texts.InOutSkewEffectLabel, Texts.InOutSkewEffectLabel);

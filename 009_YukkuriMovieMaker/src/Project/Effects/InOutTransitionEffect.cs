@@ -16,7 +16,7 @@ namespace YukkuriMovieMaker.Project.Effects
     /// Wipe transition driven by an image file; export copies that image beside the older editor's
     /// transition folder and emits three filters that must stay in order.
     /// </summary>
-    [VideoEffect(nameof(Texts.InOutTransitionEffectName), [Texts.EffectCategoryTransitionName], ["シーンチェンジ", "トランジション", "ワイプ", "scene change", "transition", "wipe"], true, true, ResourceType = typeof(Texts))]
+    [VideoEffect(nameof(Texts.InOutTransitionEffectName), [VideoEffectCategories.Transition], ["シーンチェンジ", "トランジション", "ワイプ", "scene change", "transition", "wipe"], true, true, ResourceType = typeof(Texts))]
     internal class InOutTransitionEffect : VideoEffectBase, IFileItem, IResourceItem
     {
         public override string Label => Texts.InOutTransitionEffectName;
@@ -78,7 +78,7 @@ namespace YukkuriMovieMaker.Project.Effects
         } = false;
 
         [Display(GroupName = nameof(Texts.InOutGroupName), Name = nameof(Texts.InOutTransitionEffectEffectTimeSecondsName), Description = nameof(Texts.InOutTransitionEffectEffectTimeSecondsDesc), Order = 100, ResourceType = typeof(Texts))]
-        [TextBoxSlider("F2", nameof(Texts.SecUnit), from: 0, to: 0.5, ResourceType = typeof(Texts))]
+        [TextBoxSlider("F2", nameof(Texts.SecUnit), 0, 0.5, ResourceType = typeof(Texts))]
         [Range(0, 100000)]
         [DefaultValue(1.0)]
         public double EffectTimeSeconds

@@ -8,7 +8,7 @@ using YukkuriMovieMaker.Resources.Localization;
 
 namespace YukkuriMovieMaker.Project.Effects
 {
-    [VideoEffect(nameof(Texts.InOutZoomEffectName), [Texts.EffectCategoryTransitionName], ["zoom"], false, true, ResourceType = typeof(Texts))]
+    [VideoEffect(nameof(Texts.InOutZoomEffectName), [VideoEffectCategories.Transition], ["zoom"], false, true, ResourceType = typeof(Texts))]
     internal class InOutZoomEffect : InOutEffectBase
     {
         /// <summary>

@@ -9,7 +9,6 @@ using YukkuriMovieMaker.Player.Video;
 
 using YukkuriMovieMaker.Player.Video.Effects;
 using YukkuriMovieMaker.Resources.Localization;
-using static YukkuriMovieMaker.Commons.PropertyPickup;
 using Brush = YukkuriMovieMaker.Plugin.Brush.Brush;
 using Color = System.Windows.Media.Color;
 
@@ -51,7 +50,7 @@ namespace YukkuriMovieMaker.Project.Effects
         public Animation Blur { get; } = new Animation(3, 0, 250);
 
         [Display(GroupName = nameof(Texts.InnerShadowEffectBrushGroupName), Order = 200, ResourceType = typeof(Texts), AutoGenerateField = true)]
-        public Brush Brush { get; } = new Brush();
+        public Plugin.Brush.Brush Brush { get; } = new Plugin.Brush.Brush();
 
         public override string Label => Texts.InnerShadowEffectName ?? "";
 

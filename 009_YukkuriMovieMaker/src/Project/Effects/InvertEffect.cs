@@ -10,7 +10,7 @@ namespace YukkuriMovieMaker.Project.Effects
     /// Inverts colours; the exported filter turns on luminance and hue inversion only, leaving
     /// flips and transparency untouched.
     /// </summary>
-    [VideoEffect(nameof(Texts.InvertEffectName), [Texts.EffectCategoryFilteringName], ["color inversion","invert"], true, true, ResourceType = typeof(Texts))]
+    [VideoEffect(nameof(Texts.InvertEffectName), [VideoEffectCategories.Filtering], ["color inversion","invert"], true, true, ResourceType = typeof(Texts))]
     internal class InvertEffect : VideoEffectBase
     {
         public override string Label => Texts.InvertEffectName;

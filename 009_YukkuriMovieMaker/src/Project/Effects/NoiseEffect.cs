@@ -20,7 +20,7 @@ namespace YukkuriMovieMaker.Project.Effects
 
         NoiseType noiseType;
         [Display(Order = 100, GroupName = nameof(Texts.NoiseGroupName), Name = nameof(Texts.NoiseEffectNoiseTypeName), Description = nameof(Texts.NoiseEffectNoiseTypeDesc), ResourceType = typeof(Texts))]
-        [EnumComboBox(EnumComboBoxItemOrderRule.VALUE_ASC)]
+        [EnumComboBox(EnumComboBoxItemOrderRule.VALUE)]
         public NoiseType NoiseType { get => noiseType; set => Set(ref noiseType, value); }
 
         /// <summary>

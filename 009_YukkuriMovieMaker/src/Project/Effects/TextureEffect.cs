@@ -27,7 +27,7 @@ namespace YukkuriMovieMaker.Project.Effects
 
         private string filePath = "";
         [Display(GroupName = nameof(Texts.TextureGroupName), Name = nameof(Texts.TextureEffectFilePathName), Description = nameof(Texts.TextureEffectFilePathDesc), Order = 160, ResourceType = typeof(Texts))]
-        [FileSelector(FileGroupType.Effect, ShowThumbnail = true)]
+        [FileSelector(FileGroupType.Texture, ShowThumbnail = true)]
         public string FilePath
         {
             get => filePath;
