@@ -21,12 +21,12 @@ namespace YukkuriMovieMaker.Project.Effects
         /// starting values rounded to whole pixels and degrees.
         /// </summary>
         public override string Label => $"{Texts.CameraLookAtEffectName} " +
-            $"X{X.GetValue(0, Frame, FPS):F0}px, " +
-            $"Y{Y.GetValue(0, Frame, FPS):F0}px, " +
-            $"Z{Z.GetValue(0, Frame, FPS):F0}px, {Texts.CameraLookAtEffectLookAt} " +
-            $"X{LookAtX.GetValue(0, Frame, FPS):F0}px, " +
-            $"Y{LookAtY.GetValue(0, Frame, FPS):F0}px, " +
-            $"Z{LookAtZ.GetValue(0, Frame, FPS):F0}px,{Texts.CameraLookAtEffectRotationZName}{RotationZ.GetValue(0, Frame, FPS):F0}°";
+            $"X{X.GetValue(0, 1, 30):F0}px, " +
+            $"Y{Y.GetValue(0, 1, 30):F0}px, " +
+            $"Z{Z.GetValue(0, 1, 30):F0}px, {Texts.CameraLookAtEffectLookAt} " +
+            $"X{LookAtX.GetValue(0, 1, 30):F0}px, " +
+            $"Y{LookAtY.GetValue(0, 1, 30):F0}px, " +
+            $"Z{LookAtZ.GetValue(0, 1, 30):F0}px,{Texts.CameraLookAtEffectRotationZName}{RotationZ.GetValue(0, 1, 30):F0}°";
 
         public override IEnumerable<string> CreateExoVideoFilters(int keyFrameIndex, ExoOutputDescription exoOutputDescription)
         {

@@ -20,9 +20,9 @@ namespace YukkuriMovieMaker.Project.Effects
         /// first.
         /// </summary>
         public override string Label => $"{Texts.CameraPositionEffectName} " +
-            $"X{X.GetValue(0, Frame, FPS):F0}px, " +
-            $"Y{Y.GetValue(0, Frame, FPS):F0}px, " +
-            $"Z{Z.GetValue(0, Frame, FPS):F0}px, {RotationX.GetValue(0, Frame, FPS):F0}°, {RotationY.GetValue(0, Frame, FPS):F0}°, {RotationZ.GetValue(0, Frame, FPS):F0}°";
+            $"X{X.GetValue(0, 1, 30):F0}px, " +
+            $"Y{Y.GetValue(0, 1, 30):F0}px, " +
+            $"Z{Z.GetValue(0, 1, 30):F0}px, {RotationX.GetValue(0, 1, 30):F0}°, {RotationY.GetValue(0, 1, 30):F0}°, {RotationZ.GetValue(0, 1, 30):F0}°";
 
         public override IEnumerable<string> CreateExoVideoFilters(int keyFrameIndex, ExoOutputDescription exoOutputDescription)
         {

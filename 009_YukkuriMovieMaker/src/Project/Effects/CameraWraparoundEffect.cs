@@ -19,7 +19,7 @@ namespace YukkuriMovieMaker.Project.Effects
         /// The label shows only the three angles, not the orbit centre or radius, each sampled at
         /// frame 0.
         /// </summary>
-        public override string Label => $"{Texts.CameraWraparoundEffectName} {Texts.CameraWraparoundEffectHorizontal}{RotationY.GetValue(0, Frame, FPS):F0}°, {Texts.CameraWraparoundEffectVertical}{RotationX.GetValue(0, Frame, FPS):F0}°, {Texts.CameraWraparoundEffectRotationZName}{RotationZ.GetValue(0, Frame, FPS):F0}°";
+        public override string Label => $"{Texts.CameraWraparoundEffectName} {Texts.CameraWraparoundEffectHorizontal}{RotationY.GetValue(0, 1, 30):F0}°, {Texts.CameraWraparoundEffectVertical}{RotationX.GetValue(0, 1, 30):F0}°, {Texts.CameraWraparoundEffectRotationZName}{RotationZ.GetValue(0, 1, 30):F0}°";
 
         public override IEnumerable<string> CreateExoVideoFilters(int keyFrameIndex, ExoOutputDescription exoOutputDescription)
         {

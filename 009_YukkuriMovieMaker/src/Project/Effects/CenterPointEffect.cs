@@ -29,7 +29,7 @@ namespace YukkuriMovieMaker.Project.Effects
             var s = new StringBuilder();
             //描画原点位置
             if (Horizontal == CenterPointHorizontal.Custom)
-                s.Append($"X:{X.GetValue(0, Frame, FPS):F1}px, ");
+                s.Append($"X:{X.GetValue(0, 1, 30):F1}px, ");
             else
             {
                 // Looks up the enum member's Display attribute by name; any new member without
@@ -37,7 +37,7 @@ namespace YukkuriMovieMaker.Project.Effects
                 s.Append($"{typeof(CenterPointHorizontal).GetField(Horizontal.ToString())!.GetCustomAttribute<DisplayAttribute>()!.GetName()}, ");
             }
             if (Vertical == CenterPointVertical.Custom)
-                s.Append($"Y:{Y.GetValue(0, Frame, FPS):F1}px");
+                s.Append($"Y:{Y.GetValue(0, 1, 30):F1}px");
             else
             {
                 s.Append($"{typeof(CenterPointVertical).GetField(Vertical.ToString())!.GetCustomAttribute<DisplayAttribute>()!.GetName()}");

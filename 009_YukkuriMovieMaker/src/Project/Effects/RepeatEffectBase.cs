@@ -10,11 +10,11 @@ namespace YukkuriMovieMaker.Project.Effects
 {
     internal abstract class RepeatEffectBase : VideoEffectBase
     {
-        private EasingType easingType = EasingType.InOut;
+        private EasingType easingType = EasingType.Linear;
         [Display(GroupName = nameof(Texts.RepeatGroupName), Name = nameof(Texts.RepeatEffectBaseEasingTypeName), Description = nameof(Texts.RepeatEffectBaseEasingTypeDesc), Order = 500, ResourceType = typeof(Texts))]
         [EnumComboBox]
         public EasingType EasingType { get => easingType; set => Set(ref easingType, value); }
-        private EasingMode easingMode = EasingMode.Linear;
+        private EasingMode easingMode = EasingMode.InOut;
         [Display(GroupName = nameof(Texts.RepeatGroupName), Name = nameof(Texts.RepeatEffectBaseEasingModeName), Description = nameof(Texts.RepeatEffectBaseEasingModeDesc), Order = 500, ResourceType = typeof(Texts))]
         [EnumComboBox]
         public EasingMode EasingMode { get => easingMode; set => Set(ref easingMode, value); }

@@ -173,6 +173,12 @@ namespace YukkuriMovieMaker.Project.Effects.NoiseParameters
         [Obsolete("JsonSerializer用")]
         public CellularNoiseParameter() : this(null) { }
 
+        /// <summary>Which cell value the noise outputs; no localized label exists, so the editor shows the property name.</summary>
+        [Display(Order = 200)]
+        [EnumComboBox]
+        public CellularOutputMode OutputMode { get => outputMode; set => Set(ref outputMode, value); }
+        CellularOutputMode outputMode;
+
         public override ID2D1Effect? CreateEffect(IGraphicsDevicesAndContext devices)
         {
             var effect = new CellularNoise(devices);
@@ -365,6 +371,12 @@ namespace YukkuriMovieMaker.Project.Effects.NoiseParameters
         public VoronoiNoiseParameter(SharedDataStore? store) : base(store) { }
         [Obsolete("JsonSerializer用")]
         public VoronoiNoiseParameter() : this(null) { }
+
+        /// <summary>Which cell value the noise outputs; no localized label exists, so the editor shows the property name.</summary>
+        [Display(Order = 200)]
+        [EnumComboBox]
+        public VoronoiOutputMode OutputMode { get => outputMode; set => Set(ref outputMode, value); }
+        VoronoiOutputMode outputMode;
 
         public override ID2D1Effect? CreateEffect(IGraphicsDevicesAndContext devices)
         {
