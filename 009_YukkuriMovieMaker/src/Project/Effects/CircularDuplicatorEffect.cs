@@ -50,7 +50,7 @@ namespace YukkuriMovieMaker.Project.Effects
                 track0={CircumferenceRate.ToExoString(keyFrameIndex, "F2", fps)}
                 track1={Radius.ToExoString(keyFrameIndex, "F2", fps)}
                 name=複製して反転@YMM4
-                param=num={(int)Count.GetValue(frame: 0, frameLength: 1, fps: 30):F0};rot={(IsSyncedAngle ? 0 : 1)};
+                param=num={(int)Count.GetValue(frame: 0, totalFrame: 1, fps: 30):F0};rot={(IsSyncedAngle ? 0 : 1)};
                 
                 """;
         }
