@@ -1,4 +1,5 @@
 using System.Numerics;
+using Vortice;
 using Vortice.Direct2D1;
 using Vortice.Mathematics;
 

@@ -6,7 +6,6 @@ using System.Runtime.CompilerServices;
 using Vortice.Direct2D1;
 using Vortice.Mathematics;
 using YukkuriMovieMaker.Commons;
-using YukkuriMovieMaker.Player.Ffmpeg;
 using YukkuriMovieMaker.Player.Video;
 using static System.Math;
 

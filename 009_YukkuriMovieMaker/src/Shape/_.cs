@@ -17,6 +17,7 @@ using System.Linq;
 
 namespace YukkuriMovieMaker.Shape
 {
+    using Brush = YukkuriMovieMaker.Plugin.Brush.Brush;
     /// <summary>
     /// 線図形パラメータのシェイプ
     /// </summary>

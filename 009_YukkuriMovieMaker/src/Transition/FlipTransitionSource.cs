@@ -1,5 +1,6 @@
 using System.Numerics;
 using System.Drawing;
+using Size = System.Drawing.Size;
 using Vortice.Direct2D1;
 using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Player.Video;

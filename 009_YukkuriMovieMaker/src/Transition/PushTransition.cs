@@ -5,10 +5,8 @@ using YukkuriMovieMaker.Controls;
 using YukkuriMovieMaker.Plugin;
 using YukkuriMovieMaker.Plugin.Transition;
 using YukkuriMovieMaker.Player.Video;
-using YukkuriMovieMaker.ResourceLoader;
 using YukkuriMovieMaker.Resources.Localization;
 using YukkuriMovieMaker.Settings;
-using Point = Vortice.Mathematics.Point;
 using Rect = Vortice.Mathematics.Rect;
 using Size = Vortice.Mathematics.Size;
 

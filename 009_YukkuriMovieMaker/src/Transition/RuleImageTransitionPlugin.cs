@@ -4,10 +4,8 @@ using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Controls;
 using YukkuriMovieMaker.Plugin.Transition;
 using YukkuriMovieMaker.Player.Video;
-using YukkuriMovieMaker.ResourceLoader;
 using YukkuriMovieMaker.Resources.Localization;
 using YukkuriMovieMaker.Settings;
-using Point = Vortice.Mathematics.Point;
 using Rect = Vortice.Mathematics.Rect;
 using Size = Vortice.Mathematics.Size;
 

@@ -1,6 +1,7 @@
 using System.Windows.Media;
 using Vortice.Direct2D1;
 using Vortice.Mathematics;
+using Color = System.Windows.Media.Color;
 using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Player.Video;
 

@@ -1,0 +1,33 @@
+using System.ComponentModel.DataAnnotations;
+using YukkuriMovieMaker.Commons;
+using YukkuriMovieMaker.Controls;
+using YukkuriMovieMaker.Resources.Localization;
+
+namespace YukkuriMovieMaker.Shape
+{
+    /// <summary>
+    /// One point of a line shape.
+    /// </summary>
+    public class LineShapePoint : Animatable
+    {
+        [Display(Name = nameof(Texts.LineShapePointXName), Description = nameof(Texts.LineShapePointXDesc), ResourceType = typeof(Texts))]
+        [AnimationSlider("F1", "px", -500, 500)]
+        public Animation X { get; } = new Animation(0, -100000, 100000);
+
+        [Display(Name = nameof(Texts.LineShapePointYName), Description = nameof(Texts.LineShapePointYDesc), ResourceType = typeof(Texts))]
+        [AnimationSlider("F1", "px", -500, 500)]
+        public Animation Y { get; } = new Animation(0, -100000, 100000);
+
+        public LineShapePoint()
+        {
+        }
+
+        public LineShapePoint(double x, double y)
+        {
+            X.ActiveValues.First().Value = x;
+            Y.ActiveValues.First().Value = y;
+        }
+
+        protected override IEnumerable<IAnimatable> GetAnimatables() => [X, Y];
+    }
+}
