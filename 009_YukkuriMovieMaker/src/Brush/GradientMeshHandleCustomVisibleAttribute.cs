@@ -18,6 +18,8 @@ namespace YukkuriMovieMaker.Brush
         {
             this.customPropertyName = customPropertyName;
         }
+        public Binding GetBinding(object propertyOwner) => GetBinding(propertyOwner, propertyOwner);
+
         public Binding GetBinding(object item, object propertyOwner)
         {
             // Binds to the owner rather than the item; true shows the handle and false collapses

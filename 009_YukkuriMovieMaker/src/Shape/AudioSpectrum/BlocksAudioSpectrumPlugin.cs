@@ -1,0 +1,18 @@
+using YukkuriMovieMaker.Plugin;
+using YukkuriMovieMaker.Plugin.Shape;
+
+namespace YukkuriMovieMaker.Shape.AudioSpectrum
+{
+    [PrimaryPlugin]
+    class BlocksAudioSpectrumPlugin : IAudioSpectrumPlugin
+    {
+        public string Name => Resources.Localization.Texts.BlocksAudioSpectrumPluginName;
+        public bool IsExoShapeSupported { get; } = false;
+        public bool IsExoMaskSupported { get; } = false;
+
+        public IAudioSpectrumParameter CreateAudioSpectrumParameter(Project.SharedDataStore sharedData)
+        {
+            return new BlocksAudioSpectrumParameter(sharedData);
+        }
+    }
+}
