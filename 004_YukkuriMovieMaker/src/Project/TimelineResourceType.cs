@@ -43,6 +43,7 @@ namespace YukkuriMovieMaker.Project
         /// Stays the last member, so adding kinds before it would change its value.
         /// </summary>
         [Display(ResourceType = typeof(Texts), Name = nameof(Texts.TimelineResourceTypeOtherName), Description = nameof(Texts.TimelineResourceTypeOtherName))]
-        Other
+        Other,
+        Directory,
     }
 }

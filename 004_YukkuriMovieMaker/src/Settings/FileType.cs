@@ -15,5 +15,8 @@ namespace YukkuriMovieMaker.Settings
         動画 = 1,
         音声 = 2,
         画像 = 4,
+        Video = 動画,
+        Audio = 音声,
+        Image = 画像,
     }
 }
