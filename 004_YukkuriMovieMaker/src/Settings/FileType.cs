@@ -15,5 +15,6 @@ namespace YukkuriMovieMaker.Settings
         動画 = 1,
         音声 = 2,
         画像 = 4,
+        Exe = 8,
     }
 }

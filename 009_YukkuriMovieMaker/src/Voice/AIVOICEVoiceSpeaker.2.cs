@@ -58,7 +58,7 @@ namespace YukkuriMovieMaker.Voice
             this.ID = this.speaker.Name;
             // Only the listed English voices take English text; every other voice uses the joined
             // format.
-            this.Format = englishSpeakers.Contains(this.speaker.Name) ? SupportedTextFormat.English : SupportedTextFormat.Joined;
+            this.Format = englishSpeakers.Contains(this.speaker.Name) ? SupportedTextFormat.English : SupportedTextFormat.Japanese;
             License = new AIVOICEVoiceLicense();
             this.styles = this.speaker.Styles;
         }

@@ -52,7 +52,7 @@ namespace YukkuriMovieMaker.Voice
 
         public bool IsVoiceDataCachingRequired => false;
 
-        public SupportedTextFormat Format => SupportedTextFormat.Aquestalk;
+        public SupportedTextFormat Format => SupportedTextFormat.Yukkuri;
 
         public IVoiceLicense License => null;
 
@@ -234,7 +234,7 @@ namespace YukkuriMovieMaker.Voice
 
         public bool IsVoiceDataCachingRequired => false;
 
-        public SupportedTextFormat Format => SupportedTextFormat.Aquestalk;
+        public SupportedTextFormat Format => SupportedTextFormat.Yukkuri;
 
         public IVoiceLicense License => null;
 

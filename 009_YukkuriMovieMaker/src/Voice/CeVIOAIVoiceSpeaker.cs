@@ -23,7 +23,7 @@ namespace YukkuriMovieMaker.Voice
 
         public bool IsVoiceDataCachingRequired => false;
 
-        public SupportedTextFormat Format => SupportedTextFormat.PlainText;
+        public SupportedTextFormat Format => SupportedTextFormat.Text;
 
         public IVoiceLicense License => cevioLicense;
 

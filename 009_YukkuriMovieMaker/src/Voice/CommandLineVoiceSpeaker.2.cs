@@ -16,6 +16,10 @@ namespace YukkuriMovieMaker.Voice
             Format = format;
         }
 
+        public string SpeakerName { get; }
+        public string ID { get; }
+        public SupportedTextFormat Format { get; }
+
         public string EngineName => Texts.CommandLine;
 
         public string API => "commandline";

@@ -27,7 +27,7 @@ namespace YukkuriMovieMaker.Voice
             ID = speaker;
             // Only voice names starting with "en-" (case ignored) are marked English; all others
             // report no special text format.
-            Format = speaker.StartsWith("en-", StringComparison.OrdinalIgnoreCase) ? SupportedTextFormat.English : SupportedTextFormat.None;
+            Format = speaker.StartsWith("en-", StringComparison.OrdinalIgnoreCase) ? SupportedTextFormat.English : SupportedTextFormat.Text;
         }
 
         public Task<string> ConvertKanjiToYomiAsync(string text, IVoiceParameter voiceParameter)

@@ -12,7 +12,7 @@ namespace YukkuriMovieMaker.Voice
         public string SpeakerName => ID;
         public string API => "MicrosoftAzure";
         public bool IsVoiceDataCachingRequired => true;
-        public SupportedTextFormat Format => SupportedTextFormat.None;
+        public SupportedTextFormat Format => SupportedTextFormat.Text;
         public IVoiceLicense? License => null;
         public IVoiceResource? Resource => null;
 

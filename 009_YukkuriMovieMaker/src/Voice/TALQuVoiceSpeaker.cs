@@ -18,7 +18,7 @@ internal class TALQuVoiceSpeaker(string model) : IVoiceSpeaker
     public string API => "TALQu";
     public string ID { get; } = model;
     public bool IsVoiceDataCachingRequired => false;
-    public SupportedTextFormat Format => SupportedTextFormat.None;
+    public SupportedTextFormat Format => SupportedTextFormat.Text;
     public IVoiceLicense? License => null;
     public IVoiceResource? Resource => null;
     /// <summary>

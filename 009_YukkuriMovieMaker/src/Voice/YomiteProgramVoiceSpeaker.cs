@@ -16,7 +16,7 @@ namespace YukkuriMovieMaker.Voice
 
         public bool IsVoiceDataCachingRequired => false;
 
-        public SupportedTextFormat Format => SupportedTextFormat.Plain;
+        public SupportedTextFormat Format => SupportedTextFormat.Text;
 
         public IVoiceLicense? License => null;
 
