@@ -18,7 +18,7 @@ class CommandLineVoiceParameter : UndoRedoable, IVoiceParameter
     private string args = "\"$text\" \"$file\"";
 
     [Display(Name = nameof(Texts.CommandLineVoiceParameterPathName), ResourceType = typeof(Texts), Description = nameof(Texts.CommandLineVoiceParameterPathDesc))]
-    [FileSelector(FileType = Settings.FileType.Exe)]
+    [FileSelector(Settings.FileGroupType.None, FileType = Settings.FileType.Exe)]
     public string Path
     {
         get => path;
