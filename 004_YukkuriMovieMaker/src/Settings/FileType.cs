@@ -18,5 +18,6 @@ namespace YukkuriMovieMaker.Settings
         Video = 動画,
         Audio = 音声,
         Image = 画像,
+        Exe = 8,
     }
 }
