@@ -40,7 +40,8 @@ namespace YukkuriMovieMaker.Player.Video.Effects.CustomEffects
         /// </summary>
         protected enum Properties
         {
-            X, Y, Z, Threshold, ScaleX, ScaleY, ScaleZ, Strength, Octaves, Seed, Levels, Angle
+            X, Y, Z, Threshold, ScaleX, ScaleY, ScaleZ, Strength, Octaves, Seed, Levels, Angle,
+            WarpStrength, WarpScale, FractalMode, DistanceMode, CellOutput, Lacunarity, Gain, StripeInterval, StripeWarpAmount, FlowAmount
         }
 
         public float X
@@ -133,6 +134,9 @@ namespace YukkuriMovieMaker.Player.Video.Effects.CustomEffects
                 public float X, Y, Z, Threshold, ScaleX, ScaleY, ScaleZ, Strength;
                 public int Octaves, Seed, Levels;
                 public float Angle;
+                public float WarpStrength, WarpScale;
+                public int FractalMode, DistanceMode, CellOutput;
+                public float Lacunarity, Gain, StripeInterval, StripeWarpAmount, FlowAmount;
             }
 
             protected ConstantBuffer constants = new();
@@ -262,6 +266,27 @@ namespace YukkuriMovieMaker.Player.Video.Effects.CustomEffects
                     UpdateConstants();
                 }
             }
+
+            [CustomEffectProperty(PropertyType.Float, (int)Properties.WarpStrength)]
+            public virtual float WarpStrength { get => constants.WarpStrength; set { constants.WarpStrength = value; UpdateConstants(); } }
+            [CustomEffectProperty(PropertyType.Float, (int)Properties.WarpScale)]
+            public virtual float WarpScale { get => constants.WarpScale; set { constants.WarpScale = value; UpdateConstants(); } }
+            [CustomEffectProperty(PropertyType.Int32, (int)Properties.FractalMode)]
+            public virtual int FractalMode { get => constants.FractalMode; set { constants.FractalMode = value; UpdateConstants(); } }
+            [CustomEffectProperty(PropertyType.Int32, (int)Properties.DistanceMode)]
+            public virtual int DistanceMode { get => constants.DistanceMode; set { constants.DistanceMode = value; UpdateConstants(); } }
+            [CustomEffectProperty(PropertyType.Int32, (int)Properties.CellOutput)]
+            public virtual int CellOutput { get => constants.CellOutput; set { constants.CellOutput = value; UpdateConstants(); } }
+            [CustomEffectProperty(PropertyType.Float, (int)Properties.Lacunarity)]
+            public virtual float Lacunarity { get => constants.Lacunarity; set { constants.Lacunarity = value; UpdateConstants(); } }
+            [CustomEffectProperty(PropertyType.Float, (int)Properties.Gain)]
+            public virtual float Gain { get => constants.Gain; set { constants.Gain = value; UpdateConstants(); } }
+            [CustomEffectProperty(PropertyType.Float, (int)Properties.StripeInterval)]
+            public virtual float StripeInterval { get => constants.StripeInterval; set { constants.StripeInterval = value; UpdateConstants(); } }
+            [CustomEffectProperty(PropertyType.Float, (int)Properties.StripeWarpAmount)]
+            public virtual float StripeWarpAmount { get => constants.StripeWarpAmount; set { constants.StripeWarpAmount = value; UpdateConstants(); } }
+            [CustomEffectProperty(PropertyType.Float, (int)Properties.FlowAmount)]
+            public virtual float FlowAmount { get => constants.FlowAmount; set { constants.FlowAmount = value; UpdateConstants(); } }
 
             protected override void UpdateConstants()
             {
