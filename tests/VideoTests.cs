@@ -3,6 +3,7 @@ using System.Numerics;
 using Vortice.Direct2D1;
 using YukkuriMovieMaker.Player.Video;
 using YukkuriMovieMaker.Player.Video.Effects;
+using YukkuriMovieMaker.Player.Video.Effects.CustomEffects;
 using Xunit;
 
 namespace YukkuriMovieMaker.Tests;
@@ -40,5 +41,14 @@ public class VideoTests
         // at z = PerspectiveDepth the picture is twice as far from the eye: half the size
         var far = Project(DrawingEffect.CreateTransform(Desc(new(0, 0, DrawingEffect.PerspectiveDepth), default, 1, 0, false)), new(10, 0, 0));
         Assert.Equal(5, far.X, 3);
+    }
+
+    [Fact]
+    public void RandomLineAxisRangeCoversImageAndScreen()
+    {
+        // a 100-wide image at x 300..400 lies inside a 1920x1080 screen: the range is the screen width
+        Assert.Equal((-960f, 1920f), RandomLineCustomEffect.CalculateAxisRange(new Vortice.RawRect(300, -2000, 400, 2000), true, new System.Drawing.Size(1920, 1080)));
+        // horizontal lines use Y: the tall image reaches beyond the screen on both sides
+        Assert.Equal((-2000f, 4000f), RandomLineCustomEffect.CalculateAxisRange(new Vortice.RawRect(300, -2000, 400, 2000), false, new System.Drawing.Size(1920, 1080)));
     }
 }
