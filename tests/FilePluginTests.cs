@@ -132,4 +132,29 @@ public class FilePluginTests
         }
         finally { Directory.Delete(dir, true); }
     }
+
+    [Fact]
+    public void SequenceSource_TakesTheNumberedRunFromTheChosenFile()
+    {
+        var type = Assembly.Load("YukkuriMovieMaker.Plugin.FileSource.WIC").GetType("YukkuriMovieMaker.Plugin.FileSource.WIC.WICSequentialImageVideoSource")!;
+        var dir = Directory.CreateTempSubdirectory().FullName;
+        try
+        {
+            foreach (var name in new[] { "shot5.png", "shot006.png", "shot8.png", "shotx.png", "other6.png" })
+                File.WriteAllBytes(Path.Combine(dir, name), []);
+            var args = new object?[] { Path.Combine(dir, "shot5.png"), 0 };
+            Assert.True((bool)type.GetMethod("TryGetIndex", Any)!.Invoke(null, args)!);
+            Assert.Equal(5, args[1]);
+            Assert.False((bool)type.GetMethod("TryGetIndex", Any)!.Invoke(null, [Path.Combine(dir, "shot99999999999.png"), 0])!);
+
+            var files = ((IEnumerable<string>)type.GetMethod("GetFrameFiles", Any)!.Invoke(null, [Path.Combine(dir, "shot5.png"), 5])!).Select(Path.GetFileName);
+
+            // The run starts at the chosen number and stops at the first gap (7).
+            Assert.Equal(["shot5.png", "shot006.png"], files);
+        }
+        finally
+        {
+            Directory.Delete(dir, true);
+        }
+    }
 }
