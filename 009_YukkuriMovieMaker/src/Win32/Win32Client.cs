@@ -4,7 +4,6 @@ using System.IO.Pipes;
 using System.Text;
 using System.Threading;
 using YukkuriMovieMaker.Commons;
-using YukkuriMovieMaker.Controls.Dialogs;
 
 namespace YukkuriMovieMaker.Win32
 {

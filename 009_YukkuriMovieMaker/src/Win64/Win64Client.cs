@@ -5,7 +5,6 @@ using System.Security.Principal;
 using System.Text;
 using System.Threading;
 using YukkuriMovieMaker.Commons;
-using YukkuriMovieMaker.Controls.Dialogs;
 
 namespace YukkuriMovieMaker.Win64
 {
