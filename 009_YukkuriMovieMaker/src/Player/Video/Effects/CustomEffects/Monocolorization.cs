@@ -38,7 +38,7 @@ namespace YukkuriMovieMaker.Player.Video.Effects.CustomEffects
         /// exactly one input rectangle.
         /// </summary>
         [CustomEffect(1)]
-        unsafe class EffectImpl : D2D1CustomShaderEffectImplBase<EffectImpl>
+        internal unsafe class EffectImpl : D2D1CustomShaderEffectImplBase<EffectImpl>
         {
             public enum Properties
             {

@@ -29,7 +29,7 @@ namespace YukkuriMovieMaker.Player.Video.Effects.CustomEffects
         }
 
         [CustomEffect(1)]
-        unsafe class EffectImpl : D2D1CustomShaderEffectImplBase<EffectImpl>
+        internal unsafe class EffectImpl : D2D1CustomShaderEffectImplBase<EffectImpl>
         {
             public enum Properties
             {

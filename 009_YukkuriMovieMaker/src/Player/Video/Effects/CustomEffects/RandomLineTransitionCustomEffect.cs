@@ -68,7 +68,7 @@ sealed class RandomLineTransitionCustomEffect(IGraphicsDevicesAndContext devices
     /// InputCount = 2 means input 0 is the outgoing image and input 1 the incoming one, as read in
     /// MapInputRectsToOutputRect.
     /// </summary>
-    [CustomEffect(InputCount = 2)]
+    [CustomEffect(2)]
     sealed class EffectImpl : D2D1CustomShaderEffectImplBase<EffectImpl>
     {
         /// <summary>

@@ -5,9 +5,7 @@ using Vortice.Direct2D1;
 using Vortice.DirectWrite;
 using Vortice.Mathematics;
 using YukkuriMovieMaker.Commons;
-using YukkuriMovieMaker.Player.Video.Items.Text.Animations;
 using static Vortice.Direct2D1.D2D1;
-using static Vortice.DirectWrite.DirectWrite;
 
 namespace YukkuriMovieMaker.Player.Video.Items.Text
 {
