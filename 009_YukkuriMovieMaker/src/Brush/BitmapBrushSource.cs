@@ -163,7 +163,7 @@ namespace YukkuriMovieMaker.Brush
                     new BitmapBrushProperties1(
                         ExtendModeEx.ToD2DExtendMode(extendModeX),
                         ExtendModeEx.ToD2DExtendMode(extendModeY),
-                        InterpolationMode.MultiSampleLinear),
+                        Vortice.Direct2D1.InterpolationMode.MultiSampleLinear),
                     new BrushProperties(1, System.Numerics.Matrix3x2.CreateTranslation(-bitmap.PixelSize.Width / 2, -bitmap.PixelSize.Height / 2) * matrix));
                 disposer.Collect(brush);
                 result = true;

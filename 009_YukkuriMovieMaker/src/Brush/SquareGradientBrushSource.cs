@@ -128,7 +128,7 @@ namespace YukkuriMovieMaker.Brush
                         var color = new Vortice.Mathematics.Color4(x.Color.R / 255.0f, x.Color.G / 255.0f, x.Color.B / 255.0f, x.Color.A / 255.0f);
                         return new Vortice.Direct2D1.GradientStop(offset, color);
                     })],
-                Gamma.StandardRgb,
+                Gamma.Gamma22,
                 extendMode.ToD2DExtendMode());
             disposer.Collect(stopCollection);
 

@@ -401,7 +401,7 @@ namespace YukkuriMovieMaker.Shape
 
             dc.Target = commandList;
             dc.BeginDraw();
-            dc.Clear();
+            dc.Clear(null);
 
             dc.FillGeometry(geometry, fillBrushSource.Brush);
             // A zero-length dash can still paint its caps, so the stroke is skipped when nothing

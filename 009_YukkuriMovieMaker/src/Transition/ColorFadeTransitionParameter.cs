@@ -60,7 +60,7 @@ namespace YukkuriMovieMaker.Transition
             set => Set(ref easingType, value);
         }
 
-        private EasingMode easingMode = EasingMode.EaseInOut;
+        private EasingMode easingMode = EasingMode.InOut;
         [Display(Name = nameof(Texts.TransitionParameterEasingModeName), Description = nameof(Texts.TransitionParameterEasingModeDesc), Order = 200, ResourceType = typeof(Texts))]
         [EnumComboBox]
         public EasingMode EasingMode

@@ -36,7 +36,7 @@ namespace YukkuriMovieMaker.Transition
             set => Set(ref easingType, value);
         }
 
-        private EasingMode easingMode = EasingMode.EaseInOut;
+        private EasingMode easingMode = EasingMode.InOut;
         [Display(Name = nameof(Texts.TransitionParameterEasingModeName), Description = nameof(Texts.TransitionParameterEasingModeDesc), ResourceType = typeof(Texts))]
         [EnumComboBox]
         public EasingMode EasingMode

@@ -127,7 +127,7 @@ namespace YukkuriMovieMaker.Transition
             // list.
             dc.Target = commandList;
             dc.BeginDraw();
-            dc.Clear();
+            dc.Clear(null);
 
             // The face turned further away, with the smaller cosine, is drawn first so the nearer
             // face ends up on top.

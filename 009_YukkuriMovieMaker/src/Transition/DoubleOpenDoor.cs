@@ -1,4 +1,5 @@
 using System.Numerics;
+using Size = System.Drawing.Size;
 using System.Windows.Media.Effects;
 using Vortice.Direct2D1;
 using Vortice.Direct2D1.Effects;
@@ -249,7 +250,7 @@ namespace YukkuriMovieMaker.Transition
             }
 
             ID2D1Image a, b;
-            if (target == TransitionTarget.Front)
+            if (target == TransitionTarget.Before)
             {
                 a = before;
                 b = after;
@@ -280,7 +281,7 @@ namespace YukkuriMovieMaker.Transition
             dc.Target = commandList;
             dc.BeginDraw();
             dc.Clear(null);
-            dc.DrawImage(b, InterpolationMode.Linear, CompositeMode.BlendForeground);
+            dc.DrawImage(b, InterpolationMode.Linear, CompositeMode.SourceOver);
             // Each door hinges on the screen edge it moves toward: the left door at -delta, the
             // right at +delta, turning up to 90° at rate 1. Only one of the two rotations is
             // non-zero because the delta has one zero component. The last matrix adds perspective,
@@ -292,7 +293,7 @@ namespace YukkuriMovieMaker.Transition
                             0, 1, 0, 0,
                             0, 0, 1, -0.001F,
                             0, 0, 0, 1));
-            dc.DrawImage(left.Output, InterpolationMode.Linear, CompositeMode.BlendForeground);
+            dc.DrawImage(left.Output, InterpolationMode.Linear, CompositeMode.SourceOver);
 
             right.Transform(Matrix4x4.CreateRotationY(MathF.PI / 2 * rate * delta.X, new(screenSize.Width / 2f * delta.X, screenSize.Height / 2f * delta.Y, 0f)) *
                 Matrix4x4.CreateRotationX(-MathF.PI / 2 * rate * delta.Y,
@@ -301,7 +302,7 @@ namespace YukkuriMovieMaker.Transition
                             0, 1, 0, 0,
                             0, 0, 1, -0.001F,
                             0, 0, 0, 1));
-            dc.DrawImage(right.Output, InterpolationMode.Linear, CompositeMode.BlendForeground);
+            dc.DrawImage(right.Output, InterpolationMode.Linear, CompositeMode.SourceOver);
             dc.EndDraw();
             // Reset because the device context is shared.
             dc.Transform = Matrix3x2.Identity;

@@ -38,7 +38,7 @@ namespace YukkuriMovieMaker.Transition
         /// Default easing is a sine in-out curve, so a newly added transition starts and ends
         /// smoothly.
         /// </summary>
-        EasingType easingType = Commons.EasingType.EaseInOutSine;
+        EasingType easingType = Commons.EasingType.Sine;
 
         [Display(Name = nameof(Texts.TransitionParameterEasingModeName), Description = nameof(Texts.TransitionParameterEasingModeDesc), ResourceType = typeof(Texts))]
         [EnumComboBox]
@@ -48,7 +48,7 @@ namespace YukkuriMovieMaker.Transition
             set => Set(ref easingMode, value);
         }
 
-        EasingMode easingMode = Commons.EasingMode.EaseInOut;
+        EasingMode easingMode = Commons.EasingMode.InOut;
 
 
         /// <summary>

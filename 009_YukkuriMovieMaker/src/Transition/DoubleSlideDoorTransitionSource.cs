@@ -76,7 +76,7 @@ namespace YukkuriMovieMaker.Transition
             }
 
             ID2D1Image a, b;
-            if (target == TransitionTarget.Front)
+            if (target == TransitionTarget.Before)
             {
                 a = before;
                 b = after;
@@ -107,14 +107,14 @@ namespace YukkuriMovieMaker.Transition
             dc.Target = commandList;
             dc.BeginDraw();
             dc.Clear(null);
-            dc.DrawImage(b, InterpolationMode.Linear, CompositeMode.BlendForeground);
+            dc.DrawImage(b, InterpolationMode.Linear, CompositeMode.SourceOver);
 
             // Opposite shifts, since the left half is the point mirror of the right.
             left.Transform(Matrix4x4.CreateTranslation(-delta.X * rate, -delta.Y * rate, 0f));
-            dc.DrawImage(left.Output, InterpolationMode.Linear, CompositeMode.BlendForeground);
+            dc.DrawImage(left.Output, InterpolationMode.Linear, CompositeMode.SourceOver);
 
             right.Transform(Matrix4x4.CreateTranslation(delta.X * rate, delta.Y * rate, 0f));
-            dc.DrawImage(right.Output, InterpolationMode.Linear, CompositeMode.BlendForeground);
+            dc.DrawImage(right.Output, InterpolationMode.Linear, CompositeMode.SourceOver);
 
             dc.EndDraw();
             dc.Target = null;

@@ -20,12 +20,12 @@ namespace YukkuriMovieMaker.Transition
         /// <summary>
         /// Defaults to a sine curve eased in and out when the user picks nothing.
         /// </summary>
-        EasingType easingType = EasingType.Sin;
+        EasingType easingType = EasingType.Sine;
         [Display(Name = nameof(Texts.TransitionParameterEasingTypeName), Description = nameof(Texts.TransitionParameterEasingTypeDesc), ResourceType = typeof(Texts))]
         [EnumComboBox]
         public EasingType EasingType { get => easingType; set => Set(ref easingType, value); }
 
-        EasingMode easingMode = EasingMode.EaseInOut;
+        EasingMode easingMode = EasingMode.InOut;
         [Display(Name = nameof(Texts.TransitionParameterEasingModeName), Description = nameof(Texts.TransitionParameterEasingModeDesc), ResourceType = typeof(Texts))]
         [EnumComboBox]
         public EasingMode EasingMode { get => easingMode; set => Set(ref easingMode, value); }

@@ -49,7 +49,7 @@ namespace YukkuriMovieMaker.Transition
         public void Update(Matrix4x4 matrix, float brightness)
         {
             // Scales RGB by the brightness and keeps alpha unchanged.
-            shadowEffect.Matrix = new Matrix5x4 { M11 = brightness, M22 = brightness, M33 = brightness, M44 = 1 };
+            shadowEffect.Matrix = new Matrix5x4(brightness, 0, 0, 0, 0, brightness, 0, 0, 0, 0, brightness, 0, 0, 0, 0, 1, 0, 0, 0, 0);
             transformEffect.TransformMatrix = matrix;
             // Runs after the matrix is set, because the helper is handed the transform's output.
             SafeTransform3DHelper.Apply(devices.DeviceContext, cropEffect, Output);

@@ -97,7 +97,7 @@ namespace YukkuriMovieMaker.Transition
                 afterResources.SetInput(after);
             }
 
-            var isHorizontal = direction is FlipDirection.RightToLeft or FlipDirection.LeftToRight;
+            var isHorizontal = direction is FlipDirection.Left or FlipDirection.Right;
             var halfWidth = MathF.Max(screenSize.Width, 1) * 0.5f;
             var halfHeight = MathF.Max(screenSize.Height, 1) * 0.5f;
             var halfEdge = isHorizontal ? halfWidth : halfHeight;
@@ -108,7 +108,7 @@ namespace YukkuriMovieMaker.Transition
                 halfEdge * MinDistanceRatio,
                 halfEdge * MaxDistanceRatio);
             // RightToLeft and BottomToTop spin negatively; the other two spin positively.
-            var spinDirection = direction is FlipDirection.RightToLeft or FlipDirection.BottomToTop ? -1 : 1;
+            var spinDirection = direction is FlipDirection.Left or FlipDirection.Up ? -1 : 1;
             // Example: a 1920-wide horizontal flip gives 8 / 1920 ≈ 0.0042, so the guard is about
             // 0.0042 rad.
             var visibleEdgeCoverage = MathF.Min(1, MinEdgeBandPixels / (2 * halfEdge));

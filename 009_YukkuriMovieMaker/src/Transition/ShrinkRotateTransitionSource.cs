@@ -90,7 +90,7 @@ namespace YukkuriMovieMaker.Transition
             dc.Target = commandList;
             dc.BeginDraw();
             dc.Transform = Matrix3x2.Identity;
-            dc.Clear();
+            dc.Clear(null);
             // The still picture is drawn first so the moving one lands on top.
             dc.DrawImage(src2);
 

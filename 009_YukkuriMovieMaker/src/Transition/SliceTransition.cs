@@ -63,7 +63,7 @@ namespace YukkuriMovieMaker.Transition
         [Display(Name = nameof(Texts.TransitionParameterEasingModeName), Description = nameof(Texts.TransitionParameterEasingModeDesc), ResourceType = typeof(Texts))]
         [EnumComboBox]
         public EasingMode EasingMode { get => easingMode; set => Set(ref easingMode, value); }
-        EasingMode easingMode = EasingMode.EaseInOut;
+        EasingMode easingMode = EasingMode.InOut;
 
         [Display(Name = nameof(Texts.SliceTransitionParameterShiftName), Description = nameof(Texts.SliceTransitionParameterShiftName), ResourceType = typeof(Texts))]
         [AnimationSlider("F1", "%", 0, 100)]

@@ -47,7 +47,7 @@ namespace YukkuriMovieMaker.Transition
             set => Set(ref this.easingMode, value);
         }
 
-        private EasingMode easingMode = EasingMode.EaseInOut;
+        private EasingMode easingMode = EasingMode.InOut;
 
         /// <summary>
         /// The slider offers -360 to 360 degrees, while the Animation itself accepts values from

@@ -81,9 +81,9 @@ namespace YukkuriMovieMaker.Transition
 
             dc.BeginDraw();
 
-            dc.Clear();
+            dc.Clear(null);
 
-            if (target == TransitionTarget.BeforeToAfter)
+            if (target == TransitionTarget.Before)
             {
                 dc.DrawImage(after);
                 // Before lies on top, moving from 0 to delta as rate goes from 0 to 1.

@@ -144,7 +144,7 @@ namespace YukkuriMovieMaker.Transition
             disposer.Collect(commandList);
             dc.Target = commandList;
             dc.BeginDraw();
-            dc.Clear();
+            dc.Clear(null);
             // The nearer picture is drawn last so it covers the other; on a depth tie, before is
             // on top for the first half and after for the second.
             if (zbefore > zafter || (zbefore == zafter && rate < 0.5f))
