@@ -201,6 +201,7 @@ public partial class ID2D1DeviceContext2 : ID2D1DeviceContext1
 {
     public ID2D1DeviceContext2(IntPtr nativePtr) : base(nativePtr) { }
     public ID2D1GradientMesh CreateGradientMesh(GradientMeshPatch[] patches) => throw NotAvailable.Error();
+    public ID2D1GradientMesh CreateGradientMesh(GradientMeshPatch[] patches, int patchesCount) => throw NotAvailable.Error();
     public void DrawGradientMesh(ID2D1GradientMesh gradientMesh) => throw NotAvailable.Error();
     public RawRectF GetGradientMeshWorldBounds(ID2D1GradientMesh gradientMesh) => throw NotAvailable.Error();
 }

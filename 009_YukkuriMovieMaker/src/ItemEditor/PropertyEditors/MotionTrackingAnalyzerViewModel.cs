@@ -197,7 +197,7 @@ namespace YukkuriMovieMaker.ItemEditor.PropertyEditors
                 // none was drawn.
                 if (TrackingRects[CurrentFrameIndex].Width <= 0 || TrackingRects[CurrentFrameIndex].Height <= 0)
                 {
-                    MessageBoxViewModel.Show(Texts.MotionTrackingAreaNotInitializedMessage, Texts.ErrorDialogTitle, icon: MessageBoxImage.Error);
+                    MessageBoxViewModel.Show(Texts.MotionTrackingAreaNotInitializedMessage, Texts.ErrorDialogTitle, image: MessageBoxImage.Error);
                     return;
                 }
                 if (IsAnalyzing)
@@ -231,7 +231,7 @@ namespace YukkuriMovieMaker.ItemEditor.PropertyEditors
             {
                 if (TrackingRects[CurrentFrameIndex].Width <= 0 || TrackingRects[CurrentFrameIndex].Height <= 0)
                 {
-                    MessageBoxViewModel.Show(Texts.MotionTrackingAreaNotInitializedMessage, Texts.ErrorDialogTitle, icon: MessageBoxImage.Error);
+                    MessageBoxViewModel.Show(Texts.MotionTrackingAreaNotInitializedMessage, Texts.ErrorDialogTitle, image: MessageBoxImage.Error);
                     return;
                 }
                 if (IsAnalyzing)
@@ -260,7 +260,7 @@ namespace YukkuriMovieMaker.ItemEditor.PropertyEditors
             {
                 if (TrackingRects[CurrentFrameIndex].Width <= 0 || TrackingRects[CurrentFrameIndex].Height <= 0)
                 {
-                    MessageBoxViewModel.Show(Texts.MotionTrackingAreaNotInitializedMessage, Texts.ErrorDialogTitle, icon: MessageBoxImage.Error);
+                    MessageBoxViewModel.Show(Texts.MotionTrackingAreaNotInitializedMessage, Texts.ErrorDialogTitle, image: MessageBoxImage.Error);
                     return;
                 }
 
@@ -293,7 +293,7 @@ namespace YukkuriMovieMaker.ItemEditor.PropertyEditors
             {
                 if (TrackingRects[CurrentFrameIndex].Width <= 0 || TrackingRects[CurrentFrameIndex].Height <= 0)
                 {
-                    MessageBoxViewModel.Show(Texts.MotionTrackingAreaNotInitializedMessage, Texts.ErrorDialogTitle, icon: MessageBoxImage.Error);
+                    MessageBoxViewModel.Show(Texts.MotionTrackingAreaNotInitializedMessage, Texts.ErrorDialogTitle, image: MessageBoxImage.Error);
                     return;
                 }
 
@@ -712,7 +712,7 @@ namespace YukkuriMovieMaker.ItemEditor.PropertyEditors
                 data = bitmap.LockBits(new System.Drawing.Rectangle(0, 0, bitmap.Width, bitmap.Height), System.Drawing.Imaging.ImageLockMode.ReadOnly, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
                 // colorMat points into the locked buffer without copying, so it is only valid
                 // until UnlockBits.
-                colorMat = new Mat(bitmap.Height, bitmap.Width, MatType.CV_8UC4, data.Scan0, 0);
+                colorMat = Mat.FromPixelData(bitmap.Height, bitmap.Width, MatType.CV_8UC4, data.Scan0, 0);
                 var mat = new Mat(bitmap.Height, bitmap.Width, MatType.CV_8UC3);
                 // The converted Mat has its own buffer and does not depend on the lock.
                 Cv2.CvtColor(colorMat, mat, ColorConversionCodes.BGRA2BGR);
