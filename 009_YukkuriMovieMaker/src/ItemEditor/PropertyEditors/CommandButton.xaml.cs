@@ -115,6 +115,12 @@ namespace YukkuriMovieMaker.ItemEditor.PropertyEditors
 
     public partial class CommandSet
     {
+        public CommandSet(ICommand? command, object? parameter)
+        {
+            Command = command;
+            Parameter = parameter;
+        }
+
         public string? Name { get; set; }
         public ICommand? Command { get; set; }
         public object? Parameter { get; set; }
