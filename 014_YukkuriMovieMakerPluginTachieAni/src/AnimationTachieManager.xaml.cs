@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Controls;
-using YukkuriMovieMaker.Controls.FileDropManagers;
 using YukkuriMovieMaker.Plugin.Tachie.AnimationTachie;
 using YukkuriMovieMaker.Resources.Localization;
 

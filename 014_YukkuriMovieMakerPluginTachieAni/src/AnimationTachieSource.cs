@@ -109,6 +109,20 @@ namespace YukkuriMovieMaker.Plugin.Tachie.AnimationTachie
             isEmpty = true;
         }
 
+        /// <summary>
+        /// The older call: its times and parameters are wrapped into a description, with
+        /// millisecond frames so the item time survives, and drawn as the newer call draws them.
+        /// </summary>
+        public void Update(TimeSpan tachieTime, TimeSpan tachieLength, TimeSpan faceTime, TimeSpan faceLength, ITachieCharacterParameter characterParameter, ITachieItemParameter itemParameter, ITachieFaceParameter? faceParameter, double kuchipaku)
+        {
+            const int fps = 1000;
+            static int Ms(TimeSpan t) => (int)Math.Round(t.TotalMilliseconds);
+            var timeline = new TimelineSourceDescription(new System.Drawing.Size(1, 1), new Player.Video.FrameTime(Ms(tachieTime), fps), new Player.Video.FrameTime(Ms(tachieLength), fps), fps, TimelineSourceUsage.Preview, Guid.Empty, []);
+            var item = new TimelineItemSourceDescription(timeline, Ms(tachieTime), Ms(tachieLength), 0);
+            var faces = new[] { new TachieFaceDescription(new Player.Video.FrameTime(Ms(faceTime), fps), new Player.Video.FrameTime(Ms(faceLength), fps), 0, faceParameter) };
+            Update(new TachieSourceDescription(item, new TachieDescription(characterParameter, itemParameter, faces), kuchipaku));
+        }
+
         public void Update(TachieSourceDescription desc)
         {
             var faceParameter = desc.Tachie.Faces.FirstOrDefault()?.FaceParameter as FaceParameter;

@@ -1,7 +1,6 @@
 using System.ComponentModel.DataAnnotations;
 using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Controls;
-using YukkuriMovieMaker.ItemEditor.ParameterControl;
 using YukkuriMovieMaker.Player.Video;
 using YukkuriMovieMaker.Resources.Localization;
 

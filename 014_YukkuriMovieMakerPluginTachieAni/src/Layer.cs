@@ -49,6 +49,10 @@ namespace YukkuriMovieMaker.Plugin.Tachie.AnimationTachie
 
         #endregion
 
+        public Layer(IGraphicsDevicesAndContext devices) : this(devices, false)
+        {
+        }
+
         public Layer(IGraphicsDevicesAndContext devices, bool isOpacitySupported)
         {
             this.devices = devices;
@@ -150,7 +154,7 @@ namespace YukkuriMovieMaker.Plugin.Tachie.AnimationTachie
                 {
                     centeringEffect.SetInput(0, imageSource.Output, true);
 
-                    Size size = imageSource.Output.Size;
+                    var size = imageSource.Output.Size;
                     // Moves the image so its center sits at the origin, floored to whole pixels: a
                     // 101x60 image is shifted by (-51, -30).
                     centeringEffect.TransformMatrix = Matrix3x2.CreateTranslation(MathF.Floor(-size.Width / 2f), MathF.Floor(-size.Height / 2f));
