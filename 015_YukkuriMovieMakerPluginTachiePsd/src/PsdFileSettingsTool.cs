@@ -1,6 +1,5 @@
 using System;
 using YukkuriMovieMaker.Commons;
-using YukkuriMovieMaker.Plugin.Community;
 using YukkuriMovieMaker.Resources.Localization;
 
 namespace YukkuriMovieMaker.Plugin.Tachie.Psd
