@@ -12,12 +12,6 @@ namespace YukkuriMovieMaker.Plugin.Tachie.AnimationTachie
     /// </summary>
     class PresetComboBoxAttribute : PropertyEditorAttribute, IPropertyEditorForTachieParameterAttribute
     {
-        /// <summary>
-        /// The preset file in the character folder: sections as <see cref="Preset.Parse"/> reads
-        /// them, separated by blank lines as <see cref="Preset.Write"/> writes them.
-        /// </summary>
-        public const string PresetFileName = "preset.ini";
-
         object? characterParameter;
         public object? CharacterParameter { get => characterParameter; set => Set(ref characterParameter, value); }
 
@@ -27,7 +21,7 @@ namespace YukkuriMovieMaker.Plugin.Tachie.AnimationTachie
         {
             var editor = (ComboBox)control;
             var directory = (CharacterParameter as CharacterParameter)?.Directory;
-            editor.ItemsSource = string.IsNullOrEmpty(directory) ? [] : ReadPresets(directory).ToList();
+            editor.ItemsSource = string.IsNullOrEmpty(directory) ? [] : PresetFile.Read(directory).ToList();
             editor.SelectionChanged += (s, e) =>
             {
                 if (editor.SelectedItem is Preset preset && propertyOwner is ParameterBase parameter)
@@ -39,13 +33,24 @@ namespace YukkuriMovieMaker.Plugin.Tachie.AnimationTachie
         {
             ((ComboBox)control).ItemsSource = null;
         }
+    }
+    /// <summary>
+    /// The character folder's preset file, kept apart from the WPF editor so it loads without WPF.
+    /// </summary>
+    static class PresetFile
+    {
+        /// <summary>
+        /// The preset file in the character folder: sections as <see cref="Preset.Parse"/> reads
+        /// them, separated by blank lines as <see cref="Preset.Write"/> writes them.
+        /// </summary>
+        public const string FileName = "preset.ini";
 
         /// <summary>
         /// Reads every section of the character folder's preset file; a missing file gives none.
         /// </summary>
-        public static IEnumerable<Preset> ReadPresets(string tachieDir)
+        public static IEnumerable<Preset> Read(string tachieDir)
         {
-            var path = Path.Combine(tachieDir, PresetFileName);
+            var path = Path.Combine(tachieDir, FileName);
             if (!File.Exists(path)) yield break;
             var text = File.ReadAllText(path, Encoding.UTF8).ReplaceLineEndings("\r\n");
             foreach (var section in text.Split("\r\n\r\n", StringSplitOptions.RemoveEmptyEntries))
