@@ -54,6 +54,16 @@ public partial class ID2D1Factory1 : ID2D1Factory
         }
     }
 
+    public void RegisterEffect<T>(Func<ID2D1EffectImpl> effectFactory, Guid effectId) where T : ID2D1EffectImpl
+    {
+        CustomEffectRegistration.FromType(typeof(T));
+        lock (registeredEffects)
+        {
+            if (!registeredEffects.Contains(effectId))
+                registeredEffects.Add(effectId);
+        }
+    }
+
     public void UnregisterEffect<T>() where T : ID2D1EffectImpl
     {
         lock (registeredEffects) registeredEffects.Remove(typeof(T).GUID);

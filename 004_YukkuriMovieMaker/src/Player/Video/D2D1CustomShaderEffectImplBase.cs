@@ -103,7 +103,7 @@ namespace YukkuriMovieMaker.Player.Video
             }
         }
 
-        public RawRect MapInvalidRect(int inputIndex, RawRect invalidInputRect)
+        public virtual RawRect MapInvalidRect(int inputIndex, RawRect invalidInputRect)
         {
             return invalidInputRect;
         }
