@@ -4,10 +4,8 @@ using System.Xml;
 using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Plugin;
 using YukkuriMovieMaker.Plugin.Voice;
-using YukkuriMovieMaker.Plugin.VoiceLicense;
 using YukkuriMovieMaker.Resources.Localization;
 using YukkuriMovieMaker.Settings;
-using YukkuriMovieMaker.Utils;
 using YukkuriMovieMaker.Voice.AIVOICE;
 
 using API = YukkuriMovieMaker.Settings.AIVOICESettings.AIVOICEAPIKind;

@@ -13,6 +13,8 @@ namespace YukkuriMovieMaker.Voice
 {
     class AmazonPollyVoiceSpeaker(AmazonPollySpeaker speaker) : IVoiceSpeaker
     {
+        public IVoiceLicense? License => null;
+        public IVoiceResource? Resource => null;
         /// <summary>
         /// One gate shared by every Polly speaker, so only one request is in flight at a time
         /// across all voices, and the pacing timestamps below are read and written by one caller

@@ -3,7 +3,6 @@ using System.IO.Pipes;
 using System.Text;
 using System.Windows.Data;
 using YukkuriMovieMaker.ItemEditor;
-using YukkuriMovieMaker.Models.Voice;
 using YukkuriMovieMaker.Plugin;
 using YukkuriMovieMaker.Plugin.Voice;
 using YukkuriMovieMaker.Player.Video;
@@ -17,6 +16,13 @@ namespace YukkuriMovieMaker.Voice
 {
     internal partial class AquesTalk1VoiceSpeaker : IVoiceSpeaker
     {
+        public string ID { get; }
+        public string SpeakerName { get; }
+        readonly AquesTalkResource resource;
+        public Task<string> ConvertKanjiToYomiAsync(string text, IVoiceParameter voiceParameter)
+        {
+            throw new NotSupportedException();
+        }
         static readonly string dllDir1 = Path.Combine(Commons.AppDirectories.UserResourceDirectory, "AquesTalk");
         static readonly string dllDir2 = Path.Combine(Commons.AppDirectories.UserResourceDirectory, "AquesTalk", "aq1v2");
 
@@ -217,6 +223,11 @@ namespace YukkuriMovieMaker.Voice
     }
     internal partial class AquesTalk2VoiceSpeaker : IVoiceSpeaker
     {
+        public string ID { get; }
+        public Task<string> ConvertKanjiToYomiAsync(string text, IVoiceParameter voiceParameter)
+        {
+            throw new NotSupportedException();
+        }
         static readonly string dllDir = Path.Combine(Commons.AppDirectories.UserResourceDirectory, "AquesTalk", "aq2");
 
         public AquesTalk2VoiceSpeaker(string id)
@@ -262,7 +273,7 @@ namespace YukkuriMovieMaker.Voice
             }
         }
 
-        private static readonly VoiceResource resource = new AquesTalkResource("AquesTalk2",
+        private static readonly IVoiceResource resource = new AquesTalkResource("AquesTalk2",
             () => YukkuriMovieMaker.Plugin.SettingsBase<AqSettings>.Default.IsAquesTalk2VersionFixed,
             [Path.Combine("aq2", "AquesTalk2.dll")],
             null);

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using YukkuriMovieMaker.Plugin;
-using YukkuriMovieMaker.Plugin.Community;
 using YukkuriMovieMaker.Plugin.Voice;
 using YukkuriMovieMaker.Resources.Localization;
 using YukkuriMovieMaker.Settings;

@@ -9,6 +9,7 @@ namespace YukkuriMovieMaker.Voice
 {
     partial class CeVIOAIVoiceSpeaker : IVoiceSpeaker
     {
+        public string ID { get; }
         public CeVIOAIVoiceSpeaker(CeVIOCast cast)
         {
             ID = cast.Name;

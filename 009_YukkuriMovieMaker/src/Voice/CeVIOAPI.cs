@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text;
-using YukkuriMovieMaker.Application;
 using YukkuriMovieMaker.Interop.CeVIO;
 using YukkuriMovieMaker.Resources.Localization;
 using YukkuriMovieMaker.Win32.Win32Client;

@@ -1,4 +1,3 @@
-using YukkuriMovieMaker.Helpers;
 using YukkuriMovieMaker.ItemEditor;
 
 namespace YukkuriMovieMaker.Voice

@@ -6,6 +6,7 @@ namespace YukkuriMovieMaker.Voice
 {
     partial class CeVIOVoiceSpeaker : IVoiceSpeaker
     {
+        public string ID { get; }
         public CeVIOVoiceSpeaker(CeVIOCast cast)
         {
             ID = cast.Name;

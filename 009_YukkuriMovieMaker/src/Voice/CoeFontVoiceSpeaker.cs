@@ -14,6 +14,7 @@ namespace YukkuriMovieMaker.Voice
 {
     partial class CoeFontVoiceSpeaker : IVoiceSpeaker
     {
+        public string ID { get; }
         public CoeFontVoiceSpeaker(string name)
         {
             freeLicense = new CoeFontFreeVoiceLicense();

@@ -9,6 +9,8 @@ namespace YukkuriMovieMaker.Voice
 {
     internal partial class GoogleTTSVoiceSpeaker : IVoiceSpeaker
     {
+        public string ID { get; }
+        public SupportedTextFormat Format { get; }
         public string? EngineName => "Google Cloud";
         public string SpeakerName => ID;
         public string API => "GoogleCloud";

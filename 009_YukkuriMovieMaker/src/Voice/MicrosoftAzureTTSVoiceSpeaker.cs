@@ -8,6 +8,7 @@ namespace YukkuriMovieMaker.Voice
 {
     internal partial class MicrosoftAzureTTSVoiceSpeaker : IVoiceSpeaker
     {
+        public string ID { get; }
         public string? EngineName => "Microsoft Azure";
         public string SpeakerName => ID;
         public string API => "MicrosoftAzure";

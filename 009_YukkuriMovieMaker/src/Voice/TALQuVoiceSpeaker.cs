@@ -1,6 +1,5 @@
 using YukkuriMovieMaker.Exo;
 using YukkuriMovieMaker.Plugin.Voice;
-using YukkuriMovieMaker.Voice.TALQu;
 
 namespace YukkuriMovieMaker.Voice;
 

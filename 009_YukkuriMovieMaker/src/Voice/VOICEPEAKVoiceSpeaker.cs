@@ -8,6 +8,8 @@ namespace YukkuriMovieMaker.Voice
 {
     internal partial class VOICEPEAKVoiceSpeaker : IVoiceSpeaker
     {
+        public string ID { get; }
+        public string SpeakerName { get; }
         public string EngineName => "VOICEPEAK";
 
         public string API => "VOICEPEAK";

@@ -1,5 +1,4 @@
 using YukkuriMovieMaker.Commons;
-using YukkuriMovieMaker.Controls.PreviewPlayers;
 using YukkuriMovieMaker.Project;
 using YukkuriMovieMaker.Project.Items;
 

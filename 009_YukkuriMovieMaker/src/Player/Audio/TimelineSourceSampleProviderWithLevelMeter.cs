@@ -1,5 +1,4 @@
 using NAudio.Wave;
-using YukkuriMovieMaker.Player.Audio.SpeechSynthesis;
 using YukkuriMovieMaker.Project;
 using YukkuriMovieMaker.Settings;
 

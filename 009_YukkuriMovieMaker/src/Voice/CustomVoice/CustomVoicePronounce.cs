@@ -2,9 +2,7 @@ using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Exo;
 using YukkuriMovieMaker.ItemEditor;
 using YukkuriMovieMaker.Plugin.Voice;
-using YukkuriMovieMaker.ProjectFile;
 using YukkuriMovieMaker.Settings;
-using YukkuriMovieMaker.Utils;
 
 namespace YukkuriMovieMaker.Voice.CustomVoice
 {

@@ -15,6 +15,11 @@ namespace YukkuriMovieMaker.Voice.StyleBertVits2
 {
     internal partial class StyleBertVits2Speaker : IVoiceSpeaker
     {
+        public string ID { get; }
+        public string SpeakerName { get; }
+        public string ModelFile { get; }
+        public string ModelName { get; }
+        public string ModelSpeakerName { get; }
         /// <summary>
         /// Builds display name and ID from the speaker name, falling back to the model name when
         /// the speaker name is null or empty; e.g. model "M", file "a/b.safetensors", no speaker

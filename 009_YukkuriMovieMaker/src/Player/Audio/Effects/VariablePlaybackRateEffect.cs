@@ -1,6 +1,5 @@
 using System;
 using YukkuriMovieMaker.Commons;
-using YukkuriMovieMaker.Player.Trimming;
 using YukkuriMovieMaker.Project.Items;
 
 namespace YukkuriMovieMaker.Player.Audio.Effects
