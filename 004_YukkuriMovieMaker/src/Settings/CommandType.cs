@@ -597,6 +597,15 @@ public enum CommandType
     VoiceUseDefaultWithoutPhono,
     [Display(AutoGenerateField = false)]
     MoveTimelineCursor,
+    ResetItemLength,
+    SelectRightItemsInLayer,
+    SelectLeftItemsInLayer,
+    ZoomInPreview,
+    ZoomOutPreview,
+    FitPreviewZoom,
+    ExportCharacters,
+    MonotonizeSelectedAquesTalkVoice,
+    ResetUIScale,
     [Display(AutoGenerateField = false)]
     ItemDefault = SetToDefaultItem,
     [Display(AutoGenerateField = false)]

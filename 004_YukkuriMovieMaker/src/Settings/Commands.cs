@@ -2,15 +2,12 @@ using AvalonDock.Layout;
 using System;
 using System.Collections.Generic;
 using System.Windows;
-using YukkuriMovieMaker.Commands;
 using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Controls;
-using YukkuriMovieMaker.Decorations;
 using YukkuriMovieMaker.Exo;
 using YukkuriMovieMaker.Plugin;
 using YukkuriMovieMaker.Plugin.Effects;
 using YukkuriMovieMaker.ViewModels;
-using YukkuriMovieMaker.ViewModels.Commons;
 using YukkuriMovieMaker.Views;
 using YukkuriMovieMaker.Views.Behaviors;
 
