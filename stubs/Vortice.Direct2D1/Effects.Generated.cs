@@ -249,3 +249,9 @@ public sealed partial class Sepia : ID2D1Effect
     public Sepia(ID2D1EffectContext context) : base(IntPtr.Zero) => throw new PlatformNotSupportedException("Direct2D is not available on this platform (stand-in).");
     public float Intensity { get => GetFloatValue(0); set => SetValue(0, value); }
 }
+
+public sealed partial class Exposure : ID2D1Effect
+{
+    public Exposure(ID2D1DeviceContext context) : base(context.CreateEffect(EffectGuids.Exposure)) { }
+    public float ExposureValue { get => GetFloatValue(0); set => SetValue(0, value); }
+}

@@ -1,0 +1,46 @@
+using System.Numerics;
+using Vortice.Direct2D1;
+using YukkuriMovieMaker.Commons;
+
+namespace YukkuriMovieMaker.Player.Video.Effects
+{
+    /// <summary>
+    /// Rotates by a random angle of up to X, Y, Z degrees, drawn anew every span.
+    /// </summary>
+    class RandomRotateEffect : VideoEffectProcessorBase
+    {
+        readonly Project.Effects.RandomRotateEffect item;
+
+        public RandomRotateEffect(IGraphicsDevicesAndContext devices, Project.Effects.RandomRotateEffect item) : base(devices)
+        {
+            this.item = item;
+        }
+
+        public override DrawDescription Update(EffectDescription effectDescription)
+        {
+            var frame = effectDescription.ItemPosition.Frame;
+            var length = effectDescription.ItemDuration.Frame;
+            var fps = effectDescription.FPS;
+            var desc = effectDescription.DrawDescription;
+            var span = item.Span.GetValue(frame, length, fps);
+            var rotation = new Vector3(
+                (float)(RandomRepeatEffectHelper.GetRandom(effectDescription, span, 0) * item.X.GetValue(frame, length, fps)),
+                (float)(RandomRepeatEffectHelper.GetRandom(effectDescription, span, 1) * item.Y.GetValue(frame, length, fps)),
+                (float)(RandomRepeatEffectHelper.GetRandom(effectDescription, span, 2) * item.Z.GetValue(frame, length, fps)));
+            return desc with { Rotation = desc.Rotation + rotation };
+        }
+
+        protected override void ClearEffectChain()
+        {
+        }
+
+        protected override ID2D1Image? CreateEffect(IGraphicsDevicesAndContext devices)
+        {
+            return null;
+        }
+
+        protected override void setInput(ID2D1Image? input)
+        {
+        }
+    }
+}
