@@ -12,6 +12,8 @@ using YukkuriMovieMaker.Plugin;
 using YukkuriMovieMaker.Plugin.Effects;
 using YukkuriMovieMaker.Project.Effects;
 using Newtonsoft.Json;
+using PropertyEditorVisibilityAttributes = YukkuriMovieMaker.ItemEditor.PropertyEditorVisibilityAttributes;
+using PropertyEditors = YukkuriMovieMaker.ItemEditor.PropertyEditors;
 
 namespace YukkuriMovieMaker.Project.Items
 {

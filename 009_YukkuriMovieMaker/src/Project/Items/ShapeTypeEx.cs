@@ -1,5 +1,4 @@
 using System.Windows;
-using YukkuriMovieMaker.AviUtl.ImportFromAviUtl.Aws;
 using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Controls;
 using YukkuriMovieMaker.Exo;
@@ -10,7 +9,6 @@ using YukkuriMovieMaker.Plugin.Shape;
 using YukkuriMovieMaker.Resources.Localization;
 using YukkuriMovieMaker.Settings;
 using YukkuriMovieMaker.Shape;
-using YukkuriMovieMaker.Tachie.ImportFromPsd;
 using YukkuriMovieMaker.UndoRedo;
 
 namespace YukkuriMovieMaker.Project.Items
