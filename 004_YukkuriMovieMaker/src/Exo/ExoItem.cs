@@ -14,7 +14,7 @@ namespace YukkuriMovieMaker.Commons
         public int End { get; } = end;
         public int Layer { get; set; } = layer;
         public int SubLayer { get; set; } = subLayer;
-        public int Group { get; } = group;
+        public int Group { get; set; } = group;
         public List<string> Filters { get; } = filters.ToList();
         public bool IsClipping { get; } = isClipping;
         /// <summary>A section after a key frame continues the object before it (exo "chain").</summary>

@@ -199,7 +199,7 @@ namespace YukkuriMovieMaker.Project
                 }
             }
 
-            if (File.Exists(e.FullPath) && SettingsBase<FileSettings>.Default.FileExtensions.GetFileType(e.FullPath).HasFlag(FileType.Voice))
+            if (File.Exists(e.FullPath) && SettingsBase<FileSettings>.Default.FileExtensions.GetFileType(e.FullPath).HasFlag(FileType.Audio))
             {
                 lock (recentAudioFiles)
                 {

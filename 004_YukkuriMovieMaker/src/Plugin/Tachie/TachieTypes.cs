@@ -4,17 +4,17 @@ using YukkuriMovieMaker.Project;
 namespace YukkuriMovieMaker.Plugin.Tachie;
 
 /// <summary>A tachie plug-in's settings of one character (saved with the character).</summary>
-public interface ITachieCharacterParameter : IFileItem
+public interface ITachieCharacterParameter : IFileItem, Commons.IAnimatable
 {
 }
 
 /// <summary>A tachie plug-in's settings of one tachie item.</summary>
-public interface ITachieItemParameter : IFileItem
+public interface ITachieItemParameter : IFileItem, Commons.IAnimatable
 {
 }
 
 /// <summary>A tachie plug-in's settings of one face item.</summary>
-public interface ITachieFaceParameter : IFileItem
+public interface ITachieFaceParameter : IFileItem, Commons.IAnimatable
 {
 }
 

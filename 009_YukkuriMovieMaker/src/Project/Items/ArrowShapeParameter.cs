@@ -25,7 +25,7 @@ namespace YukkuriMovieMaker.Project.Items
     /// </summary>
     public class ArrowShapeParameter : WedgeShapeParameter
     {
-        ArrowBarShapeType barShapeType = ArrowBarShapeType.Normal;
+        ArrowBarShapeType barShapeType = ArrowBarShapeType.Triangle;
 
         /// <summary>
         /// Dent is narrowed to 0 through 30 with a default of 30, so values outside that range are

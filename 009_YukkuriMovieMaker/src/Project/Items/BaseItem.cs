@@ -87,7 +87,7 @@ namespace YukkuriMovieMaker.Project.Items
             // The second half's source is advanced by the time the first half plays, scaled by the
             // playback rate. At 30 fps, 30 frames at rate 200 add 2 seconds. Abs makes a negative
             // rate advance the offset too.
-            item2.ContentOffset += TimeSpan.FromSeconds(FrameTime.FrameToTime(frame, videoFPS).TotalSeconds * Math.Abs(PlaybackRate) / 100);
+            item2.ContentOffset += TimeSpan.FromSeconds(Commons.FrameTime.FrameToTime(frame, videoFPS).TotalSeconds * Math.Abs(PlaybackRate) / 100);
 
             return (item1, item2);
         }

@@ -127,7 +127,7 @@ namespace YukkuriMovieMaker.Project.Items
         {
             var color = (Brush.Parameter as Plugin.Brush.SolidColorBrushParameter)?.Color ?? Colors.White;
             int fps = desc.VideoInfo.FPS;
-            if (SizeMode != SizeMode.SizeAndAspectRate)
+            if (SizeMode != SizeMode.SizeAspect)
             {
                 return [
                     "_name=テキスト\r\ntext=" + ExoHelper.GetExoHexString("扇型"),
@@ -173,7 +173,7 @@ namespace YukkuriMovieMaker.Project.Items
         {
             var color = (Brush.Parameter as Plugin.Brush.SolidColorBrushParameter)?.Color ?? Colors.White;
             int fps = desc.VideoInfo.FPS;
-            if (SizeMode == SizeMode.SizeAndAspectRate)
+            if (SizeMode == SizeMode.SizeAspect)
             {
                 yield return $"_name=アニメーション効果\r\n" +
                     $"track0={CenterAngle.ToExoString(keyFrameIndex, "F2", fps)}\r\n" +

@@ -31,8 +31,8 @@ namespace YukkuriMovieMaker.Project.Items
             rate.UndoRedoCommandCreated += OnRateUndoRedoCommandCreated;
         }
 
-        public bool IsConstant => rate.AnimationType == AnimationType.Constant;
-        public double FirstRate => rate.GetFirstValue();
+        public bool IsConstant => rate.AnimationType == AnimationType.なし;
+        public double FirstRate => rate.Values[0].Value;
 
         private void OnRateChanged(object? sender, System.ComponentModel.PropertyChangedEventArgs e) => Invalidate();
 
@@ -458,7 +458,7 @@ namespace YukkuriMovieMaker.Project.Items
             {
                 if (!isDirty && table is not null && table.Length == itemLength && table.Fps == fps) return table;
 
-                bool isStep = rate.AnimationType == AnimationType.Step;
+                bool isStep = rate.AnimationType == AnimationType.瞬間移動;
                 // There are itemLength + 1 samples, because rates and cumulative values sit on
                 // frame boundaries, including the item end.
                 double[] rates = new double[itemLength + 1];

@@ -1,6 +1,7 @@
 using System.Windows.Media;
 using Vortice.Direct2D1;
 using Vortice.Mathematics;
+using Colors = System.Windows.Media.Colors;
 using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Controls;
 using YukkuriMovieMaker.Exo;

@@ -3,6 +3,7 @@ using System.ComponentModel.DataAnnotations;
 using System.Windows.Media;
 using Vortice.Direct2D1;
 using Vortice.Mathematics;
+using Colors = System.Windows.Media.Colors;
 using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Controls;
 using YukkuriMovieMaker.Exo;
@@ -44,7 +45,7 @@ namespace YukkuriMovieMaker.Project.Items
             int fps = desc.VideoInfo.FPS;
             // The width/height scripts read color as a local param. The size/aspect script reads
             // it as a plain color param.
-            if (SizeMode != SizeMode.SizeAndAspectRate)
+            if (SizeMode != SizeMode.SizeAspect)
             {
                 return [
                     $"_name=アニメーション効果\r\n" +

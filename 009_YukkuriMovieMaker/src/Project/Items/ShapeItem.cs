@@ -211,7 +211,7 @@ namespace YukkuriMovieMaker.Project.Items
             set
             {
                 if (ShapeParameter is null)
-                    ShapeParameter = ShapeFactory.GetPlugin(ShapeType2).CreateShapeParameter();
+                    ShapeParameter = ShapeFactory.GetPlugin(ShapeType2).CreateShapeParameter(null!);
                 (ShapeParameter as SizeAndAspectShapeParameterBase)!.Size.CopyFrom(value);
             }
         }
@@ -222,7 +222,7 @@ namespace YukkuriMovieMaker.Project.Items
             set
             {
                 if (ShapeParameter is null)
-                    ShapeParameter = ShapeFactory.GetPlugin(ShapeType2).CreateShapeParameter();
+                    ShapeParameter = ShapeFactory.GetPlugin(ShapeType2).CreateShapeParameter(null!);
                 (ShapeParameter as SizeAndAspectShapeParameterBase)!.AspectRate.CopyFrom(value);
             }
         }
@@ -234,7 +234,7 @@ namespace YukkuriMovieMaker.Project.Items
             set
             {
                 if (ShapeParameter is null)
-                    ShapeParameter = ShapeFactory.GetPlugin(ShapeType2).CreateShapeParameter();
+                    ShapeParameter = ShapeFactory.GetPlugin(ShapeType2).CreateShapeParameter(null!);
                 (ShapeParameter as StrokeShapeParameterBase)!.StrokeThickness.CopyFrom(value);
             }
         }
@@ -244,7 +244,7 @@ namespace YukkuriMovieMaker.Project.Items
             set
             {
                 if (ShapeParameter is null)
-                    ShapeParameter = ShapeFactory.GetPlugin(ShapeType2).CreateShapeParameter();
+                    ShapeParameter = ShapeFactory.GetPlugin(ShapeType2).CreateShapeParameter(null!);
                 (ShapeParameter as StrokeShapeParameterBase)!.Stroke = value;
             }
         }

@@ -269,7 +269,7 @@ namespace YukkuriMovieMaker.Project.Items
                     this,
                     keyFrameIndex => [
                         $"_name=動画ファイル\r\n" +
-                        $"再生位置={(SettingsBase<YMMSettings>.Default.IsFixedFpsEnabled ? FrameTime.TimeToFrame(ContentOffset, 60) + 1 : (source?.GetFrameIndex(ContentOffset) ?? 0) + 1)}\r\n" +
+                        $"再生位置={(SettingsBase<YMMSettings>.Default.IsFixedFpsEnabled ? Commons.FrameTime.TimeToFrame(ContentOffset, 60) + 1 : (source?.GetFrameIndex(ContentOffset) ?? 0) + 1)}\r\n" +
                         $"再生速度={PlaybackRate:F1}\r\n" +
                         $"ループ再生={(isLooped ? 1 : 0)}\r\n" +
                         $"アルファチャンネルを読み込む=0\r\n" +
@@ -277,8 +277,7 @@ namespace YukkuriMovieMaker.Project.Items
                         .. GetDrawingExoFilters(keyFrameIndex)
                     ],
                     IsClippingWithObjectAbove,
-                    0,
-                    supportOnlyPlaybackRate: false
+                    0
                     ))
                 {
                     // When the item has no group, its hash code is used so that the video and
@@ -303,7 +302,8 @@ namespace YukkuriMovieMaker.Project.Items
                             $"動画ファイルと連携=1\r\n" +
                             $"file={FilePath}\r\n",
                             .. GetAudioExoFilters(keyFrameIndex),
-                        ]
+                        ],
+                        false
                         ))
                     {
                         item.Group = Group == 0 ? GetHashCode() : Group;

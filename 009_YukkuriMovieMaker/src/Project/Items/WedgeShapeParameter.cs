@@ -1,3 +1,4 @@
+using Colors = System.Windows.Media.Colors;
 using System.ComponentModel.DataAnnotations;
 using Vortice.Direct2D1;
 using YukkuriMovieMaker.Commons;
