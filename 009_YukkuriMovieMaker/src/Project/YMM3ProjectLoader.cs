@@ -8,6 +8,7 @@ using YukkuriMovieMaker.Plugin.Effects;
 using YukkuriMovieMaker.Plugin.Voice;
 using YukkuriMovieMaker.Project.Effects;
 using YukkuriMovieMaker.Project.Items;
+using Style = YukkuriMovieMaker.Project.Items.Style;
 using YukkuriMovieMaker.Resources.Localization;
 using YukkuriMovieMaker.Settings;
 using YukkuriMovieMaker.Shape;

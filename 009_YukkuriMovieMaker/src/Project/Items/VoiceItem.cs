@@ -7,6 +7,7 @@ using YukkuriMovieMaker.Exo;
 using YukkuriMovieMaker.Player.Audio;
 using YukkuriMovieMaker.Player.Audio.Effects;
 using YukkuriMovieMaker.Player.Audio.Items;
+using YukkuriMovieMaker.Plugin;
 using YukkuriMovieMaker.Plugin.FileSource;
 using YukkuriMovieMaker.Player.Video;
 using YukkuriMovieMaker.Player.Video.Items;
