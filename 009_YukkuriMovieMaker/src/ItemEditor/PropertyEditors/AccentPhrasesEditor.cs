@@ -31,14 +31,11 @@ namespace YukkuriMovieMaker.ItemEditor.PropertyEditors
                 accent.AddHandler(LostKeyboardFocusEvent, new RoutedEventHandler((s, e) => EndEdit?.Invoke(this, EventArgs.Empty)));
                 phrase.AppendChild(accent);
             }
-            var grid = new FrameworkElementFactory(typeof(DataGrid));
+            var grid = new FrameworkElementFactory(typeof(MoraGrid));
             grid.SetBinding(ItemsSourceProperty, new Binding("Moras"));
             grid.SetValue(DataGrid.AutoGenerateColumnsProperty, true);
             grid.SetValue(DataGrid.CanUserAddRowsProperty, false);
             grid.SetValue(DataGrid.CanUserDeleteRowsProperty, false);
-            grid.AddHandler(DataGrid.BeginningEditEvent, new EventHandler<DataGridBeginningEditEventArgs>((s, e) => BeginEdit?.Invoke(this, EventArgs.Empty)));
-            grid.AddHandler(DataGrid.CellEditEndingEvent, new EventHandler<DataGridCellEditEndingEventArgs>((s, e) =>
-                Dispatcher.BeginInvoke(() => EndEdit?.Invoke(this, EventArgs.Empty))));
             phrase.AppendChild(grid);
             ItemTemplate = new DataTemplate { VisualTree = phrase };
         }
@@ -54,6 +51,38 @@ namespace YukkuriMovieMaker.ItemEditor.PropertyEditors
         public void ClearPhrases()
         {
             BindingOperations.ClearBinding(this, ItemsSourceProperty);
+        }
+
+        /// <summary>
+        /// The grid of one phrase; a cell edit is reported to the editor holding it, its end after
+        /// the value is committed.
+        /// </summary>
+        class MoraGrid : DataGrid
+        {
+            AccentPhrasesEditor? Owner
+            {
+                get
+                {
+                    DependencyObject? d = this;
+                    while (d is not null and not AccentPhrasesEditor)
+                        d = System.Windows.Media.VisualTreeHelper.GetParent(d);
+                    return d as AccentPhrasesEditor;
+                }
+            }
+
+            protected override void OnBeginningEdit(DataGridBeginningEditEventArgs e)
+            {
+                base.OnBeginningEdit(e);
+                if (Owner is { } owner)
+                    owner.BeginEdit?.Invoke(owner, EventArgs.Empty);
+            }
+
+            protected override void OnCellEditEnding(DataGridCellEditEndingEventArgs e)
+            {
+                base.OnCellEditEnding(e);
+                if (Owner is { } owner)
+                    Dispatcher.BeginInvoke(() => owner.EndEdit?.Invoke(owner, EventArgs.Empty));
+            }
         }
     }
 }
