@@ -8,7 +8,6 @@ using YukkuriMovieMaker.Resources.Localization;
 using YukkuriMovieMaker.Settings;
 using YukkuriMovieMaker.Voice.AIVOICE;
 
-using API = YukkuriMovieMaker.Settings.AIVOICESettings.AIVOICEAPIKind;
 using Speaker = YukkuriMovieMaker.Settings.AIVOICESettings.AIVOICESpeaker;
 
 namespace YukkuriMovieMaker.Voice
@@ -25,6 +24,15 @@ namespace YukkuriMovieMaker.Voice
             new ("つくよみちゃん", "例作者B/つくよみちゃん公式", "nc250184"),
             new ("タンゲコトエ", "例作者C", "sm40209681")
         ];
+
+        private readonly Speaker speaker;
+        private readonly string[] styles;
+        public string SpeakerName { get; }
+        public string API { get; }
+        public string ID { get; }
+        public SupportedTextFormat Format { get; }
+        public IVoiceLicense License { get; }
+        public IVoiceResource? Resource => null;
 
         public AIVOICEVoiceSpeaker(Speaker speaker)
         {

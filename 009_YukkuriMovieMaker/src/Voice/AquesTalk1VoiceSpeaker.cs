@@ -342,6 +342,7 @@ namespace YukkuriMovieMaker.Voice
     [AttributeUsage(AttributeTargets.Property, Inherited = true, AllowMultiple = false)]
     internal class ShowAquesTalk1EngineVersionPropertyWhenDllSwitchableAttribute : Attribute, ICustomVisibilityAttribute2, ICustomVisibilityAttribute
     {
+        public System.Windows.Data.Binding GetBinding(object propertyOwner) => GetBinding(propertyOwner, propertyOwner);
         public System.Windows.Data.Binding GetBinding(object item, object propertyOwner)
         {
             // 親オブジェクト（アイテム）からバインディングを取得

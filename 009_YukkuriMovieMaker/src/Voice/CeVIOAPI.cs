@@ -4,7 +4,7 @@ using System.Linq;
 using System.Text;
 using YukkuriMovieMaker.Interop.CeVIO;
 using YukkuriMovieMaker.Resources.Localization;
-using YukkuriMovieMaker.Win32.Win32Client;
+using static YukkuriMovieMaker.Win32.Win32Client;
 
 namespace YukkuriMovieMaker.Voice
 {

@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.IO.Pipes;
 using System.Text;
-using YukkuriMovieMaker.Win64.Win64Client;
+using static YukkuriMovieMaker.Win64.Win64Client;
 
 namespace YukkuriMovieMaker.Voice.AIVOICE
 {
