@@ -255,3 +255,12 @@ public sealed partial class Exposure : ID2D1Effect
     public Exposure(ID2D1DeviceContext context) : base(context.CreateEffect(EffectGuids.Exposure)) { }
     public float ExposureValue { get => GetFloatValue(0); set => SetValue(0, value); }
 }
+
+public sealed partial class HighlightsAndShadows : ID2D1Effect
+{
+    public HighlightsAndShadows(ID2D1DeviceContext context) : base(context.CreateEffect(EffectGuids.HighlightsAndShadows)) { }
+    public float Highlights { get => GetFloatValue(0); set => SetValue(0, value); }
+    public float Shadows { get => GetFloatValue(1); set => SetValue(1, value); }
+    public float Clarity { get => GetFloatValue(2); set => SetValue(2, value); }
+    public float MaskBlurRadius { get => GetFloatValue(4); set => SetValue(4, value); }
+}

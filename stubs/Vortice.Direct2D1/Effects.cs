@@ -47,6 +47,7 @@ public static class EffectGuids
     public static readonly Guid Turbulence = new("cf2bb6ae-889a-4ad7-ba29-a2fd732c9fc9");
     public static readonly Guid Contrast = new("b648a78a-0ed5-4f80-a94a-8e825aca6b77");
     public static readonly Guid Exposure = new("b56c8cfa-f634-41ee-bee0-ffa617106004");
+    public static readonly Guid HighlightsAndShadows = new("cadc8384-323f-4c7e-a361-2e2b24df6ee4");
     public static readonly Guid Sepia = new("3a1af410-5f1d-4dbe-84df-915da79b7153");
     public static readonly Guid Vignette = new("c00c40be-5e67-4ca3-95b4-f4b02c115135");
     public static readonly Guid EdgeDetection = new("eff583ca-cb07-4aa9-ac5d-2cc44c76460f");

@@ -58,6 +58,10 @@ namespace YukkuriMovieMaker.Settings
         /// ピクセルシェーダ
         /// </summary>
         PixelShaderSource,
+        /// <summary>
+        /// フォント
+        /// </summary>
+        Font,
         Video = VideoItem,
         Audio = AudioItem,
         Image = ImageItem,

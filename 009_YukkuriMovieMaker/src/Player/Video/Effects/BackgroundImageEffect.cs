@@ -8,7 +8,6 @@ using YukkuriMovieMaker.Plugin;
 using YukkuriMovieMaker.Plugin.FileSource;
 using YukkuriMovieMaker.Project.Effects;
 using YukkuriMovieMaker.Settings;
-using YukkuriMovieMaker.Tachie.Parameters;
 
 namespace YukkuriMovieMaker.Player.Video.Effects;
 

@@ -4,7 +4,6 @@ using Vortice.DXGI;
 using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Project;
 using YukkuriMovieMaker.Project.Effects;
-using YukkuriMovieMaker.Tachie.Parameters;
 
 namespace YukkuriMovieMaker.Player.Video.Effects
 {

@@ -29,7 +29,7 @@ namespace YukkuriMovieMaker.Player.Video.Effects
 
         readonly IGraphicsDevicesAndContext devices;
 
-        readonly Plugin.Brush.IBrushSource brushSource;
+        readonly YukkuriMovieMaker.Plugin.Brush.IBrushSource brushSource;
         ID2D1CommandList? brushCommandList;
 
         InnerShadowCustomEffect? shadowEffect;

@@ -5,7 +5,6 @@ using Vortice.Direct2D1;
 using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Player.Video.Effects.CustomEffects;
 using YukkuriMovieMaker.Project.Effects;
-using YukkuriMovieMaker.ValueModifyAccessor;
 
 namespace YukkuriMovieMaker.Player.Video.Effects
 {

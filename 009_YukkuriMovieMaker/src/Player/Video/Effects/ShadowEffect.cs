@@ -32,7 +32,7 @@ namespace YukkuriMovieMaker.Player.Video.Effects
         readonly Project.Effects.ShadowEffect item;
 
         ID2D1Image? shadowOutput;
-        readonly Plugin.Brush.IBrushSource brushSource;
+        readonly YukkuriMovieMaker.Plugin.Brush.IBrushSource brushSource;
         ID2D1CommandList? brushCommandList;
         public ShadowEffect(IGraphicsDevicesAndContext devices, Project.Effects.ShadowEffect item) : base(devices)
         {

@@ -20,7 +20,7 @@ namespace YukkuriMovieMaker.Player.Video.Items
 
         private ISourceOutput? output = null;
 
-        Plugin.Shape.IShapeParameter? parameter;
+        YukkuriMovieMaker.Plugin.Shape.IShapeParameter? parameter;
         IShapeSource? source;
         ID2D1Image? currentSourceOutput;
         private readonly DrawingEffect drawingEffect;

@@ -7,6 +7,7 @@ using YukkuriMovieMaker.Player.Video.Effects;
 using YukkuriMovieMaker.Project.Items;
 using YukkuriMovieMaker.Settings;
 using YukkuriMovieMaker.Plugin;
+using YukkuriMovieMaker.Player.Video.Items.Text;
 using Color = System.Windows.Media.Color;
 using Font = YukkuriMovieMaker.Settings.Font;
 using Style = YukkuriMovieMaker.Project.Items.Style;

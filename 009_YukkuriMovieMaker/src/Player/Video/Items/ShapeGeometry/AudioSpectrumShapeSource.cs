@@ -43,7 +43,7 @@ namespace YukkuriMovieMaker.Player.Video.Items.ShapeGeometry
         private WaveformDataType dataType;
         private WaveformChannel channel;
         private bool isAbsolute;
-        readonly AudioSpectrum audioSpectrum;
+        readonly YukkuriMovieMaker.Commons.AudioSpectrum audioSpectrum;
 
 
         public AudioSpectrumShapeSource(IGraphicsDevicesAndContext devices, AudioSpectrumShapeParameter item)
@@ -51,7 +51,7 @@ namespace YukkuriMovieMaker.Player.Video.Items.ShapeGeometry
             this.devices = devices;
             this.item = item;
             disposer = new();
-            audioSpectrum = new AudioSpectrum();
+            audioSpectrum = new YukkuriMovieMaker.Commons.AudioSpectrum();
         }
 
         int frame;

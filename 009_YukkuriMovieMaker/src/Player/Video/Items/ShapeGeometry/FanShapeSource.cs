@@ -17,7 +17,7 @@ namespace YukkuriMovieMaker.Player.Video.Items.ShapeGeometry
         private int parameterHashCode;
         private ID2D1CommandList? commandList;
         private readonly ID2D1SolidColorBrush transparentBrush;
-        private readonly Plugin.Brush.IBrushSource brushSource;
+        private readonly YukkuriMovieMaker.Plugin.Brush.IBrushSource brushSource;
         private readonly ID2D1StrokeStyle1 strokeStyle;
         private float strokeThickness;
 

@@ -4,7 +4,6 @@ using System.Numerics;
 using Vortice.Direct2D1;
 using Vortice.Mathematics;
 using YukkuriMovieMaker.Commons;
-using YukkuriMovieMaker.Plugin.FileSource.Svg;
 using YukkuriMovieMaker.Shape;
 
 namespace YukkuriMovieMaker.Player.Video.Items.ShapeGeometry;
@@ -58,7 +57,7 @@ class SVGShapeSource(IGraphicsDevicesAndContext devices, SVGShapeParameter sVGSh
                 ID2D1SvgDocument? document = null;
                 try
                 {
-                    document = SvgImageSourcePlugin.CreateSvgDocument(devices, file, (float)(zoom / 100), out _);
+                    document = SvgDocumentLoader.CreateSvgDocument(devices, file, (float)(zoom / 100));
                     if (document is not null)
                     {
                         dc.DrawSvgDocument(document);
