@@ -30,6 +30,7 @@ namespace YukkuriMovieMaker.Commons
             var videoDevice = disposer.Collect(device.QueryInterface<ID3D11VideoDevice1>());
             var videoContext = disposer.Collect(context.QueryInterface<ID3D11VideoContext2>());
             D3D = new D3DDevices(device5, context, videoDevice, videoContext);
+            MF.Device = device5;
 
             var dxgiDevice = disposer.Collect(device.QueryInterface<IDXGIDevice1>());
             var dxgiFactory = disposer.Collect(Vortice.DXGI.DXGI.CreateDXGIFactory2<IDXGIFactory2>(false));
