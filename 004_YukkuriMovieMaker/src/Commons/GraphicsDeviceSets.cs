@@ -29,7 +29,7 @@ namespace YukkuriMovieMaker.Commons
 
     /// <summary>
     /// Media Foundation objects that <see cref="IGraphicsDevices.MF"/> hands out.
-    /// CreateDXGIDeviceManager (called by the 010/011 plug-ins) joins once the Vortice.MediaFoundation stand-in exists.
+    /// CreateDXGIDeviceManager (called by the 010/011 plug-ins) is in MFDevices.cs.
     /// </summary>
     public partial class MFDevices
     {

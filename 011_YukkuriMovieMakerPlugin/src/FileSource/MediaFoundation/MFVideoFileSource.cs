@@ -122,7 +122,7 @@ namespace YukkuriMovieMaker.Plugin.FileSource.MediaFoundation
             // closed and reader stays null.
             try
             {
-                CreateSourceReader(filePath, YMMSettings.Default.GetMFSourceReaderMode2() == MFSourceReaderMode.Hardware);
+                CreateSourceReader(filePath, YMMSettings.Default.GetMFSourceReaderMode2() == MFSourceReaderMode.DXVA2);
             }
             catch
             {
@@ -221,7 +221,7 @@ namespace YukkuriMovieMaker.Plugin.FileSource.MediaFoundation
 
                 // The GPU is offered only when the mode is not Software and the file is not HEVC.
                 // IsHEVC opens its own short-lived reader from the path.
-                CreateSourceReaderRGB(YMMSettings.Default.GetMFSourceReaderMode2() != MFSourceReaderMode.Software && !IsHEVC(filePath));
+                CreateSourceReaderRGB(YMMSettings.Default.GetMFSourceReaderMode2() != MFSourceReaderMode.Disabled && !IsHEVC(filePath));
 
                 if (reader is null)
                 {
