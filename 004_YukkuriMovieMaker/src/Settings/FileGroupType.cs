@@ -58,6 +58,14 @@ namespace YukkuriMovieMaker.Settings
         /// ピクセルシェーダ
         /// </summary>
         PixelShaderSource,
+        /// <summary>
+        /// 独自のフィルタ
+        /// </summary>
+        Custom,
+        /// <summary>
+        /// オブジェクト
+        /// </summary>
+        Object,
         Video = VideoItem,
         Audio = AudioItem,
         Image = ImageItem,

@@ -19,5 +19,7 @@ namespace YukkuriMovieMaker.Settings
         Audio = 音声,
         Image = 画像,
         Exe = 8,
+        Object_Shape = 16,
+        Resource = 32,
     }
 }
