@@ -360,7 +360,7 @@ namespace YukkuriMovieMaker.Plugin.Tachie.Psd
 
         private void TachieParameter_PropertyChanged(object? sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName is nameof(IExoTachieParameter.FilePath) or nameof(IPsdTachieParameter.EnableLayers))
+            if (e.PropertyName is nameof(IPsdTachieParameter.FilePath) or nameof(IPsdTachieParameter.EnableLayers))
             {
                 UpdateSelectedItem();
             }

@@ -45,5 +45,7 @@ namespace YukkuriMovieMaker.Project
         [Display(ResourceType = typeof(Texts), Name = nameof(Texts.TimelineResourceTypeOtherName), Description = nameof(Texts.TimelineResourceTypeOtherName))]
         Other,
         Directory,
+        [Display(ResourceType = typeof(Texts), Name = nameof(Texts.TimelineResourceTypeImageName), Description = nameof(Texts.TimelineResourceTypeImageDesc))]
+        ImageView,
     }
 }
