@@ -10,10 +10,13 @@ namespace YukkuriMovieMaker.Plugin.Tachie.Psd
 {
     /// <summary>
     /// Edits the shown layers (an ImmutableList of layer ids) of a parameter that also has a
-    /// FilePath, as a tree of check boxes.
+    /// FilePath, as a tree of check boxes. On a character's item or face the character's file is
+    /// used and written into the parameter's FilePath with the layers.
     /// </summary>
-    internal class PsdLayerEditorAttribute : PropertyEditorAttribute
+    internal class PsdLayerEditorAttribute : PropertyEditorAttribute, IPropertyEditorForTachieParameterAttribute
     {
+        public object? CharacterParameter { get; set; }
+
         public override FrameworkElement Create()
         {
             return new PsdLayerEditor();
@@ -23,7 +26,7 @@ namespace YukkuriMovieMaker.Plugin.Tachie.Psd
         {
             if (propertyOwner is not INotifyPropertyChanged owner)
                 return;
-            control.DataContext = new PsdLayerEditorViewModel(owner, propertyInfo);
+            control.DataContext = new PsdLayerEditorViewModel(owner, propertyInfo, CharacterParameter as PsdTachieCharacterParameter);
         }
 
         public override void ClearBindings(FrameworkElement control)
@@ -42,6 +45,7 @@ namespace YukkuriMovieMaker.Plugin.Tachie.Psd
         private readonly INotifyPropertyChanged owner;
         private readonly PropertyInfo propertyInfo;
         private readonly PropertyInfo? filePathProperty;
+        private readonly PsdTachieCharacterParameter? characterParameter;
         private global::PsdParser.PsdFile? psdFile;
         private string? filePath;
         private bool isUpdating;
@@ -52,12 +56,15 @@ namespace YukkuriMovieMaker.Plugin.Tachie.Psd
         public event EventHandler? BeginEdit;
         public event EventHandler? EndEdit;
 
-        public PsdLayerEditorViewModel(INotifyPropertyChanged owner, PropertyInfo propertyInfo)
+        public PsdLayerEditorViewModel(INotifyPropertyChanged owner, PropertyInfo propertyInfo, PsdTachieCharacterParameter? characterParameter)
         {
             this.owner = owner;
             this.propertyInfo = propertyInfo;
+            this.characterParameter = characterParameter;
             filePathProperty = owner.GetType().GetProperty("FilePath");
             owner.PropertyChanged += Owner_PropertyChanged;
+            if (characterParameter is not null)
+                characterParameter.PropertyChanged += Owner_PropertyChanged;
             Reload();
         }
 
@@ -73,7 +80,7 @@ namespace YukkuriMovieMaker.Plugin.Tachie.Psd
         {
             if (isUpdating)
                 return;
-            var filePath = filePathProperty?.GetValue(owner) as string;
+            var filePath = characterParameter?.FilePath ?? filePathProperty?.GetValue(owner) as string;
             if (filePath != this.filePath)
             {
                 this.filePath = filePath;
@@ -127,6 +134,8 @@ namespace YukkuriMovieMaker.Plugin.Tachie.Psd
             try
             {
                 propertyInfo.SetValue(owner, RootViewModel.GetEnableItems().ToImmutableList());
+                if (characterParameter is not null && filePathProperty?.CanWrite == true)
+                    filePathProperty.SetValue(owner, filePath);
             }
             finally
             {
@@ -138,6 +147,8 @@ namespace YukkuriMovieMaker.Plugin.Tachie.Psd
         public void Dispose()
         {
             owner.PropertyChanged -= Owner_PropertyChanged;
+            if (characterParameter is not null)
+                characterParameter.PropertyChanged -= Owner_PropertyChanged;
             psdFile?.Dispose();
             psdFile = null;
         }
