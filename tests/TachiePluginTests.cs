@@ -1,0 +1,57 @@
+using System.Collections.Immutable;
+using YukkuriMovieMaker.Plugin.Tachie.AnimationTachie;
+using YukkuriMovieMaker.Plugin.Tachie.Psd;
+using Xunit;
+
+namespace YukkuriMovieMaker.Tests;
+
+/// <summary>Issue 18: the PSD character's blink timing and the animation-tachie parts folders.</summary>
+public class TachiePluginTests
+{
+    [Fact]
+    public void PsdTachieSource_BlinksThroughTheLayersAfterTheFirstOncePerInterval()
+    {
+        var eye = new PsdEyeAnimation(["open", "half", "closed"], offset: 1, interval: 2);
+        // Before the offset and after the 0.3 s blink the eye stays open.
+        Assert.Equal(0, PsdTachieSource.GetBlinkIndex(TimeSpan.FromSeconds(0.5), eye));
+        Assert.Equal(0, PsdTachieSource.GetBlinkIndex(TimeSpan.FromSeconds(1.5), eye));
+        Assert.Equal(1, PsdTachieSource.GetBlinkIndex(TimeSpan.FromSeconds(1.0), eye));
+        Assert.Equal(2, PsdTachieSource.GetBlinkIndex(TimeSpan.FromSeconds(1.2), eye));
+        // The next blink comes one interval (plus the blink) later.
+        Assert.Equal(1, PsdTachieSource.GetBlinkIndex(TimeSpan.FromSeconds(3.3), eye));
+        // A single layer cannot blink.
+        Assert.Equal(0, PsdTachieSource.GetBlinkIndex(TimeSpan.FromSeconds(1.0), new PsdEyeAnimation(["open"], 1, 2)));
+    }
+
+    [Fact]
+    public void AnimationTachieParts_ListsFramesInOrderAndRenamesAllFilesOfAPart()
+    {
+        var dir = Path.Combine(Path.GetTempPath(), "ymm-parts-" + Guid.NewGuid().ToString("N"), "目");
+        Directory.CreateDirectory(dir);
+        try
+        {
+            foreach (var name in new[] { "a.png", "a.10.png", "a.2.png", "a.ini", "b.png", "a.x.png" })
+                File.WriteAllText(Path.Combine(dir, name), name);
+
+            var parts = new AnimationTachiePartsDirectory(dir);
+            Assert.Equal("目", parts.DirectoryName);
+            Assert.Equal(["a.png", "b.png"], parts.Children.Select(x => Path.GetFileName(x.Path)));
+            var a = parts.Children[0];
+            Assert.Equal(["a.2.png", "a.10.png"], a.Children.Select(x => x.Name));
+
+            Assert.False(a.CanRename("b"));
+            Assert.False(a.CanRename("c.d"));
+            Assert.True(a.CanRename("c"));
+            a.Rename("c");
+            Assert.Equal(Path.Combine(dir, "c.png"), a.Path);
+            Assert.Equal("a.10.png", File.ReadAllText(Path.Combine(dir, "c.10.png")));
+            Assert.True(File.Exists(Path.Combine(dir, "c.ini")));
+            Assert.False(File.Exists(Path.Combine(dir, "a.png")));
+            Assert.Equal(["c.2.png", "c.10.png"], a.Children.Select(x => x.Name));
+        }
+        finally
+        {
+            Directory.Delete(Path.GetDirectoryName(dir)!, true);
+        }
+    }
+}
