@@ -62,6 +62,14 @@ namespace YukkuriMovieMaker.Settings
         /// フォント
         /// </summary>
         Font,
+        /// <summary>
+        /// 独自のフィルタ
+        /// </summary>
+        Custom,
+        /// <summary>
+        /// オブジェクト
+        /// </summary>
+        Object,
         Video = VideoItem,
         Audio = AudioItem,
         Image = ImageItem,
