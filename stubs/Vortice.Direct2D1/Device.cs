@@ -12,6 +12,7 @@ namespace Vortice.Direct2D1;
 public partial class ID2D1Factory : ComObject
 {
     public ID2D1Factory(IntPtr nativePtr) : base(nativePtr) { }
+    public Vector2 DesktopDpi => new(96, 96);
     public ID2D1PathGeometry CreatePathGeometry() => throw NotAvailable.Error();
     public ID2D1RectangleGeometry CreateRectangleGeometry(RawRectF rectangle) => throw NotAvailable.Error();
     public ID2D1RoundedRectangleGeometry CreateRoundedRectangleGeometry(RoundedRectangle roundedRectangle) => throw NotAvailable.Error();

@@ -81,7 +81,7 @@ namespace YukkuriMovieMaker.Player
         {
             this.timeline = timeline;
             this.scenes = scenes;
-            timelineAudio = new(new Scene(timeline, scenes));
+            timelineAudio = new(new Scene(timeline, scenes, []));
 
 
             Position = timeline.VideoInfo.GetTimeFrom(timeline.CurrentFrame);
@@ -375,7 +375,7 @@ namespace YukkuriMovieMaker.Player
                                     moreSampleCount = timeline.VideoInfo.Hz;
                                 }
 
-                                using TimelineSource source = new(new Scene(timeline, scenes));
+                                using TimelineSource source = new(new Scene(timeline, scenes, []));
                                 source.Seek(time + moreTime);
                                 LevelMeter.Seek(time + moreTime, timeline.VideoInfo.Hz);
 

@@ -191,7 +191,7 @@ namespace YukkuriMovieMaker.Player
             lock (timelineVideo.TimelineItemRects)
             {
                 var pos = GetPreviewAreaMousePosition();
-                IVideoItem? item = YMMSettings.Default.GetControlPointVisibility() is not ControlPointVisibility.Hide
+                IVideoItem? item = YMMSettings.Default.GetControlPointVisibility() is not ControlPointVisibility.Never
                     ? timelineVideo.TimelineItemRects
                         .Where(x => x.item == timeline.SelectedItem)
                         .Where(x => !x.item.IsLocked)
@@ -213,13 +213,13 @@ namespace YukkuriMovieMaker.Player
                 if (item is null) return;
 
                 var delta = e.Delta;
-                if (YMMSettings.Default.GetControlPointVisibility() is not ControlPointVisibility.Hide
+                if (YMMSettings.Default.GetControlPointVisibility() is not ControlPointVisibility.Never
                         && IsMouseOverEffectController(item, pos, out editingControllerPoint, false, true)
                         && editingControllerPoint!.OnMouseWheel is not null)
                 {
                     editingControllerPoint!.OnMouseWheel?.Invoke(new ControllerPointMouseWheelEventArgs(delta));
                 }
-                else if (YMMSettings.Default.GetControlPointVisibility() is not ControlPointVisibility.Hide
+                else if (YMMSettings.Default.GetControlPointVisibility() is not ControlPointVisibility.Never
                         && IsMouseOverItemController(item, pos, out editingControllerPoint, false, true)
                         && editingControllerPoint!.OnMouseWheel is not null)
                 {
@@ -313,7 +313,7 @@ namespace YukkuriMovieMaker.Player
                 int frame = -1;
                 Vector3? controlPoint = null;
                 var cursor = WinFormsCursors.Arrow;
-                if (YMMSettings.Default.GetControlPointVisibility() is not ControlPointVisibility.Hide)
+                if (YMMSettings.Default.GetControlPointVisibility() is not ControlPointVisibility.Never)
                 {
                     var items = timelineVideo.TimelineItemRects
                         .Where(x => x.item == timeline.SelectedItem)
@@ -329,7 +329,7 @@ namespace YukkuriMovieMaker.Player
                             || IsMouseOverItemController(i, pos, out p, true, true)))
                         {
                             found = true;
-                            controlPoint = p!.Position;
+                            controlPoint = p!.Point;
                         }
                         if (found)
                         {
@@ -395,7 +395,7 @@ namespace YukkuriMovieMaker.Player
                 IVideoItem? item;
                 RawRectF rect;
                 DrawDescription? desc;
-                if (YMMSettings.Default.GetControlPointVisibility() is not ControlPointVisibility.Hide)
+                if (YMMSettings.Default.GetControlPointVisibility() is not ControlPointVisibility.Never)
                 {
                     var items = timelineVideo.TimelineItemRects
                         .Where(x => x.item == timeline.SelectedItem)
@@ -479,7 +479,7 @@ namespace YukkuriMovieMaker.Player
 
                 editingPoint = pos;
                 editStartPoint = pos;
-                if (YMMSettings.Default.GetControlPointVisibility() is not ControlPointVisibility.Hide
+                if (YMMSettings.Default.GetControlPointVisibility() is not ControlPointVisibility.Never
                     && IsMouseOverEffectController(editingItem, pos, out editingControllerPoint, true, false) && editingControllerPoint!.OnDrag is not null)
                 {
                     editingMode = PreviewAreaDragMode.EffectController;
@@ -487,7 +487,7 @@ namespace YukkuriMovieMaker.Player
                     isSelectOnMouseUpRequired = false;
                     editingControllerPoint!.OnDragStart?.Invoke(new ControllPointDragStartEventArgs(modifierKeys));
                 }
-                else if (YMMSettings.Default.GetControlPointVisibility() is not ControlPointVisibility.Hide
+                else if (YMMSettings.Default.GetControlPointVisibility() is not ControlPointVisibility.Never
                     && IsMouseOverItemController(editingItem, pos, out editingControllerPoint, true, false) && editingControllerPoint!.OnDrag is not null)
                 {
                     editingMode = PreviewAreaDragMode.ItemController;
@@ -498,7 +498,7 @@ namespace YukkuriMovieMaker.Player
                 {
                     // The order decides which handle wins where they overlap: keyframe marker,
                     // then rotation, then resize, and otherwise a move.
-                    editingMode = YMMSettings.Default.GetControlPointVisibility() is not ControlPointVisibility.Hide
+                    editingMode = YMMSettings.Default.GetControlPointVisibility() is not ControlPointVisibility.Never
                         && IsMouseOverKeyFrameMarker(editingItem, timeline.VideoInfo.FPS, pos, out editingKeyFrameIndex)
                             ? PreviewAreaDragMode.KeyFrame
                         : IsMouseOverRotationMarker(rect, pos, out editingRotationPoint)
@@ -705,7 +705,7 @@ namespace YukkuriMovieMaker.Player
                 // the later index, and the hit test uses a circle of the medium marker size.
                 controllerPoint = controllers
                     .SelectMany(x => x.Points ?? [])
-                    .Where(x => x.Shape != VideoControllerPointShape.Hide)
+                    .Where(x => x.Shape != VideoControllerPointShape.None)
                     .Where(x => (isDrag && (x.OnDrag is not null || x.OnDragStart is not null || x.OnDragEnd is not null))
                         || (isWheel && x.OnMouseWheel is not null))
                     .Select((point, index) => (point, index, position: point.GetWorldPosition(desc)))
@@ -753,7 +753,7 @@ namespace YukkuriMovieMaker.Player
                 controllerPoint = desc.Controllers
                     .Where(x => x.Owner == lastControllerEffect)
                     .SelectMany(x => x.Points ?? [])
-                    .Where(x => x.Shape != VideoControllerPointShape.Hide)
+                    .Where(x => x.Shape != VideoControllerPointShape.None)
                     .Where(x => (isDrag && (x.OnDrag is not null || x.OnDragStart is not null || x.OnDragEnd is not null))
                         || (isWheel && x.OnMouseWheel is not null))
                     .Select((point, index) => (point, index, position: point.GetWorldPosition(desc)))
@@ -1130,10 +1130,10 @@ namespace YukkuriMovieMaker.Player
 
                 // Drawing is offset by half the frame, because item coordinates use the frame
                 // centre as origin.
-                dc.DrawImage(timelineVideo!.Output, new(timeline.VideoInfo.Width / 2f, timeline.VideoInfo.Height / 2f));
+                dc.DrawImage(timelineVideo!.Output, new Vector2(timeline.VideoInfo.Width / 2f, timeline.VideoInfo.Height / 2f));
                 dc.BlendImage(renderTarget!.ShadowOutput, Vortice.Direct2D1.BlendMode.Multiply, new(timeline.VideoInfo.Width / 2f, timeline.VideoInfo.Height / 2f), null, Vortice.Direct2D1.InterpolationMode.HighQualityCubic);
 
-                dc.DrawImage(controllerPointLayer, new(timeline.VideoInfo.Width / 2f, timeline.VideoInfo.Height / 2f));
+                dc.DrawImage(controllerPointLayer, new Vector2(timeline.VideoInfo.Width / 2f, timeline.VideoInfo.Height / 2f));
             }
             finally
             {
@@ -1215,12 +1215,12 @@ namespace YukkuriMovieMaker.Player
                             // every item not being dragged, plus the frame centre (0), both frame
                             // edges and the drag's own starting draw point. The X and Y candidates
                             // are built the same way.
-                            var otherXCenteres = otherRects.Select(x => x.desc.DrawPoint.X)
+                            var otherXCenteres = otherRects.Select(x => x.drawDescription.DrawPoint.X)
                                 .Concat(otherRects.Select(x => (x.rect.Left + x.rect.Right) / 2))
                                 .Concat(otherRects.Select(x => x.rect.Left))
                                 .Concat(otherRects.Select(x => x.rect.Right))
                                 .Concat([0, -timeline.VideoInfo.Width / 2f, timeline.VideoInfo.Width / 2, editStartDrawPosition.X]);
-                            var otherYCenteres = otherRects.Select(x => x.desc.DrawPoint.Y)
+                            var otherYCenteres = otherRects.Select(x => x.drawDescription.DrawPoint.Y)
                                 .Concat(otherRects.Select(x => (x.rect.Top + x.rect.Bottom) / 2))
                                 .Concat(otherRects.Select(x => x.rect.Top))
                                 .Concat(otherRects.Select(x => x.rect.Bottom))
@@ -1468,7 +1468,7 @@ namespace YukkuriMovieMaker.Player
             // and a move of 10, it drops by 0.1.
             if (index == 0)
             {
-                if (animation.AnimationType == AnimationType.Consecutive)
+                if (animation.AnimationType == AnimationType.移動量指定)
                 {
                     animation.Values[0].Value += value;
                     animation.Values[1].Value -= value / item.Length;
@@ -1483,10 +1483,10 @@ namespace YukkuriMovieMaker.Player
 
             // The end marker raises the rate for Consecutive. For keyframe-capable types it uses
             // the matching value, and for any other animated type it uses Values[1]. With
-            // AnimationType.None nothing changes.
+            // AnimationType.なし nothing changes.
             if (index == totalKeyFrames - 1)
             {
-                if (animation.AnimationType == AnimationType.Consecutive)
+                if (animation.AnimationType == AnimationType.移動量指定)
                 {
                     animation.Values[1].Value += value / item.Length;
                     return;
@@ -1496,7 +1496,7 @@ namespace YukkuriMovieMaker.Player
                     animation.Values[index].Value += value;
                     return;
                 }
-                else if (animation.AnimationType != AnimationType.None)
+                else if (animation.AnimationType != AnimationType.なし)
                 {
                     animation.Values[1].Value += value;
                     return;
@@ -1551,7 +1551,7 @@ namespace YukkuriMovieMaker.Player
                         devicesAndContext!.DeviceContext.DrawEllipse(e, selectionBorderResources!.WhiteBrush, thickness * w, selectionBorderResources.DashLineStyle);
                     }
                     break;
-                case VideoControllerPointShape.Thumb:
+                case VideoControllerPointShape.Point:
                     {
                         var size = GetPointMarkerSize(PreviewAreaZoom);
                         var stroke = isSelected ? thickness * 4
@@ -1587,7 +1587,7 @@ namespace YukkuriMovieMaker.Player
                         devicesAndContext!.DeviceContext.DrawLine(p, n, selectionBorderResources!.WhiteBrush, thickness, selectionBorderResources.DashLineStyle);
                     }
                     break;
-                case VideoControllerPointConnection.Polygon:
+                case VideoControllerPointConnection.Loop:
                     for (int i = 0; i < controller.Points.Length; i++)
                     {
                         var point = controller.Points[i].GetWorldPosition(desc);
@@ -1621,7 +1621,7 @@ namespace YukkuriMovieMaker.Player
                 var hoveredItem = timelineVideo.TimelineItemRects
                     .Where(x => !x.item.IsLocked)
                     .Where(x => IsMouseOver(x.rect, pos)
-                        || (YMMSettings.Default.GetControlPointVisibility() is not ControlPointVisibility.Hide
+                        || (YMMSettings.Default.GetControlPointVisibility() is not ControlPointVisibility.Never
                             && (IsMouseOverKeyFrameMarker(x.item, timeline.VideoInfo.FPS, pos, out _)
                                 || IsMouseOverEffectController(x.item, pos, out _, true, true)
                                 || IsMouseOverItemController(x.item, pos, out _, true, true))))
@@ -1648,8 +1648,8 @@ namespace YukkuriMovieMaker.Player
                 var drawSelectedItemOnly = false;
                 if (selectedItem.item is not null && !selectedItem.item.IsLocked)
                 {
-                    if (YMMSettings.Default.GetControlPointVisibility() is ControlPointVisibility.Show
-                        || (YMMSettings.Default.GetControlPointVisibility() is ControlPointVisibility.ShowOnlyMouseOver && isMouseOverPreviewArea))
+                    if (YMMSettings.Default.GetControlPointVisibility() is ControlPointVisibility.OnSelected
+                        || (YMMSettings.Default.GetControlPointVisibility() is ControlPointVisibility.OnMouseOverPreviewArea && isMouseOverPreviewArea))
                     {
                         var item = selectedItem.item;
                         //ボイスアイテムの場合は字幕表示設定がカスタムの場合のみ表示
@@ -1666,10 +1666,10 @@ namespace YukkuriMovieMaker.Player
 
                         foreach (var c in selectedItem.controllers)
                         {
-                            DrawControllerLine(c, selectedItem.desc);
+                            DrawControllerLine(c, selectedItem.drawDescription);
                             foreach (var p in c.Points)
                             {
-                                DrawControllerPoint(p, selectedItem.desc, p == cpoint);
+                                DrawControllerPoint(p, selectedItem.drawDescription, p == cpoint);
                             }
                         }
                         var kfMarkers = GetKeyFrameMarkerPoints(item, fps);
@@ -1728,18 +1728,18 @@ namespace YukkuriMovieMaker.Player
 
                         if (isVoiceItemControllerVisible)
                         {
-                            var lastControllerEffect = selectedItem.desc.Controllers
+                            var lastControllerEffect = selectedItem.drawDescription.Controllers
                                 .Select(x => x.Owner)
                                 .LastOrDefault();
 
-                            foreach (var controller in selectedItem.desc.Controllers
+                            foreach (var controller in selectedItem.drawDescription.Controllers
                                 .Where(c => c.Owner == lastControllerEffect))
                             {
-                                DrawControllerLine(controller, selectedItem.desc);
+                                DrawControllerLine(controller, selectedItem.drawDescription);
 
                                 foreach (var point in controller.Points)
                                 {
-                                    DrawControllerPoint(point, selectedItem.desc, point == cpoint);
+                                    DrawControllerPoint(point, selectedItem.drawDescription, point == cpoint);
                                 }
                             }
                         }
@@ -1907,7 +1907,7 @@ namespace YukkuriMovieMaker.Player
             devicesAndContext.DeviceContext.BeginDraw();
             // With alpha, the background is transparent. Otherwise it is opaque black.
             devicesAndContext.DeviceContext.Clear(new Color4(0, 0, 0, alpha ? 0 : 1));
-            devicesAndContext.DeviceContext.DrawImage(timelineVideo.Output, new(timeline.VideoInfo.Width / 2f, timeline.VideoInfo.Height / 2f));
+            devicesAndContext.DeviceContext.DrawImage(timelineVideo.Output, new Vector2(timeline.VideoInfo.Width / 2f, timeline.VideoInfo.Height / 2f));
             devicesAndContext.DeviceContext.EndDraw();
 
             devicesAndContext.DeviceContext.Target = null!;

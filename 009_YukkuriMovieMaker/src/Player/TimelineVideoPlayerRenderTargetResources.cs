@@ -38,8 +38,8 @@ namespace YukkuriMovieMaker.Player
                 hwnd,
                 new SwapChainDescription1()
                 {
-                    Width = width,
-                    Height = height,
+                    Width = (uint)width,
+                    Height = (uint)height,
                     Format = Vortice.DXGI.Format.B8G8R8A8_UNorm,
                     Stereo = false,
                     SampleDescription = new(1, 0),
@@ -82,7 +82,7 @@ namespace YukkuriMovieMaker.Player
             disposer.RemoveAndDispose(ref surface);
 
             // Passing the current flags keeps AllowTearing, which the swap chain was created with.
-            SwapChain.ResizeBuffers(2, width, height, Vortice.DXGI.Format.B8G8R8A8_UNorm, SwapChain.Description.Flags);
+            SwapChain.ResizeBuffers(2, (uint)width, (uint)height, Vortice.DXGI.Format.B8G8R8A8_UNorm, SwapChain.Description.Flags);
 
             surface = SwapChain.GetBuffer<IDXGISurface2>(0);
             disposer.Collect(surface);

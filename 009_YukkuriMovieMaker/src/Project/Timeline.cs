@@ -749,6 +749,36 @@ namespace YukkuriMovieMaker.Project
         }
 
         /// <summary>
+        /// Running totals of the lengths of cut ranges (ascending, not overlapping): element i is
+        /// the total length of the ranges before ranges[i], and the last element the total of all.
+        /// </summary>
+        internal static int[] CreateCutLengths(IReadOnlyList<(int From, int To)> ranges)
+        {
+            var lengths = new int[ranges.Count + 1];
+            for (int i = 0; i < ranges.Count; i++)
+                lengths[i + 1] = lengths[i] + Math.Max(0, ranges[i].To - ranges[i].From);
+            return lengths;
+        }
+
+        /// <summary>
+        /// How many frames of the cut ranges lie before the frame; a frame inside a range counts
+        /// only the part of that range before it.
+        /// </summary>
+        internal static int GetCutLength(IReadOnlyList<(int From, int To)> ranges, int[] cutLengths, int frame)
+        {
+            // Finds the last range that starts before the frame.
+            int lo = 0, hi = ranges.Count - 1, index = -1;
+            while (lo <= hi)
+            {
+                int mid = (lo + hi) / 2;
+                if (ranges[mid].From < frame) { index = mid; lo = mid + 1; }
+                else hi = mid - 1;
+            }
+            if (index < 0) return 0;
+            return cutLengths[index] + Math.Min(frame, ranges[index].To) - ranges[index].From;
+        }
+
+        /// <summary>
         /// 選択アイテムの範囲にある孤立している範囲を削除して、後続アイテムを削除した範囲だけ左に移動させる。
         /// </summary>
         internal void DeleteIsolatedRanges()

@@ -71,7 +71,7 @@ namespace YukkuriMovieMaker.VideoFileWriter
                     dc.Target = frameBuffer;
                     dc.BeginDraw();
                     dc.Clear(new Color4(0, 0, 0, 1));
-                    dc.DrawImage(video.Output, new(videoInfo.Width / 2f, videoInfo.Height / 2f));
+                    dc.DrawImage(video.Output, new System.Numerics.Vector2(videoInfo.Width / 2f, videoInfo.Height / 2f));
                     dc.EndDraw();
                     dc.Target = null!;
                     ((IVideoFileWriter2)writer).WriteVideo(frameBuffer);

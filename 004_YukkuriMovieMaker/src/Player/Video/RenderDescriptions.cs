@@ -81,6 +81,9 @@ public record DrawDescription(
 {
     /// <summary>How the item turns to face the camera; null when no billboard effect applies.</summary>
     public BillboardMode? Billboard { get; init; }
+
+    /// <summary>The drawing position on the screen plane (X and Y of <see cref="Draw"/>).</summary>
+    public Vector2 DrawPoint => new(Draw.X, Draw.Y);
 }
 
 /// <summary>Handles shown on the preview for a source, joined as <see cref="Connection"/> says.</summary>
@@ -97,13 +100,14 @@ public class VideoEffectController(IVideoEffect owner, IEnumerable<ControllerPoi
 }
 
 /// <summary>One handle on the preview, in the item's local coordinates, with what dragging or wheeling it does.</summary>
-public class ControllerPoint(Vector3 point, Action<ControllerPointDragEventArgs>? onDrag = null)
+public class ControllerPoint(Vector3 point, Action<ControlPointDragEventArgs>? onDrag = null)
 {
     public Vector3 Point { get; } = point;
     public VideoControllerPointShape Shape { get; init; } = VideoControllerPointShape.Circle;
-    public Action<ControllerPointDragEventArgs>? OnDrag { get; init; } = onDrag;
-    public Action<ControllerPointDragEventArgs>? OnDragStart { get; init; }
-    public Action<ControllerPointDragEventArgs>? OnDragEnd { get; init; }
+    public bool IsSelected { get; init; }
+    public Action<ControlPointDragEventArgs>? OnDrag { get; init; } = onDrag;
+    public Action<ControllPointDragStartEventArgs>? OnDragStart { get; init; }
+    public Action<ControllPointDragEndEventArgs>? OnDragEnd { get; init; }
     public Action<ControllerPointMouseWheelEventArgs>? OnMouseWheel { get; init; }
 
     /// <summary>The handle's position on screen: zoomed, rotated (Z, degrees) and moved as the item is drawn.</summary>

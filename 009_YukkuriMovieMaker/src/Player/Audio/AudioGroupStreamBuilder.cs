@@ -50,7 +50,7 @@ internal static class AudioGroupStreamBuilder
             var groupDuration = FrameTime.FrameToTime(group.Length, fps);
             var processors = group.AudioEffects
                 .Where(x => x.IsEnabled)
-                .Select(x => x.CreateAudioEffect(groupDuration, fps))
+                .Select(x => x.CreateAudioEffect(groupDuration))
                 .ToList();
 
             if (processors.Count == 0)

@@ -77,7 +77,7 @@ namespace YukkuriMovieMaker.Player.Audio
 
             if (item is VoiceItem && hz != 0)
             {
-                var intpl = resamplerMode switch
+                IInterpolationAlgorithm? intpl = resamplerMode switch
                 {
                     ResamplerMode.NearestNeighbor => new NearestNeighbor(),
                     ResamplerMode.Linear => new Linear(),
@@ -87,7 +87,7 @@ namespace YukkuriMovieMaker.Player.Audio
                     ResamplerMode.Blackman => new Blackman(),
                     ResamplerMode.Hanning => GeneralizedHamming.CreateHanning(),
                     ResamplerMode.Hamming => GeneralizedHamming.CreateHamming(),
-                    ResamplerMode.FFTResampler => null,
+                    ResamplerMode.MediaFoundation => null,
                     _ => new Cubic(),
                 };
                 // The FFT mode yields no interpolator, so no upsampler is added and only the
@@ -108,7 +108,7 @@ namespace YukkuriMovieMaker.Player.Audio
 
             if (!noEffect)
             {
-                var itemDuration = item.Length.FrameToTime(fps);
+                var itemDuration = FrameTime.FrameToTime(item.Length, fps);
                 foreach (var egx in item.AudioEffects.Where(x => x.IsEnabled).Select(x => x.CreateAudioEffect(itemDuration)))
                 {
                     effects.Add(egx);
@@ -118,7 +118,7 @@ namespace YukkuriMovieMaker.Player.Audio
 
             if (!noVolumeControl)
             {
-                var effect = new VolumePanEffect(item.Length.FrameToTime(fps), item.Volume, item.Pan, item.FadeIn, item.FadeOut);
+                var effect = new VolumePanEffect(FrameTime.FrameToTime(item.Length, fps), item.Volume, item.Pan, item.FadeIn, item.FadeOut);
                 effects.Add(effect);
                 disposer.Collect(effect);
             }
@@ -132,7 +132,7 @@ namespace YukkuriMovieMaker.Player.Audio
             }
             this.effected = Connect(source, effects);
 
-            var dur = item.Length.FrameToTime(fps);
+            var dur = FrameTime.FrameToTime(item.Length, fps);
             // Duration counts interleaved samples, so ×2 assumes two channels; e.g. 48000 Hz for
             // 1.5 s gives 72000 × 2 = 144000 floats.
             duration = (long)(effected.Hz * dur.TotalSeconds) * 2;

@@ -28,7 +28,7 @@ internal class GroupAudioBusSource : AudioStreamBase
         TimeSpan length = FrameTime.FrameToTime(group.Length, fps);
         foreach (IAudioEffect entry in group.AudioEffects.Where(x => x.IsEnabled))
         {
-            IAudioEffectProcessor item = entry.CreateAudioEffect(length, fps);
+            IAudioEffectProcessor item = entry.CreateAudioEffect(length);
             effects.Add(item);
             disposer.Collect(item);
         }
@@ -198,9 +198,9 @@ internal class GroupAudioBusSource : AudioStreamBase
                         hz,
                         fps,
                         resamplerMode,
-                        isfilter: false,
-                        isLastGroupEffected: false,
-                        isLastSceneEffected: false),
+                        false,
+                        false,
+                        false),
                     _ => throw new InvalidOperationException($"unexpected bus child: {item.GetType()}"),
                 };
                 AudioStreamBase wrapped = AudioGroupStreamBuilder.Wrap(source, item, resolver.GetSegments(item), group, hz, fps);

@@ -81,7 +81,7 @@ namespace YukkuriMovieMaker.Player.Audio
                 .ToList()
                 .Select(item =>
                 {
-                    var source = new EffectedItemSource(item, scene, timeline.VideoInfo.Hz, timeline.VideoInfo.FPS, Plugin.SettingsBase<global::YukkuriMovieMaker.Settings.YMMSettings>.Default.GetVoiceUpsamplingMode(), false, false, false);
+                    var source = new EffectedItemSource(item, scene, timeline.VideoInfo.Hz, timeline.VideoInfo.FPS, YukkuriMovieMaker.Plugin.SettingsBase<global::YukkuriMovieMaker.Settings.YMMSettings>.Default.GetVoiceUpsamplingMode(), false, false, false);
 
                     var itemStart = timeline.VideoInfo.GetTimeFrom(item.Frame);
                     // Offset into the item, e.g. reading from 5 s into an item that starts at 3 s

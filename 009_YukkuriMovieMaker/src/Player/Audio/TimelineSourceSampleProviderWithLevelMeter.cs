@@ -13,8 +13,8 @@ namespace YukkuriMovieMaker.Player.Audio
         private int windowSize;
         private bool isEndOfStream;
 
-        private static bool IsLevelMeterEnabled => Plugin.SettingsBase<YMMSettings>.Default.LoudnessMeterSettings.IsEnabled
-            || Plugin.SettingsBase<YMMSettings>.Default.PeakMeterSettings.IsEnabled;
+        private static bool IsLevelMeterEnabled => YukkuriMovieMaker.Plugin.SettingsBase<YMMSettings>.Default.LoudnessMeterSettings.IsEnabled
+            || YukkuriMovieMaker.Plugin.SettingsBase<YMMSettings>.Default.PeakMeterSettings.IsEnabled;
 
         public WaveFormat WaveFormat => WaveFormat.CreateIeeeFloatWaveFormat(source.Hz, 2);
 

@@ -83,6 +83,19 @@ namespace YukkuriMovieMaker.Project.Items
         public bool IsCompressFrame { get => isCompressFrame; set => Set(ref isCompressFrame, value, nameof(IsCompressFrame), nameof(Label), nameof(Description)); }
 
         /// <summary>
+        /// When on, the audio of the items this group covers is mixed into one bus and the group's
+        /// audio effects run on the mix; otherwise the effects run on each item's audio.
+        /// </summary>
+        [ToggleSlider]
+        public bool IsAudioComposite { get => isAudioComposite; set => Set(ref isAudioComposite, value); }
+        bool isAudioComposite = false;
+
+        [AudioEffectSelector]
+        [Display(GroupName = nameof(Resources.Localization.Texts.AudioEffectGroupName), Name = null, Description = null, Order = 999, ResourceType = typeof(Resources.Localization.Texts))]
+        public System.Collections.Immutable.ImmutableList<IAudioEffect> AudioEffects { get => audioEffects; set => Set(ref audioEffects, value); }
+        System.Collections.Immutable.ImmutableList<IAudioEffect> audioEffects = System.Collections.Immutable.ImmutableList<IAudioEffect>.Empty;
+
+        /// <summary>
         /// Opacity, fades, blend, composite center, inversion, clipping and ordering only mean
         /// something when the group is composited as one image, so the editor hides them unless
         /// IsCompressFrame is on.

@@ -2,7 +2,7 @@ using NWaves.Effects;
 using YukkuriMovieMaker.Project.Effects.Audio;
 
 namespace YukkuriMovieMaker.Player.Audio.Effects;
-class AutoWahEffect(YukkuriMovieMaker.Project.Effects.Audio.AutoWahEffect item, TimeSpan duration) : WetDryNWavesOnlineEffectFilterEffectBase<AutowahEffect>
+class AutoWahEffect(YukkuriMovieMaker.Project.Effects.Audio.AutoWahEffect item, TimeSpan duration) : WetDryNWavesOnlineEffectFilterEffectBase<AutowahEffect>(item, duration)
 {
     private bool isFirst = true;
     private float min;

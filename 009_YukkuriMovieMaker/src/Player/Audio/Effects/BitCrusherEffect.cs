@@ -2,7 +2,7 @@ using NWaves.Effects;
 using YukkuriMovieMaker.Project.Effects.Audio;
 
 namespace YukkuriMovieMaker.Player.Audio.Effects;
-class BitCrusherEffect(YukkuriMovieMaker.Project.Effects.Audio.BitCrusherEffect item) : WetDryNWavesOnlineEffectFilterEffectBase<NWaves.Effects.BitCrusherEffect>
+class BitCrusherEffect(YukkuriMovieMaker.Project.Effects.Audio.BitCrusherEffect item, TimeSpan duration) : WetDryNWavesOnlineEffectFilterEffectBase<NWaves.Effects.BitCrusherEffect>(item, duration)
 {
     protected override NWaves.Effects.BitCrusherEffect CreateFilter()
     {

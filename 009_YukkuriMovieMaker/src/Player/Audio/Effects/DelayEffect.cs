@@ -3,7 +3,7 @@ using NWaves.Utils;
 using YukkuriMovieMaker.Project.Effects.Audio;
 
 namespace YukkuriMovieMaker.Player.Audio.Effects;
-class DelayEffect(YukkuriMovieMaker.Project.Effects.Audio.DelayEffect item, TimeSpan duration) : WetDryNWavesOnlineEffectFilterEffectBase<NWaves.Effects.DelayEffect>
+class DelayEffect(YukkuriMovieMaker.Project.Effects.Audio.DelayEffect item, TimeSpan duration) : WetDryNWavesOnlineEffectFilterEffectBase<NWaves.Effects.DelayEffect>(item, duration)
 {
     private bool isFirst = true;
     private float delay;

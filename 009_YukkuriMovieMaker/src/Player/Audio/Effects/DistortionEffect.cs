@@ -1,7 +1,7 @@
 using YukkuriMovieMaker.Project.Effects.Audio;
 
 namespace YukkuriMovieMaker.Player.Audio.Effects;
-class DistortionEffect(YukkuriMovieMaker.Project.Effects.Audio.DistortionEffect item, TimeSpan duration) : WetDryNWavesOnlineEffectFilterEffectBase<NWaves.Effects.DistortionEffect>
+class DistortionEffect(YukkuriMovieMaker.Project.Effects.Audio.DistortionEffect item, TimeSpan duration) : WetDryNWavesOnlineEffectFilterEffectBase<NWaves.Effects.DistortionEffect>(item, duration)
 {
     private bool isFirst = true;
     private float inputGain;

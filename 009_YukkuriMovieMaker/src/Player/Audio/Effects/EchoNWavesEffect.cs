@@ -3,7 +3,7 @@ using NWaves.Utils;
 using YukkuriMovieMaker.Project.Effects.Audio;
 
 namespace YukkuriMovieMaker.Player.Audio.Effects;
-class EchoNWavesEffect(YukkuriMovieMaker.Project.Effects.Audio.EchoEffect item, TimeSpan duration) : WetDryNWavesOnlineEffectFilterEffectBase<NWaves.Effects.EchoEffect>
+class EchoNWavesEffect(YukkuriMovieMaker.Project.Effects.Audio.EchoEffect item, TimeSpan duration) : WetDryNWavesOnlineEffectFilterEffectBase<NWaves.Effects.EchoEffect>(item, duration)
 {
     private bool isFirst = true;
     private float delay;

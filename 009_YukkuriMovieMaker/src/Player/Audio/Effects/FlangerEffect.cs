@@ -3,7 +3,7 @@ using NWaves.Utils;
 using YukkuriMovieMaker.Project.Effects.Audio;
 
 namespace YukkuriMovieMaker.Player.Audio.Effects;
-class FlangerEffect(YukkuriMovieMaker.Project.Effects.Audio.FlangerEffect item, TimeSpan duration) : WetDryNWavesOnlineEffectFilterEffectBase<NWaves.Effects.FlangerEffect>
+class FlangerEffect(YukkuriMovieMaker.Project.Effects.Audio.FlangerEffect item, TimeSpan duration) : WetDryNWavesOnlineEffectFilterEffectBase<NWaves.Effects.FlangerEffect>(item, duration)
 {
     private bool isFirst = true;
     private float freq;

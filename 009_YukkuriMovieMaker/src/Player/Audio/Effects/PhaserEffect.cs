@@ -17,6 +17,13 @@ namespace YukkuriMovieMaker.Player.Audio.Effects
         private float max;
         private float q;
 
+        public PhaserEffect(Project.Effects.Audio.PhaserEffect item, TimeSpan duration) : base(item, duration)
+        {
+            this.item = item;
+            this.duration = duration;
+            isFirst = true;
+        }
+
         protected override NWaves.Effects.PhaserEffect CreateFilter()
         {
             // The initial parameters are replaced by UpdateFilter on the first frame, since

@@ -25,6 +25,11 @@ namespace YukkuriMovieMaker.Player.Audio.Effects
         {
         }
 
+        /// <summary>
+        /// Clamps a pitch rate to 0 through 16, the range the processors accept.
+        /// </summary>
+        public static double NormalizeRate(double rate) => Math.Clamp(rate, 0, 16);
+
         public override int Hz => ((IAudioStream)effect).Hz;
         public override long Duration => ((IAudioStream)effect).Duration;
         /// <summary>

@@ -7,6 +7,11 @@ namespace YukkuriMovieMaker.Player.Audio.Effects
     {
         global::YukkuriMovieMaker.Project.Effects.Audio.RobotEffect item;
 
+        public RobotEffect(global::YukkuriMovieMaker.Project.Effects.Audio.RobotEffect item, TimeSpan duration) : base(item, duration)
+        {
+            this.item = item;
+        }
+
         protected override global::NWaves.Effects.RobotEffect CreateFilter()
         {
             // The robot frequency range doubles for each step in FftSize above 8. At FftSize 8 the

@@ -12,6 +12,12 @@ namespace YukkuriMovieMaker.Player.Audio.Effects
         float index;
         readonly TimeSpan duration;
 
+        public TremoloEffect(global::YukkuriMovieMaker.Project.Effects.Audio.TremoloEffect item, TimeSpan duration) : base(item, duration)
+        {
+            this.item = item;
+            this.duration = duration;
+        }
+
         protected override global::NWaves.Effects.TremoloEffect CreateFilter()
         {
             return new global::NWaves.Effects.TremoloEffect(Input.Hz, 0.5f, 10f, 0.5f);

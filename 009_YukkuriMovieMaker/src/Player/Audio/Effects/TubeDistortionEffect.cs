@@ -13,6 +13,13 @@ namespace YukkuriMovieMaker.Player.Audio.Effects
         float dist;
         readonly TimeSpan duration;
 
+        public TubeDistortionEffect(global::YukkuriMovieMaker.Project.Effects.Audio.TubeDistortionEffect item, TimeSpan duration) : base(item, duration)
+        {
+            this.item = item;
+            this.duration = duration;
+            isFirst = true;
+        }
+
         protected override global::NWaves.Effects.TubeDistortionEffect CreateFilter()
         {
             // Rh and Rl are read once when the filter is built. The other parameters are animated

@@ -14,6 +14,13 @@ namespace YukkuriMovieMaker.Player.Audio.Effects
         IPichValue pichValue;
         TimeSpan itemDuration;
 
+        public VariablePhaseVocoderPhaseLockingPitchShiftEffect(IPichValue pitchValue, TimeSpan itemDuration)
+            : base(new PitchShiftEffect(1, 1024, 32, NWaves.Operations.Tsm.TsmAlgorithm.PhaseVocoderPhaseLocking))
+        {
+            this.pichValue = pitchValue;
+            this.itemDuration = itemDuration;
+        }
+
         protected override void UpdateFilter(PitchShiftEffect filter, long blockCenterPosition)
         {
             // ブロックの中心でピッチを求める

@@ -11,6 +11,13 @@ namespace YukkuriMovieMaker.Player.Audio.Effects
         float width;
         readonly TimeSpan duration;
 
+        public VibratoEffect(global::YukkuriMovieMaker.Project.Effects.Audio.VibratoEffect item, TimeSpan duration) : base(item, duration)
+        {
+            this.item = item;
+            this.duration = duration;
+            isFirst = true;
+        }
+
         protected override global::NWaves.Effects.VibratoEffect CreateFilter()
         {
             return new global::NWaves.Effects.VibratoEffect(Input.Hz, 1, 0.003f, global::NWaves.Utils.InterpolationMode.Nearest, 0f);

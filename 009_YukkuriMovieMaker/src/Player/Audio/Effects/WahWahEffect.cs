@@ -14,6 +14,13 @@ namespace YukkuriMovieMaker.Player.Audio.Effects
         private float q;
         private readonly TimeSpan duration;
 
+        public WahWahEffect(Project.Effects.Audio.WahWahEffect item, TimeSpan duration) : base(item, duration)
+        {
+            this.item = item;
+            this.duration = duration;
+            isFirst = true;
+        }
+
         protected override WahwahEffect CreateFilter()
         {
             // Placeholder parameters only; UpdateFilter overwrites all four on the first call
