@@ -37,7 +37,7 @@ namespace YukkuriMovieMaker.KanjiToYomi
         {
         }
 
-        public async Task<string> ConvertAsync(SupportedTextFormat format, string text)
+        public async Task<string> ConvertAsync(SupportedTextFormat format, string text, ConversionTrace? trace = null, CancellationToken cancellationToken = default)
         {
             if (string.IsNullOrEmpty(text))
             {
@@ -64,7 +64,7 @@ namespace YukkuriMovieMaker.KanjiToYomi
                 _ => SAPIJaKanjiToYomi ??= new SAPIJaKanjiToYomi()
             };
 
-            return await converter.ConvertAsync(coreConverter, text);
+            return await converter.ConvertAsync(coreConverter, text, trace, cancellationToken);
         }
 
         #region IDisposable Support

@@ -15,15 +15,22 @@ namespace YukkuriMovieMaker.KanjiToYomi
         /// pronunciation dictionary on readings and a final format pass. Null input returns null
         /// unchanged.
         /// </summary>
-        public async Task<string> ConvertAsync(IKanjiToYomiCore converter, string text)
+        public async Task<string> ConvertAsync(IKanjiToYomiCore converter, string text, ConversionTrace? trace = null, CancellationToken cancellationToken = default)
         {
             if (text == null) return text;
-            text = ApplyUserWordDictionary(text);
-            text = ApplyFirstNormalize(text);
-            text = await ConvertCoreAsync(converter,text);
-            text = ApplyMiddleNormalize(text);
-            text = ApplyUserPronouncingDictionary(text);
-            text = ApplyFinalNormalize(text);
+            // Each stage that changed the text is recorded in the trace, when one is given.
+            string Step(ConversionStageType stage, string before, string after)
+            {
+                cancellationToken.ThrowIfCancellationRequested();
+                trace?.AddStageIfChanged(stage, before, after);
+                return after;
+            }
+            text = Step(ConversionStageType.WordDictionary, text, ApplyUserWordDictionary(text));
+            text = Step(ConversionStageType.Normalize, text, ApplyFirstNormalize(text));
+            text = Step(ConversionStageType.KanjiToYomi, text, await ConvertCoreAsync(converter,text));
+            text = Step(ConversionStageType.Normalize, text, ApplyMiddleNormalize(text));
+            text = Step(ConversionStageType.PronounceDictionary, text, ApplyUserPronouncingDictionary(text));
+            text = Step(ConversionStageType.Normalize, text, ApplyFinalNormalize(text));
             return text;
         }
 

@@ -1,3 +1,4 @@
+using YukkuriMovieMaker.Plugin;
 using YukkuriMovieMaker.Voice;
 using YukkuriMovieMaker.ItemEditor.PropertyEditors;
 using System;
@@ -18,7 +19,7 @@ namespace YukkuriMovieMaker.Voice
     /// </summary>
     class AIVOICEVoiceLicense : IVoiceLicense
     {
-        public VoiceLicenseDisplayLocation SummaryLocation => VoiceLicenseDisplayLocation.Title;
+        public VoiceLicenseDisplayLocation SummaryLocation => VoiceLicenseDisplayLocation.Both;
 
         public string? Summary => null;
 

@@ -23,6 +23,8 @@ namespace YukkuriMovieMaker.Voice
         {
             throw new NotSupportedException();
         }
+        // The AquesTalk1 v2 developer key is not part of this source; an empty key leaves the engine in its unlicensed mode.
+        static readonly string devKey = string.Empty;
         static readonly string dllDir1 = Path.Combine(Commons.AppDirectories.UserResourceDirectory, "AquesTalk");
         static readonly string dllDir2 = Path.Combine(Commons.AppDirectories.UserResourceDirectory, "AquesTalk", "aq1v2");
 

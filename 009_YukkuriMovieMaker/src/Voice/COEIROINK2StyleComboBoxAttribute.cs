@@ -34,9 +34,9 @@ namespace YukkuriMovieMaker.Voice
             if (VoiceDescription?.Speaker is not COEIROINK2VoiceSpeaker speaker) { return; }
 
             combobox.ItemsSource = speaker.Styles;
-            combobox.DisplayMemberPath = nameof(COEIROINK2SpeakerStyle.StyleName);
+            combobox.DisplayMemberPath = nameof(COEIROINK2Style.StyleName);
             // The stored value is the style ID, while the list shows the style name.
-            combobox.SelectedValuePath = nameof(COEIROINK2SpeakerStyle.StyleId);
+            combobox.SelectedValuePath = nameof(COEIROINK2Style.StyleId);
             combobox.SetBinding(CommonComboBox.ValueProperty, ItemPropertiesBinding.Create2(itemProperties));
             // The handler is attached per control and must be detached in ClearBindings, or
             // repeated binding would fire it more than once.

@@ -10,6 +10,7 @@ namespace YukkuriMovieMaker.Voice
     partial class CeVIOAIVoiceSpeaker : IVoiceSpeaker
     {
         public string ID { get; }
+        readonly string[] components;
         public CeVIOAIVoiceSpeaker(CeVIOCast cast)
         {
             ID = cast.Name;

@@ -7,6 +7,7 @@ namespace YukkuriMovieMaker.Voice
     partial class CeVIOVoiceSpeaker : IVoiceSpeaker
     {
         public string ID { get; }
+        readonly string[] components;
         public CeVIOVoiceSpeaker(CeVIOCast cast)
         {
             ID = cast.Name;

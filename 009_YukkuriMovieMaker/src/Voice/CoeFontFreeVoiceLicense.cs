@@ -13,7 +13,7 @@ internal class CoeFontFreeVoiceLicense : ICoeFontVoiceLicense
     private DateTime cacheTTL;
 
 
-    public Plugin.Voice.VoiceLicenseDisplayLocation SummaryLocation => Plugin.Voice.VoiceLicenseDisplayLocation.AboveUsageCount;
+    public Plugin.Voice.VoiceLicenseDisplayLocation SummaryLocation => Plugin.Voice.VoiceLicenseDisplayLocation.Details;
 
     public string Summary => "アリアル・ミリアルの声を利用して音声を生成することで、<link>同意事項</link>に同意したものとみなされます（上記同意事項は、株式会社CoeFontとの間においても適用されます。）。\r\n" +
         "なお、動画を公開する際は、「 Voiced by https://CoeFont.cloud 」というライセンス表記が必要です。\r\n" +

@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 namespace YukkuriMovieMaker.Voice;
 internal class CoeFontVoiceLicense : ICoeFontVoiceLicense
 {
-    public Plugin.Voice.VoiceLicenseDisplayLocation SummaryLocation => Plugin.Voice.VoiceLicenseDisplayLocation.AboveUsageCount;
+    public Plugin.Voice.VoiceLicenseDisplayLocation SummaryLocation => Plugin.Voice.VoiceLicenseDisplayLocation.Details;
 
     public string Summary => "動画を公開する際は、「Voiced by https://CoeFont.cloud」というライセンス表記が必要です。\r\n" +
                              "差別目的、誹謗中傷目的、公序良俗に反する目的での利用は禁じられています";

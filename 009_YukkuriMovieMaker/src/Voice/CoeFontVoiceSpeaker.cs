@@ -207,6 +207,17 @@ namespace YukkuriMovieMaker.Voice
         /// <summary>
         /// Style IDs that are synthesized under the free licence.
         /// </summary>
+        const string AllialNormlId = "46a81787-af54-4a91-8c5b-3b597066294e";
+        const string AllialNormal2Id = "cbe4e152-40a5-4c0d-91cd-2fc27d60e6bd";
+        const string AllialHappyId = "432f4a8f-f95e-4536-ae36-70417af539c3";
+        const string AllialAngryId = "76c0536c-4ace-428b-a148-0a2ded355e34";
+        const string AllialSadId = "9c32c6b9-f169-435e-8f62-3b1fa89f1ce0";
+        const string AllialJoyId = "15eae1c8-d421-43ee-816f-7ba00b0499ef";
+        const string MillialNormlId = "c28adf78-d67d-4588-a9a5-970a76ca6b07";
+        const string MillialNormal2Id = "6603f050-495d-4045-8b5b-21a94dccff32";
+        readonly CoeFontFreeVoiceLicense freeLicense;
+        readonly CoeFontVoiceLicense coefontLicense;
+
         static readonly List<string> freeSpeakers =[AllialNormlId, AllialNormal2Id, AllialHappyId, AllialAngryId, AllialSadId, AllialJoyId, MillialNormlId, MillialNormal2Id];
 
         private static string ParseErrorMessage(string json) => (string)JObject.Parse(json)["message"];

@@ -44,6 +44,6 @@ namespace YukkuriMovieMaker.Voice
         /// No notice text is given, only the display location and the terms link. The same licence
         /// applies to every character.
         /// </summary>
-        public IVoiceLicense CreateLicense(VOICEVOXCharacter character) => new CommonVoiceLicense(VoiceLicenseDisplayLocation: VoiceLicenseDisplayLocation.FromUrl, LinkText: "http://itvoice.example/terms.html");
+        public IVoiceLicense CreateLicense(VOICEVOXCharacter character) => new CommonVoiceLicense(null!, VoiceLicenseDisplayLocation.FromUrl, "http://itvoice.example/terms.html");
     }
 }

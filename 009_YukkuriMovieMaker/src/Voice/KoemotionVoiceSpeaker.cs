@@ -95,7 +95,7 @@ namespace YukkuriMovieMaker.Voice
                     jObject["version"] = "2.0";
                     jObject["speed"] = voice.Speed / 100d;
                 }
-                if (voice.Style == KoemotionStyle.常にAIにまかせる)
+                if (voice.Style == KoemotionStyle.Auto)
                 {
                     jObject["style_predict"] = true;
                 }

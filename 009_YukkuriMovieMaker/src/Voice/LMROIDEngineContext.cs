@@ -51,6 +51,6 @@ namespace YukkuriMovieMaker.Voice
         /// <summary>
         /// Only a link to the software terms, with the same licence for every character.
         /// </summary>
-        public IVoiceLicense CreateLicense(VOICEVOXCharacter character) => new CommonVoiceLicense(VoiceLicenseDisplayLocation: VoiceLicenseDisplayLocation.FromUrl, LinkText: "https://lmroid.example/terms");
+        public IVoiceLicense CreateLicense(VOICEVOXCharacter character) => new CommonVoiceLicense(null!, VoiceLicenseDisplayLocation.FromUrl, "https://lmroid.example/terms");
     }
 }

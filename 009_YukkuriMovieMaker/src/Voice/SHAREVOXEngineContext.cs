@@ -57,6 +57,6 @@ namespace YukkuriMovieMaker.Voice
             };
         }
 
-        public IVoiceLicense CreateLicense(VOICEVOXCharacter character) => new CommonVoiceLicense(VoiceLicenseDisplayLocation: VoiceLicenseDisplayLocation.FromUrl, LinkText: "https://www.sharevox.app/terms");
+        public IVoiceLicense CreateLicense(VOICEVOXCharacter character) => new CommonVoiceLicense(null!, VoiceLicenseDisplayLocation.FromUrl, "https://www.sharevox.app/terms");
     }
 }

@@ -9,6 +9,8 @@ namespace YukkuriMovieMaker.Voice
     internal partial class VOICEPEAKVoiceSpeaker : IVoiceSpeaker
     {
         public string ID { get; }
+        string speakerID;
+        readonly string[] emotions;
         public string SpeakerName { get; }
         public string EngineName => "VOICEPEAK";
 

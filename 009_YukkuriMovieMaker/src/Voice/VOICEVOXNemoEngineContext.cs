@@ -69,7 +69,7 @@ namespace YukkuriMovieMaker.Voice
         {
             return new CommonVoiceLicense(
                 Texts.VOICEVOXNemoTermsSummary,
-                VoiceLicenseDisplayLocation.Direct,
+                VoiceLicenseDisplayLocation.Both,
                 "https://voicevox.example/nemo/term/");
         }
     }

@@ -14,6 +14,8 @@ namespace YukkuriMovieMaker.Voice
 
         public string ID => "RAY";
 
+        YomiteRayAPI? api;
+
         public bool IsVoiceDataCachingRequired => false;
 
         public SupportedTextFormat Format => SupportedTextFormat.Text;

@@ -23,7 +23,7 @@ namespace YukkuriMovieMaker.Voice.NijiVoice
 
         public IVoiceLicense License => new CommonVoiceLicense(
             "コンテンツ内、もしくは、コンテンツ概要欄のいずれかに「にじボイス」または「NIJI Voice」が含まれるクレジットを記載してください。\r\nSNSの場合はコンテンツが含まれるツイートのリプ欄にクレジットを表記しても問題ありません。\r\n音声作品で概要欄がない場合は、クレジットの読み上げが必要となります。\r\n【クレジット表記例】「使用サービス: にじボイス」「Voiced by NIJI Voice」",
-            VoiceLicenseDisplayLocation.AtExport,
+            VoiceLicenseDisplayLocation.Both,
             "https://docs.nijivoice.com/docs/getting-started");
 
         public IVoiceResource? Resource => null;

@@ -1,3 +1,4 @@
+using System.Net.Http;
 using Newtonsoft.Json;
 using System.Text;
 using System.Text.Json;

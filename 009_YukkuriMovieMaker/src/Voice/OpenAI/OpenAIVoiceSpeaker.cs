@@ -46,7 +46,7 @@ namespace YukkuriMovieMaker.Voice.OpenAI
 
         public IVoiceLicense License => new CommonVoiceLicense(
             null,
-            VoiceLicenseDisplayLocation.VoicePlugin,
+            VoiceLicenseDisplayLocation.None,
             "https://openai.com/policies/usage-policies"
         );
 
