@@ -35,7 +35,7 @@ public partial class IDWriteFactory : ComObject
 {
     public IDWriteFactory(IntPtr nativePtr) : base(nativePtr) { }
 
-    public IDWriteTextFormat CreateTextFormat(string fontFamilyName, IDWriteFontCollection? fontCollection, FontWeight fontWeight, FontStyle fontStyle, FontStretch fontStretch, float fontSize, string localeName)
+    public IDWriteTextFormat CreateTextFormat(string fontFamilyName, IDWriteFontCollection? fontCollection, FontWeight fontWeight, FontStyle fontStyle, FontStretch fontStretch, float fontSize, string localeName = "")
         => throw NotAvailable.Error();
 
     public IDWriteTextFormat CreateTextFormat(string fontFamilyName, FontWeight fontWeight, FontStyle fontStyle, FontStretch fontStretch, float fontSize, string localeName = "")
@@ -136,6 +136,8 @@ public partial class IDWriteTextLayout : IDWriteTextFormat
     { nameLength = FontFamilyName.Length; textRange = default; return Result.Ok; }
     public Result GetFontFamilyName(int currentPosition, out string fontFamilyName, out TextRange textRange)
     { fontFamilyName = FontFamilyName; textRange = default; return Result.Ok; }
+    public Result GetFontFamilyName(int currentPosition, IntPtr fontFamilyName, int nameSize)
+    { var chars = (FontFamilyName + "\0").ToCharArray(); System.Runtime.InteropServices.Marshal.Copy(chars, 0, fontFamilyName, Math.Min(chars.Length, nameSize)); return Result.Ok; }
 
     /// <summary>Two-call pattern: null buffer asks for the count. Nothing is laid out, so the count is 0.</summary>
     public Result GetLineMetrics(LineMetrics[]? lineMetrics, out int actualLineCount) { actualLineCount = 0; return Result.Ok; }

@@ -113,7 +113,7 @@ public struct Strikethrough
 }
 
 /// <summary>A run of glyphs as handed to the text renderer callbacks.</summary>
-public class GlyphRun
+public class GlyphRun : IDisposable
 {
     public IDWriteFontFace? FontFace;
     public float FontEmSize;
@@ -123,6 +123,8 @@ public class GlyphRun
     public GlyphOffset[]? Offsets;
     public bool IsSideways;
     public int BidiLevel;
+
+    public void Dispose() { FontFace?.Dispose(); FontFace = null; }
 }
 
 public class GlyphRunDescription
@@ -130,7 +132,7 @@ public class GlyphRunDescription
     public string? LocaleName;
     public string? Text;
     public int TextLength;
-    public ushort[]? ClusterMap;
+    public nint ClusterMap;
     public int TextPosition;
 }
 

@@ -254,5 +254,38 @@ namespace YukkuriMovieMaker.Player.Video.Items
                 return SafeNormalizeCore(text, form);
             }
         }
+
+        /// <summary>
+        /// Start positions of the CRLF line breaks in the text. The layout text
+        /// (TextLayoutDescription.FixedText) has a zero-width space before each of them, so a
+        /// position in this text moves by one in the layout for every break before it.
+        /// </summary>
+        public static List<int> CollectLineBreakPositions(string text)
+        {
+            var positions = new List<int>();
+            for (var i = text.IndexOf("\r\n", StringComparison.Ordinal); i >= 0; i = text.IndexOf("\r\n", i + 2, StringComparison.Ordinal))
+                positions.Add(i);
+            return positions;
+        }
+
+        /// <summary>
+        /// Takes the trailing letter spacing off the last character of every line (before each
+        /// CRLF and at the end of the text, skipping the zero-width spaces placed there), so the
+        /// spacing does not widen the line on its right edge.
+        /// </summary>
+        public static void ApplyZeroTrailingAtLineEnds(Vortice.DirectWrite.IDWriteTextLayout1 layout, string text)
+        {
+            var lineEnds = CollectLineBreakPositions(text);
+            lineEnds.Add(text.Length);
+            foreach (var end in lineEnds)
+            {
+                var last = end - 1;
+                while (last >= 0 && text[last] == '\u200B')
+                    last--;
+                if (last < 0 || text[last] is '\r' or '\n')
+                    continue;
+                layout.SetCharacterSpacing(0, 0, 0, new Vortice.DirectWrite.TextRange(last, end - last));
+            }
+        }
     }
 }

@@ -12,6 +12,9 @@ using Color = System.Windows.Media.Color;
 using Font = YukkuriMovieMaker.Settings.Font;
 using Style = YukkuriMovieMaker.Project.Items.Style;
 using TextDecoration = YukkuriMovieMaker.Commons.TextDecoration;
+using FontWeight = Vortice.DirectWrite.FontWeight;
+using FontStyle = Vortice.DirectWrite.FontStyle;
+using InterpolationMode = Vortice.Direct2D1.InterpolationMode;
 
 namespace YukkuriMovieMaker.Player.Video.Items
 {
@@ -92,7 +95,7 @@ namespace YukkuriMovieMaker.Player.Video.Items
             var displayDirection = this.item.DisplayDirection;
             var hideDirection = this.item.HideDirection;
 
-            int frame = FrameTime.TimeToFrame(time, fps);
+            int frame = Commons.FrameTime.TimeToFrame(time, fps);
 
             var currentText = this.item.Text ?? string.Empty;
             var currentDecorations = this.item.Decorations ?? [];
@@ -148,7 +151,8 @@ namespace YukkuriMovieMaker.Player.Video.Items
                 if (this.textLayout != null)
                     disposer.RemoveAndDispose(ref this.textLayout);
 
-                (textLayout, textLayoutPosition) = textLayoutDescription.CreateTextLayout(factory, textFormat);
+                textLayout = textLayoutDescription.CreateTextLayout(factory, textFormat);
+                textLayoutPosition = textLayoutDescription.CalculateDrawingPosition(textLayout, textFormat);
                 disposer.Collect(textLayout);
 
                 customTextBackgroundRenderer.TextLayout = textLayout;
@@ -406,7 +410,7 @@ namespace YukkuriMovieMaker.Player.Video.Items
                 // Clearing with null leaves the command list transparent behind the text.
                 dc.Clear(null);
                 // With Style.None the background output is skipped entirely.
-                if (customTextBackgroundRenderer.Style != Style.None)
+                if (customTextBackgroundRenderer.Style != Style.Normal)
                 {
                     var bo = customTextBackgroundRenderer.Outputs[i];
                     dc.DrawImage(bo.Output, InterpolationMode.Linear, CompositeMode.SourceOver);

@@ -62,7 +62,7 @@ namespace YukkuriMovieMaker.Player.Video.Items.Text
                     // オフセットはサブラン先頭グリフの基点からの advance 和（+-も反映）
                     var advanceOffset = originalAdvances[..runStart].Sum() * advanceScale;
                     // 背景 Style.None はラン全体ではなくグリフ単位で決まる。
-                    if (sliceStyle != Style.None)
+                    if (sliceStyle != Style.Normal)
                     {
                         // A null decoration color falls back to StyleColor.
                         var color = sliceDecoration ?? StyleColor;
@@ -78,7 +78,7 @@ namespace YukkuriMovieMaker.Player.Video.Items.Text
             }
 
             var runStyle = GetEffectiveStyle(pos(0));
-            if (runStyle == Style.None)
+            if (runStyle == Style.Normal)
             {
                 // With Style.None a fully transparent one-unit rectangle is filled at the run's
                 // origin, and the transform is reset afterwards.
@@ -133,15 +133,15 @@ namespace YukkuriMovieMaker.Player.Video.Items.Text
             {
                 case Style.Border:
                 case Style.SharpBorder:
-                case Style.MiterBorder:
-                case Style.RoundBorder:
+                case Style.SharpBorderLight:
+                case Style.BorderLight:
                     Opacity = 1;
                     // Stroke width scales with em size: Border and SharpBorder use em/7 (about 8.6
                     // at 60), Miter and Round use em/14 (about 4.3).
                     DrawBorder(geometry, advanceShift * styleMatrix * Matrix3x2.CreateTranslation(baselineOriginX, baselineOriginY), glyphRun.FontEmSize / (effectiveStyle is Style.Border or Style.SharpBorder ? 7 : 14), effectiveColor, effectiveStyle);
                     break;
                 case Style.Shadow:
-                case Style.LightShadow:
+                case Style.ShadowLight:
                     {
                         // Opacity is stored on the shared property, so it carries over to later
                         // draws until another style sets it.
@@ -162,7 +162,7 @@ namespace YukkuriMovieMaker.Player.Video.Items.Text
         {
             var effectiveStyle = GetEffectiveStyle(textPosition);
             // Style.None leaves the line undrawn; the case in the switch below is never reached.
-            if (effectiveStyle == Style.None) return;
+            if (effectiveStyle == Style.Normal) return;
             var decorationColor = GetDecorationColor(textPosition);
             var effectiveColor = decorationColor ?? StyleColor;
             // The rectangle is in local coordinates, and the base position enters through the
@@ -171,17 +171,17 @@ namespace YukkuriMovieMaker.Player.Video.Items.Text
 
             switch (effectiveStyle)
             {
-                case Style.None:
+                case Style.Normal:
                     break;
                 case Style.Border:
                 case Style.SharpBorder:
-                case Style.MiterBorder:
-                case Style.RoundBorder:
+                case Style.SharpBorderLight:
+                case Style.BorderLight:
                     Opacity = 1;
                     DrawBorder(geo, styleMatrix * Matrix3x2.CreateTranslation(baseX, baseY), fontEmSize / (effectiveStyle is Style.Border or Style.SharpBorder ? 7 : 14), effectiveColor, effectiveStyle);
                     break;
                 case Style.Shadow:
-                case Style.LightShadow:
+                case Style.ShadowLight:
                     {
                         Opacity = effectiveStyle == Style.Shadow ? 1 : 0.5f;
                         float d = fontEmSize / 24f;
@@ -196,24 +196,24 @@ namespace YukkuriMovieMaker.Player.Video.Items.Text
         protected override void DrawUnderlineLine(float baseX, float baseY, float localX, float localY, float width, float thickness, float fontEmSize, ref Matrix3x2 styleMatrix, SharpGen.Runtime.IUnknown drawingEffect, int textPosition = 0)
         {
             var effectiveStyle = GetEffectiveStyle(textPosition);
-            if (effectiveStyle == Style.None) return;
+            if (effectiveStyle == Style.Normal) return;
             var decorationColor = GetDecorationColor(textPosition);
             var effectiveColor = decorationColor ?? StyleColor;
             using var geo = devices.D2D.Factory.CreateRectangleGeometry(new RawRectF(localX, localY, localX + width, localY + thickness));
 
             switch (effectiveStyle)
             {
-                case Style.None:
+                case Style.Normal:
                     break;
                 case Style.Border:
                 case Style.SharpBorder:
-                case Style.MiterBorder:
-                case Style.RoundBorder:
+                case Style.SharpBorderLight:
+                case Style.BorderLight:
                     Opacity = 1;
                     DrawBorder(geo, styleMatrix * Matrix3x2.CreateTranslation(baseX, baseY), fontEmSize / (effectiveStyle is Style.Border or Style.SharpBorder ? 7 : 14), effectiveColor, effectiveStyle);
                     break;
                 case Style.Shadow:
-                case Style.LightShadow:
+                case Style.ShadowLight:
                     {
                         Opacity = effectiveStyle == Style.Shadow ? 1 : 0.5f;
                         float d = fontEmSize / 24f;
@@ -231,8 +231,8 @@ namespace YukkuriMovieMaker.Player.Video.Items.Text
             // Border variants may reach here.
             var lineJoin = effectiveStyle switch
             {
-                Style.Border or Style.RoundBorder => LineJoin.Round,
-                Style.SharpBorder or Style.MiterBorder => LineJoin.MiterOrBevel,
+                Style.Border or Style.BorderLight => LineJoin.Round,
+                Style.SharpBorder or Style.SharpBorderLight => LineJoin.MiterOrBevel,
                 _ => throw new NotImplementedException(string.Format(Texts.XXXIsNotImplementedExceptionMessage, effectiveStyle)),
             };
             using var geometry = devices.D2D.Factory.CreateTransformedGeometry(path, styleMatrix);
@@ -248,8 +248,8 @@ namespace YukkuriMovieMaker.Player.Video.Items.Text
         {
             var lineJoin = effectiveStyle switch
             {
-                Style.Border or Style.RoundBorder => LineJoin.Round,
-                Style.SharpBorder or Style.MiterBorder => LineJoin.MiterOrBevel,
+                Style.Border or Style.BorderLight => LineJoin.Round,
+                Style.SharpBorder or Style.SharpBorderLight => LineJoin.MiterOrBevel,
                 _ => throw new NotImplementedException(string.Format(Texts.XXXIsNotImplementedExceptionMessage, effectiveStyle)),
             };
             using var geo = devices.D2D.Factory.CreateTransformedGeometry(geometry, styleMatrix);

@@ -26,7 +26,7 @@ namespace YukkuriMovieMaker.Player.Video.Items.Text
                 new Vector2(baselineOriginX, baselineOriginY),
                 glyphRun,
                 null,
-                GlyphImageFormats.TrueType | GlyphImageFormats.Cff | GlyphImageFormats.Colr | GlyphImageFormats.Svg
+                GlyphImageFormats.Truetype | GlyphImageFormats.Cff | GlyphImageFormats.Colr | GlyphImageFormats.Svg
                     | GlyphImageFormats.Png | GlyphImageFormats.Jpeg | GlyphImageFormats.Tiff | GlyphImageFormats.PremultipliedB8G8R8A8,
                 m,
                 styleMatrix,

@@ -11,6 +11,7 @@ using Vortice.DXGI;
 using Vortice.Mathematics;
 using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Project.Items;
+using TextAlignment = Vortice.DirectWrite.TextAlignment;
 
 namespace YukkuriMovieMaker.Player.Video.Items.Text
 {
@@ -118,6 +119,9 @@ namespace YukkuriMovieMaker.Player.Video.Items.Text
         }
 
         public int TextLength { get; set; }
+        /// <summary>The text item's letter spacing; the drawing reads the spacing from the layout
+        /// itself (GetCharacterSpacing), so this only records the value the caller set.</summary>
+        public float LetterSpacing { get; set; }
 
         public IReadOnlyList<ISourceOutput> Outputs => outputs;
         public float TextOriginXValue => textOriginX;

@@ -4,6 +4,11 @@ using Vortice.Mathematics;
 using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Player.Video.Effects;
 using System.Numerics;
+using FlowDirection = Vortice.DirectWrite.FlowDirection;
+using FontStyle = Vortice.DirectWrite.FontStyle;
+using FontWeight = Vortice.DirectWrite.FontWeight;
+using TextAlignment = Vortice.DirectWrite.TextAlignment;
+using TextDecoration = YukkuriMovieMaker.Commons.TextDecoration;
 
 namespace YukkuriMovieMaker.Player.Video.Items.Text
 {

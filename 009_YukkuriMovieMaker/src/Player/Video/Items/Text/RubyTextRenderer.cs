@@ -241,7 +241,7 @@ namespace YukkuriMovieMaker.Player.Video.Items.Text
                 }
             }
 
-            if (Style != Project.Items.Style.None)
+            if (Style != Project.Items.Style.Normal)
             {
                 // The outline geometry is built once and shared by the border and shadow passes.
                 using var geometry = devices.D2D.Factory.CreatePathGeometry();
@@ -253,9 +253,9 @@ namespace YukkuriMovieMaker.Player.Video.Items.Text
                     sink.Close();
                 }
 
-                if (Style is Project.Items.Style.Border or Project.Items.Style.ThinBorder or Project.Items.Style.SharpBorder or Project.Items.Style.SharpThinBorder)
+                if (Style is Project.Items.Style.Border or Project.Items.Style.BorderLight or Project.Items.Style.SharpBorder or Project.Items.Style.SharpBorderLight)
                 {
-                    var join = Style is Project.Items.Style.Border or Project.Items.Style.ThinBorder ? LineJoin.Round : LineJoin.MiterOrBevel;
+                    var join = Style is Project.Items.Style.Border or Project.Items.Style.BorderLight ? LineJoin.Round : LineJoin.MiterOrBevel;
 
                     // Border widths are 1/7 of the em size for thick styles and 1/14 for thin
                     // ones. For example, an em size of 28 gives 4 or 2.
@@ -270,7 +270,7 @@ namespace YukkuriMovieMaker.Player.Video.Items.Text
                     devices.DeviceContext.DrawGeometry(tGeo, brush, size, stroke);
                 }
 
-                if (Style is Project.Items.Style.Shadow or Project.Items.Style.SharpShadow)
+                if (Style is Project.Items.Style.Shadow or Project.Items.Style.ShadowLight)
                 {
                     // The Shadow style draws at full style alpha, while SharpShadow halves it.
                     var opacity = Style is Project.Items.Style.Shadow ? 1 : 0.5f;

@@ -2,6 +2,8 @@ using System.Linq;
 using Vortice.DirectWrite;
 using YukkuriMovieMaker.Project.Items;
 using YukkuriMovieMaker.Settings;
+using FlowDirection = Vortice.DirectWrite.FlowDirection;
+using TextAlignment = Vortice.DirectWrite.TextAlignment;
 
 namespace YukkuriMovieMaker.Player.Video.Items.Text
 {

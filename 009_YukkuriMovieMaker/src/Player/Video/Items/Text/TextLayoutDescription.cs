@@ -1,6 +1,7 @@
 using System.Drawing;
 using Vortice.DirectWrite;
 using YukkuriMovieMaker.Project.Items;
+using TextAlignment = Vortice.DirectWrite.TextAlignment;
 
 namespace YukkuriMovieMaker.Player.Video.Items.Text
 {
@@ -78,7 +79,7 @@ namespace YukkuriMovieMaker.Player.Video.Items.Text
                 // matches the reading direction.
                 layout = factory.CreateTextLayout(FixedText, textFormat, 0, 0);
                 using var layout3 = layout.QueryInterface<IDWriteTextLayout3>();
-                layout3.WordWrapping = WordWrap;
+                layout3.WordWrapping = (WordWrapping)WordWrap;
 
                 // For vertical text MaxWidth limits the column height instead of the width.
                 if (textFormat.ReadingDirection == ReadingDirection.TopToBottom)
@@ -121,7 +122,7 @@ namespace YukkuriMovieMaker.Player.Video.Items.Text
                 using var layout3 = layout.QueryInterface<IDWriteTextLayout3>();
 
                 // 行間が含まれていないときのレイアウトを取得するために行間を変更する
-                LineMetrics[] roughLineMetrics;
+                LineMetrics1[] roughLineMetrics;
                 try
                 {
                     // Temporarily switches to default spacing to measure the lines without extra
