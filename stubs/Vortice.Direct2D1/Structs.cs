@@ -150,6 +150,11 @@ public struct ArcSegment
     public float RotationAngle;
     public SweepDirection SweepDirection;
     public ArcSize ArcSize;
+
+    public ArcSegment(Vector2 point, Size size, float rotationAngle, SweepDirection sweepDirection, ArcSize arcSize)
+    {
+        Point = point; Size = size; RotationAngle = rotationAngle; SweepDirection = sweepDirection; ArcSize = arcSize;
+    }
 }
 
 public struct Triangle

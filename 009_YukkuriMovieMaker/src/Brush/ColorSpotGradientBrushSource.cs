@@ -165,8 +165,8 @@ namespace YukkuriMovieMaker.Brush
                 output,
                 new ImageBrushProperties(
                     renderRect,
-                    ExtendMode.Clamp,
-                    ExtendMode.Clamp,
+                    Vortice.Direct2D1.ExtendMode.Clamp,
+                    Vortice.Direct2D1.ExtendMode.Clamp,
                     InterpolationMode.Linear),
                 new BrushProperties(
                     1,

@@ -147,7 +147,7 @@ namespace YukkuriMovieMaker.Brush
             // transform both shift by half the maximum size to line them up.
             brush = devices.DeviceContext.CreateImageBrush(
                 commandList,
-                new ImageBrushProperties(new Rect(-maxSize / 2f, -maxSize / 2f, maxSize, maxSize), ExtendMode.Clamp, ExtendMode.Clamp, InterpolationMode.HighQualityCubic),
+                new ImageBrushProperties(new Vortice.Mathematics.Rect(-maxSize / 2f, -maxSize / 2f, maxSize, maxSize), Vortice.Direct2D1.ExtendMode.Clamp, Vortice.Direct2D1.ExtendMode.Clamp, InterpolationMode.HighQualityCubic),
                 new BrushProperties(1.0f, Matrix3x2.CreateTranslation(-maxSize / 2f, -maxSize / 2f))
                 );
             disposer.Collect(brush);

@@ -28,6 +28,15 @@ namespace YukkuriMovieMaker.Shape
             Y.ActiveValues.First().Value = y;
         }
 
+        /// <summary>
+        /// Plain points at the current positions of the given points (their first values), e.g.
+        /// when a bezier line turns back into a straight one and its handles are dropped.
+        /// </summary>
+        public static IEnumerable<LineShapePoint> FromPoints(IEnumerable<LineShapePoint> points)
+        {
+            return points.Select(p => new LineShapePoint(p.X.GetValue(0, 1, 30), p.Y.GetValue(0, 1, 30)));
+        }
+
         protected override IEnumerable<IAnimatable> GetAnimatables() => [X, Y];
     }
 }

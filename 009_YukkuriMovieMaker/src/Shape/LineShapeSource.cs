@@ -82,13 +82,13 @@ namespace YukkuriMovieMaker.Shape
                 }
                 return new LineShapePointCache(p, frame, length, fps);
             }).ToArray();
-            var dashStyle = item.DashStyle;
+            var dashStyle = (DashStyle)item.DashStyle;
             var dashPattern = item.DashPattern;
-            var dashCap = item.DashCap;
+            var dashCap = (CapStyle)item.DashCap;
             var dashOffset = (float)item.DashOffset.GetValue(frame, length, fps) / 100;
-            var startCap = item.StartCap;
-            var endCap = item.EndCap;
-            var lineJoin = item.LineJoin;
+            var startCap = (CapStyle)item.StartCap;
+            var endCap = (CapStyle)item.EndCap;
+            var lineJoin = (LineJoin)item.LineJoin;
             var miterLimit = (float)item.MiterLimit.GetValue(frame, length, fps) / 100;
             // Brushes are updated on every call, before the early return, so their change flags
             // take part in the test below.

@@ -137,7 +137,7 @@ namespace YukkuriMovieMaker.Shape
         /// </summary>
         public IEnumerable<Project.TimelineResource> GetResources()
         {
-            if (Project.TimelineResource.TryParseFromPath(FilePath, Project.TimelineResourceType.Shape, out var resource))
+            if (Project.TimelineResource.TryParseFromPath(FilePath, Project.TimelineResourceType.Image, out var resource))
                 yield return resource;
         }
 

@@ -363,7 +363,7 @@ namespace YukkuriMovieMaker.Shape
             {
                 Points = LineType switch
                 {
-                    LineType.Polyline or LineType.RoundPolyline => ImmutableList.Create(LineShapePoint.FromPoints(Points).ToArray()),
+                    LineType.Straight or LineType.QuadraticBezier => ImmutableList.Create(LineShapePoint.FromPoints(Points).ToArray()),
                     LineType.CubicBezier => ImmutableList.Create(CubicBezierLineShapePoint.FromPoints(Points).ToArray()),
                     _ => throw new InvalidEnumArgumentException(),
                 };

@@ -58,7 +58,7 @@ namespace YukkuriMovieMaker.Transition
         [Display(Name = nameof(Texts.TransitionParameterEasingTypeName), Description = nameof(Texts.TransitionParameterEasingTypeDesc), ResourceType = typeof(Texts))]
         [EnumComboBox]
         public EasingType EasingType { get => easingType; set => Set(ref easingType, value); }
-        EasingType easingType = EasingType.Out;
+        EasingType easingType = EasingType.Cubic;
 
         [Display(Name = nameof(Texts.TransitionParameterEasingModeName), Description = nameof(Texts.TransitionParameterEasingModeDesc), ResourceType = typeof(Texts))]
         [EnumComboBox]

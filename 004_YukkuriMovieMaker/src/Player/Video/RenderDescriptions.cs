@@ -87,7 +87,7 @@ public record DrawDescription(
 public class VideoController(IEnumerable<ControllerPoint> points, VideoControllerPointConnection connection = VideoControllerPointConnection.None)
 {
     public ControllerPoint[] Points { get; } = points.ToArray();
-    public VideoControllerPointConnection Connection { get; } = connection;
+    public VideoControllerPointConnection Connection { get; init; } = connection;
 }
 
 /// <summary>Handles that belong to one video effect.</summary>

@@ -17,5 +17,9 @@ public enum VideoControllerPointConnection
     /// <summary>
     /// 最初の座標とループで線を繋げる
     /// </summary>
-    Loop
+    Loop,
+    /// <summary>
+    /// 後の座標と破線で繋げる (ベジェの制御点など)
+    /// </summary>
+    Dash
 }

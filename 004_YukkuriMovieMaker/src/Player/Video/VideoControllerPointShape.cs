@@ -8,5 +8,6 @@ public enum VideoControllerPointShape
     None,
     Circle,
     SmallCircle,
-    Point
+    Point,
+    Diamond
 }

@@ -44,7 +44,7 @@ namespace YukkuriMovieMaker.Player.Video
             Source = item.CreateVideoSource(this.devices, scene);
             disposer.Collect(Source);
             var transparentColor = new Color(0, 0, 0, 0);
-            transparent = this.devices.DeviceContext.CreateSolidColorBrush(ref transparentColor);
+            transparent = this.devices.DeviceContext.CreateSolidColorBrush(transparentColor);
             disposer.Collect(transparent);
         }
 

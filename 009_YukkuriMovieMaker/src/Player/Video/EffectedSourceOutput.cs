@@ -131,10 +131,10 @@ namespace YukkuriMovieMaker.Player.Video
         {
             // Shift the item's position and duration by the source's time offset, converted to
             // frames.
-            var frameOffset = FrameTime.TimeToFrame(input.TimeOffset, desc.FPS);
+            var frameOffset = Commons.FrameTime.TimeToFrame(input.TimeOffset, desc.FPS);
             TimelineItemSourceDescription updatedDesc = new(desc, desc.ItemPosition.Frame + frameOffset, desc.ItemDuration.Frame + frameOffset, desc.Layer);
             
-            var interpolationMode = Settings.YMMSettings.Default.GetZoomMode();
+            var interpolationMode = (Vortice.Direct2D1.InterpolationMode)Settings.YMMSettings.Default.GetZoomMode();
 
             int frame = updatedDesc.ItemPosition.Frame;
             int length = updatedDesc.ItemDuration.Frame;
@@ -172,8 +172,8 @@ namespace YukkuriMovieMaker.Player.Video
         /// </summary>
         private static EffectDescription CreateEffectDescription(TimelineSourceDescription timelineSourceDescription, IItem timeSource, TimeSpan timeOffset, TimeSpan durationOffset, IItem effectTarget, DrawDescription drawDescription, int inputIndex, int inputCount, int groupIndex, int groupCount)
         {         
-            var frameOffset = FrameTime.TimeToFrame(timeOffset, timelineSourceDescription.FPS);
-            var durationFrameOffset = FrameTime.TimeToFrame(durationOffset, timelineSourceDescription.FPS);
+            var frameOffset = Commons.FrameTime.TimeToFrame(timeOffset, timelineSourceDescription.FPS);
+            var durationFrameOffset = Commons.FrameTime.TimeToFrame(durationOffset, timelineSourceDescription.FPS);
 
             var itemDesc = new TimelineItemSourceDescription(timelineSourceDescription,
                 timelineSourceDescription.TimelinePosition.Frame - timeSource.Frame + frameOffset,

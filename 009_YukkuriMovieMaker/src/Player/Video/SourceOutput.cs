@@ -19,6 +19,7 @@ namespace YukkuriMovieMaker.Player.Video
         public TimeSpan TimeOffset { get; }
         public TimeSpan DurationOffset { get; }
         public IVideoEffectProcessor? DrawingEffect { get; private set; }
+        public bool InvalidateWhenSizeChanged { get; }
 
         readonly DisposeCollector disposer = new DisposeCollector();
 
@@ -29,8 +30,10 @@ namespace YukkuriMovieMaker.Player.Video
             Vector2 center = default,
             TimeSpan timeOffset = default,
             TimeSpan durationOffset = default,
-            bool dontDispose = false)
+            bool dontDispose = false,
+            bool invalidateWhenSizeChanged = false)
         {
+            this.InvalidateWhenSizeChanged = invalidateWhenSizeChanged;
             this.Output = image;
             this.DrawingEffect = drawingEffect;
             this.DrawingOffset = drawingOffset;

@@ -52,7 +52,7 @@ namespace YukkuriMovieMaker.Player.Video
             return GetParentsAndGrandparents(item, visibleGroups)
                 .Distinct()
                 .OrderByDescending(x => x.Layer)
-                .TakeWhile(x => !x.IsComposite)
+                .TakeWhile(x => !x.IsCompressFrame)
                 .ToList();
         }
 
@@ -100,7 +100,7 @@ namespace YukkuriMovieMaker.Player.Video
             // for draw order.
             var value = items
                 .OfType<IVideoItem>()
-                .Where(x => x is not GroupItem { IsComposite: true })
+                .Where(x => x is not GroupItem { IsCompressFrame: true })
                 .Where(x => GetParentGroups(x).Contains(group))
                 .OrderBy(x => x.Layer)
                 .ToList();

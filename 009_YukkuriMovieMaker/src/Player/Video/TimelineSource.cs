@@ -58,7 +58,7 @@ namespace YukkuriMovieMaker.Player.Video
             //Resourcesを更新しておく
             UpdateResources(time);
 
-            var timelineFrame = FrameTime.TimeToFrame(time, scene.Timeline.VideoInfo.FPS);
+            var timelineFrame = Commons.FrameTime.TimeToFrame(time, scene.Timeline.VideoInfo.FPS);
 
             //入力情報を作る
             var timelineSourceDescriotion = new TimelineSourceDescription(new System.Drawing.Size(scene.Timeline.VideoInfo.Width, scene.Timeline.VideoInfo.Height), new(timelineFrame, scene.Timeline.VideoInfo.FPS), new(scene.Timeline.Length, scene.Timeline.VideoInfo.FPS), scene.Timeline.VideoInfo.FPS, usage, scene.ID, scene.AllScenesWithParentScenesInfo);
@@ -138,7 +138,7 @@ namespace YukkuriMovieMaker.Player.Video
                     // output. With it, the item's output replaces everything below.
                     if (!frameBufferSource.ClearBackground)
                     {
-                        dc.DrawImage(oldCommandList, interpolationMode: InterpolationMode.Linear, blendMode: CompositeMode.SourceOver);
+                        dc.DrawImage(oldCommandList, interpolationMode: Vortice.Direct2D1.InterpolationMode.Linear, compositeMode: CompositeMode.SourceOver);
                     }
                 }
                 // A clipping item is masked by the output of the nearest earlier non-clipping item
@@ -203,7 +203,7 @@ namespace YukkuriMovieMaker.Player.Video
         /// <param name="time"></param>
         protected void UpdateResources(TimeSpan time)
         {
-            var frame = FrameTime.TimeToFrame(time, scene.Timeline.VideoInfo.FPS);
+            var frame = Commons.FrameTime.TimeToFrame(time, scene.Timeline.VideoInfo.FPS);
 
             //子アイテム
             var childItems = itemPicker.PickItems(scene.Timeline, frame).ToList();
@@ -254,7 +254,7 @@ namespace YukkuriMovieMaker.Player.Video
                 source2.ActiveFaces = actives;
                 if (activeFaceOrVoice != null)
                 {
-                    itemSource.ParentEffects.AddRange(activeFaceOrVoice.TachieFaceEffects.Select(effect => new TimeSourceAndEffectPair(activeFaceOrVoice, effect)));
+                    itemSource.ParentEffects.AddRange(activeFaceOrVoice.TachieFaceEffects.Select(effect => new TimeSourceAndEffectPair(activeFaceOrVoice, effect, 0, 0)));
                 }
             }
 
@@ -352,7 +352,7 @@ namespace YukkuriMovieMaker.Player.Video
         private void DrawResource(IVideoItem item, EffectedItemSource source)
         {
             var dc = devices.DeviceContext;
-            var mode = YMMSettings.Default.GetZoomMode();
+            var mode = (Vortice.Direct2D1.InterpolationMode)YMMSettings.Default.GetZoomMode();
             // Composition modes go through DrawImage, and the remaining modes go through
             // BlendImage.
             if (item.Blend.IsCompositionEffect())

@@ -70,7 +70,7 @@ namespace YukkuriMovieMaker.Player.Video.Items
                 dc.Target = commandList;
                 dc.BeginDraw();
                 var size = source.Output.Size;
-                dc.DrawImage(source.Output, new((int)(-size.Width / 2), (int)(-size.Height / 2)));
+                dc.DrawImage(source.Output, new System.Numerics.Vector2((int)(-size.Width / 2), (int)(-size.Height / 2)));
                 dc.EndDraw();
                 // The target is cleared so later drawing on the context does not go into the list.
                 // The list must be closed before it is used as an image.

@@ -17,7 +17,7 @@ namespace YukkuriMovieMaker.Player.Video.Items
     internal class TachieSource : ISource
     {
         private string? voiceFilePath;
-        private EffectedItemSource? voiceSource;
+        private Audio.EffectedItemSource? voiceSource;
         private VoiceItem? readingVoice;
 
         private readonly DisposeCollector disposer = new();
@@ -99,7 +99,7 @@ namespace YukkuriMovieMaker.Player.Video.Items
                     scenes.AddScene(timeline);
                     Scene scene = new(timeline, scenes, []);
 
-                    voiceSource = new EffectedItemSource(readingVoice, scene, 48000, desc.FPS, SettingsBase<YMMSettings>.Default.GetVoiceUpsamplingMode(), true, true, true);
+                    voiceSource = new Audio.EffectedItemSource(readingVoice, scene, 48000, desc.FPS, SettingsBase<YMMSettings>.Default.GetVoiceUpsamplingMode(), true, true, true);
                     disposer.Collect(voiceSource);
                     voiceSource.Seek(0);
                 }
@@ -131,7 +131,7 @@ namespace YukkuriMovieMaker.Player.Video.Items
                 var itemPosition = currentFace is null ? TimeSpan.Zero : new FrameTime(desc.TimelinePosition.Frame - currentFace.Frame, desc.FPS).Time;
                 var itemDuration = currentFace is null ? TimeSpan.Zero : new FrameTime(currentFace.Length, desc.FPS).Time;
                 // This uses the fps given at construction, not desc.FPS.
-                var siblingDuration = FrameTime.FrameToTime(item!.Length, fps);
+                var siblingDuration = Commons.FrameTime.FrameToTime(item!.Length, fps);
 
                 source?.Update(desc.ItemPosition.Time, siblingDuration, itemPosition, itemDuration, item.Character.TachieCharacterParameter, item.TachieItemParameter, currentFace?.TachieFaceParameter, volume);
             }

@@ -250,7 +250,7 @@ namespace YukkuriMovieMaker.Player.Video.Items
                         new Vector2(1f, 1f),
                         default,
                         Matrix4x4.Identity,
-                        YMMSettings.Default.GetZoomMode(),
+                        (Vortice.Direct2D1.InterpolationMode)YMMSettings.Default.GetZoomMode(),
                         1d,
                         false,
                         ImmutableList<VideoEffectController>.Empty),

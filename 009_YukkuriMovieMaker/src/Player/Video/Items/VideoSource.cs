@@ -1,3 +1,4 @@
+using System.Numerics;
 using Vortice.Mathematics;
 using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Controls;
@@ -25,7 +26,7 @@ namespace YukkuriMovieMaker.Player.Video.Items
         public IEnumerable<VideoController> Controllers => [];
         public IReadOnlyList<ISourceOutput> Outputs => [output];
 
-        MFSourceReaderMode mode = MFSourceReaderMode.ExtractAll;
+        MFSourceReaderMode mode = MFSourceReaderMode.Default;
         string filepath = "";
         bool isFirstUpdate = true;
         public VideoSource(IGraphicsDevices devices, VideoItem item)
@@ -45,7 +46,7 @@ namespace YukkuriMovieMaker.Player.Video.Items
             // decoder mode setting changes.
             if (isFirstUpdate
                 || filepath != item.FilePath
-                || mode != SettingsBase<YMMSettings>.Default.MFSourceReaderMode)
+                || mode != SettingsBase<YMMSettings>.Default.MFSourceReaderMode2)
             {
                 isFirstUpdate = false;
                 if (source is not null)
@@ -56,10 +57,10 @@ namespace YukkuriMovieMaker.Player.Video.Items
 
                 // Frames cached under the old mode would not match the new decoder, so the cache
                 // is cleared only on a mode change.
-                if (mode != SettingsBase<YMMSettings>.Default.MFSourceReaderMode)
+                if (mode != SettingsBase<YMMSettings>.Default.MFSourceReaderMode2)
                     devices.CacheProvider.Clear();
 
-                mode = SettingsBase<YMMSettings>.Default.MFSourceReaderMode;
+                mode = SettingsBase<YMMSettings>.Default.MFSourceReaderMode2;
 
                 filepath = item.FilePath;
                 source = VideoFileSourceFactory.Create(devices, filepath);

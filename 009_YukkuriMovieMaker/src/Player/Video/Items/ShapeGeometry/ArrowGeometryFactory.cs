@@ -1,6 +1,7 @@
 using System.Numerics;
 using Vortice.Direct2D1;
 using Vortice.Mathematics;
+using Rect = Vortice.Mathematics.Rect;
 using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Project.Items;
 
@@ -12,7 +13,7 @@ namespace YukkuriMovieMaker.Player.Video.Items.ShapeGeometry
         {
             int size;
             float aspect;
-            if (param.SizeMode == PolygonSizeOption.ByRadius)
+            if (param.SizeMode == SizeMode.SizeAspect)
             {
                 size = (int)param.Size.GetValue(frame, length, fps);
                 aspect = (float)param.AspectRate.GetValue(frame, length, fps);

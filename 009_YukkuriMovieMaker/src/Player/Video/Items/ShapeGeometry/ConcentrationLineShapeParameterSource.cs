@@ -160,14 +160,12 @@ namespace YukkuriMovieMaker.Player.Video.Items.ShapeGeometry
                 // Input red becomes output alpha, scaled by stroke alpha (M14), and input alpha is
                 // ignored (M44 = 0). Each RGB channel is scaled by its stroke channel times stroke
                 // alpha.
-                colorMatrixEffect.Matrix = new Vortice.Mathematics.Matrix5x4()
-                {
-                    M11 = stroke.R / 255.0f * stroke.A / 255.0f,
-                    M22 = stroke.G / 255.0f * stroke.A / 255.0f,
-                    M33 = stroke.B / 255.0f * stroke.A / 255.0f,
-                    M44 = 0,
-                    M14 = stroke.A / 255.0f,
-                };
+                colorMatrixEffect.Matrix = new Vortice.Mathematics.Matrix5x4(
+                    stroke.R / 255.0f * stroke.A / 255.0f, 0, 0, stroke.A / 255.0f,
+                    0, stroke.G / 255.0f * stroke.A / 255.0f, 0, 0,
+                    0, 0, stroke.B / 255.0f * stroke.A / 255.0f, 0,
+                    0, 0, 0, 0,
+                    0, 0, 0, 0);
             }
 
             // These are stored only after all setters have run, so the next call compares against

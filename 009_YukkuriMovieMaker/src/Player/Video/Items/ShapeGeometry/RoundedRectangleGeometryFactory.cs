@@ -1,6 +1,7 @@
 using System.Numerics;
 using Vortice.Direct2D1;
 using Vortice.Mathematics;
+using Rect = Vortice.Mathematics.Rect;
 using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Project.Items;
 

@@ -75,7 +75,7 @@ namespace YukkuriMovieMaker.Player.Video.Items.ShapeGeometry
                     var rm = cornerROfVertex[(i + 1) % 10]; //ある頂点に対する角の丸みの、pn方向から見たときの一時的なr。
                     // When only one kind of corner is rounded, one trim can use the whole edge,
                     // since the neighbouring trim is 0.
-                    var divisor = target == StarCornerRoundTarget.All ? 2 : 1;
+                    var divisor = target == StarCornerRoundTarget.Both ? 2 : 1;
                     var lambda = a.Length() / divisor > r ? r : a.Length() / divisor;
                     var mu = b.Length() / divisor > r ? r : b.Length() / divisor;
                     var nu = b.Length() / divisor > rm ? rm : b.Length() / divisor;

@@ -3,6 +3,7 @@ using System.Numerics;
 using Vortice;
 using Vortice.Direct2D1;
 using Vortice.Mathematics;
+using Rect = Vortice.Mathematics.Rect;
 using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Plugin.Shape;
 using YukkuriMovieMaker.Shape.AudioSpectrum;
