@@ -51,6 +51,9 @@ public partial class ID2D1Effect : ID2D1Properties
 
     public ID2D1Effect(IntPtr nativePtr) : base(nativePtr) { }
 
+    /// <summary>D2D1_PROPERTY_CACHED, the system property that keeps the effect's output.</summary>
+    public bool Cached { get => GetBoolValue(unchecked((int)0x80000004)); set => SetValue(unchecked((int)0x80000004), value); }
+
     public int InputCount
     {
         get { lock (inputs) return inputs.Count; }

@@ -19,6 +19,7 @@ public sealed partial class AffineTransform2D : ID2D1Effect
     public AffineTransform2D(ID2D1DeviceContext context) : base(context.CreateEffect(EffectGuids.AffineTransform2D)) { }
     public AffineTransform2D(ID2D1EffectContext context) : base(IntPtr.Zero) => throw new PlatformNotSupportedException("Direct2D is not available on this platform (stand-in).");
     public AffineTransform2DInterpolationMode InterpolationMode { get => GetValue<AffineTransform2DInterpolationMode>(0); set => SetValue(0, value); }
+    public AffineTransform2DInterpolationMode InterPolationMode { get => InterpolationMode; set => InterpolationMode = value; }
     public BorderMode BorderMode { get => GetValue<BorderMode>(1); set => SetValue(1, value); }
     public Matrix3x2 TransformMatrix { get => GetValue<Matrix3x2>(2); set => SetValue(2, value); }
     public float Sharpness { get => GetFloatValue(3); set => SetValue(3, value); }
@@ -82,6 +83,7 @@ public sealed partial class Transform3D : ID2D1Effect
     public Transform3D(ID2D1DeviceContext context) : base(context.CreateEffect(EffectGuids.Transform3D)) { }
     public Transform3D(ID2D1EffectContext context) : base(IntPtr.Zero) => throw new PlatformNotSupportedException("Direct2D is not available on this platform (stand-in).");
     public Transform3DInterpolationMode InterpolationMode { get => GetValue<Transform3DInterpolationMode>(0); set => SetValue(0, value); }
+    public Transform3DInterpolationMode InterPolationMode { get => InterpolationMode; set => InterpolationMode = value; }
     public BorderMode BorderMode { get => GetValue<BorderMode>(1); set => SetValue(1, value); }
     public Matrix4x4 TransformMatrix { get => GetValue<Matrix4x4>(2); set => SetValue(2, value); }
 }

@@ -79,3 +79,4 @@ public enum TintProperties { Color = 0, ClampOutput = 1 }
 public enum ConvolveMatrixScaleMode { NearestNeighbor = 0, Linear = 1, Cubic = 2, MultiSampleLinear = 3, Anisotropic = 4, HighQualityCubic = 5 }
 public enum DisplacementMapChannelSelector { R = 0, G = 1, B = 2, A = 3 }
 public enum TileProperties { Rect = 0 }
+public enum MorphologyProperties { Mode = 0, Width = 1, Height = 2 }

@@ -81,13 +81,19 @@ public record DrawDescription(
 {
     /// <summary>How the item turns to face the camera; null when no billboard effect applies.</summary>
     public BillboardMode? Billboard { get; init; }
+
+    /// <summary>Distance of the eye from the screen plane set by the camera's field of view; infinity is orthographic.</summary>
+    public float PerspectiveDistance { get; init; } = 1000f;
+
+    /// <summary>How the field of view was applied: moving the eye (Perspective) or keeping it at the base distance.</summary>
+    public CameraFovMode FovMode { get; init; } = CameraFovMode.Perspective;
 }
 
 /// <summary>Handles shown on the preview for a source, joined as <see cref="Connection"/> says.</summary>
 public class VideoController(IEnumerable<ControllerPoint> points, VideoControllerPointConnection connection = VideoControllerPointConnection.None)
 {
     public ControllerPoint[] Points { get; } = points.ToArray();
-    public VideoControllerPointConnection Connection { get; } = connection;
+    public VideoControllerPointConnection Connection { get; init; } = connection;
 }
 
 /// <summary>Handles that belong to one video effect.</summary>
@@ -101,6 +107,7 @@ public class ControllerPoint(Vector3 point, Action<ControllerPointDragEventArgs>
 {
     public Vector3 Point { get; } = point;
     public VideoControllerPointShape Shape { get; init; } = VideoControllerPointShape.Circle;
+    public bool IsSelected { get; init; }
     public Action<ControllerPointDragEventArgs>? OnDrag { get; init; } = onDrag;
     public Action<ControllerPointDragEventArgs>? OnDragStart { get; init; }
     public Action<ControllerPointDragEventArgs>? OnDragEnd { get; init; }
@@ -119,4 +126,5 @@ public class ControllerPoint(Vector3 point, Action<ControllerPointDragEventArgs>
 public class ControllerPointDragEventArgs(Vector3 delta) : EventArgs
 {
     public Vector3 Delta { get; } = delta;
+    public System.Windows.Input.ModifierKeys ModifierKeys { get; init; }
 }

@@ -17,5 +17,7 @@ public enum VideoControllerPointConnection
     /// <summary>
     /// 最初の座標とループで線を繋げる
     /// </summary>
-    Loop
+    Loop,
+    /// <summary>Joins the points with a smooth curve through them (a path).</summary>
+    Arc
 }

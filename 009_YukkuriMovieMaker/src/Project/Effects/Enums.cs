@@ -69,16 +69,6 @@ namespace YukkuriMovieMaker.Project.Effects
         RightBottom,
     }
     /// <summary>
-    /// How the field of view is applied: Perspective (the default) or a fixed camera distance.
-    /// </summary>
-    public enum CameraFovMode
-    {
-        [Display(Name = nameof(Texts.CameraFovModePerspectiveName), Description = nameof(Texts.CameraFovModePerspectiveDesc), ResourceType = typeof(Texts), Order = 1)]
-        Perspective,
-        [Display(Name = nameof(Texts.CameraFovModeFixedCameraName), Description = nameof(Texts.CameraFovModeFixedCameraDesc), ResourceType = typeof(Texts), Order = 2)]
-        FixedCamera,
-    }
-    /// <summary>
     /// Members here have no explicit values, so RGB is 0, YUV 1, YUVIgnoreLuma 2 and CIEDE2000 3.
     /// Reordering them changes which number maps to which distance mode.
     /// </summary>

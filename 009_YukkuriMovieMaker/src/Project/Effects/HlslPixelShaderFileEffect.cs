@@ -89,7 +89,7 @@ namespace YukkuriMovieMaker.Project.Effects
             {
                 yield return resource;
             }
-            if (TimelineResource.TryParseFromPath(File, TimelineResourceType.Shader, out var r))
+            if (TimelineResource.TryParseFromPath(File, TimelineResourceType.VideoEffect, out var r))
             {
                 yield return r;
             }

@@ -148,7 +148,7 @@ namespace YukkuriMovieMaker.Project.Effects
                 yield return item;
             }
             // Nothing is yielded when the path does not parse, which includes an empty path.
-            if (TimelineResource.TryParseFromPath(FilePath, TimelineResourceType.Element, out var resource))
+            if (TimelineResource.TryParseFromPath(FilePath, TimelineResourceType.Image, out var resource))
             {
                 yield return resource;
             }

@@ -49,10 +49,10 @@ internal class AutomaticZoomEffect : VideoEffectProcessorBase
         // margin 100 gives minX -860 and maxX 860.
         var maxX = effectDescription.ScreenSize.Width / 2d - item.AutomaticZoomMarginLeft.GetValue(frame, length, fps);
 
-        if (effectDescription.DrawDescription.DrawPoint.X < minX
-            || effectDescription.DrawDescription.DrawPoint.X > maxX
-            || effectDescription.DrawDescription.DrawPoint.Y < minY
-            || effectDescription.DrawDescription.DrawPoint.Y > maxY)
+        if (effectDescription.DrawDescription.Draw.X < minX
+            || effectDescription.DrawDescription.Draw.X > maxX
+            || effectDescription.DrawDescription.Draw.Y < minY
+            || effectDescription.DrawDescription.Draw.Y > maxY)
         {
             // A draw point outside the margin box has no valid positive scale, so the item is
             // zoomed to zero and disappears.
@@ -92,11 +92,11 @@ internal class AutomaticZoomEffect : VideoEffectProcessorBase
                 // The room to the right edge divided by the right extent gives the largest scale
                 // that fits. Only a positive extent can hit that edge, so the check also avoids
                 // dividing by zero.
-                maxWidthScale = Math.Min((maxX - effectDescription.DrawDescription.DrawPoint.X) / right, maxWidthScale);
+                maxWidthScale = Math.Min((maxX - effectDescription.DrawDescription.Draw.X) / right, maxWidthScale);
             }
             if (left < 0)
             {
-                maxWidthScale = Math.Min((minX - effectDescription.DrawDescription.DrawPoint.X) / left, maxWidthScale);
+                maxWidthScale = Math.Min((minX - effectDescription.DrawDescription.Draw.X) / left, maxWidthScale);
             }
             // Unless DownOnly is set, the scale never goes below 1 even when the item overflows.
             if (!item.AutomaticZoomMode.HasFlag(AutomaticZoomMode.DownOnly)) maxWidthScale = Math.Max(maxWidthScale, 1);
@@ -107,11 +107,11 @@ internal class AutomaticZoomEffect : VideoEffectProcessorBase
             double maxHeightScale = maxScale;
             if (top < 0)
             {
-                maxHeightScale = Math.Min((minY - effectDescription.DrawDescription.DrawPoint.Y) / top, maxHeightScale);
+                maxHeightScale = Math.Min((minY - effectDescription.DrawDescription.Draw.Y) / top, maxHeightScale);
             }
             if (bottom > 0)
             {
-                maxHeightScale = Math.Min((maxY - effectDescription.DrawDescription.DrawPoint.Y) / bottom, maxHeightScale);
+                maxHeightScale = Math.Min((maxY - effectDescription.DrawDescription.Draw.Y) / bottom, maxHeightScale);
             }
             if (!item.AutomaticZoomMode.HasFlag(AutomaticZoomMode.DownOnly)) maxHeightScale = Math.Max(maxHeightScale, 1);
             maxScale = Math.Min(maxHeightScale, maxScale);

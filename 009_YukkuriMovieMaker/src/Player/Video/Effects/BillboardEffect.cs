@@ -18,10 +18,10 @@ internal class BillboardEffect : IVideoEffectProcessor
 
     public DrawDescription Update(EffectDescription effectDescription)
     {
-        // Any mode other than Billboard or Flip is treated as Billboard.
-        var mode = item.Mode is BillboardMode.Billboard or BillboardMode.Flip
+        // Any mode other than Spherical or Cylindrical is treated as Spherical.
+        var mode = item.Mode is BillboardMode.Spherical or BillboardMode.Cylindrical
             ? item.Mode
-            : BillboardMode.Billboard;
+            : BillboardMode.Spherical;
 
         return effectDescription.DrawDescription with { Billboard = mode };
     }

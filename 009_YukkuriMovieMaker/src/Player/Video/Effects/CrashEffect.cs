@@ -157,10 +157,10 @@ namespace YukkuriMovieMaker.Player.Video.Effects
             var maxSize = devices.DeviceContext.MaximumBitmapSize;
             // Each side is clamped to the device's maximum bitmap size, and it is raised to at
             // least 1x1 below, because bitmap creation needs a positive size.
-            var bitmapSize = new Size(Math.Min(maxSize, (int)(newBounds.Right - newBounds.Left)), Math.Min(maxSize, (int)(newBounds.Bottom - newBounds.Top)));
+            var bitmapSize = new System.Drawing.Size(Math.Min(maxSize, (int)(newBounds.Right - newBounds.Left)), Math.Min(maxSize, (int)(newBounds.Bottom - newBounds.Top)));
             if (bitmapSize.Width <= 0 || bitmapSize.Height <= 0)
             {
-                bitmapSize = new Size(1, 1);
+                bitmapSize = new System.Drawing.Size(1, 1);
             }
 
             bitmap = dc.CreateEmptyBitmap(bitmapSize.Width, bitmapSize.Height, BitmapOptions.Target, Vortice.DXGI.Format.B8G8R8A8_UNorm, 4);

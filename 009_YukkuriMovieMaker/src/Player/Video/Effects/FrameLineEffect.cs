@@ -131,41 +131,41 @@ namespace YukkuriMovieMaker.Player.Video.Effects
             if (bounds.Right - bounds.Left > 1)
             {
                 // Each side strip spans only the clip edge plus its margins; the corner squares
-                // are added separately below, so TopAndBottom and single sides have open ends.
+                // are added separately below, so single sides have open ends.
                 // With left 10, right 10 and thickness 4 on a 0..100 wide clip, the top strip runs
                 // from -10 to 110 and the corners cover -14..-10 and 110..114.
-                if (type is FrameLineType.TopAndBottom or FrameLineType.Around)
+                if (type is FrameLineType.Top or FrameLineType.All)
                 {
                     dc.FillRectangle(
                         new RawRectF(bounds.Left - left, bounds.Top - top - thickness, bounds.Right + right, bounds.Top - top),
                         brush.Brush);
                 }
-                // Unlike the top strip, Bottom alone (not a TopAndBottom value) selects this
-                // strip, so TopAndBottom draws only the top line.
-                if (type is FrameLineType.Around or FrameLineType.Bottom)
+                // Only All or Bottom selects this
+                // strip.
+                if (type is FrameLineType.All or FrameLineType.Bottom)
                 {
                     dc.FillRectangle(
                         new RawRectF(bounds.Left - left, bounds.Bottom + bottom, bounds.Right + right, bounds.Bottom + bottom + thickness),
                         brush.Brush);
                 }
 
-                if (type is FrameLineType.Around or FrameLineType.Left)
+                if (type is FrameLineType.All or FrameLineType.Left)
                 {
                     dc.FillRectangle(
                         new RawRectF(bounds.Left - left - thickness, bounds.Top - top, bounds.Left - left, bounds.Bottom + bottom),
                         brush.Brush);
                 }
 
-                if (type is FrameLineType.Around or FrameLineType.Right)
+                if (type is FrameLineType.All or FrameLineType.Right)
                 {
                     dc.FillRectangle(
                         new RawRectF(bounds.Right + right, bounds.Top - top, bounds.Right + right + thickness, bounds.Bottom + bottom),
                         brush.Brush);
                 }
 
-                // Corner squares are filled only for Around, closing the gaps left between the
+                // Corner squares are filled only for All, closing the gaps left between the
                 // side strips.
-                if (type is FrameLineType.Around)
+                if (type is FrameLineType.All)
                 {
                     dc.FillRectangle(
                         new RawRectF(bounds.Left - left - thickness, bounds.Top - top - thickness, bounds.Left - left, bounds.Top - top),
@@ -189,9 +189,9 @@ namespace YukkuriMovieMaker.Player.Video.Effects
 
             opacityEffect.SetInput(0, commandlist, true);
 
-            // Composite draws input 1 over input 0, so Before puts the line over the clip and the
+            // Composite draws input 1 over input 0, so Front puts the line over the clip and the
             // other placement puts it behind.
-            if (renderPlacement is RenderPlacement.Before)
+            if (renderPlacement is RenderPlacement.Front)
             {
                 compositeEffect.SetInput(0, input, true);
                 compositeEffect.SetInput(1, opacityOutput, true);

@@ -28,10 +28,11 @@ internal static class GradientEffectCoordinateHelper
         var radians = rotation / 180.0 * Math.PI;
         // Round uses the diagonal; the default case uses the extent of the bounds along the
         // rotated axis, so at 0 degrees it is the height and at 90 degrees the width.
+        // The value 2 (square) has no member in GradientType; a stored 2 still takes the square size.
         var referenceSize = gradientType switch
         {
             GradientType.Round => Math.Sqrt(width * width + height * height),
-            GradientType.Square => SquareGradientHelper.CalculateReferenceSize(width, height, rotation),
+            (GradientType)2 => SquareGradientHelper.CalculateReferenceSize(width, height, rotation),
             _ => width * Math.Abs(Math.Sin(radians)) + height * Math.Abs(Math.Cos(radians))
         };
         var centerX = (bounds.Left + bounds.Right) / 2.0f;

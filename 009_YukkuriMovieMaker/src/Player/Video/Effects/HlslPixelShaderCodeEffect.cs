@@ -109,7 +109,7 @@ namespace YukkuriMovieMaker.Player.Video.Effects
                     // spans (-960,-540) to (960,540).
                     dc.DrawText(errorMessage,
                         textFormat,
-                        new Rect(-size.Width / 2f, -size.Height / 2f,
+                        new Vortice.Mathematics.Rect(-size.Width / 2f, -size.Height / 2f,
                         size.Width, size.Height),
                         brush);
                     dc.EndDraw();

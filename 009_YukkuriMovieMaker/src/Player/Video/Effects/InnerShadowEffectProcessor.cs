@@ -87,13 +87,12 @@ namespace YukkuriMovieMaker.Player.Video.Effects
             {
                 // Only alpha is scaled; opacity is a percentage, so 50 gives M44 = 0.5 and the RGB
                 // channels pass through unchanged.
-                colorMatrixEffect!.Matrix = new Matrix5x4
-                {
-                    M11 = 1,
-                    M22 = 1,
-                    M33 = 1,
-                    M44 = (float)opacity / 100f,
-                };
+                colorMatrixEffect!.Matrix = new Matrix5x4(
+                    1, 0, 0, 0,
+                    0, 1, 0, 0,
+                    0, 0, 1, 0,
+                    0, 0, 0, (float)opacity / 100f,
+                    0, 0, 0, 0);
             }
             //合成モードが変わっていたら適用
             if (isFirst || this.blend != blend)

@@ -20,14 +20,14 @@ class MotionTrackingEffectProcessor : VideoEffectProcessorBase
 
     public override DrawDescription Update(EffectDescription effectDescription)
     {
-        // While the path is being edited, no motion is applied. With the Video target the item is
+        // While the path is being edited, no motion is applied. With the Background target the item is
         // hidden so that only the path shows.
         if (item.Path.IsEditing)
         {
             return item.Path.Target switch
             {
-                MotionTrackingPathTarget.Path => effectDescription.DrawDescription,
-                MotionTrackingPathTarget.Video => effectDescription.DrawDescription with { Opacity = 0 },
+                MotionTrackingTarget.CurrentItem => effectDescription.DrawDescription,
+                MotionTrackingTarget.Background => effectDescription.DrawDescription with { Opacity = 0 },
                 _ => effectDescription.DrawDescription,
             };
         }

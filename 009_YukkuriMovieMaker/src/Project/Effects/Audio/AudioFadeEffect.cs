@@ -45,7 +45,7 @@ namespace YukkuriMovieMaker.Project.Effects.Audio
         /// </summary>
         private double effectTimeSeconds = 0.3;
         private EasingType easingType = EasingType.Linear;
-        private EasingMode easingMode = EasingMode.EaseInOut;
+        private EasingMode easingMode = EasingMode.InOut;
 
         [Display(GroupName = nameof(Texts.InOutFadeEffectName), Name = nameof(Texts.AudioItemVolumeName), Description = nameof(Texts.AudioItemVolumeDesc), ResourceType = typeof(Texts), Order = 90)]
         [TextBoxSlider("F1", "%", 0, 100)]

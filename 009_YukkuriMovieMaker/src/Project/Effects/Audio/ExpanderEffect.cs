@@ -66,7 +66,7 @@ namespace YukkuriMovieMaker.Project.Effects.Audio
         {
             // The same CompressorEffect class serves here, with the mode argument alone setting
             // the expanding behaviour.
-            return new CompressorEffect(this, duration, NWaves.Operations.DynamicsMode.Expander);
+            return new Player.Audio.Effects.CompressorEffect(this, duration, NWaves.Operations.DynamicsMode.Expander);
         }
         public override IEnumerable<string> CreateExoAudioFilters(int keyFrameIndex, ExoOutputDescription exoOutputDescription)
         {

@@ -160,7 +160,7 @@ internal sealed class ColorSpotGradient(IGraphicsDevicesAndContext devices)
             Span<byte> data = stackalloc byte[ConstantBufferByteSize];
             MemoryMarshal.Write(data, in constants);
             spotData.CopyTo(data[HeaderByteSize..]);
-            drawInformation.SetPixelShaderConstantBuffer(data);
+            drawInformation.SetPixelShaderConstantBuffer(data.ToArray());
         }
 
         private struct ConstantBuffer

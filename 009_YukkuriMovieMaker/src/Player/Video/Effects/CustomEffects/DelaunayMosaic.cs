@@ -53,7 +53,7 @@ namespace YukkuriMovieMaker.Player.Video.Effects.CustomEffects
 			}
 
 
-            public EffectImpl() : base(YukkuriMovieMaker.Commons.ShaderResourceUri.Get("DelaunayMosaic"))
+            public EffectImpl() : base(ShaderResourceUri.Get("DelaunayMosaic"))
             { 
             }
 

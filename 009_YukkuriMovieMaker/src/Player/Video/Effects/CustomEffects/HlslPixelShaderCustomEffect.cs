@@ -356,6 +356,16 @@ internal class HlslPixelShaderCustomEffect : ID2D1Effect
         this.devices = devices;
     }
 
+    /// <summary>
+    /// Compiles (once per device set) and wraps the given pixel shader source; the source is kept as
+    /// the key under which the registered class is released again.
+    /// </summary>
+    public HlslPixelShaderCustomEffect(IGraphicsDevicesAndContext devices, string hlsl) : base(Create(devices, hlsl))
+    {
+        this.devices = devices;
+        hlslKey = hlsl;
+    }
+
     string? hlslKey;
     private readonly IGraphicsDevicesAndContext devices;
 

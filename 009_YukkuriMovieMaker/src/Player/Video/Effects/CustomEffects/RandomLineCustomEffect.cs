@@ -76,6 +76,9 @@ sealed class RandomLineCustomEffect(IGraphicsDevicesAndContext devices)
     /// screen spacing whatever the image size.
     /// </summary>
     public static (float Origin, float Size) CalculateAxisRange(RawRect bounds, bool isVertical, System.Drawing.Size screenSize)
+        => CalculateAxisRange(new RawRectF(bounds.Left, bounds.Top, bounds.Right, bounds.Bottom), isVertical, screenSize);
+
+    public static (float Origin, float Size) CalculateAxisRange(RawRectF bounds, bool isVertical, System.Drawing.Size screenSize)
     {
         var (min, max, half) = isVertical
             ? (bounds.Left, bounds.Right, screenSize.Width / 2f)
