@@ -20,6 +20,7 @@ namespace YukkuriMovieMaker.Exo
     {
         public string Root { get; }
         public string Script => System.IO.Path.Combine(Root, "script");
+        public string Transition => System.IO.Path.Combine(Root, "transition");
 
         AviUtlDirectories(string root) => Root = root;
 

@@ -94,7 +94,7 @@ namespace YukkuriMovieMaker.Project.Effects
         {
             get;
             set => Set(ref field, value);
-        } = EasingType.Immediate;
+        } = EasingType.Linear;
 
         [Display(GroupName = nameof(Texts.InOutGroupName), Name = nameof(Texts.InOutEffectBaseEasingModeName), Description = nameof(Texts.InOutEffectBaseEasingModeDesc), Order = 100, ResourceType = typeof(Texts))]
         [EnumComboBox]

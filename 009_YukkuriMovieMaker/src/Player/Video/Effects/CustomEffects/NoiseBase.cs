@@ -104,6 +104,21 @@ namespace YukkuriMovieMaker.Player.Video.Effects.CustomEffects
             get => GetFloatValue((int)Properties.Angle);
             set => SetValue((int)Properties.Angle, value);
         }
+        public float StripeInterval
+        {
+            get => GetFloatValue((int)Properties.StripeInterval);
+            set => SetValue((int)Properties.StripeInterval, value);
+        }
+        public float StripeWarpAmount
+        {
+            get => GetFloatValue((int)Properties.StripeWarpAmount);
+            set => SetValue((int)Properties.StripeWarpAmount, value);
+        }
+        public float FlowAmount
+        {
+            get => GetFloatValue((int)Properties.FlowAmount);
+            set => SetValue((int)Properties.FlowAmount, value);
+        }
 
         /// <summary>
         /// Detaches the input first so the graph no longer references the Flood output, then
