@@ -131,6 +131,7 @@ public partial class ID2D1RenderTarget : ID2D1Resource
 
     public ID2D1SolidColorBrush CreateSolidColorBrush(Color4 color, BrushProperties? brushProperties = null) => throw NotAvailable.Error();
     public ID2D1GradientStopCollection CreateGradientStopCollection(GradientStop[] gradientStops, Gamma colorInterpolationGamma = Gamma.Gamma22, ExtendMode extendMode = ExtendMode.Clamp) => throw NotAvailable.Error();
+    public ID2D1GradientStopCollection CreateGradientStopCollection(GradientStop[] gradientStops, ExtendMode extendMode) => CreateGradientStopCollection(gradientStops, Gamma.Gamma22, extendMode);
     public ID2D1LinearGradientBrush CreateLinearGradientBrush(LinearGradientBrushProperties linearGradientBrushProperties, BrushProperties? brushProperties, ID2D1GradientStopCollection gradientStopCollection) => throw NotAvailable.Error();
     public ID2D1LinearGradientBrush CreateLinearGradientBrush(LinearGradientBrushProperties linearGradientBrushProperties, ID2D1GradientStopCollection gradientStopCollection) => throw NotAvailable.Error();
     public ID2D1RadialGradientBrush CreateRadialGradientBrush(RadialGradientBrushProperties radialGradientBrushProperties, BrushProperties? brushProperties, ID2D1GradientStopCollection gradientStopCollection) => throw NotAvailable.Error();

@@ -84,6 +84,12 @@ public record DrawDescription(
 
     /// <summary>The drawing position on the screen plane (X and Y of <see cref="Draw"/>).</summary>
     public Vector2 DrawPoint => new(Draw.X, Draw.Y);
+
+    /// <summary>Distance of the eye from the screen plane set by the camera's field of view; infinity is orthographic.</summary>
+    public float PerspectiveDistance { get; init; } = 1000f;
+
+    /// <summary>How the field of view was applied: moving the eye (Perspective) or keeping it at the base distance.</summary>
+    public CameraFovMode FovMode { get; init; } = CameraFovMode.Perspective;
 }
 
 /// <summary>Handles shown on the preview for a source, joined as <see cref="Connection"/> says.</summary>
@@ -123,4 +129,5 @@ public class ControllerPoint(Vector3 point, Action<ControlPointDragEventArgs>? o
 public class ControllerPointDragEventArgs(Vector3 delta) : EventArgs
 {
     public Vector3 Delta { get; } = delta;
+    public System.Windows.Input.ModifierKeys ModifierKeys { get; init; }
 }

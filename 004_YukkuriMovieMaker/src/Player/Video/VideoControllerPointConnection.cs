@@ -21,5 +21,7 @@ public enum VideoControllerPointConnection
     /// <summary>
     /// 後の座標と破線で繋げる (ベジェの制御点など)
     /// </summary>
-    Dash
+    Dash,
+    /// <summary>Joins the points with a smooth curve through them (a path).</summary>
+    Arc
 }
