@@ -88,7 +88,7 @@ namespace YukkuriMovieMaker
             _ = PluginLoader.Plugins.ToList();
             Resources.MergedDictionaries.Add(ToolManager.ResourceDictionary);
             if (SettingsBase<YMMSettings>.Default.MainWindowStates.IsEmpty)
-                SettingsBase<YMMSettings>.Default.MainWindowStates = [new MainWindowState()];
+                SettingsBase<YMMSettings>.Default.MainWindowStates = [new MainWindowState(new Settings.WindowState(1280, 720), new AreaLayouts(), new ToolWindowLayouts())];
 
             var viewModel = new MainViewModel(0);
             var view = new MainView { DataContext = viewModel };

@@ -41,7 +41,7 @@ namespace YukkuriMovieMaker.ItemEditor
             Devices.DeviceContext.Target = bitmap;
             Devices.DeviceContext.BeginDraw();
             Devices.DeviceContext.Clear(new Color4(0, 0, 0, 0));
-            Devices.DeviceContext.DrawImage(source.Output, new(source.Width / 2f, source.Height / 2f));
+            Devices.DeviceContext.DrawImage(source.Output, new System.Numerics.Vector2(source.Width / 2f, source.Height / 2f));
             Devices.DeviceContext.EndDraw();
             Devices.DeviceContext.Target = null!;
             return bitmap;

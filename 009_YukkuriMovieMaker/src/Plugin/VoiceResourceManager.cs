@@ -90,7 +90,7 @@ namespace YukkuriMovieMaker.Plugin
             for (var i = 0; i < targetResources.Count; i++)
             {
                 var resource = targetResources[i];
-                progress.Report((double)i / targetResources.Count, Texts.VoiceResourceCheckingMessage.Format(resource.Name));
+                progress.Report((double)i / targetResources.Count, string.Format(Texts.VoiceResourceCheckingMessage, resource.Name));
                 var isUpdateMaybeNeeded = await HasUpdateAsync(resource);
                 // A resource not yet downloaded counts as updatable even when no update is
                 // reported.

@@ -32,6 +32,13 @@ namespace YukkuriMovieMaker.Project
         }
 
         /// <summary>
+        /// A scene at the top level, nested under nothing.
+        /// </summary>
+        public Scene(Timeline timeline, Scenes scenes) : this(timeline, scenes, [])
+        {
+        }
+
+        /// <summary>
         /// Appends this timeline's ID, so each nesting level records which scene it came through.
         /// </summary>
         public Scene CreateNest() => new Scene(Timeline, Scenes, [.. ParentScenes, Timeline.ID]);

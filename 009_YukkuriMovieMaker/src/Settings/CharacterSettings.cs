@@ -9,6 +9,7 @@ using YukkuriMovieMaker.UndoRedo;
 using YukkuriMovieMaker.Plugin;
 using YukkuriMovieMaker.Plugin.Voice;
 using YukkuriMovieMaker.Commons;
+using Style = YukkuriMovieMaker.Project.Items.Style;
 
 namespace YukkuriMovieMaker.Settings
 {
@@ -482,7 +483,7 @@ namespace YukkuriMovieMaker.Settings
                 // discarded.
                 return Characters.First(x => x.Name == character.Name);
             }
-            else if (mode == CharacterLoadMode.OverWriteAsProjectSettings)
+            else if (mode == CharacterLoadMode.OverWriteAsProjet)
             {
                 //上書き
                 character.Voice = VoiceFactory.FindVoiceDescription(character.Voice?.API, character.Voice?.Arg);

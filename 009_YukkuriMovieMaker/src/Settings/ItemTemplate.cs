@@ -17,8 +17,11 @@ namespace YukkuriMovieMaker.Settings
         /// </summary>
         public string[] Path => Name.Split('/').Select(x => x.Trim(' ')).Where(x => !string.IsNullOrWhiteSpace(x)).ToArray();
 
-        ItemTemplateGroup group = null!;
+        ItemTemplateGroup group;
         public ItemTemplateGroup Group { get => group; set => Set(ref group, value); }
+
+        int layer;
+        public int Layer { get => layer; set => Set(ref layer, value); }
 
         KeyGestureEx keyGesture = new(Key.None, ModifierKeys.Control);
         [Newtonsoft.Json.JsonConverter(typeof(KeyGestureExJsonConverter))]
@@ -77,7 +80,7 @@ namespace YukkuriMovieMaker.Settings
         /// Items are added as given, not cloned; cloning happens only when the template is expanded
         /// in CreateItemsAsync.
         /// </summary>
-        public ItemTemplate(ItemTemplateGroup group, string name, IEnumerable<IItem> items, VideoInfo info, Guid sceneId)
+        public ItemTemplate(ItemTemplateGroup group, string name, IEnumerable<IItem> items, VideoInfo info, Guid sceneId = default)
             : this(name, null, info, null, null, sceneId)
         {
             Group = group;

@@ -41,5 +41,22 @@ namespace YukkuriMovieMaker.Settings
         SceneItem,
         [Display(Name = nameof(Texts.ItemTemplateGroupSceneTimelineName), Description = nameof(Texts.ItemTemplateGroupSceneTimelineDesc), ResourceType = typeof(Texts))]
         SceneTimeline,
+        /// <summary>
+        /// Every group: a filter for menus that list all templates, never stored on a template.
+        /// </summary>
+        All = -1,
+    }
+
+    public static class ItemTemplateGroupEx
+    {
+        /// <summary>
+        /// The name from the member's DisplayAttribute, or the member name when it has none.
+        /// </summary>
+        public static string GetDisplayName(this ItemTemplateGroup group)
+        {
+            var field = typeof(ItemTemplateGroup).GetField(group.ToString());
+            var attr = field?.GetCustomAttributes(typeof(DisplayAttribute), false).OfType<DisplayAttribute>().FirstOrDefault();
+            return attr?.GetName() ?? group.ToString();
+        }
     }
 }

@@ -303,9 +303,9 @@ namespace YukkuriMovieMaker.ViewModels
                         // A new portrait type replaces the character's parameters with fresh
                         // defaults for that type. Every item of this character in every scene is
                         // then reset too, so values set on those items are discarded.
-                        character.TachieCharacterParameter = TachieSourceFactory.CreateCharacterParameter(character.TachieType);
-                        character.TachieDefaultItemParameter = TachieSourceFactory.CreateItemParameter(character.TachieType);
-                        character.TachieDefaultFaceParameter = TachieSourceFactory.CreateFaceParameter(character.TachieType);
+                        character.TachieCharacterParameter = Plugin.Tachie.TachieSourceFactory.CreateCharacterParameter(character.TachieType);
+                        character.TachieDefaultItemParameter = Plugin.Tachie.TachieSourceFactory.CreateItemParameter(character.TachieType);
+                        character.TachieDefaultFaceParameter = Plugin.Tachie.TachieSourceFactory.CreateFaceParameter(character.TachieType);
 
                         // This is a lazy query that is enumerated again by each of the three loops
                         // below.
@@ -313,19 +313,19 @@ namespace YukkuriMovieMaker.ViewModels
                         //タイムラインアイテムのキャラクターが一致しているものを修正
                         foreach (var item in items.OfType<TachieItem>().Where(x => x.Character == character))
                         {
-                            item.TachieItemParameter = TachieSourceFactory.CreateItemParameter(character.TachieType);
+                            item.TachieItemParameter = Plugin.Tachie.TachieSourceFactory.CreateItemParameter(character.TachieType);
                         }
 
                         foreach (var item in items.OfType<TachieFaceItem>().Where(x => x.Character == character))
                         {
-                            item.TachieFaceParameter = TachieSourceFactory.CreateFaceParameter(character.TachieType);
+                            item.TachieFaceParameter = Plugin.Tachie.TachieSourceFactory.CreateFaceParameter(character.TachieType);
                         }
 
                         // Voice items carry their own face parameter, so they have to follow the
                         // new type as well.
                         foreach (var item in items.OfType<VoiceItem>().Where(x => x.Character == character))
                         {
-                            item.TachieFaceParameter = TachieSourceFactory.CreateFaceParameter(character.TachieType);
+                            item.TachieFaceParameter = Plugin.Tachie.TachieSourceFactory.CreateFaceParameter(character.TachieType);
                         }
                         break;
                 }

@@ -313,7 +313,7 @@ namespace YukkuriMovieMaker.ViewModels
             var last = Interlocked.Decrement(ref seekingThreads) == 0;
             // The flag outlives the seek that set it. A later overlapping seek that started while
             // paused still resumes playback if it finishes last.
-            if (isPlaying && YMMSettings.Default.GetSeekBehavior() == SeekBehavior.PlayAfterSeeking)
+            if (isPlaying && YMMSettings.Default.GetSeekBehavior() == SeekBehavior.PreservePlaybackState)
                 isPlayOnSeekRequested = true;
             if (isPlayOnSeekRequested && last)
             {

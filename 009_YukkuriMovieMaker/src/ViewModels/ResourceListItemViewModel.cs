@@ -16,7 +16,7 @@ class ResourceListItemViewModel : Bindable
     /// Reads the Display name from the enum field of the default item's resource type; First throws
     /// if that field has no Display attribute.
     /// </summary>
-    public string ResourceType => Resource.Default.ResourceType.GetType().GetField(Resource.Default.ResourceType.ToString()).GetCustomAttributes(typeof(DisplayAttribute), false).OfType<DisplayAttribute>().First().GetName();
+    public string ResourceType => Resource.Default.Type.GetType().GetField(Resource.Default.Type.ToString()).GetCustomAttributes(typeof(DisplayAttribute), false).OfType<DisplayAttribute>().First().GetName();
     public string Name
     {
         get => Resource.Name;
@@ -32,7 +32,7 @@ class ResourceListItemViewModel : Bindable
         get => Resource.ContentId is null ? null : Resource.ContentId.Id;
         // Text that ContentId.TryParse rejects, including empty input, clears the identifier to
         // null instead of keeping the old one.
-        set => Set(() => Resource.ContentId, Project.ContentId.TryParse(value, out var contentId) ? contentId : null);
+        set => Set(() => Resource.ContentId, Commons.ContentId.TryParse(value, out var contentId) ? contentId : null);
     }
     public string Note
     {

@@ -63,13 +63,13 @@ namespace YukkuriMovieMaker.ViewModels
             // directory only if its path is strictly longer and starts with this path; the name
             // filter is a case-sensitive substring match.
             var ss = SettingsBase<ItemSettings>.Default.Templates.Where(t => Group == ItemTemplateGroup.None || t.Group == Group)
-                .Where(t => viewMode == TemplateEditorViewMode.Screen || (Path.Length < t.Path.Length && Path.SequenceEqual(t.Path[..Path.Length])))
+                .Where(t => viewMode == TemplateEditorViewMode.List || (Path.Length < t.Path.Length && Path.SequenceEqual(t.Path[..Path.Length])))
                 .Where(t => t.Name.Contains(filter));
 
             // Subdirectory names come from templates nested at least two levels below this path,
             // taking the segment right after it. Example: path [A] and template path [A,B,C] yield
             // directory B. The Screen mode has no folders, so every match is listed flat.
-            var dirPaths = (viewMode != TemplateEditorViewMode.Screen ?
+            var dirPaths = (viewMode != TemplateEditorViewMode.List ?
                 ss.Where(t => Path.Length + 1 < t.Path.Length)
                     .Select(x => x.Path[Path.Length])
                     .Distinct()
@@ -77,7 +77,7 @@ namespace YukkuriMovieMaker.ViewModels
                 : Enumerable.Empty<string>())!;
             // Direct children have a path exactly one segment longer than this directory. Screen
             // mode lists every match sorted by name.
-            var vms = ss.Where(t => viewMode == TemplateEditorViewMode.Screen || (Path.Length + 1 == t.Path.Length))
+            var vms = ss.Where(t => viewMode == TemplateEditorViewMode.List || (Path.Length + 1 == t.Path.Length))
                 .OrderBy(x => x.Name, comparer);
 
             foreach (var dir in dirPaths)

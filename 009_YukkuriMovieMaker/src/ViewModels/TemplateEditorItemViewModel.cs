@@ -21,7 +21,7 @@ namespace YukkuriMovieMaker.ViewModels
         public string Display
         {
             // Tree modes show the last path segment; Screen mode shows the full name.
-            get => viewMode != TemplateEditorViewMode.Screen ? Template.Path.LastOrDefault()! : Template.Name;
+            get => viewMode != TemplateEditorViewMode.List ? Template.Path.LastOrDefault()! : Template.Name;
         }
 
         private bool? isSelected = false;

@@ -489,7 +489,7 @@ namespace YukkuriMovieMaker.ViewModels
                 case nameof(IAudioItem.IsWaveformEnabled):
                     UpdateIsBackgroundImageVisible();
                     break;
-                case nameof(IAudioItem.AudioTrackIndex):
+                case nameof(AudioItem.AudioTrackIndex):
                     CreateWaveform();
                     UpdateThumbnail(ThumbRefresh.Clear);
                     break;
@@ -543,7 +543,7 @@ namespace YukkuriMovieMaker.ViewModels
             IsBackgroundImageVisible =
                 Item is IAudioItem audioItem
                 && (audioItem.IsWaveformEnabled
-                    || (IsMouseOvered && timelineWaveformVisibility == TimelineWaveformVisibility.Shown)
+                    || (IsMouseOvered && timelineWaveformVisibility == TimelineWaveformVisibility.OnMouseOver)
                     || timelineWaveformVisibility == TimelineWaveformVisibility.Always);
         }
 

@@ -242,7 +242,7 @@ namespace YukkuriMovieMaker.ViewModels
                 }
                 else if (timeline.LayerSelection.MaxSelectedLayer == -1)
                 {
-                    if (SettingsBase<YMMSettings>.Default.GetLayerLabelClickMode() == LayerLabelClickMode.IsVisibleSetting)
+                    if (SettingsBase<YMMSettings>.Default.GetLayerLabelClickMode() == LayerLabelClickMode.ToggleVisibility)
                     {
                         //表示／非表示設定モードの場合はポップアップを表示
                         IsLayerSettingEditorOpen = !IsLayerSettingEditorOpen;
@@ -278,7 +278,7 @@ namespace YukkuriMovieMaker.ViewModels
                     return;
                 }
 
-                if (SettingsBase<YMMSettings>.Default.GetLayerLabelClickMode() == LayerLabelClickMode.IsVisibleSetting)
+                if (SettingsBase<YMMSettings>.Default.GetLayerLabelClickMode() == LayerLabelClickMode.ToggleVisibility)
                 {
                     //表示／非表示設定モードの場合は表示・非表示の切り替え
                     timeline.LayerSettings.IsVisibles[layer] = !timeline.LayerSettings.IsVisibles[layer];

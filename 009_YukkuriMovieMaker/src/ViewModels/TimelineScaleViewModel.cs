@@ -106,7 +106,7 @@ namespace YukkuriMovieMaker.ViewModels
                 .Subscribe(pack =>
                 {
                     var (actualWidth, zoom, visibility, timelineOffsetX, items) = pack;
-                    if (YMMSettings.Default.GetDeleteTimelineSpaceUIVisibility() == DeleteTimelineSpaceUIVisibility.Never)
+                    if (YMMSettings.Default.GetDeleteTimelineSpaceUIVisibility() == DeleteTimelineSpaceUIVisibility.Disabled)
                     {
                         Spaces.Clear();
                         return;

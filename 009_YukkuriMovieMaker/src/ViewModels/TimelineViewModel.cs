@@ -567,7 +567,7 @@ namespace YukkuriMovieMaker.ViewModels
                     var (items, vp, zoom, layerHeight, visibility) = pair;
                     // When gaps are hidden, all gap views are dropped. Their subscriptions stay in
                     // the disposer until the whole view model is disposed.
-                    if(Settings.YMMSettings.Default.GetDeleteItemSpaceUIVisibility() == Settings.DeleteItemSpaceUIVisibility.HideOnAnyCase)
+                    if(Settings.YMMSettings.Default.GetDeleteItemSpaceUIVisibility() == Settings.DeleteItemSpaceUIVisibility.Disabled)
                     {
                         Spaces = Spaces.Clear();
                         return;

@@ -15,7 +15,7 @@ namespace YukkuriMovieMaker.Views
         /// </summary>
         public override Style SelectStyle(object item, DependencyObject container)
         {
-            if (item is ToolMenuGroup)
+            if (item is Controls.ToolMenuGroup)
             {
                 return GroupStyle;
             }

@@ -14,7 +14,7 @@ class ShowOnlyGroupItemCompositeAttribute : Attribute, ICustomVisibilityAttribut
     /// </summary>
     public Binding GetBinding(object item)
     {
-        return new Binding(nameof(VideoEditor.IsComposite))
+        return new Binding("IsComposite")
         {
             Converter = new BoolToVisibilityConverter(),
             Source = item

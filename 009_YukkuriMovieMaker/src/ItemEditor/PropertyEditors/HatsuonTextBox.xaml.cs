@@ -160,7 +160,7 @@ namespace YukkuriMovieMaker.ItemEditor.PropertyEditors
                                 string.Format(Texts.CreateVoiceFailureMessage, errormsg),
                                 null,
                                 MessageBoxButton.OK,
-                                icon: MessageBoxImage.None,
+                                image: MessageBoxImage.None,
                                 defaultResult: MessageBoxResult.Cancel);
                         return;
                     }
@@ -261,7 +261,7 @@ namespace YukkuriMovieMaker.ItemEditor.PropertyEditors
                                 string.Format(Texts.CreateVoiceFailureMessage, errormsg),
                                 null,
                                 MessageBoxButton.OK,
-                                icon: MessageBoxImage.None,
+                                image: MessageBoxImage.None,
                                 defaultResult: MessageBoxResult.Cancel);
                         return;
                     }

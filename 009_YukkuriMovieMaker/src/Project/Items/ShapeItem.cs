@@ -55,7 +55,7 @@ namespace YukkuriMovieMaker.Project.Items
             }
         }
 
-        private IShapeParameter shapeParameter = new Shape.RectangleShapeParameter();
+        private IShapeParameter shapeParameter = new RectangleShapeParameter();
 
         [Display(GroupName = nameof(Texts.ShapeGroupName), Order = 235, AutoGenerateField = true, ResourceType = typeof(Texts))]
         public IShapeParameter ShapeParameter

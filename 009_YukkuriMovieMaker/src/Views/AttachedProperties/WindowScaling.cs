@@ -75,12 +75,12 @@ class WindowScaling
 
         var scaleTransform = new ScaleTransform();
         // Both axes bind to the same setting, so the scaling stays uniform.
-        scaleTransform.SetBinding(ScaleTransform.ScaleXProperty, new Binding(nameof(YMMSettings.UIScale))
+        BindingOperations.SetBinding(scaleTransform, ScaleTransform.ScaleXProperty, new Binding(nameof(YMMSettings.UIScale))
         {
             Source = YMMSettings.Default,
             Converter = new PercentToScaleConverter()
         });
-        scaleTransform.SetBinding(ScaleTransform.ScaleYProperty, new Binding(nameof(YMMSettings.UIScale))
+        BindingOperations.SetBinding(scaleTransform, ScaleTransform.ScaleYProperty, new Binding(nameof(YMMSettings.UIScale))
         {
             Source = YMMSettings.Default,
             Converter = new PercentToScaleConverter()

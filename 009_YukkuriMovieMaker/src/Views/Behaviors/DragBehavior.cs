@@ -10,10 +10,19 @@ namespace YukkuriMovieMaker.Views.Behaviors
     /// </summary>
     public class DragBehavior : Behavior<FrameworkElement>
     {
-        public class DragCommandParameter(Point dragFrom, Vector delta)
+        public class DragCommandParameter(Point dragFrom, Vector delta, bool isDragged = false)
         {
             public Point DragFrom { get; } = dragFrom;
             public Vector Delta { get; } = delta;
+            /// <summary>
+            /// True once the mouse has moved past the system's drag distance since the button went
+            /// down, so a plain click is told apart from a drag.
+            /// </summary>
+            public bool IsDragged { get; } = isDragged;
+            /// <summary>
+            /// Set by a command to change the element's cursor; null leaves it as it is.
+            /// </summary>
+            public Cursor? Cursor { get; set; }
             /// <summary>
             /// Set by a command that took the mouse event, so that it goes no further.
             /// </summary>
@@ -53,6 +62,7 @@ namespace YukkuriMovieMaker.Views.Behaviors
             DependencyProperty.Register(nameof(MouseButton), typeof(MouseButton), typeof(DragBehavior), new PropertyMetadata(MouseButton.Left));
 
         private bool isDragging;
+        private bool isDragged;
         private Point dragFrom;
 
         protected override void OnAttached()
@@ -79,6 +89,7 @@ namespace YukkuriMovieMaker.Views.Behaviors
                 return;
             dragFrom = e.GetPosition(AssociatedObject);
             isDragging = true;
+            isDragged = false;
             AssociatedObject.CaptureMouse();
             e.Handled = Execute(DragStartCommand, default);
         }
@@ -87,7 +98,10 @@ namespace YukkuriMovieMaker.Views.Behaviors
         {
             if (!isDragging)
                 return;
-            e.Handled = Execute(DragDeltaCommand, e.GetPosition(AssociatedObject) - dragFrom);
+            var delta = e.GetPosition(AssociatedObject) - dragFrom;
+            if (Math.Abs(delta.X) >= SystemParameters.MinimumHorizontalDragDistance || Math.Abs(delta.Y) >= SystemParameters.MinimumVerticalDragDistance)
+                isDragged = true;
+            e.Handled = Execute(DragDeltaCommand, delta);
         }
 
         private void AssociatedObject_MouseUp(object sender, MouseButtonEventArgs e)
@@ -114,9 +128,11 @@ namespace YukkuriMovieMaker.Views.Behaviors
 
         private bool Execute(ICommand? command, Vector delta)
         {
-            var parameter = new DragCommandParameter(dragFrom, delta);
+            var parameter = new DragCommandParameter(dragFrom, delta, isDragged);
             if (command?.CanExecute(parameter) is true)
                 command.Execute(parameter);
+            if (parameter.Cursor is not null)
+                AssociatedObject.Cursor = parameter.Cursor;
             return parameter.Handled;
         }
     }

@@ -91,7 +91,7 @@ namespace YukkuriMovieMaker.Views.Triggers
 
                 // Dropped text is sent as a pseudo file name, and the prefix tells the action
                 // whether to add it as text or as speech.
-                if (SettingsBase<ResourceDirectorySettings>.Default.TextDropBehavior == TextDropBehavior.AddAsText)
+                if (SettingsBase<ResourceDirectorySettings>.Default.TextDropBehavior == TextDropBehavior.AsTextItem)
                 {
                     fileNames = [$"text://{text}"];
                 }
