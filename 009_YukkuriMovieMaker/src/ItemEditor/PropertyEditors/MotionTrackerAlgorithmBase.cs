@@ -341,13 +341,18 @@ public class MotionTrackerGOTURNAlgorithm : MotionTrackerAlgorithmBase
     public override Tracker CreateTracker()
     {
         var dir = GetResourceDir();
-        var prototxtFile = Path.Combine(dir, prototxtFileName);
-        var caffeModelFile = Path.Combine(dir, caffeModelFileName);
-        return OpenCvSharp.TrackerGOTURN.Create(new OpenCvSharp.TrackerGOTURN.Params()
+        // The served OpenCvSharp's GOTURN parameters take no model paths: OpenCV opens its default
+        // names (goturn.prototxt, goturn.caffemodel, the names used here) from the working folder.
+        var current = Environment.CurrentDirectory;
+        Environment.CurrentDirectory = dir;
+        try
         {
-            ModelTxt = prototxtFile,
-            ModelBin = caffeModelFile,
-        });
+            return OpenCvSharp.TrackerGOTURN.Create(new OpenCvSharp.TrackerGOTURN.Params());
+        }
+        finally
+        {
+            Environment.CurrentDirectory = current;
+        }
     }
 
     /// <summary>

@@ -103,8 +103,8 @@ namespace YukkuriMovieMaker.Player.Video.Items.ShapeGeometry
                 audioFileSource = type switch
                 {
                     AudioSourceType.File => new AudioSource(filePath!, 0),
-                    AudioSourceType.Scene => new SceneSource(timelineItemSourceDescription.Scenes.FirstOrDefault(x => x.ID == sceneId)!),
-                    AudioSourceType.Timeline => new SceneSource(timelineItemSourceDescription.Scenes.FirstOrDefault(x => x.ID == sceneId)!),
+                    AudioSourceType.Scene => new Player.Audio.Items.SceneSource(timelineItemSourceDescription.Scenes.FirstOrDefault(x => x.ID == sceneId)!),
+                    AudioSourceType.Timeline => new Player.Audio.Items.SceneSource(timelineItemSourceDescription.Scenes.FirstOrDefault(x => x.ID == sceneId)!),
                     _ => throw new NotImplementedException(),
                 };
                 if (audioFileSource is not null)
