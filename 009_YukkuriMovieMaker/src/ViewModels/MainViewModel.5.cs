@@ -51,6 +51,37 @@ namespace YukkuriMovieMaker.ViewModels
             yield return new CommandBinding(ApplicationCommands.Save, (_, _) => SaveProject(model.ProjectFilePath));
             yield return new CommandBinding(ApplicationCommands.SaveAs, (_, _) => SaveProject());
             yield return new CommandBinding(ApplicationCommands.Close, (_, _) => Close());
+
+            // Undo/redo, timeline editing, scenes and adding items reach the model through the
+            // commands of CommandSettings (they carry the user's key gestures).
+            var commands = Plugin.SettingsBase<CommandSettings>.Default;
+            int Layer() => Math.Max(0, model.Timeline.LayerSelection.MinSelectedLayer);
+            (CommandType, Action)[] actions =
+            [
+                (CommandType.Undo, async () => await model.UndoAsync()),
+                (CommandType.Redo, async () => await model.RedoAsync()),
+                (CommandType.Cut, model.CutItems),
+                (CommandType.Copy, model.CopyItems),
+                (CommandType.Paste, async () => await model.PasteItemsAsync(model.Timeline.CurrentFrame, Layer())),
+                (CommandType.Delete, model.DeleteItems),
+                (CommandType.SelectAll, model.SelectAllItems),
+                (CommandType.Group, model.GroupItems),
+                (CommandType.Ungroup, model.UngroupItems),
+                (CommandType.Lock, model.LockItems),
+                (CommandType.Unlock, model.UnlockItems),
+                (CommandType.SplitCurrentPosition, () => model.SplitSelectedAndGroupedItems(model.Timeline.CurrentFrame)),
+                (CommandType.AlignHeadToAboveItem, model.AlignHeadToAboveItem),
+                (CommandType.AlignTailToAboveItem, model.AlignTailToAboveItem),
+                (CommandType.AddLayer, () => model.AddLayer(Layer())),
+                (CommandType.DeleteLayer, () => model.DeleteLayer(Layer())),
+                (CommandType.AddTextItem, () => model.AddTextItem(model.Timeline.CurrentFrame, Layer(), string.Empty)),
+                (CommandType.CreateNewScene, model.CreateNewScene),
+            ];
+            foreach (var (type, action) in actions)
+            {
+                if (commands.GetCommand(type) is { } command)
+                    yield return new CommandBinding(command, (_, _) => action());
+            }
         }
 
         void RestoreLayout(string? layoutXml)
