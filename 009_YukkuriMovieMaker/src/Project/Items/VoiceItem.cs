@@ -288,8 +288,23 @@ namespace YukkuriMovieMaker.Project.Items
         public static async Task<VoiceItem> CreateVoiceItemAsync(Character character, string serif, IEnumerable<TextDecoration> decorations, string? hatsuon)
         {
             var item = new VoiceItem(character, serif, decorations);
-            item.Hatsuon = hatsuon ?? (string.IsNullOrEmpty(serif) ? string.Empty : await character.Voice.Speaker.ConvertKanjiToYomiAsync(serif, item.VoiceParameter));
+            item.Hatsuon = hatsuon ?? (string.IsNullOrEmpty(serif) ? string.Empty : await ConvertKanjiToYomiAsync(character.Voice.Speaker, serif, item.VoiceParameter));
             return item;
+        }
+
+        /// <summary>
+        /// A speaker that does not read kanji itself gets the reading of KanjiToYomi for its text format.
+        /// </summary>
+        static async Task<string> ConvertKanjiToYomiAsync(IVoiceSpeaker speaker, string serif, IVoiceParameter parameter)
+        {
+            try
+            {
+                return await speaker.ConvertKanjiToYomiAsync(serif, parameter);
+            }
+            catch (Exception e) when (e is NotSupportedException or NotImplementedException)
+            {
+                return await KanjiToYomi.KanjiToYomi.Current.ConvertAsync(speaker.Format, serif);
+            }
         }
 
         /// <summary>
