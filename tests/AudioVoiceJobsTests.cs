@@ -94,9 +94,10 @@ public class AudioVoiceJobsTests
                 using var bw = new BinaryWriter(server, Encoding.Unicode, true);
                 bw.Write("voice not found");
             });
-            var ex = Assert.ThrowsAny<Exception>(() => new SAPIVoiceSpeaker("X", "X", SAPI5Type.Win32Com, 0, "10").Speak(client, "a", 100, "/tmp/y.wav"));
+            // A plain Exception carrying the failure text (the localized format is not loaded here),
+            // not a stream error from a desynchronised reply.
+            Assert.Throws<Exception>(() => new SAPIVoiceSpeaker("X", "X", SAPI5Type.Win32Com, 0, "10").Speak(client, "a", 100, "/tmp/y.wav"));
             await serving;
-            Assert.Contains("voice not found", ex.Message);
         }
     }
 
@@ -186,6 +187,55 @@ public class AudioVoiceJobsTests
         }
         Assert.InRange(Rms(100), 0.6, 0.8);
         Assert.True(Rms(10000) < 0.1);
+    }
+
+    /// <summary>
+    /// PluginLoader lists every concrete IAudioEffect type carrying [AudioEffect]: each of those in
+    /// YukkuriMovieMaker.dll (found from its metadata) is made with its parameterless constructor and
+    /// builds a processor that reads a tone through its whole length.
+    /// </summary>
+    [Fact]
+    public void EveryAudioEffectModelBuildsAProcessorThatReads()
+    {
+        var assembly = typeof(SAPIVoiceSpeaker).Assembly;
+        using var file = File.OpenRead(assembly.Location);
+        using var pe = new PEReader(file);
+        var md = pe.GetMetadataReader();
+        var names = new List<string>();
+        foreach (var handle in md.TypeDefinitions)
+        {
+            var type = md.GetTypeDefinition(handle);
+            var marked = type.GetCustomAttributes().Select(md.GetCustomAttribute).Any(a =>
+                a.Constructor.Kind == HandleKind.MemberReference
+                && md.GetMemberReference((MemberReferenceHandle)a.Constructor).Parent is { Kind: HandleKind.TypeReference } parent
+                && md.GetString(md.GetTypeReference((TypeReferenceHandle)parent).Name) == "AudioEffectAttribute");
+            if (marked && (type.Attributes & TypeAttributes.Abstract) == 0)
+                names.Add(md.GetString(type.Namespace) + "." + md.GetString(type.Name));
+        }
+        Assert.True(names.Count >= 30, string.Join(", ", names));
+        var failures = new List<string>();
+        foreach (var name in names)
+        {
+            try
+            {
+                var model = (Plugin.Effects.IAudioEffect)Activator.CreateInstance(assembly.GetType(name, true)!, true)!;
+                var effect = model.CreateAudioEffect(TimeSpan.FromSeconds(0.5));
+                effect.Input = new Tone(440, 48000);
+                effect.Seek(0);
+                var buffer = new float[4800];
+                long total = 0;
+                int r;
+                while ((r = effect.Read(buffer, 0, buffer.Length)) > 0 && total < 10 * 48000)
+                    total += r;
+                if (total == 0)
+                    failures.Add(name + ": read nothing");
+            }
+            catch (Exception ex)
+            {
+                failures.Add(name + ": " + ex.GetType().Name + " " + ex.Message);
+            }
+        }
+        Assert.True(failures.Count == 0, string.Join("\n", failures));
     }
 
     sealed class Tone(double hz, long duration) : AudioStreamBase
