@@ -52,6 +52,15 @@ namespace ICSharpCode.AvalonEdit.Editing
         }
         public event EventHandler? DocumentChanged;
 
+        private Folding.FoldingManager? foldingManager;
+        /// <summary>The manager FoldingManager.Install put on this text area (shown by the folding margin).</summary>
+        internal Folding.FoldingManager? FoldingManager
+        {
+            get => foldingManager;
+            set { foldingManager = value; FoldingManagerChanged?.Invoke(this, EventArgs.Empty); }
+        }
+        internal event EventHandler? FoldingManagerChanged;
+
         object? IServiceProvider.GetService(Type serviceType) => serviceType.IsInstanceOfType(this) ? this : null;
 
         protected override void OnPreviewTextInput(TextCompositionEventArgs e)

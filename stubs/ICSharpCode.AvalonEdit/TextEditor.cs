@@ -1,5 +1,5 @@
 // Stand-in for AvalonEdit: the TextEditor control. It hosts a TextArea (a WPF TextBox kept in step with a
-// TextDocument) inside Border > ScrollViewer. Written from the project's callers; only the members they use.
+// TextDocument) beside a folding margin, inside Border > ScrollViewer. Written from the project's callers; only the members they use.
 using System.Windows.Controls.Primitives;
 using System.Windows.Media;
 using ICSharpCode.AvalonEdit.Document;
@@ -31,7 +31,12 @@ namespace ICSharpCode.AvalonEdit
         public TextEditor()
         {
             TextArea = new TextArea();
-            scrollViewer = new ScrollViewer { Content = TextArea, Focusable = false };
+            var content = new DockPanel();
+            var foldingMargin = new Folding.FoldingMargin(TextArea);
+            DockPanel.SetDock(foldingMargin, Dock.Left);
+            content.Children.Add(foldingMargin);
+            content.Children.Add(TextArea);
+            scrollViewer = new ScrollViewer { Content = content, Focusable = false };
             scrollViewer.SetBinding(ScrollViewer.HorizontalScrollBarVisibilityProperty, new Binding(nameof(HorizontalScrollBarVisibility)) { Source = this });
             scrollViewer.SetBinding(ScrollViewer.VerticalScrollBarVisibilityProperty, new Binding(nameof(VerticalScrollBarVisibility)) { Source = this });
             border = new Border { Child = scrollViewer };
