@@ -51,6 +51,33 @@ namespace YukkuriMovieMaker.ViewModels
             yield return new CommandBinding(ApplicationCommands.Save, (_, _) => SaveProject(model.ProjectFilePath));
             yield return new CommandBinding(ApplicationCommands.SaveAs, (_, _) => SaveProject());
             yield return new CommandBinding(ApplicationCommands.Close, (_, _) => Close());
+            // The export, the tool panes and the dialogs, each joined to its own command type.
+            var commands = CommandSettings.Default;
+            yield return new CommandBinding(commands[CommandType.OutputExo], (_, _) => OutputExoFile());
+            yield return new CommandBinding(commands[CommandType.OpenToolWindow], (_, e) => ShowTool(e.Parameter is OpenToolWindowCommandArgs a ? a.ViewModelType.FullName : (e.Parameter as IAreaViewModel)?.Id));
+            yield return new CommandBinding(commands[CommandType.OpenCharacterEditorWindow], (_, _) => ShowTool(typeof(CharacterEditorViewModel).FullName));
+            yield return new CommandBinding(commands[CommandType.OpenScenarioWindow], (_, _) => ShowTool(typeof(ScenarioEditorViewModel).FullName));
+            yield return new CommandBinding(commands[CommandType.OpenResourceWindow], (_, _) => ShowTool(typeof(ResourceListViewModel).FullName));
+            yield return new CommandBinding(commands[CommandType.OpenTemplateEditorWindow], (_, _) => ShowTool(typeof(TemplateEditorViewModel).FullName));
+            yield return new CommandBinding(commands[CommandType.OpenSettingWindow], (_, _) => ShowTool(typeof(SettingsViewModel).FullName));
+            yield return new CommandBinding(commands[CommandType.OpenSearchWindow], (_, _) => ShowTool(typeof(SearchViewModel).FullName));
+            yield return new CommandBinding(commands[CommandType.OpenAboutWindow], (_, _) => ShowModal(new AboutViewModel()));
+            yield return new CommandBinding(commands[CommandType.OpenFeedbackWindow], (_, _) => ShowModal(new FeedbackViewModel()));
+            yield return new CommandBinding(commands[CommandType.OpenUpdaterWindow], (_, _) => ShowModal(new UpdaterViewModel()));
+        }
+
+        void ShowTool(string? id)
+        {
+            if (AnchorableAreaViewModels.FirstOrDefault(x => x.Id == id) is not { } area)
+                return;
+            area.IsVisible = true;
+            LayoutService.Show(area.Id);
+        }
+
+        void ShowModal(INotifyPropertyChanged viewModel)
+        {
+            ModalViewModel.Value = viewModel;
+            ModalViewModel.Value = null;
         }
 
         void RestoreLayout(string? layoutXml)

@@ -19,9 +19,19 @@ namespace YukkuriMovieMaker.Views
                     vm.ModalViewModel.Subscribe(modal =>
                     {
                         if (modal is not null)
-                            new Window { Owner = this, Content = modal, DataContext = modal, SizeToContent = SizeToContent.WidthAndHeight, WindowStartupLocation = WindowStartupLocation.CenterOwner }.ShowDialog();
+                            new Window { Owner = this, Content = CreateModalView(modal), DataContext = modal, SizeToContent = SizeToContent.WidthAndHeight, WindowStartupLocation = WindowStartupLocation.CenterOwner }.ShowDialog();
                     });
             };
+        }
+
+        /// <summary>
+        /// The dialog's view by name (ViewModels.XViewModel → Views.XView) with the view model as its
+        /// data context; the view model itself when no such view exists.
+        /// </summary>
+        static object CreateModalView(object modal)
+        {
+            var viewType = typeof(MainView).Assembly.GetType(modal.GetType().FullName!.Replace(".ViewModels.", ".Views.").Replace("ViewModel", "View"));
+            return viewType is not null && typeof(FrameworkElement).IsAssignableFrom(viewType) ? Activator.CreateInstance(viewType)! : modal;
         }
 
         private void docker_Loaded(object sender, RoutedEventArgs e)
