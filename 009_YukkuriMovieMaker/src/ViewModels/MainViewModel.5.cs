@@ -54,6 +54,7 @@ namespace YukkuriMovieMaker.ViewModels
             // The export, the tool panes and the dialogs, each joined to its own command type.
             var commands = CommandSettings.Default;
             yield return new CommandBinding(commands[CommandType.OutputExo], (_, _) => OutputExoFile());
+            yield return new CommandBinding(commands[CommandType.OpenScenarioFile], (_, _) => OpenScenarioFile());
             yield return new CommandBinding(commands[CommandType.OpenToolWindow], (_, e) => ShowTool(e.Parameter is OpenToolWindowCommandArgs a ? a.ViewModelType.FullName : (e.Parameter as IAreaViewModel)?.Id));
             yield return new CommandBinding(commands[CommandType.OpenCharacterEditorWindow], (_, _) => ShowTool(typeof(CharacterEditorViewModel).FullName));
             yield return new CommandBinding(commands[CommandType.OpenScenarioWindow], (_, _) => ShowTool(typeof(ScenarioEditorViewModel).FullName));
@@ -72,6 +73,20 @@ namespace YukkuriMovieMaker.ViewModels
                 return;
             area.IsVisible = true;
             LayoutService.Show(area.Id);
+        }
+
+        /// <summary>
+        /// Shows the scenario editor pane and opens the chosen .csv/.tsv/.txt in it.
+        /// </summary>
+        void OpenScenarioFile()
+        {
+            var file = OpenFileDialogViewModel.Show("*.csv;*.tsv;*.txt|*.csv;*.tsv;*.txt");
+            var id = typeof(ScenarioEditorViewModel).FullName;
+            if (string.IsNullOrEmpty(file) || AnchorableAreaViewModels.FirstOrDefault(x => x.Id == id) is not { } area)
+                return;
+            ShowTool(id);
+            area.IsSelected = true;
+            (area.ViewModel as ScenarioEditorViewModel)?.Open(file);
         }
 
         void ShowModal(INotifyPropertyChanged viewModel)
