@@ -123,7 +123,7 @@ namespace YukkuriMovieMaker.Commons
             var isKeyFrameSupported = AnimationTypeEx.IsKeyFrameSupported(AnimationType);
             // This exports the start and end of the segment at keyFrameIndex, converted and
             // formatted. With no values it uses DefaultValue.
-            var text = string.Join(",", ActiveValues.Skip(keyFrameIndex).Take(2).Select(x => x.Value).DefaultIfEmpty(DefaultValue).Select(x => converter is null ? x : converter(x)).Select(x => x.ToString(format)));
+            var text = string.Join(",", ActiveValues.Skip(isKeyFrameSupported ? keyFrameIndex : 0).Take(2).Select(x => x.Value).DefaultIfEmpty(DefaultValue).Select(x => converter is null ? x : converter(x)).Select(x => x.ToString(format)));
             if (AnimationType != AnimationType.なし)
             {
                 text += $",{AnimationType.ToExoString()}";

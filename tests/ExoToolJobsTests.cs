@@ -1,0 +1,116 @@
+using YukkuriMovieMaker.Commons;
+using YukkuriMovieMaker.Exo;
+using YukkuriMovieMaker.Project;
+using YukkuriMovieMaker.Project.Effects;
+using YukkuriMovieMaker.ViewModels;
+using Xunit;
+
+namespace YukkuriMovieMaker.Tests;
+
+public class ExoToolJobsTests
+{
+    static ExoOutputDescription CreateDescription(string dir)
+    {
+        Assert.True(AviUtlDirectories.TryCreate(Path.Combine(dir, "aviutl.exe"), out var aviUtl));
+        return new ExoOutputDescription(new VideoInfo { FPS = 30 }, dir, aviUtl);
+    }
+
+    // Exo export: an effect's filter section in the second key-frame section of an item, as
+    // ExoTimeline asks each effect for it; a fixed value keeps its own value there.
+    [Fact]
+    public void ExoEffect_FixedValueIsWrittenInEveryKeyFrameSection()
+    {
+        var dir = Directory.CreateTempSubdirectory("exo-").FullName;
+        try
+        {
+            var blur = new GaussianBlurEffect { IsEnabled = false, IsHardBorderMode = true };
+            blur.Blur.Values[0].Value = 12;
+
+            var text = Assert.Single(blur.CreateExoVideoFilters(1, CreateDescription(dir)));
+
+            Assert.Equal("_name=ぼかし\r\n_disable=1\r\n範囲=24\r\n縦横比=0.0\r\n光の強さ=0\r\nサイズ固定=1\r\n", text);
+        }
+        finally
+        {
+            Directory.Delete(dir, true);
+        }
+    }
+
+    [Fact]
+    public void AviUtlDirectories_TakesFolderOfExeOrFolderItself_AndRefusesMissing()
+    {
+        var dir = Directory.CreateTempSubdirectory("aviutl-").FullName;
+        try
+        {
+            Assert.True(AviUtlDirectories.TryCreate(Path.Combine(dir, "aviutl.exe"), out var fromExe));
+            Assert.Equal(dir, fromExe.Root);
+            Assert.Equal(Path.Combine(dir, "script"), fromExe.Script);
+            Assert.Equal(Path.Combine(dir, "transition"), fromExe.Transition);
+            Assert.True(AviUtlDirectories.TryCreate(dir, out var fromDir));
+            Assert.Equal(dir, fromDir.Root);
+
+            Assert.False(AviUtlDirectories.TryCreate(null, out _));
+            Assert.False(AviUtlDirectories.TryCreate("", out _));
+            Assert.False(AviUtlDirectories.TryCreate(Path.Combine(dir, "missing", "aviutl.exe"), out _));
+        }
+        finally
+        {
+            Directory.Delete(dir, true);
+        }
+    }
+
+    // Search tool: the matching and replacing rules every search result of the pane shares.
+    [Fact]
+    public void SearchContext_CaseRegexGroupsAndBadPatterns()
+    {
+        Assert.False(new SearchContext("bgm", false, false).Match("BGM"));
+        Assert.True(new SearchContext("", false, false).Match(null));
+        Assert.False(new SearchContext("a", false, true).Match(""));
+
+        var regex = new SearchContext(@"(\d+)秒", true, false);
+        Assert.True(regex.Match("待つ 3秒"));
+        Assert.Equal("待つ 3s", regex.Replace("待つ 3秒", "$1s"));
+        // In plain search "$1" is copied literally.
+        Assert.Equal("$1s", new SearchContext("3秒", false, false).Replace("3秒", "$1s"));
+
+        var bad = new SearchContext("(", true, false);
+        Assert.False(bad.Match("("));
+        Assert.Equal("(", bad.Replace("(", "x"));
+    }
+
+    // Scenario editor: a file opened into the pane's lines, saved as .tsv and read back; a bad
+    // file leaves the lines and reports the row.
+    [Fact]
+    public void ScenarioEditor_OpensSavesAndReportsBadFile()
+    {
+        var dir = Directory.CreateTempSubdirectory("scenario-").FullName;
+        try
+        {
+            var csv = Path.Combine(dir, "a.csv");
+            File.WriteAllText(csv, "霊夢,こんにちは\r\nナレーション\r\n");
+            var vm = new ScenarioEditorViewModel();
+            vm.Open(csv);
+            Assert.Equal(csv, vm.FilePath);
+            Assert.Equal(["霊夢", ""], vm.Lines.Select(x => x.Character));
+
+            var tsv = Path.Combine(dir, "b.tsv");
+            vm.Save(tsv);
+            Assert.Equal(tsv, vm.FilePath);
+            Assert.Equal("霊夢\tこんにちは\r\n\tナレーション\r\n", File.ReadAllText(tsv));
+
+            var bad = Path.Combine(dir, "c.csv");
+            File.WriteAllText(bad, "a,b\r\nx,y,z\r\n");
+            vm.Open(bad);
+            Assert.Equal(tsv, vm.FilePath);
+            Assert.Equal(2, vm.Lines.Count);
+            Assert.EndsWith("(2)", vm.ErrorMessage);
+
+            vm.Open(Path.Combine(dir, "missing.csv"));
+            Assert.NotNull(vm.ErrorMessage);
+        }
+        finally
+        {
+            Directory.Delete(dir, true);
+        }
+    }
+}
