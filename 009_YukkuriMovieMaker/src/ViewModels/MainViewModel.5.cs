@@ -54,7 +54,7 @@ namespace YukkuriMovieMaker.ViewModels
 
             // Undo/redo, timeline editing, scenes and adding items reach the model through the
             // commands of CommandSettings (they carry the user's key gestures).
-            var commands = Plugin.SettingsBase<CommandSettings>.Default;
+            var commands = CommandSettings.Default;
             int Layer() => Math.Max(0, model.Timeline.LayerSelection.MinSelectedLayer);
             (CommandType, Action)[] actions =
             [
@@ -82,6 +82,48 @@ namespace YukkuriMovieMaker.ViewModels
                 if (commands.GetCommand(type) is { } command)
                     yield return new CommandBinding(command, (_, _) => action());
             }
+
+            // The export, the tool panes and the dialogs, each joined to its own command type.
+            yield return new CommandBinding(commands[CommandType.OutputExo], (_, _) => OutputExoFile());
+            yield return new CommandBinding(commands[CommandType.OpenScenarioFile], (_, _) => OpenScenarioFile());
+            yield return new CommandBinding(commands[CommandType.OpenToolWindow], (_, e) => ShowTool(e.Parameter is OpenToolWindowCommandArgs a ? a.ViewModelType.FullName : (e.Parameter as IAreaViewModel)?.Id));
+            yield return new CommandBinding(commands[CommandType.OpenCharacterEditorWindow], (_, _) => ShowTool(typeof(CharacterEditorViewModel).FullName));
+            yield return new CommandBinding(commands[CommandType.OpenScenarioWindow], (_, _) => ShowTool(typeof(ScenarioEditorViewModel).FullName));
+            yield return new CommandBinding(commands[CommandType.OpenResourceWindow], (_, _) => ShowTool(typeof(ResourceListViewModel).FullName));
+            yield return new CommandBinding(commands[CommandType.OpenTemplateEditorWindow], (_, _) => ShowTool(typeof(TemplateEditorViewModel).FullName));
+            yield return new CommandBinding(commands[CommandType.OpenSettingWindow], (_, _) => ShowTool(typeof(SettingsViewModel).FullName));
+            yield return new CommandBinding(commands[CommandType.OpenSearchWindow], (_, _) => ShowTool(typeof(SearchViewModel).FullName));
+            yield return new CommandBinding(commands[CommandType.OpenAboutWindow], (_, _) => ShowModal(new AboutViewModel()));
+            yield return new CommandBinding(commands[CommandType.OpenFeedbackWindow], (_, _) => ShowModal(new FeedbackViewModel()));
+            yield return new CommandBinding(commands[CommandType.OpenUpdaterWindow], (_, _) => ShowModal(new UpdaterViewModel()));
+        }
+
+        void ShowTool(string? id)
+        {
+            if (AnchorableAreaViewModels.FirstOrDefault(x => x.Id == id) is not { } area)
+                return;
+            area.IsVisible = true;
+            LayoutService.Show(area.Id);
+        }
+
+        /// <summary>
+        /// Shows the scenario editor pane and opens the chosen .csv/.tsv/.txt in it.
+        /// </summary>
+        void OpenScenarioFile()
+        {
+            var file = OpenFileDialogViewModel.Show("*.csv;*.tsv;*.txt|*.csv;*.tsv;*.txt");
+            var id = typeof(ScenarioEditorViewModel).FullName;
+            if (string.IsNullOrEmpty(file) || AnchorableAreaViewModels.FirstOrDefault(x => x.Id == id) is not { } area)
+                return;
+            ShowTool(id);
+            area.IsSelected = true;
+            (area.ViewModel as ScenarioEditorViewModel)?.Open(file);
+        }
+
+        void ShowModal(INotifyPropertyChanged viewModel)
+        {
+            ModalViewModel.Value = viewModel;
+            ModalViewModel.Value = null;
         }
 
         void RestoreLayout(string? layoutXml)
