@@ -42,7 +42,7 @@ namespace YukkuriMovieMaker.ViewModels
         }
 
         /// <summary>
-        /// The plainest set: the file commands of the main menu.
+        /// The plainest set: the file commands of the main menu, the preview and the export.
         /// </summary>
         IEnumerable<CommandBinding> CreateCommandBindings()
         {
@@ -51,6 +51,14 @@ namespace YukkuriMovieMaker.ViewModels
             yield return new CommandBinding(ApplicationCommands.Save, (_, _) => SaveProject(model.ProjectFilePath));
             yield return new CommandBinding(ApplicationCommands.SaveAs, (_, _) => SaveProject());
             yield return new CommandBinding(ApplicationCommands.Close, (_, _) => Close());
+            // the preview (play/pause, seek) and the video export, started by their commands
+            yield return new CommandBinding(CommandSettings.Default[CommandType.PlayPause]!, async (_, _) => await ((GetPreviewViewModelOfScene() ?? previewAreaViewModel.ViewModel as PreviewViewModel)?.TogglePlayAsync() ?? Task.CompletedTask));
+            yield return new CommandBinding(CommandSettings.Default[CommandType.Seek]!, async (_, e) =>
+            {
+                if (e.Parameter is int frame) await Seek(frame);
+                else if (e.Parameter is TimeSpan time) await Seek(model.Timeline.VideoInfo.GetFrameFrom(time));
+            });
+            yield return new CommandBinding(CommandSettings.Default[CommandType.OutputVideo]!, async (_, _) => await OutputMp4File());
         }
 
         void RestoreLayout(string? layoutXml)

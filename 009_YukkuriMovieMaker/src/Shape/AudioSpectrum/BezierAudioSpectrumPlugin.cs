@@ -3,7 +3,6 @@ using YukkuriMovieMaker.Plugin.Shape;
 
 namespace YukkuriMovieMaker.Shape.AudioSpectrum
 {
-    [PrimaryPlugin]
     class BezierAudioSpectrumPlugin : IAudioSpectrumPlugin
     {
         public string Name => Resources.Localization.Texts.BezierAudioSpectrumPluginName;

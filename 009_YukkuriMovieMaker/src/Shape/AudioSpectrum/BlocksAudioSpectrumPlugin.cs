@@ -3,7 +3,6 @@ using YukkuriMovieMaker.Plugin.Shape;
 
 namespace YukkuriMovieMaker.Shape.AudioSpectrum
 {
-    [PrimaryPlugin]
     class BlocksAudioSpectrumPlugin : IAudioSpectrumPlugin
     {
         public string Name => Resources.Localization.Texts.BlocksAudioSpectrumPluginName;
