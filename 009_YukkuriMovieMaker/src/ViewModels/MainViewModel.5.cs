@@ -59,6 +59,13 @@ namespace YukkuriMovieMaker.ViewModels
                 else if (e.Parameter is TimeSpan time) await Seek(model.Timeline.VideoInfo.GetFrameFrom(time));
             });
             yield return new CommandBinding(CommandSettings.Default[CommandType.OutputVideo]!, async (_, _) => await OutputMp4File());
+            // the current frame of the preview, to an image file or the clipboard
+            yield return new CommandBinding(CommandSettings.Default[CommandType.SaveThumbnail]!, (_, e) =>
+            {
+                if (previewAreaViewModel.ViewModel is PreviewViewModel preview && ShowSaveFileDialog(FileSettings.Default.Groups.Thumbnail, System.IO.Path.GetFileNameWithoutExtension(model.ProjectFilePath) ?? string.Empty) is { Length: > 0 } file)
+                    preview.SaveImage(file, e.Parameter is ThumbnailExtension.PngAlpha);
+            });
+            yield return new CommandBinding(CommandSettings.Default[CommandType.SaveThumbnailToClipboard]!, (_, _) => (previewAreaViewModel.ViewModel as PreviewViewModel)?.SaveImageToClipboard());
         }
 
         void RestoreLayout(string? layoutXml)
