@@ -18,8 +18,14 @@ namespace YukkuriMovieMaker.Views
                 if (DataContext is MainViewModel vm)
                     vm.ModalViewModel.Subscribe(modal =>
                     {
-                        if (modal is not null)
-                            new Window { Owner = this, Content = modal, DataContext = modal, SizeToContent = SizeToContent.WidthAndHeight, WindowStartupLocation = WindowStartupLocation.CenterOwner }.ShowDialog();
+                        if (modal is null)
+                            return;
+                        // the view of a view model by name (ViewModels.Mp4ConfigViewModel: Views.Mp4ConfigView); it closes when the view model sets DialogResult
+                        var viewType = GetType().Assembly.GetType(modal.GetType().FullName!.Replace(".ViewModels.", ".Views.").Replace("ViewModel", "View"));
+                        var window = new Window { Owner = this, Content = viewType is null ? modal : Activator.CreateInstance(viewType), DataContext = modal, SizeToContent = SizeToContent.WidthAndHeight, WindowStartupLocation = WindowStartupLocation.CenterOwner };
+                        if (modal is System.ComponentModel.INotifyPropertyChanged notifier)
+                            notifier.PropertyChanged += (_, e) => { if (e.PropertyName == "DialogResult" && window.IsVisible) window.Close(); };
+                        window.ShowDialog();
                     });
             };
         }
