@@ -28,7 +28,7 @@ namespace YukkuriMovieMaker.Controls
     }
 
     /// <summary>
-    /// Lists the loaded transition plug-ins; a choice made by the user is one edit.
+    /// Lists the loaded transition plug-ins (none and switch first); a choice made by the user is one edit.
     /// </summary>
     public class TransitionTypeComboBox : ComboBox, IPropertyEditorControl
     {
@@ -37,7 +37,7 @@ namespace YukkuriMovieMaker.Controls
 
         public TransitionTypeComboBox()
         {
-            ItemsSource = PluginLoader.TransitionPlugins.Select(x => new PluginTypeItem(x.Name, x.GetType())).ToList();
+            ItemsSource = Transition.TransitionFactory.OrderdPlugins.Select(x => new PluginTypeItem(x.Name, x.GetType())).ToList();
             DisplayMemberPath = nameof(PluginTypeItem.Name);
             SelectedValuePath = nameof(PluginTypeItem.Type);
         }
