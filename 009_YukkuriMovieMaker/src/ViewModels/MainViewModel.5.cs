@@ -42,7 +42,7 @@ namespace YukkuriMovieMaker.ViewModels
         }
 
         /// <summary>
-        /// The plainest set: the file commands of the main menu.
+        /// The plainest set: the file commands of the main menu, the preview and the export.
         /// </summary>
         IEnumerable<CommandBinding> CreateCommandBindings()
         {
@@ -96,6 +96,21 @@ namespace YukkuriMovieMaker.ViewModels
             yield return new CommandBinding(commands[CommandType.OpenAboutWindow], (_, _) => ShowModal(new AboutViewModel()));
             yield return new CommandBinding(commands[CommandType.OpenFeedbackWindow], (_, _) => ShowModal(new FeedbackViewModel()));
             yield return new CommandBinding(commands[CommandType.OpenUpdaterWindow], (_, _) => ShowModal(new UpdaterViewModel()));
+            // the preview (play/pause, seek) and the video export, started by their commands
+            yield return new CommandBinding(CommandSettings.Default[CommandType.PlayPause]!, async (_, _) => await ((GetPreviewViewModelOfScene() ?? previewAreaViewModel.ViewModel as PreviewViewModel)?.TogglePlayAsync() ?? Task.CompletedTask));
+            yield return new CommandBinding(CommandSettings.Default[CommandType.Seek]!, async (_, e) =>
+            {
+                if (e.Parameter is int frame) await Seek(frame);
+                else if (e.Parameter is TimeSpan time) await Seek(model.Timeline.VideoInfo.GetFrameFrom(time));
+            });
+            yield return new CommandBinding(CommandSettings.Default[CommandType.OutputVideo]!, async (_, _) => await OutputMp4File());
+            // the current frame of the preview, to an image file or the clipboard
+            yield return new CommandBinding(CommandSettings.Default[CommandType.SaveThumbnail]!, (_, e) =>
+            {
+                if (previewAreaViewModel.ViewModel is PreviewViewModel preview && ShowSaveFileDialog(FileSettings.Default.Groups.Thumbnail, System.IO.Path.GetFileNameWithoutExtension(model.ProjectFilePath) ?? string.Empty) is { Length: > 0 } file)
+                    preview.SaveImage(file, e.Parameter is ThumbnailExtension.PngAlpha);
+            });
+            yield return new CommandBinding(CommandSettings.Default[CommandType.SaveThumbnailToClipboard]!, (_, _) => (previewAreaViewModel.ViewModel as PreviewViewModel)?.SaveImageToClipboard());
         }
 
         void ShowTool(string? id)

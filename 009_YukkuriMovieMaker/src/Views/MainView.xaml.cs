@@ -18,8 +18,13 @@ namespace YukkuriMovieMaker.Views
                 if (DataContext is MainViewModel vm)
                     vm.ModalViewModel.Subscribe(modal =>
                     {
-                        if (modal is not null)
-                            new Window { Owner = this, Content = CreateModalView(modal), DataContext = modal, SizeToContent = SizeToContent.WidthAndHeight, WindowStartupLocation = WindowStartupLocation.CenterOwner }.ShowDialog();
+                        if (modal is null)
+                            return;
+                        // the window closes when the view model sets DialogResult
+                        var window = new Window { Owner = this, Content = CreateModalView(modal), DataContext = modal, SizeToContent = SizeToContent.WidthAndHeight, WindowStartupLocation = WindowStartupLocation.CenterOwner };
+                        if (modal is System.ComponentModel.INotifyPropertyChanged notifier)
+                            notifier.PropertyChanged += (_, e) => { if (e.PropertyName == "DialogResult" && window.IsVisible) window.Close(); };
+                        window.ShowDialog();
                     });
             };
         }
