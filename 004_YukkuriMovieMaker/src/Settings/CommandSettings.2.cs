@@ -228,7 +228,8 @@ namespace YukkuriMovieMaker.Settings
         /// </summary>
         private void CreateCommands()
         {
-            foreach (var commandType in Enum.GetValues<CommandType>())
+            // Distinct: the alias members (ItemDefault, New, Open) repeat a value.
+            foreach (var commandType in Enum.GetValues<CommandType>().Distinct())
             {
                 var command = CreateCommand(commandType);
                 UpdateText(commandType, command);

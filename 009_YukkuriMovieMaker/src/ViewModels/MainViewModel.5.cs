@@ -3,7 +3,11 @@ using System.Windows;
 using System.Windows.Input;
 using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Project;
+using YukkuriMovieMaker.Project.Items;
+using YukkuriMovieMaker.Resources.Localization;
 using YukkuriMovieMaker.Settings;
+using YukkuriMovieMaker.ViewModels.CommandParameter;
+using YukkuriMovieMaker.Views.Behaviors;
 
 namespace YukkuriMovieMaker.ViewModels
 {
@@ -42,45 +46,238 @@ namespace YukkuriMovieMaker.ViewModels
         }
 
         /// <summary>
-        /// The plainest set: the file commands of the main menu.
+        /// The commands of CommandSettings (they carry the user's key gestures) joined to the model.
+        /// The parameter takes the forms the command's CommandId declares: an Add*CommandParameter
+        /// gives frame and layer (frame -1: the current frame), an int a layer (or frame), a Point a
+        /// place on the timeline; none means the current frame and the selected layer, and items
+        /// from files ask with the open-file dialog.
         /// </summary>
         IEnumerable<CommandBinding> CreateCommandBindings()
         {
-            yield return new CommandBinding(ApplicationCommands.New, (_, _) => CreateProject());
-            yield return new CommandBinding(ApplicationCommands.Open, (_, _) => OpenProject());
-            yield return new CommandBinding(ApplicationCommands.Save, (_, _) => SaveProject(model.ProjectFilePath));
-            yield return new CommandBinding(ApplicationCommands.SaveAs, (_, _) => SaveProject());
-            yield return new CommandBinding(ApplicationCommands.Close, (_, _) => Close());
-
-            // Undo/redo, timeline editing, scenes and adding items reach the model through the
-            // commands of CommandSettings (they carry the user's key gestures).
             var commands = Plugin.SettingsBase<CommandSettings>.Default;
+            var groups = FileSettings.Default.Groups;
+            int Frame(int frame = -1) => frame < 0 ? model.Timeline.CurrentFrame : frame;
             int Layer() => Math.Max(0, model.Timeline.LayerSelection.MinSelectedLayer);
-            (CommandType, Action)[] actions =
+            int LayerOf(object? p) => p is int layer ? layer : Layer();
+            (int Frame, int Layer) At(Point p) => ((int)(p.X / YMMSettings.Default.TimelineZoom * 100), (int)(p.Y / YMMSettings.Default.LayerHeight));
+            Point Cursor() => ActiveTimelineViewModel?.TimelineCursorPosition.Value ?? default;
+            (int Frame, int Layer) Place(object? p) => p switch
+            {
+                AddItemCommandParameter x => (Frame(x.Frame), x.Layer),
+                AddFileItemCommandParameter x => (Frame(x.Frame), x.Layer),
+                AddVoiceItemCommandParameter x => (Frame(x.Frame), x.Layer),
+                AddCharacterItemCommandParameter x => (Frame(x.Frame), x.Layer),
+                AddTemplateItemCommandParameter x => (Frame(x.Frame), x.Layer),
+                Point x => At(x),
+                _ => (Frame(), Layer()),
+            };
+            void AddFromDialog(object? p, FileGroup group, Func<int, int, string, int> add)
+            {
+                var (frame, layer) = Place(p);
+                foreach (var file in ShowOpenFileDialog(group))
+                    frame += add(frame, layer, file);
+            }
+            async void AddFiles(object? p)
+            {
+                var (frame, layer) = Place(p);
+                IEnumerable<string> files = p switch
+                {
+                    AddFileItemCommandParameter x => x.Files,
+                    string x => [x],
+                    IEnumerable<string> x => x,
+                    FileItemGroup.GroupedFile x => [x.FilePath],
+                    _ => [],
+                };
+                foreach (var file in files)
+                    frame += (await model.AddItemFromFileAsync(frame, layer, file, FileType.None)).Length;
+            }
+            async void AddVoice(object? p)
+            {
+                var character = (p as AddVoiceItemCommandParameter)?.Character ?? CharacterSettings.Default.CurrentCharacter;
+                if (character is null)
+                    return;
+                var (frame, layer) = Place(p);
+                var serif = p switch { AddVoiceItemCommandParameter x => x.Serif, string x => x, _ => ActiveTimelineViewModel?.Serif.Value ?? string.Empty };
+                var decorations = (p as AddVoiceItemCommandParameter)?.Decorations ?? (p is null ? ActiveTimelineViewModel?.Decorations.Value : null) ?? [];
+                await model.AddVoiceItemAsync(frame, layer, character, serif, decorations);
+            }
+            async void AddTemplates(object? p)
+            {
+                var (frame, layer) = Place(p);
+                IEnumerable<ItemTemplate> templates = p switch
+                {
+                    AddTemplateItemCommandParameter x => [x.Template],
+                    ItemTemplate x => [x],
+                    IEnumerable<ItemTemplate> x => x,
+                    _ => [],
+                };
+                foreach (var template in templates)
+                    frame += await model.AddTemplateItemAsync(frame, layer, template);
+            }
+            // Subtitle files: the parameter names the file, or the dialog asks; the progress dialog shows while it reads.
+            void ImportSubtitle(object? p, string title, Func<string, ProgressMessage, Task<int>> import)
+            {
+                var file = p as string ?? ShowOpenFileDialog(groups.Subtitle).FirstOrDefault();
+                if (string.IsNullOrEmpty(file))
+                    return;
+                var progressViewModel = new ProgressViewModel(title, false);
+                progressViewModel.Initialize(import(file, progressViewModel.ProgressMessage));
+                ModalViewModel.Value = progressViewModel;
+                ModalViewModel.Value = null;
+            }
+            void SelectScene(int move)
+            {
+                var index = model.Scenes.Timelines.IndexOf(model.Timeline) + move;
+                if (index >= 0 && index < model.Scenes.Timelines.Count)
+                    model.SelectScene(model.Scenes.Timelines[index]);
+            }
+            Task SeekTo(object? p) => p switch
+            {
+                int frame => Seek(frame),
+                double seconds => Seek((int)(seconds * model.Timeline.VideoInfo.FPS)),
+                TimeSpan time => Seek((int)(time.TotalSeconds * model.Timeline.VideoInfo.FPS)),
+                DragBehavior.DragCommandParameter drag => Seek(At(drag.DragFrom + drag.Delta).Frame),
+                _ => Task.CompletedTask,
+            };
+
+            (CommandType, Action<object?>)[] actions =
             [
-                (CommandType.Undo, async () => await model.UndoAsync()),
-                (CommandType.Redo, async () => await model.RedoAsync()),
-                (CommandType.Cut, model.CutItems),
-                (CommandType.Copy, model.CopyItems),
-                (CommandType.Paste, async () => await model.PasteItemsAsync(model.Timeline.CurrentFrame, Layer())),
-                (CommandType.Delete, model.DeleteItems),
-                (CommandType.SelectAll, model.SelectAllItems),
-                (CommandType.Group, model.GroupItems),
-                (CommandType.Ungroup, model.UngroupItems),
-                (CommandType.Lock, model.LockItems),
-                (CommandType.Unlock, model.UnlockItems),
-                (CommandType.SplitCurrentPosition, () => model.SplitSelectedAndGroupedItems(model.Timeline.CurrentFrame)),
-                (CommandType.AlignHeadToAboveItem, model.AlignHeadToAboveItem),
-                (CommandType.AlignTailToAboveItem, model.AlignTailToAboveItem),
-                (CommandType.AddLayer, () => model.AddLayer(Layer())),
-                (CommandType.DeleteLayer, () => model.DeleteLayer(Layer())),
-                (CommandType.AddTextItem, () => model.AddTextItem(model.Timeline.CurrentFrame, Layer(), string.Empty)),
-                (CommandType.CreateNewScene, model.CreateNewScene),
+                (CommandType.CreateProject, _ => CreateProject()),
+                (CommandType.OpenProject, p => OpenProject(p switch { string file => file, string[] files => files.FirstOrDefault(), _ => null })),
+                (CommandType.CloseProject, _ => CloseProject()),
+                (CommandType.SaveProject, _ => SaveProject(model.ProjectFilePath)),
+                (CommandType.SaveProjectAs, _ => SaveProject()),
+                (CommandType.CloseWindow, _ => Close()),
+                (CommandType.OutputExo, _ => OutputExoFile()),
+                (CommandType.OutputVideo, async _ => await OutputMp4File()),
+                (CommandType.Undo, async _ => await model.UndoAsync()),
+                (CommandType.Redo, async _ => await model.RedoAsync()),
+                (CommandType.Cut, _ => model.CutItems()),
+                (CommandType.Copy, _ => model.CopyItems()),
+                (CommandType.Paste, async p => { var (frame, layer) = Place(p); await model.PasteItemsAsync(frame, layer); }),
+                (CommandType.Delete, _ => model.DeleteItems()),
+                (CommandType.Clone, _ => model.CloneItems()),
+                (CommandType.DeleteAndMoveAll, _ => model.DeleteAndMoveAll()),
+                (CommandType.DeleteAndMoveLayer, _ => model.DeleteAndMove()),
+                (CommandType.DeleteItemSpace, p => { if (p is Point point) model.DeleteItemSpace(At(point).Layer, At(point).Frame); }),
+                (CommandType.DeleteTimelineSpace, p => model.DeleteTimelineSpace(p is int frame ? frame : Frame())),
+                (CommandType.DeleteAllLayerSpaces, p => model.DeleteAllLayerSpaces(Place(p).Layer)),
+                (CommandType.DeleteAllTimelineSpaces, _ => model.DeleteAllTimelineSpaces()),
+                (CommandType.DeleteIsolatedRanges, _ => model.DeleteIsolatedRanges()),
+                (CommandType.AlignItemsLeft, _ => model.AlignItemsLeft()),
+                (CommandType.AlignItemsRight, _ => model.AlignItemsRight()),
+                (CommandType.AlignItemsCenter, _ => model.AlignItemsCenter()),
+                (CommandType.AlignItemsHorizontal, _ => model.AlignItemsHorizontal()),
+                (CommandType.AlignItemsVertical, _ => model.AlignItemsVertical()),
+                (CommandType.AlignPositionAndLengthToAboveItem, _ => model.AlignPositionAndLengthToAboveItem()),
+                (CommandType.AlignPositionAndLengthToBelowItem, _ => model.AlignPositionAndLengthToBelowItem()),
+                (CommandType.AlignHeadToAboveItem, _ => model.AlignHeadToAboveItem()),
+                (CommandType.AlignTailToAboveItem, _ => model.AlignTailToAboveItem()),
+                (CommandType.AlignHeadToBelowItem, _ => model.AlignHeadToBelowItem()),
+                (CommandType.AlignTailToBelowItem, _ => model.AlignTailToBelowItem()),
+                (CommandType.MoveSelectedItemsToLeftFrame, _ => model.MoveSelectedItemsToLeftFrame()),
+                (CommandType.MoveSelectedItemsToRightFrame, _ => model.MoveSelectedItemsToRightFrame()),
+                (CommandType.MoveSelectedItemsToUpLayer, _ => model.MoveSelectedItemsToUpLayer()),
+                (CommandType.MoveSelectedItemsToDownLayer, _ => model.MoveSelectedItemsToDownLayer()),
+                (CommandType.MoveSelectedItemsToPreviousSecond, _ => model.MoveSelectedItemsToPreviousSecond()),
+                (CommandType.MoveSelectedItemsToNextSecond, _ => model.MoveSelectedItemsToNextSecond()),
+                (CommandType.SelectAll, _ => model.SelectAllItems()),
+                (CommandType.SelectRightItems, _ => model.SelectRightItems()),
+                (CommandType.SelectLeftItems, _ => model.SelectLeftItems()),
+                (CommandType.SelectRightItemsOfSelectedItems, _ => model.SelectRightItemsOfSelectedItems()),
+                (CommandType.SelectLeftItemsOfSelectedItems, _ => model.SelectLeftItemsOfSelectedItems()),
+                (CommandType.SelectItem, p => { if (p is IItem item) model.Timeline.SelectItem(item); else if (p is IEnumerable<IItem> items) model.Timeline.SelectItems(items); }),
+                (CommandType.SelectUpItem, _ => ActiveTimelineViewModel?.SelectUpItem()),
+                (CommandType.SelectDownItem, _ => ActiveTimelineViewModel?.SelectDownItem()),
+                (CommandType.SelectLeftItem, _ => ActiveTimelineViewModel?.SelectLeftItem()),
+                (CommandType.SelectRightItem, _ => ActiveTimelineViewModel?.SelectRightItem()),
+                (CommandType.Group, _ => model.GroupItems()),
+                (CommandType.Ungroup, _ => model.UngroupItems()),
+                (CommandType.Lock, _ => model.LockItems()),
+                (CommandType.Unlock, _ => model.UnlockItems()),
+                (CommandType.EnableWaveform, _ => model.EnableItemsWaveforms()),
+                (CommandType.DisableWaveform, _ => model.DisableItemsWaveform()),
+                (CommandType.EnableClipping, _ => model.EnableItemsClipping()),
+                (CommandType.DisableClipping, _ => model.DisableItemsClipping()),
+                (CommandType.EnableVisibility, _ => model.EnableItemsVisibility()),
+                (CommandType.DisableVisibility, _ => model.DisableItemsVisibility()),
+                (CommandType.SplitCurrentPosition, _ => model.SplitSelectedAndGroupedItems(Frame())),
+                (CommandType.SplitCursorPosition, p => model.SplitSelectedAndGroupedItems(Place(p).Frame)),
+                (CommandType.SplitCursorPositionItems, p => model.SplitPositionItems(Place(p).Frame)),
+                (CommandType.SplitCurrentPositionItems, _ => model.SplitCurrentPositionItems()),
+                (CommandType.CopyCurrentPositionItems, _ => model.CopyCurrentPositionItems()),
+                (CommandType.CutCurrentPositionItems, _ => model.CutCurrentPositionItems()),
+                (CommandType.DeleteCurrentPositionItems, _ => model.DeleteCurrentPositionItems()),
+                (CommandType.SelectCurrentPositionItems, _ => model.SelectCurrentPositionItems()),
+                (CommandType.SetToDefaultItem, _ => model.SetToDefault()),
+                (CommandType.SetToCharacterVoice, _ => model.SetToDefaultForVoiceParameter()),
+                (CommandType.SetToCharacterJimaku, _ => model.SetToDefaultForJimakuParameter()),
+                (CommandType.SetToCharacterFace, _ => model.SetToDefaultForFaceParameter()),
+                (CommandType.AddKeyFrame, p => model.AddKeyFrame(Place(p).Frame)),
+                (CommandType.RemoveKeyFrame, p => model.RemoveKeyFrame(Place(p).Frame)),
+                (CommandType.AddKeyFrameAtCurrentFrame, _ => model.AddKeyFrame(Frame())),
+                (CommandType.RemoveKeyFrameAtCurrentFrame, _ => model.RemoveKeyFrame(Frame())),
+                (CommandType.AddKeyFrameAtCursorPosition, _ => model.AddKeyFrame(At(Cursor()).Frame)),
+                (CommandType.RemoveKeyFrameAtCursorPosition, _ => model.RemoveKeyFrame(At(Cursor()).Frame)),
+                (CommandType.DistributeKeyFramesEvenly, _ => model.DistributeKeyFramesEvenly()),
+                (CommandType.SplitAtKeyFrame, p => model.SplitAtKeyFrame(Place(p).Frame)),
+                (CommandType.SplitAtAllKeyFrames, _ => model.SplitAtAllKeyFrames()),
+                (CommandType.AddSymmetricKeyFrames, p => { if (p is Point point) model.AddSymmetricKeyFrame(At(point).Layer, At(point).Frame); else model.AddSymmetricKeyFrames(); }),
+                (CommandType.RemoveAllKeyFrames, _ => model.RemoveAllKeyFrames()),
+                (CommandType.CutLayer, p => model.CutLayer(LayerOf(p))),
+                (CommandType.CopyLayer, p => model.CopyLayer(LayerOf(p))),
+                (CommandType.PasteLayer, async p => await model.PasteLayerAsync(LayerOf(p))),
+                (CommandType.SelectLayerItems, p => model.SelectLayerItems(LayerOf(p))),
+                (CommandType.AddLayer, p => model.AddLayer(LayerOf(p))),
+                (CommandType.DeleteLayer, p => model.DeleteLayer(LayerOf(p))),
+                (CommandType.MoveUpLayer, _ => model.MoveLayer(-1)),
+                (CommandType.MoveDownLayer, _ => model.MoveLayer(1)),
+                (CommandType.ToggleLayerVisibility, p => model.ToggleLayerVisibility(LayerOf(p))),
+                (CommandType.DisableOtherLayers, p => model.DisableOtherLayers(LayerOf(p))),
+                (CommandType.EnableAllLayers, _ => model.EnableAllLayers()),
+                (CommandType.CreateNewCharacter, _ => MainModel.CreateCharacter()),
+                (CommandType.CloneCurrentCharacter, _ => MainModel.CloneCharacter()),
+                (CommandType.DeleteCharacter, _ => MainModel.DeleteCharacter()),
+                (CommandType.LoadCharacterFromProject, _ => { foreach (var file in ShowOpenFileDialog(groups.Project)) model.LoadCharacterFrom(file); }),
+                (CommandType.AddFileItem, AddFiles),
+                (CommandType.AddVoiceItem, AddVoice),
+                (CommandType.AddTextItem, p => model.AddTextItem(Place(p).Frame, Place(p).Layer, string.Empty)),
+                (CommandType.AddVideoItem, p => AddFromDialog(p, groups.VideoItem, model.AddVideoItem)),
+                (CommandType.AddAudioItem, p => AddFromDialog(p, groups.AudioItem, model.AddAudioItem)),
+                (CommandType.AddImageItem, p => AddFromDialog(p, groups.ImageItem, model.AddImageItem)),
+                (CommandType.AddShapeItem, p => model.AddShapeItem(Place(p).Frame, Place(p).Layer)),
+                (CommandType.AddEffectItem, p => model.AddEffectItem(Place(p).Frame, Place(p).Layer)),
+                (CommandType.AddTransitionItem, p => model.AddTransitionItem(Place(p).Frame, Place(p).Layer)),
+                (CommandType.AddFrameBufferItem, p => model.AddFrameBufferItem(Place(p).Frame, Place(p).Layer)),
+                (CommandType.AddGroupItem, p => model.AddGroupItem(Place(p).Frame, Place(p).Layer)),
+                (CommandType.AddSceneItem, p => model.AddSceneItem(Place(p).Frame, Place(p).Layer)),
+                (CommandType.AddTachieItem, p => model.AddTachieItem(Place(p).Frame, Place(p).Layer, p is AddCharacterItemCommandParameter x ? x.Character : CharacterSettings.Default.CurrentCharacter)),
+                (CommandType.AddFaceItem, p => model.AddFaceItem(Place(p).Frame, Place(p).Layer, p is AddCharacterItemCommandParameter x ? x.Character : CharacterSettings.Default.CurrentCharacter)),
+                (CommandType.AddTemplateItem, AddTemplates),
+                (CommandType.SeparateVoiceTextToTextItem, _ => model.SeparateSelectedVoiceTextToTextItem()),
+                (CommandType.CreateFaceItemFromVoiceItem, _ => model.CreateFaceItemFromSelectedVoiceItem()),
+                (CommandType.ImportSubtitleFile, p => ImportSubtitle(p, Texts.CommandTypeImportSubtitleFileAsTextItemName, model.AddTextItemsFromSubtitleFileAsync)),
+                (CommandType.ImportSubtitleFileAsVoiceItem, p => ImportSubtitle(p, Texts.CommandTypeImportSubtitleFileAsVoiceItemName, model.AddVoiceItemsFromSubtitleFileAsync)),
+                (CommandType.CreateNewScene, _ => model.CreateNewScene()),
+                (CommandType.DeleteScene, p => DeleteSceneAsync(p is Guid id ? id : model.Timeline.ID)),
+                (CommandType.SelectNextScene, _ => SelectScene(1)),
+                (CommandType.SelectPreviousScene, _ => SelectScene(-1)),
+                (CommandType.Seek, async p => await SeekTo(p)),
+                (CommandType.SeekWithoutSnap, async p => await SeekTo(p)),
+                (CommandType.MoveTimelineCursor, async p => await SeekTo(p)),
+                (CommandType.SeekToNextFrame, async _ => await Seek(Frame() + 1)),
+                (CommandType.SeekToPreviousFrame, async _ => await Seek(Math.Max(0, Frame() - 1))),
+                (CommandType.SeekToStart, async _ => await Seek(0)),
+                (CommandType.SeekToEnd, async _ => await Seek(model.Timeline.Length)),
+                (CommandType.SeekToNextSecond, async _ => await Seek(Frame() + model.Timeline.VideoInfo.FPS)),
+                (CommandType.SeekToPreviousSecond, async _ => await Seek(Math.Max(0, Frame() - model.Timeline.VideoInfo.FPS))),
+                (CommandType.ScrollToItem, p => { if ((p as IItem ?? (p as IEnumerable<IItem>)?.FirstOrDefault()) is { } item) ActiveTimelineViewModel?.ScrollToItem(item); }),
+                (CommandType.ScrollToFrame, p => ActiveTimelineViewModel?.ScrollFrame(p is TimeSpan time ? (int)(time.TotalSeconds * model.Timeline.VideoInfo.FPS) : p as int? ?? Frame())),
             ];
             foreach (var (type, action) in actions)
             {
                 if (commands.GetCommand(type) is { } command)
-                    yield return new CommandBinding(command, (_, _) => action());
+                    yield return new CommandBinding(command, (_, e) => action(e.Parameter));
             }
         }
 
