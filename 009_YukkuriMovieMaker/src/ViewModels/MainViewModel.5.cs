@@ -279,6 +279,24 @@ namespace YukkuriMovieMaker.ViewModels
                 if (commands.GetCommand(type) is { } command)
                     yield return new CommandBinding(command, (_, e) => action(e.Parameter));
             }
+
+            // The current character steps as in the scenario rows; characters and item templates
+            // with a key of their own select the character or add the template (these are why the
+            // bindings are rebuilt when their gestures change).
+            var characters = CharacterSettings.Default;
+            yield return CommandRegistry.CreateBinding(Commands.ChangeCharacter, () => characters.CurrentCharacter = characters.GetNextCharacterLoop(characters.CurrentCharacter), () => characters.Characters.Count > 0);
+            yield return CommandRegistry.CreateBinding(Commands.ChangeNextCharacter, () => characters.CurrentCharacter = characters.GetNextCharacter(characters.CurrentCharacter), () => characters.Characters.Count > 0);
+            yield return CommandRegistry.CreateBinding(Commands.ChangePreviousCharacter, () => characters.CurrentCharacter = characters.GetPrevCharacter(characters.CurrentCharacter), () => characters.Characters.Count > 0);
+            foreach (var character in characters.Characters.Where(x => x.KeyGesture.Key != Key.None))
+            {
+                var command = new RoutedUICommand(character.Name, character.Name, typeof(MainViewModel), [character.KeyGesture]);
+                yield return new CommandBinding(command, (_, _) => characters.CurrentCharacter = character);
+            }
+            foreach (var template in ItemSettings.Default.Templates.Where(x => x.KeyGesture.Key != Key.None))
+            {
+                var command = new RoutedUICommand(template.Name, template.Name, typeof(MainViewModel), [template.KeyGesture]);
+                yield return new CommandBinding(command, async (_, _) => await model.AddTemplateItemAsync(Frame(), Layer(), template));
+            }
         }
 
         void RestoreLayout(string? layoutXml)

@@ -31,6 +31,8 @@ namespace YukkuriMovieMaker.Views
             // The dock manager is handed over before the saved layout is restored into it.
             vm.LayoutService.Manager = docker;
             CommandBindings.AddRange(vm.CommandBindings);
+            // MainViewModel rebuilds its bindings when character or template keys change.
+            vm.CommandBindings.CollectionChanged += (_, _) => { CommandBindings.Clear(); CommandBindings.AddRange(vm.CommandBindings); };
 
             vm.RestoreLayoutCommand.Execute(null);
         }
