@@ -131,6 +131,7 @@ namespace YukkuriMovieMaker.ViewModels
                 if (index >= 0 && index < model.Scenes.Timelines.Count)
                     model.SelectScene(model.Scenes.Timelines[index]);
             }
+            PreviewViewModel? Preview() => GetPreviewViewModelOfScene() ?? previewAreaViewModel.ViewModel as PreviewViewModel;
             Task SeekTo(object? p) => p switch
             {
                 int frame => Seek(frame),
@@ -271,6 +272,12 @@ namespace YukkuriMovieMaker.ViewModels
                 (CommandType.SeekToEnd, async _ => await Seek(model.Timeline.Length)),
                 (CommandType.SeekToNextSecond, async _ => await Seek(Frame() + model.Timeline.VideoInfo.FPS)),
                 (CommandType.SeekToPreviousSecond, async _ => await Seek(Math.Max(0, Frame() - model.Timeline.VideoInfo.FPS))),
+                (CommandType.PlayPause, async _ => { if (Preview() is { } preview) await preview.TogglePlayAsync(); }),
+                (CommandType.Stop, async _ => { if (Preview() is { } preview) await preview.StopAsync(); }),
+                (CommandType.SaveThumbnailToClipboard, _ => Preview()?.SaveImageToClipboard()),
+                (CommandType.MoveToHigherLayer, _ => ActiveTimelineViewModel?.ScrollToHigherLayer()),
+                (CommandType.MoveToLowerLayer, _ => ActiveTimelineViewModel?.ScrollToLowerLayer()),
+                (CommandType.OpenToolWindow, p => { if (p is OpenToolWindowCommandArgs args) args.ViewModel = GetAreaViewModel(args.ViewModelType)?.ViewModel; }),
                 (CommandType.ScrollToItem, p => { if ((p as IItem ?? (p as IEnumerable<IItem>)?.FirstOrDefault()) is { } item) ActiveTimelineViewModel?.ScrollToItem(item); }),
                 (CommandType.ScrollToFrame, p => ActiveTimelineViewModel?.ScrollFrame(p is TimeSpan time ? (int)(time.TotalSeconds * model.Timeline.VideoInfo.FPS) : p as int? ?? Frame())),
             ];
