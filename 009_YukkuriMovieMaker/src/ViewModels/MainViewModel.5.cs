@@ -131,6 +131,8 @@ namespace YukkuriMovieMaker.ViewModels
                 if (index >= 0 && index < model.Scenes.Timelines.Count)
                     model.SelectScene(model.Scenes.Timelines[index]);
             }
+            // The gap to close: at a point, or just before the item that follows it.
+            (int Frame, int Layer)? SpaceOf(object? p) => p switch { Point x => At(x), IItem x => (x.Frame - 1, x.Layer), _ => null };
             PreviewViewModel? Preview() => GetPreviewViewModelOfScene() ?? previewAreaViewModel.ViewModel as PreviewViewModel;
             Task SeekTo(object? p) => p switch
             {
@@ -160,7 +162,7 @@ namespace YukkuriMovieMaker.ViewModels
                 (CommandType.Clone, _ => model.CloneItems()),
                 (CommandType.DeleteAndMoveAll, _ => model.DeleteAndMoveAll()),
                 (CommandType.DeleteAndMoveLayer, _ => model.DeleteAndMove()),
-                (CommandType.DeleteItemSpace, p => { if (p is Point point) model.DeleteItemSpace(At(point).Layer, At(point).Frame); }),
+                (CommandType.DeleteItemSpace, p => { if (SpaceOf(p) is { } x) model.DeleteItemSpace(x.Layer, x.Frame); }),
                 (CommandType.DeleteTimelineSpace, p => model.DeleteTimelineSpace(p is int frame ? frame : Frame())),
                 (CommandType.DeleteAllLayerSpaces, p => model.DeleteAllLayerSpaces(Place(p).Layer)),
                 (CommandType.DeleteAllTimelineSpaces, _ => model.DeleteAllTimelineSpaces()),
@@ -281,10 +283,70 @@ namespace YukkuriMovieMaker.ViewModels
                 (CommandType.ScrollToItem, p => { if ((p as IItem ?? (p as IEnumerable<IItem>)?.FirstOrDefault()) is { } item) ActiveTimelineViewModel?.ScrollToItem(item); }),
                 (CommandType.ScrollToFrame, p => ActiveTimelineViewModel?.ScrollFrame(p is TimeSpan time ? (int)(time.TotalSeconds * model.Timeline.VideoInfo.FPS) : p as int? ?? Frame())),
             ];
+            // The model's own checks decide whether a command can run (several methods throw otherwise).
+            var can = new Dictionary<CommandType, Func<object?, bool>>
+            {
+                [CommandType.Undo] = _ => model.CanUndo,
+                [CommandType.Redo] = _ => model.CanRedo,
+                [CommandType.Cut] = _ => model.CanEditSelectedAndGroupedItems,
+                [CommandType.Copy] = _ => model.CanEditSelectedAndGroupedItems,
+                [CommandType.Delete] = _ => model.CanEditSelectedAndGroupedItems,
+                [CommandType.Clone] = _ => model.CanEditSelectedAndGroupedItems,
+                [CommandType.DeleteItemSpace] = p => SpaceOf(p) is { } x && model.CanDeleteItemSpace(x.Layer, x.Frame),
+                [CommandType.DeleteTimelineSpace] = p => model.CanDeleteTimelineSpace(p is int frame ? frame : Frame()),
+                [CommandType.DeleteAllLayerSpaces] = p => model.CanDeleteAllLayerSpaces(Place(p).Layer),
+                [CommandType.DeleteAllTimelineSpaces] = _ => model.CanDeleteAllTimelineSpaces(),
+                [CommandType.DeleteIsolatedRanges] = _ => model.CanDeleteIsolatedRanges(),
+                [CommandType.AlignPositionAndLengthToAboveItem] = _ => model.CanAlignPositionAndLengthToAboveItem(),
+                [CommandType.AlignPositionAndLengthToBelowItem] = _ => model.CanAlignPositionAndLengthToBelowItem(),
+                [CommandType.AlignHeadToAboveItem] = _ => model.CanAlignHeadToAboveItem(),
+                [CommandType.AlignTailToAboveItem] = _ => model.CanAlignTailToAboveItem(),
+                [CommandType.AlignHeadToBelowItem] = _ => model.CanAlignHeadToBelowItem(),
+                [CommandType.AlignTailToBelowItem] = _ => model.CanAlignTailToBelowItem(),
+                [CommandType.MoveSelectedItemsToLeftFrame] = _ => model.CanMoveSelectedItemsToLeftFrame(),
+                [CommandType.MoveSelectedItemsToRightFrame] = _ => model.CanMoveSelectedItemsToRightFrame(),
+                [CommandType.MoveSelectedItemsToUpLayer] = _ => model.CanMoveSelectedItemsToUpLayer(),
+                [CommandType.MoveSelectedItemsToDownLayer] = _ => model.CanMoveSelectedItemsToDownLayer(),
+                [CommandType.MoveSelectedItemsToPreviousSecond] = _ => model.CanMoveSelectedItemsToPreviousSecond(),
+                [CommandType.MoveSelectedItemsToNextSecond] = _ => model.CanMoveSelectedItemsToNextSecond(),
+                [CommandType.SelectAll] = _ => model.CanSelectAllItems,
+                [CommandType.Group] = _ => model.CanGroupItems,
+                [CommandType.Ungroup] = _ => model.CanUngroupItems,
+                [CommandType.Lock] = _ => model.CanLockItems,
+                [CommandType.Unlock] = _ => model.CanUnlockItems,
+                [CommandType.EnableWaveform] = _ => model.CanEnableItemsWaveform,
+                [CommandType.DisableWaveform] = _ => model.CanDisableItemsWaveform,
+                [CommandType.EnableClipping] = _ => model.CanEnableItemsClipping,
+                [CommandType.DisableClipping] = _ => model.CanDisableItemsClipping,
+                [CommandType.EnableVisibility] = _ => model.CanEnableItemsVisibility(),
+                [CommandType.DisableVisibility] = _ => model.CanDisableItemsVisibility(),
+                [CommandType.SplitCurrentPosition] = _ => model.CanSplitSelectedAndGroupedItems(Frame()),
+                [CommandType.SplitCursorPosition] = p => model.CanSplitSelectedAndGroupedItems(Place(p).Frame),
+                [CommandType.SplitCursorPositionItems] = p => model.CanSplitPositionItems(Place(p).Frame),
+                [CommandType.SplitCurrentPositionItems] = _ => model.CanSplitCurrentPositionItems(),
+                [CommandType.CopyCurrentPositionItems] = _ => model.HasCurrentPositionItems(),
+                [CommandType.CutCurrentPositionItems] = _ => model.HasCurrentPositionItems(),
+                [CommandType.DeleteCurrentPositionItems] = _ => model.HasCurrentPositionItems(),
+                [CommandType.SelectCurrentPositionItems] = _ => model.HasCurrentPositionItems(),
+                [CommandType.SetToDefaultItem] = _ => model.CanSetToDefault,
+                [CommandType.AddKeyFrame] = p => model.CanAddKeyFrame(Place(p).Frame),
+                [CommandType.RemoveKeyFrame] = p => model.CanRemoveKeyFrame(Place(p).Frame),
+                [CommandType.AddKeyFrameAtCurrentFrame] = _ => model.CanAddKeyFrame(Frame()),
+                [CommandType.RemoveKeyFrameAtCurrentFrame] = _ => model.CanRemoveKeyFrame(Frame()),
+                [CommandType.AddKeyFrameAtCursorPosition] = _ => model.CanAddKeyFrame(At(Cursor()).Frame),
+                [CommandType.RemoveKeyFrameAtCursorPosition] = _ => model.CanRemoveKeyFrame(At(Cursor()).Frame),
+                [CommandType.DistributeKeyFramesEvenly] = _ => model.CanDistributeKeyFramesEvenly(),
+                [CommandType.SplitAtKeyFrame] = _ => model.CanSplitAtKeyFrame(),
+                [CommandType.SplitAtAllKeyFrames] = _ => model.CanSplitAtAllKeyFrames(),
+                [CommandType.AddSymmetricKeyFrames] = p => p is Point point ? model.CanAddSymmetricKeyFrame(At(point).Layer, At(point).Frame) : model.CanAddSymmetricKeyFrames(),
+                [CommandType.RemoveAllKeyFrames] = _ => model.CanRemoveAllKeyFrames(),
+                [CommandType.SeparateVoiceTextToTextItem] = _ => model.CanSeparateSelectedVoiceTextToTextItem,
+                [CommandType.CreateFaceItemFromVoiceItem] = _ => model.CanCreateFaceItemFromSelectedVoiceItem,
+            };
             foreach (var (type, action) in actions)
             {
                 if (commands.GetCommand(type) is { } command)
-                    yield return new CommandBinding(command, (_, e) => action(e.Parameter));
+                    yield return new CommandBinding(command, (_, e) => action(e.Parameter), (_, e) => e.CanExecute = !can.TryGetValue(type, out var check) || check(e.Parameter));
             }
 
             // The current character steps as in the scenario rows; characters and item templates
