@@ -39,6 +39,15 @@ namespace YukkuriMovieMaker.Views
             return viewType is not null && typeof(FrameworkElement).IsAssignableFrom(viewType) ? Activator.CreateInstance(viewType)! : modal;
         }
 
+        /// <summary>
+        /// A backup chosen from the restore menu opens in place of the current project.
+        /// </summary>
+        private void RestoreBackup_Click(object sender, RoutedEventArgs e)
+        {
+            if (e.OriginalSource is MenuItem { DataContext: string backup } && DataContext is MainViewModel vm)
+                vm.OpenBackupProject(vm.ProjectFilePath.Value, backup);
+        }
+
         private void docker_Loaded(object sender, RoutedEventArgs e)
         {
             // DataContext must already be a MainViewModel, or this cast throws.
