@@ -608,8 +608,11 @@ public enum CommandType
     ResetUIScale,
     [Display(AutoGenerateField = false)]
     ItemDefault = SetToDefaultItem,
+    /// <summary>
+    /// The character editor's buttons: a new character, and characters loaded from a project.
+    /// </summary>
     [Display(AutoGenerateField = false)]
-    New = CreateProject,
+    New = CreateNewCharacter,
     [Display(AutoGenerateField = false)]
-    Open = OpenProject,
+    Open = LoadCharacterFromProject,
 }
