@@ -131,6 +131,22 @@ namespace YukkuriMovieMaker.ViewModels
                 if (index >= 0 && index < model.Scenes.Timelines.Count)
                     model.SelectScene(model.Scenes.Timelines[index]);
             }
+            void MoveScene(int move)
+            {
+                var index = model.Scenes.Timelines.IndexOf(model.Timeline);
+                if (index >= 0 && index + move >= 0 && index + move < model.Scenes.Timelines.Count)
+                {
+                    model.Scenes.Timelines = model.Scenes.Timelines.RemoveAt(index).Insert(index + move, model.Timeline);
+                    model.UndoRedoManager.Record();
+                }
+            }
+            // The text dialog (it closes only through its OK button, with a non-empty text).
+            string Ask(string text)
+            {
+                var input = new InputTextViewModel(text, false);
+                ShowModal(input);
+                return input.Text;
+            }
             // The gap to close: at a point, or just before the item that follows it.
             (int Frame, int Layer)? SpaceOf(object? p) => p switch { Point x => At(x), IItem x => (x.Frame - 1, x.Layer), _ => null };
             PreviewViewModel? Preview() => GetPreviewViewModelOfScene() ?? previewAreaViewModel.ViewModel as PreviewViewModel;
@@ -151,6 +167,7 @@ namespace YukkuriMovieMaker.ViewModels
                 (CommandType.SaveProject, _ => SaveProject(model.ProjectFilePath)),
                 (CommandType.SaveProjectAs, _ => SaveProject()),
                 (CommandType.CloseWindow, _ => Close()),
+                (CommandType.Exit, _ => Close()),
                 (CommandType.OutputExo, _ => OutputExoFile()),
                 (CommandType.OutputVideo, async _ => await OutputMp4File()),
                 (CommandType.Undo, async _ => await model.UndoAsync()),
@@ -204,6 +221,12 @@ namespace YukkuriMovieMaker.ViewModels
                 (CommandType.DisableClipping, _ => model.DisableItemsClipping()),
                 (CommandType.EnableVisibility, _ => model.EnableItemsVisibility()),
                 (CommandType.DisableVisibility, _ => model.DisableItemsVisibility()),
+                (CommandType.ToggleGroup, _ => { if (model.CanGroupItems) model.GroupItems(); else model.UngroupItems(); }),
+                (CommandType.ToggleLock, _ => { if (model.CanLockItems) model.LockItems(); else model.UnlockItems(); }),
+                (CommandType.ToggleWaveform, _ => { if (model.CanEnableItemsWaveform) model.EnableItemsWaveforms(); else model.DisableItemsWaveform(); }),
+                (CommandType.ToggleClipping, _ => { if (model.CanEnableItemsClipping) model.EnableItemsClipping(); else model.DisableItemsClipping(); }),
+                (CommandType.ToggleVisibility, _ => { if (model.CanEnableItemsVisibility()) model.EnableItemsVisibility(); else model.DisableItemsVisibility(); }),
+                (CommandType.ChangeItemLength, _ => { if (int.TryParse(Ask((model.Timeline.SelectedItem?.Length ?? 0).ToString()), out var length)) model.ArrangeSelectedAndGroupedItemsLength(length); }),
                 (CommandType.SplitCurrentPosition, _ => model.SplitSelectedAndGroupedItems(Frame())),
                 (CommandType.SplitCursorPosition, p => model.SplitSelectedAndGroupedItems(Place(p).Frame)),
                 (CommandType.SplitCursorPositionItems, p => model.SplitPositionItems(Place(p).Frame)),
@@ -265,6 +288,9 @@ namespace YukkuriMovieMaker.ViewModels
                 (CommandType.DeleteScene, p => DeleteSceneAsync(p is Guid id ? id : model.Timeline.ID)),
                 (CommandType.SelectNextScene, _ => SelectScene(1)),
                 (CommandType.SelectPreviousScene, _ => SelectScene(-1)),
+                (CommandType.MoveSceneLeft, _ => MoveScene(-1)),
+                (CommandType.MoveSceneRight, _ => MoveScene(1)),
+                (CommandType.RenameScene, p => { if (model.Scenes.Timelines.FirstOrDefault(x => x.ID == (p as Guid? ?? model.Timeline.ID)) is { } timeline) { timeline.Name = Ask(timeline.Name); model.UndoRedoManager.Record(); } }),
                 (CommandType.Seek, async p => await SeekTo(p)),
                 (CommandType.SeekWithoutSnap, async p => await SeekTo(p)),
                 (CommandType.MoveTimelineCursor, async p => await SeekTo(p)),
@@ -281,6 +307,19 @@ namespace YukkuriMovieMaker.ViewModels
                 (CommandType.MoveToLowerLayer, _ => ActiveTimelineViewModel?.ScrollToLowerLayer()),
                 (CommandType.OpenToolWindow, p => { if (p is OpenToolWindowCommandArgs args) args.ViewModel = GetAreaViewModel(args.ViewModelType)?.ViewModel; else if (p is IAreaViewModel area) ShowTool(area.Id); }),
                 (CommandType.ScrollToItem, p => { if ((p as IItem ?? (p as IEnumerable<IItem>)?.FirstOrDefault()) is { } item) ActiveTimelineViewModel?.ScrollToItem(item); }),
+                (CommandType.ResetLayout, _ => RestoreLayout(Views.Dock.DefaultLayout.Create())),
+                (CommandType.ReloadPlayer, async _ => { await StopPreviewPlayerThreadAsync(); await RestartPreviewPlayerThreadAsync(); }),
+                (CommandType.OpenUri, p => { if (((p as Uri)?.AbsoluteUri ?? p as string) is { } uri) MainModel.OpenURi(uri); }),
+                (CommandType.OpenApplicationDirectory, _ => MainModel.OpenURi(AppDirectories.AppDirectory)),
+                (CommandType.OpenUserDirectory, _ => MainModel.OpenURi(AppDirectories.UserDirectory)),
+                (CommandType.OpenPluginDirectory, _ => MainModel.OpenURi(AppDirectories.PluginDirectory)),
+                (CommandType.OpenTemporaryDirectory, _ => MainModel.OpenURi(AppDirectories.TemporaryDirectory)),
+                (CommandType.ExportLogFile, _ => { if (ShowSaveFileDialog(groups.None, Texts.DefaultLogFileName, $"{Texts.LogFile}|*.log") is { Length: > 0 } file) Log.Default.Export(file); }),
+                (CommandType.RemoveRecentFile, p => { if (p is FileItemGroup.GroupedFile x) x.Group.RemoveRecentFile(x.Group.RecentFiles.FirstOrDefault(r => r.Path == x.FilePath)); }),
+                (CommandType.RemoveRecentProject, p => groups.Project.RemoveRecentFile(p as RecentFile)),
+                (CommandType.EnableVerticalLine, _ => { model.Timeline.VerticalLine.IsEnabled = true; model.UndoRedoManager.Record(); }),
+                (CommandType.DisableVerticalLine, _ => { model.Timeline.VerticalLine.IsEnabled = false; model.UndoRedoManager.Record(); }),
+                (CommandType.ToggleVerticalLine, _ => { model.Timeline.VerticalLine.IsEnabled = !model.Timeline.VerticalLine.IsEnabled; model.UndoRedoManager.Record(); }),
                 (CommandType.ScrollToFrame, p => ActiveTimelineViewModel?.ScrollFrame(p is TimeSpan time ? (int)(time.TotalSeconds * model.Timeline.VideoInfo.FPS) : p as int? ?? Frame())),
             ];
             // The model's own checks decide whether a command can run (several methods throw otherwise).
@@ -320,6 +359,14 @@ namespace YukkuriMovieMaker.ViewModels
                 [CommandType.DisableClipping] = _ => model.CanDisableItemsClipping,
                 [CommandType.EnableVisibility] = _ => model.CanEnableItemsVisibility(),
                 [CommandType.DisableVisibility] = _ => model.CanDisableItemsVisibility(),
+                [CommandType.ToggleGroup] = _ => model.CanGroupItems || model.CanUngroupItems,
+                [CommandType.ToggleLock] = _ => model.CanLockItems || model.CanUnlockItems,
+                [CommandType.ToggleWaveform] = _ => model.CanEnableItemsWaveform || model.CanDisableItemsWaveform,
+                [CommandType.ToggleClipping] = _ => model.CanEnableItemsClipping || model.CanDisableItemsClipping,
+                [CommandType.ToggleVisibility] = _ => model.CanEnableItemsVisibility() || model.CanDisableItemsVisibility(),
+                [CommandType.ChangeItemLength] = _ => model.CanEditSelectedAndGroupedItems,
+                [CommandType.MoveSceneLeft] = _ => model.Scenes.Timelines.IndexOf(model.Timeline) > 0,
+                [CommandType.MoveSceneRight] = _ => model.Scenes.Timelines.IndexOf(model.Timeline) is var i && i >= 0 && i < model.Scenes.Timelines.Count - 1,
                 [CommandType.SplitCurrentPosition] = _ => model.CanSplitSelectedAndGroupedItems(Frame()),
                 [CommandType.SplitCursorPosition] = p => model.CanSplitSelectedAndGroupedItems(Place(p).Frame),
                 [CommandType.SplitCursorPositionItems] = p => model.CanSplitPositionItems(Place(p).Frame),
