@@ -90,6 +90,32 @@ namespace Windows.Win32.System.Com
         void GetCurFile(out PWSTR ppszFileName);
     }
 
+    public enum STGC { STGC_DEFAULT = 0, STGC_OVERWRITE = 1, STGC_ONLYIFCURRENT = 2, STGC_DANGEROUSLYCOMMITMERELYTODISKCACHE = 4, STGC_CONSOLIDATE = 8 }
+    public enum LOCKTYPE { LOCK_WRITE = 1, LOCK_EXCLUSIVE = 2, LOCK_ONLYONCE = 4 }
+
+    [ComImport, Guid("0C733A30-2A1C-11CE-ADE5-00AA0044773D"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
+    public unsafe interface ISequentialStream
+    {
+        [PreserveSig] HRESULT Read(void* pv, uint cb, uint* pcbRead);
+        [PreserveSig] HRESULT Write(void* pv, uint cb, uint* pcbWritten);
+    }
+
+    [ComImport, Guid("0000000C-0000-0000-C000-000000000046"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
+    public unsafe interface IStream : ISequentialStream
+    {
+        [PreserveSig] new HRESULT Read(void* pv, uint cb, uint* pcbRead);
+        [PreserveSig] new HRESULT Write(void* pv, uint cb, uint* pcbWritten);
+        void Seek(long dlibMove, global::System.IO.SeekOrigin dwOrigin, ulong* plibNewPosition);
+        void SetSize(ulong libNewSize);
+        void CopyTo(IStream pstm, ulong cb, ulong* pcbRead, ulong* pcbWritten);
+        void Commit(STGC grfCommitFlags);
+        void Revert();
+        void LockRegion(ulong libOffset, ulong cb, LOCKTYPE dwLockType);
+        void UnlockRegion(ulong libOffset, ulong cb, uint dwLockType);
+        void Stat(STATSTG* pstatstg, STATFLAG grfStatFlag);
+        void Clone(out IStream ppstm);
+    }
+
     internal static class Com
     {
         public static PlatformNotSupportedException NotSupported() => new("COM is available on Windows only.");

@@ -70,6 +70,12 @@ namespace Windows.Win32
 
         [DllImport("OLE32.dll", ExactSpelling = true)]
         public static extern void CoTaskMemFree(void* pv);
+
+        /// <summary>The registry key of the SAPI voice tokens (sapi.h SPCAT_VOICES).</summary>
+        public const string SPCAT_VOICES = "HKEY_LOCAL_MACHINE\\SOFTWARE\\Microsoft\\Speech\\Voices";
+
+        /// <summary>The stream format that a WAVEFORMATEX describes (sapi.h SPDFID_WaveFormatEx).</summary>
+        public static readonly Guid SPDFID_WaveFormatEx = new(0xC31ADBAE, 0x527F, 0x4FF5, 0xA2, 0x30, 0xF6, 0x2B, 0xB6, 0x1F, 0xF7, 0x0C);
     }
 }
 

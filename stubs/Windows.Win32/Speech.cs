@@ -1,6 +1,6 @@
 // Stand-in for the output of the CsWin32 generator: the SAPI declarations of Windows.Win32.Media.Speech
-// and Windows.Win32.Media.Audio that 004's generated extension methods call. The speech engines are
-// Windows COM servers; these interfaces are only declarations.
+// and Windows.Win32.Media.Audio that 004's generated extension methods and 009's in-process SAPI client call
+// (SAPIComVoices). The speech engines are Windows COM servers; these interfaces are only declarations.
 using global::System;
 using global::System.Runtime.InteropServices;
 using Windows.Win32.Foundation;
@@ -165,11 +165,56 @@ namespace Windows.Win32.Media.Speech
     }
 
     [ComImport, Guid("BED530BE-2606-4F4D-A1C0-54C5CDA5566F"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
-    public unsafe interface ISpStreamFormat
+    public unsafe interface ISpStreamFormat : IStream
     {
-        void Stat(STATSTG* pstatstg, STATFLAG grfStatFlag);
+        [PreserveSig] new HRESULT Read(void* pv, uint cb, uint* pcbRead);
+        [PreserveSig] new HRESULT Write(void* pv, uint cb, uint* pcbWritten);
+        new void Seek(long dlibMove, global::System.IO.SeekOrigin dwOrigin, ulong* plibNewPosition);
+        new void SetSize(ulong libNewSize);
+        new void CopyTo(IStream pstm, ulong cb, ulong* pcbRead, ulong* pcbWritten);
+        new void Commit(STGC grfCommitFlags);
+        new void Revert();
+        new void LockRegion(ulong libOffset, ulong cb, LOCKTYPE dwLockType);
+        new void UnlockRegion(ulong libOffset, ulong cb, uint dwLockType);
+        new void Stat(STATSTG* pstatstg, STATFLAG grfStatFlag);
+        new void Clone(out IStream ppstm);
         void GetFormat(Guid* pguidFormatId, WAVEFORMATEX** ppCoMemWaveFormatEx);
     }
+
+    public enum SPFILEMODE { SPFM_OPEN_READONLY = 0, SPFM_OPEN_READWRITE = 1, SPFM_CREATE = 2, SPFM_CREATE_ALWAYS = 3, SPFM_NUM_MODES = 4 }
+
+    [ComImport, Guid("12E3CCA9-7518-44C5-A5E7-BA5A79CB929E"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
+    public unsafe interface ISpStream : ISpStreamFormat
+    {
+        [PreserveSig] new HRESULT Read(void* pv, uint cb, uint* pcbRead);
+        [PreserveSig] new HRESULT Write(void* pv, uint cb, uint* pcbWritten);
+        new void Seek(long dlibMove, global::System.IO.SeekOrigin dwOrigin, ulong* plibNewPosition);
+        new void SetSize(ulong libNewSize);
+        new void CopyTo(IStream pstm, ulong cb, ulong* pcbRead, ulong* pcbWritten);
+        new void Commit(STGC grfCommitFlags);
+        new void Revert();
+        new void LockRegion(ulong libOffset, ulong cb, LOCKTYPE dwLockType);
+        new void UnlockRegion(ulong libOffset, ulong cb, uint dwLockType);
+        new void Stat(STATSTG* pstatstg, STATFLAG grfStatFlag);
+        new void Clone(out IStream ppstm);
+        new void GetFormat(Guid* pguidFormatId, WAVEFORMATEX** ppCoMemWaveFormatEx);
+        void SetBaseStream(IStream pStream, Guid* rguidFormat, WAVEFORMATEX* pWaveFormatEx);
+        void GetBaseStream(out IStream ppStream);
+        void BindToFile(PCWSTR pszFileName, SPFILEMODE eMode, Guid* pFormatId, WAVEFORMATEX* pWaveFormatEx, ulong ullEventInterest);
+        void Close();
+    }
+
+    /// <summary>The SAPI voice (coclass CLSID_SpVoice).</summary>
+    [ComImport, Guid("96749377-3391-11D2-9EE3-00C04F797396")]
+    public partial class SpVoice { }
+
+    /// <summary>The token category of a registry key (coclass CLSID_SpObjectTokenCategory).</summary>
+    [ComImport, Guid("A910187F-0C7A-45AC-92CC-59EDAFB77B53")]
+    public partial class SpObjectTokenCategory { }
+
+    /// <summary>A stream over a wave file (coclass CLSID_SpStream).</summary>
+    [ComImport, Guid("715D9C59-4442-11D2-9605-00C04F8EE628")]
+    public partial class SpStream { }
 
     [ComImport, Guid("6C44DF74-72B9-4992-A1EC-EF996E0422D4"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     public unsafe interface ISpVoice : ISpEventSource

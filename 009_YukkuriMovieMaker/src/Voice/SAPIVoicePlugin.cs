@@ -4,8 +4,10 @@ using YukkuriMovieMaker.Win32;
 namespace YukkuriMovieMaker.Voice
 {
     /// <summary>
-    /// The SAPI5 voices installed on the machine, listed by the 32-bit helper through its COM route
-    /// and then its System.Speech route (a voice both list is kept once, from COM).
+    /// The SAPI5 voices installed on the machine, listed route by route in SAPI5Type's order: in this
+    /// process through COM, by the 32-bit helper through its COM route and then its System.Speech
+    /// route, and the OneCore voices in this process (a voice two routes list is kept once, from the
+    /// first).
     /// </summary>
     internal class SAPIVoicePlugin : IVoicePlugin
     {
@@ -27,14 +29,23 @@ namespace YukkuriMovieMaker.Voice
         private static List<SAPIVoiceSpeaker> GetVoices()
         {
             var list = new List<SAPIVoiceSpeaker>();
-            if (!Win32Client.Exists())
+            if (!OperatingSystem.IsWindows())
             {
                 return list;
             }
-            foreach (var type in new[] { SAPI5Type.Win32Com, SAPI5Type.Win32Net })
+            foreach (var type in Enum.GetValues<SAPI5Type>())
             {
                 try
                 {
+                    if (type is SAPI5Type.AnyCPUCom or SAPI5Type.OneCoreCom)
+                    {
+                        list.AddRange(SAPIComVoices.GetVoices(type).Where(v => !list.Any(x => x.ID == v.ID)));
+                        continue;
+                    }
+                    if (!Win32Client.Exists())
+                    {
+                        continue;
+                    }
                     using var pipe = Win32Client.Client.CreateClientStream();
                     list.AddRange(SAPIVoiceSpeaker.ReadVoices(pipe, type).Where(v => !list.Any(x => x.ID == v.ID)));
                 }

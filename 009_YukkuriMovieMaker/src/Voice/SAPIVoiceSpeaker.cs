@@ -1,5 +1,6 @@
 using System.IO;
 using System.Text;
+using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Plugin.Voice;
 using YukkuriMovieMaker.Resources.Localization;
 using YukkuriMovieMaker.Win32;
@@ -8,7 +9,8 @@ namespace YukkuriMovieMaker.Voice
 {
     /// <summary>
     /// One SAPI5 voice installed on the machine, spoken through the 32-bit helper's "sapi" command
-    /// (COM or System.Speech, as the route it was listed by).
+    /// (COM or System.Speech, as the route it was listed by), or in this process for the AnyCPU and
+    /// OneCore COM routes (SAPIComVoices).
     /// </summary>
     internal class SAPIVoiceSpeaker : IVoiceSpeaker
     {
@@ -76,6 +78,15 @@ namespace YukkuriMovieMaker.Voice
             if (parameter is not SAPIVoiceParameter param)
             {
                 return null;
+            }
+            if (type is SAPI5Type.AnyCPUCom or SAPI5Type.OneCoreCom)
+            {
+                await STATask.Run(() =>
+                {
+                    SAPIComVoices.CreateVoice(type, ID, text, GetRate(param.Speed), filePath);
+                    return true;
+                });
+                return pronounce;
             }
             await Task.Run(() =>
             {
