@@ -72,7 +72,7 @@ namespace YukkuriMovieMaker.Views
         void Canvas_ContextMenuOpening(object sender, ContextMenuEventArgs e)
         {
             if (ViewModel is { } vm)
-                vm.TimelineCursorPositionWhenRightClick.Value = new Point(e.CursorLeft, e.CursorTop);
+                vm.TimelineCursorPositionWhenRightClick.Value = Mouse.GetPosition((IInputElement)sender);
         }
 
         void Scale_SizeChanged(object sender, SizeChangedEventArgs e)
