@@ -14,7 +14,7 @@ namespace YukkuriMovieMaker.Project.Effects
     /// Chroma key effect: keys out pixels near KeyColor, with animatable threshold, smoothness and
     /// despill, and an invert toggle.
     /// </summary>
-    [VideoEffect("ChromaKeyEffectName", [VideoEffectCategory.Composition], ["chroma key"], ResourceType = typeof(Texts), IsAviUtlSupported = false)]
+    [VideoEffect("ChromaKeyEffectName", [VideoEffectCategories.Composition], ["chroma key"], ResourceType = typeof(Texts), IsAviUtlSupported = false)]
     public class ChromaKeyEffect2 : VideoEffectBase
     {
         /// <summary>

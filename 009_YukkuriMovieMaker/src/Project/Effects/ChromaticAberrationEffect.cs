@@ -12,7 +12,7 @@ namespace YukkuriMovieMaker.Project.Effects
     /// <summary>
     /// Chromatic aberration effect, controlled by a single animatable strength.
     /// </summary>
-    [VideoEffect("ChromaticAberrationEffectName", [VideoEffectCategory.Filtering], ["Chromatic Aberration", "chroma aberration"], ResourceType = typeof(Texts), IsAviUtlSupported = false)]
+    [VideoEffect("ChromaticAberrationEffectName", [VideoEffectCategories.Filtering], ["Chromatic Aberration", "chroma aberration"], ResourceType = typeof(Texts), IsAviUtlSupported = false)]
     internal class ChromaticAberrationEffect : VideoEffectBase
     {
         public override string Label => Texts.ChromaticAberrationEffectName;

@@ -12,7 +12,7 @@ namespace YukkuriMovieMaker.Project.Effects
     /// <summary>
     /// Arranges Count copies around a circle; not offered for effect items.
     /// </summary>
-    [VideoEffect("CircularDuplicatorEffectName", [VideoEffectCategory.Layout], ["円周配置"], ResourceType = typeof(Texts), IsEffectItemSupported = false)]
+    [VideoEffect("CircularDuplicatorEffectName", [VideoEffectCategories.Layout], ["円周配置"], ResourceType = typeof(Texts), IsEffectItemSupported = false)]
     internal class CircularDuplicatorEffect : VideoEffectBase
     {
         public override string Label => Texts.CircularDuplicatorEffectName;

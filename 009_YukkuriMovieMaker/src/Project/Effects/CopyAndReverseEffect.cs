@@ -13,7 +13,7 @@ namespace YukkuriMovieMaker.Project.Effects
     /// Duplicates the image beside itself at Position, optionally mirrored vertically and/or
     /// horizontally.
     /// </summary>
-    [VideoEffect("CopyAndReverseEffectName", [VideoEffectCategory.Layout], [], false, ResourceType = typeof(Texts))]
+    [VideoEffect("CopyAndReverseEffectName", [VideoEffectCategories.Layout], [], false, ResourceType = typeof(Texts))]
     internal class CopyAndReverseEffect : VideoEffectBase
     {
         /// <summary>

@@ -13,7 +13,7 @@ namespace YukkuriMovieMaker.Project.Effects
     /// <summary>
     /// Shatter animation: the image breaks into pieces that fly out from the point (X, Y, Z).
     /// </summary>
-    [VideoEffect("CrashEffectName", [VideoEffectCategory.Animation], ["砕け散る", "クラッシュ", "crash", "割れ", "ガラス"], ResourceType = typeof(Texts))]
+    [VideoEffect("CrashEffectName", [VideoEffectCategories.Animation], ["砕け散る", "クラッシュ", "crash", "割れ", "ガラス"], ResourceType = typeof(Texts))]
     internal class CrashEffect : VideoEffectBase
     {
         /// <summary>

@@ -12,7 +12,7 @@ namespace YukkuriMovieMaker.Project.Effects
 	/// <summary>
 	/// ハーフトーン境界ぼかしの<see cref="VideoEffectBase"/>実装です。
 	/// </summary>
-	[VideoEffect(nameof(Texts.HalfToneBorderBlurEffectName), [EffectCategory.Decoration], ["ハーフトーン境界ぼかし", "halftone border blur"], false, IsAviUtlSupported = false, ResourceType = typeof(Texts))]
+	[VideoEffect(nameof(Texts.HalfToneBorderBlurEffectName), [VideoEffectCategories.Decoration], ["ハーフトーン境界ぼかし", "halftone border blur"], false, IsAviUtlSupported = false, ResourceType = typeof(Texts))]
 	internal class HalfToneBorderBlurEffect : VideoEffectBase
 	{
 		/// <summary>

@@ -14,7 +14,7 @@ namespace YukkuriMovieMaker.Project.Effects
 	/// ハーフトーンの<see cref="VideoEffectBase"/>実装です。
 	/// 画像にハーフトーン（網点）網掛け処理を適用します。
 	/// </summary>
-	[VideoEffect(nameof(Texts.HalfToneEffectName), [EffectCategory.Filtering], ["ハーフトーン", "half tone"], IsAviUtlSupported = false, ResourceType = typeof(Texts))]
+	[VideoEffect(nameof(Texts.HalfToneEffectName), [VideoEffectCategories.Filtering], ["ハーフトーン", "half tone"], IsAviUtlSupported = false, ResourceType = typeof(Texts))]
 	public class HalfToneEffect : VideoEffectBase
 	{
 		/// <summary>

@@ -11,7 +11,7 @@ namespace YukkuriMovieMaker.Project.Effects
 	/// <summary>
 	/// ハーフトーン縁取りの<see cref="VideoEffectBase"/>実装です。
 	/// </summary>
-	[VideoEffect(nameof(Texts.HalfToneOutlineEffectName), [EffectCategory.Decoration], ["ハーフトーン縁取り", "half tone outline"], IsAviUtlSupported = false, ResourceType = typeof(Texts))]
+	[VideoEffect(nameof(Texts.HalfToneOutlineEffectName), [VideoEffectCategories.Decoration], ["ハーフトーン縁取り", "half tone outline"], IsAviUtlSupported = false, ResourceType = typeof(Texts))]
 	public class HalfToneOutlineEffect : VideoEffectBase
 	{
 		/// <summary>

@@ -12,7 +12,7 @@ namespace YukkuriMovieMaker.Project.Effects
 	/// <summary>
 	/// ハーフトーン陰の<see cref="VideoEffectBase"/>実装です。
 	/// </summary>
-	[VideoEffect(nameof(Texts.HalfToneShadowEffectName), [EffectCategory.Decoration], ["ハーフトーン陰", "halftone shadow"], false, IsAviUtlSupported = false, ResourceType = typeof(Texts))]
+	[VideoEffect(nameof(Texts.HalfToneShadowEffectName), [VideoEffectCategories.Decoration], ["ハーフトーン陰", "halftone shadow"], false, IsAviUtlSupported = false, ResourceType = typeof(Texts))]
 	public class HalfToneShadowEffect : VideoEffectBase
 	{
 		/// <summary>

@@ -8,7 +8,7 @@ using YukkuriMovieMaker.Resources.Localization;
 
 namespace YukkuriMovieMaker.Project.Effects
 {
-    [VideoEffect("RepeatOpacityEffectName", [VideoEffectCategory.Animation], ["不透明度", "点滅", "opacity", "blink", "alpha"],
+    [VideoEffect("RepeatOpacityEffectName", [VideoEffectCategories.Animation], ["不透明度", "点滅", "opacity", "blink", "alpha"],
         ResourceType = typeof(Texts))]
     class RepeatOpacityEffect : RepeatEffectBase
     {

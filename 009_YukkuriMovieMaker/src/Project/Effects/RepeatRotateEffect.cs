@@ -8,7 +8,7 @@ using YukkuriMovieMaker.Resources.Localization;
 
 namespace YukkuriMovieMaker.Project.Effects
 {
-    [VideoEffect("RepeatRotateEffectName", [VideoEffectCategory.Animation], ["揺れ", "3D回転", "角度", "rotate", "rotation", "angle"],
+    [VideoEffect("RepeatRotateEffectName", [VideoEffectCategories.Animation], ["揺れ", "3D回転", "角度", "rotate", "rotation", "angle"],
         ResourceType = typeof(Texts))]
     class RepeatRotateEffect : RepeatEffectBase
     {

@@ -12,7 +12,7 @@ namespace YukkuriMovieMaker.Project.Effects
     /// The extra flag and IsAviUtlSupported = false set this effect apart from the other repeat
     /// effects, though the exporter below still writes filter text for it.
     /// </summary>
-    [VideoEffect("RepeatSkewEffectName", [VideoEffectCategory.Animation], ["skew"], true, IsAviUtlSupported = false,
+    [VideoEffect("RepeatSkewEffectName", [VideoEffectCategories.Animation], ["skew"], true, IsAviUtlSupported = false,
         ResourceType = typeof(Texts))]
     class RepeatSkewEffect : RepeatEffectBase
     {

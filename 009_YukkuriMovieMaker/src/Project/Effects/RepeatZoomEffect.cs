@@ -8,7 +8,7 @@ using YukkuriMovieMaker.Resources.Localization;
 
 namespace YukkuriMovieMaker.Project.Effects
 {
-    [VideoEffect("RepeatZoomEffectName", [VideoEffectCategory.Animation], ["浮遊", "zoom", "float"],
+    [VideoEffect("RepeatZoomEffectName", [VideoEffectCategories.Animation], ["浮遊", "zoom", "float"],
         ResourceType = typeof(Texts))]
     class RepeatZoomEffect : RepeatEffectBase
     {

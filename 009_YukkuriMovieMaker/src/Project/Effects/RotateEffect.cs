@@ -8,7 +8,7 @@ using YukkuriMovieMaker.Resources.Localization;
 
 namespace YukkuriMovieMaker.Project.Effects
 {
-    [VideoEffect("RotateEffectName", [VideoEffectCategory.Drawing], ["角度", "rotation", "rotate", "angle"],
+    [VideoEffect("RotateEffectName", [VideoEffectCategories.Drawing], ["角度", "rotation", "rotate", "angle"],
         ResourceType = typeof(Texts))]
     public class RotateEffect : VideoEffectBase
     {

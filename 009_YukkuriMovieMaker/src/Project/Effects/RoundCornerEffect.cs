@@ -8,7 +8,7 @@ using YukkuriMovieMaker.Resources.Localization;
 
 namespace YukkuriMovieMaker.Project.Effects
 {
-    [VideoEffect("RoundCornerEffectName", [VideoEffectCategory.Filtering], ["Rounded corners"],
+    [VideoEffect("RoundCornerEffectName", [VideoEffectCategories.Filtering], ["Rounded corners"],
         ResourceType = typeof(Texts))]
     internal class RoundCornerEffect : VideoEffectBase
     {

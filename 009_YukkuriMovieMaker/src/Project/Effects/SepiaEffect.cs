@@ -9,7 +9,7 @@ using YukkuriMovieMaker.Resources.Localization;
 
 namespace YukkuriMovieMaker.Project.Effects
 {
-    [VideoEffect("SepiaEffectName", [VideoEffectCategory.Filtering], ["sepia"], true,
+    [VideoEffect("SepiaEffectName", [VideoEffectCategories.Filtering], ["sepia"], true,
         ResourceType = typeof(Texts))]
     public class SepiaEffect : VideoEffectBase
     {

@@ -15,7 +15,7 @@ using YukkuriMovieMaker.Project.Items;
 namespace YukkuriMovieMaker.Project.Effects
 {
     //影
-    [VideoEffect(nameof(Texts.ShadowEffectName), [VideoEffectCategory.Decoration], ["陰", "shadow"], false, ResourceType = typeof(Texts))]
+    [VideoEffect(nameof(Texts.ShadowEffectName), [VideoEffectCategories.Decoration], ["陰", "shadow"], false, ResourceType = typeof(Texts))]
     public class ShadowEffect : VideoEffectBase, IFileItem, IResourceItem
     {
         /// <summary>

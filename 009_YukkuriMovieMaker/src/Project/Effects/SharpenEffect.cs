@@ -9,7 +9,7 @@ using YukkuriMovieMaker.Resources.Localization;
 namespace YukkuriMovieMaker.Project.Effects
 {
     //シャープ化
-    [VideoEffect(nameof(Texts.SharpenEffectName), [VideoEffectCategory.Filtering], ["sharpen"], IsAviUtlSupported = false, ResourceType = typeof(Texts))]
+    [VideoEffect(nameof(Texts.SharpenEffectName), [VideoEffectCategories.Filtering], ["sharpen"], IsAviUtlSupported = false, ResourceType = typeof(Texts))]
     public class SharpenEffect : VideoEffectBase
     {
         public override string Label => Texts.SharpenEffectName ?? "";

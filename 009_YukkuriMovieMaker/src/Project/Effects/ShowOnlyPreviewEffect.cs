@@ -10,7 +10,7 @@ using YukkuriMovieMaker.Resources.Localization;
 namespace YukkuriMovieMaker.Project.Effects
 {
     //プレビュー時だけ表示
-    [VideoEffect(nameof(Texts.ShowOnlyPreviewEffectName), [VideoEffectCategory.Drawing], [], true, false, ResourceType = typeof(Texts))]
+    [VideoEffect(nameof(Texts.ShowOnlyPreviewEffectName), [VideoEffectCategories.Drawing], [], true, false, ResourceType = typeof(Texts))]
     internal class ShowOnlyPreviewEffect : VideoEffectBase
     {
         public override string Label => Texts.ShowOnlyPreviewEffectName;

@@ -12,7 +12,7 @@ using System.Windows.Data;
 namespace YukkuriMovieMaker.Project.Effects
 {
     //傾斜
-    [VideoEffect(nameof(Texts.SkewEffectName), [VideoEffectCategory.Drawing], ["skew"], IsAviUtlSupported = false, ResourceType = typeof(Texts))]
+    [VideoEffect(nameof(Texts.SkewEffectName), [VideoEffectCategories.Drawing], ["skew"], IsAviUtlSupported = false, ResourceType = typeof(Texts))]
     internal class SkewEffect : VideoEffectBase
     {
         public override string Label => Texts.SkewEffectName;

@@ -15,7 +15,7 @@ using YukkuriMovieMaker.Project.Items;
 namespace YukkuriMovieMaker.Project.Effects
 {
     //テクスチャ
-    [VideoEffect(nameof(Texts.TextureEffectName), [VideoEffectCategory.Decoration], ["前景", "foreground", "テクスチャ", "texture", "動画ファイル合成", "画像ファイル合成"], ResourceType = typeof(Texts))]
+    [VideoEffect(nameof(Texts.TextureEffectName), [VideoEffectCategories.Decoration], ["前景", "foreground", "テクスチャ", "texture", "動画ファイル合成", "画像ファイル合成"], ResourceType = typeof(Texts))]
     internal class TextureEffect : VideoEffectBase, IFileItem, IResourceItem
     {
         /// <summary>

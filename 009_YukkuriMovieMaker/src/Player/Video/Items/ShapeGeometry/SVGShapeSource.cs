@@ -4,6 +4,7 @@ using System.Numerics;
 using Vortice.Direct2D1;
 using Vortice.Mathematics;
 using YukkuriMovieMaker.Commons;
+using YukkuriMovieMaker.Plugin.FileSource.Svg;
 using YukkuriMovieMaker.Shape;
 
 namespace YukkuriMovieMaker.Player.Video.Items.ShapeGeometry;
@@ -57,7 +58,7 @@ class SVGShapeSource(IGraphicsDevicesAndContext devices, SVGShapeParameter sVGSh
                 ID2D1SvgDocument? document = null;
                 try
                 {
-                    document = SvgDocumentLoader.CreateSvgDocument(devices, file, (float)(zoom / 100));
+                    document = SvgImageSourcePlugin.CreateSvgDocument(devices, file, (float)(zoom / 100), out _);
                     if (document is not null)
                     {
                         dc.DrawSvgDocument(document);
