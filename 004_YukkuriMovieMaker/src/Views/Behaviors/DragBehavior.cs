@@ -1,87 +1,149 @@
+using Microsoft.Xaml.Behaviors;
 using System.Windows;
 using System.Windows.Input;
-using Microsoft.Xaml.Behaviors;
 
 namespace YukkuriMovieMaker.Views.Behaviors
 {
     /// <summary>
-    /// Turns a left-button drag on the element into three commands: begin, each move, end.
-    /// Positions are relative to the element's parent (or the element itself when it has none).
+    /// Turns a mouse drag on the element into start, delta and complete commands, each given the
+    /// point where the drag began and the offset from it, both in the element's coordinates, and
+    /// where the element itself stood in its parent when the drag began. The offset is measured in
+    /// the parent, so it stays right while the element moves with the drag.
     /// </summary>
     public class DragBehavior : Behavior<FrameworkElement>
     {
-        public static readonly DependencyProperty BeginDragCommandProperty =
-            DependencyProperty.Register(nameof(BeginDragCommand), typeof(ICommand), typeof(DragBehavior), new PropertyMetadata(null));
-        public ICommand? BeginDragCommand { get => (ICommand?)GetValue(BeginDragCommandProperty); set => SetValue(BeginDragCommandProperty, value); }
+        public class DragCommandParameter(Point dragFrom, Point dragFromBase, Vector delta, bool isDragged = false)
+        {
+            public Point DragFrom { get; } = dragFrom;
+            /// <summary>Where the dragged element stood in its parent when the drag began.</summary>
+            public Point DragFromBase { get; } = dragFromBase;
+            public Vector Delta { get; } = delta;
+            /// <summary>
+            /// True once the mouse has moved past the system's drag distance since the button went
+            /// down, so a plain click is told apart from a drag.
+            /// </summary>
+            public bool IsDragged { get; } = isDragged;
+            /// <summary>
+            /// Set by a command to change the element's cursor; null leaves it as it is.
+            /// </summary>
+            public Cursor? Cursor { get; set; }
+            /// <summary>
+            /// Set by a command that took the mouse event, so that it goes no further.
+            /// </summary>
+            public bool Handled { get; set; }
+        }
 
-        public static readonly DependencyProperty DragCommandProperty =
-            DependencyProperty.Register(nameof(DragCommand), typeof(ICommand), typeof(DragBehavior), new PropertyMetadata(null));
-        public ICommand? DragCommand { get => (ICommand?)GetValue(DragCommandProperty); set => SetValue(DragCommandProperty, value); }
+        public ICommand? DragStartCommand
+        {
+            get => (ICommand?)GetValue(DragStartCommandProperty);
+            set => SetValue(DragStartCommandProperty, value);
+        }
+        public static readonly DependencyProperty DragStartCommandProperty =
+            DependencyProperty.Register(nameof(DragStartCommand), typeof(ICommand), typeof(DragBehavior), new PropertyMetadata(null));
 
-        public static readonly DependencyProperty EndDragCommandProperty =
-            DependencyProperty.Register(nameof(EndDragCommand), typeof(ICommand), typeof(DragBehavior), new PropertyMetadata(null));
-        public ICommand? EndDragCommand { get => (ICommand?)GetValue(EndDragCommandProperty); set => SetValue(EndDragCommandProperty, value); }
+        public ICommand? DragDeltaCommand
+        {
+            get => (ICommand?)GetValue(DragDeltaCommandProperty);
+            set => SetValue(DragDeltaCommandProperty, value);
+        }
+        public static readonly DependencyProperty DragDeltaCommandProperty =
+            DependencyProperty.Register(nameof(DragDeltaCommand), typeof(ICommand), typeof(DragBehavior), new PropertyMetadata(null));
 
-        Point dragFrom;
-        Point dragFromBase;
-        bool isDragging;
+        public ICommand? DragCompleteCommand
+        {
+            get => (ICommand?)GetValue(DragCompleteCommandProperty);
+            set => SetValue(DragCompleteCommandProperty, value);
+        }
+        public static readonly DependencyProperty DragCompleteCommandProperty =
+            DependencyProperty.Register(nameof(DragCompleteCommand), typeof(ICommand), typeof(DragBehavior), new PropertyMetadata(null));
+
+        public MouseButton MouseButton
+        {
+            get => (MouseButton)GetValue(MouseButtonProperty);
+            set => SetValue(MouseButtonProperty, value);
+        }
+        public static readonly DependencyProperty MouseButtonProperty =
+            DependencyProperty.Register(nameof(MouseButton), typeof(MouseButton), typeof(DragBehavior), new PropertyMetadata(MouseButton.Left));
+
+        private bool isDragging;
+        private bool isDragged;
+        private Point dragFrom;
+        private Point dragFromBase;
+        private Point dragFromInParent;
+
+        IInputElement Reference => AssociatedObject.Parent as IInputElement ?? AssociatedObject;
 
         protected override void OnAttached()
         {
-            AssociatedObject.MouseLeftButtonDown += OnMouseLeftButtonDown;
-            AssociatedObject.MouseMove += OnMouseMove;
-            AssociatedObject.MouseLeftButtonUp += OnMouseLeftButtonUp;
+            base.OnAttached();
+            AssociatedObject.MouseDown += AssociatedObject_MouseDown;
+            AssociatedObject.MouseMove += AssociatedObject_MouseMove;
+            AssociatedObject.MouseUp += AssociatedObject_MouseUp;
+            AssociatedObject.LostMouseCapture += AssociatedObject_LostMouseCapture;
         }
 
         protected override void OnDetaching()
         {
-            AssociatedObject.MouseLeftButtonDown -= OnMouseLeftButtonDown;
-            AssociatedObject.MouseMove -= OnMouseMove;
-            AssociatedObject.MouseLeftButtonUp -= OnMouseLeftButtonUp;
+            AssociatedObject.MouseDown -= AssociatedObject_MouseDown;
+            AssociatedObject.MouseMove -= AssociatedObject_MouseMove;
+            AssociatedObject.MouseUp -= AssociatedObject_MouseUp;
+            AssociatedObject.LostMouseCapture -= AssociatedObject_LostMouseCapture;
+            base.OnDetaching();
         }
 
-        IInputElement Reference => AssociatedObject.Parent as IInputElement ?? AssociatedObject;
-
-        void OnMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        private void AssociatedObject_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            dragFrom = e.GetPosition(Reference);
-            // The base is the element's own origin in the reference, so base + delta is where the element goes.
-            dragFromBase = AssociatedObject.TranslatePoint(new Point(), (UIElement)Reference);
-            isDragging = AssociatedObject.CaptureMouse();
-            if (!isDragging) return;
-            Execute(BeginDragCommand, new DragCommandParameter(dragFrom, dragFromBase, new Vector()));
-            e.Handled = true;
+            if (e.ChangedButton != MouseButton || isDragging)
+                return;
+            dragFrom = e.GetPosition(AssociatedObject);
+            dragFromBase = AssociatedObject.Parent is UIElement parent ? AssociatedObject.TranslatePoint(new Point(), parent) : new Point();
+            dragFromInParent = e.GetPosition(Reference);
+            isDragging = true;
+            isDragged = false;
+            AssociatedObject.CaptureMouse();
+            e.Handled = Execute(DragStartCommand, default);
         }
 
-        void OnMouseMove(object sender, MouseEventArgs e)
+        private void AssociatedObject_MouseMove(object sender, MouseEventArgs e)
         {
-            if (!isDragging) return;
-            Execute(DragCommand, new DragCommandParameter(dragFrom, dragFromBase, e.GetPosition(Reference) - dragFrom));
+            if (!isDragging)
+                return;
+            var delta = e.GetPosition(Reference) - dragFromInParent;
+            if (Math.Abs(delta.X) >= SystemParameters.MinimumHorizontalDragDistance || Math.Abs(delta.Y) >= SystemParameters.MinimumVerticalDragDistance)
+                isDragged = true;
+            e.Handled = Execute(DragDeltaCommand, delta);
         }
 
-        void OnMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        private void AssociatedObject_MouseUp(object sender, MouseButtonEventArgs e)
         {
-            if (!isDragging) return;
+            if (e.ChangedButton != MouseButton || !isDragging)
+                return;
+            e.Handled = Complete(e.GetPosition(Reference) - dragFromInParent);
+        }
+
+        private void AssociatedObject_LostMouseCapture(object sender, MouseEventArgs e)
+        {
+            if (isDragging)
+                Complete(e.GetPosition(Reference) - dragFromInParent);
+        }
+
+        private bool Complete(Vector delta)
+        {
             isDragging = false;
-            AssociatedObject.ReleaseMouseCapture();
-            Execute(EndDragCommand, new DragCommandParameter(dragFrom, dragFromBase, e.GetPosition(Reference) - dragFrom));
-            e.Handled = true;
+            var handled = Execute(DragCompleteCommand, delta);
+            if (AssociatedObject.IsMouseCaptured)
+                AssociatedObject.ReleaseMouseCapture();
+            return handled;
         }
 
-        static void Execute(ICommand? command, DragCommandParameter parameter)
+        private bool Execute(ICommand? command, Vector delta)
         {
-            if (command?.CanExecute(parameter) == true)
+            var parameter = new DragCommandParameter(dragFrom, dragFromBase, delta, isDragged);
+            if (command?.CanExecute(parameter) is true)
                 command.Execute(parameter);
-        }
-
-        public class DragCommandParameter(Point dragFrom, Point dragFromBase, Vector delta)
-        {
-            /// <summary>Where the mouse went down.</summary>
-            public Point DragFrom { get; } = dragFrom;
-            /// <summary>Where the dragged element stood when the drag began.</summary>
-            public Point DragFromBase { get; } = dragFromBase;
-            /// <summary>How far the mouse has moved since the drag began.</summary>
-            public Vector Delta { get; } = delta;
+            if (parameter.Cursor is not null)
+                AssociatedObject.Cursor = parameter.Cursor;
+            return parameter.Handled;
         }
     }
 }
