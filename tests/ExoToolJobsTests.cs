@@ -87,22 +87,23 @@ public class ExoToolJobsTests
         try
         {
             var csv = Path.Combine(dir, "a.csv");
-            File.WriteAllText(csv, "霊夢,こんにちは\r\nナレーション\r\n");
+            File.WriteAllText(csv, "霊夢,こんにちは\r\n魔理沙,\"そうだな, \"\"行くぜ\"\"\nまた明日\"\r\n\r\nナレーション\r\n");
             var vm = new ScenarioEditorViewModel();
             vm.Open(csv);
             Assert.Equal(csv, vm.FilePath);
-            Assert.Equal(["霊夢", ""], vm.Lines.Select(x => x.Character));
+            Assert.Equal(["霊夢", "魔理沙", ""], vm.Lines.Select(x => x.Character));
+            Assert.Equal("そうだな, \"行くぜ\"\nまた明日", vm.Lines[1].Serif);
 
             var tsv = Path.Combine(dir, "b.tsv");
             vm.Save(tsv);
             Assert.Equal(tsv, vm.FilePath);
-            Assert.Equal("霊夢\tこんにちは\r\n\tナレーション\r\n", File.ReadAllText(tsv));
+            Assert.Equal("霊夢\tこんにちは\r\n魔理沙\t\"そうだな, \"\"行くぜ\"\"\nまた明日\"\r\n\tナレーション\r\n", File.ReadAllText(tsv));
 
             var bad = Path.Combine(dir, "c.csv");
             File.WriteAllText(bad, "a,b\r\nx,y,z\r\n");
             vm.Open(bad);
             Assert.Equal(tsv, vm.FilePath);
-            Assert.Equal(2, vm.Lines.Count);
+            Assert.Equal(3, vm.Lines.Count);
             Assert.EndsWith("(2)", vm.ErrorMessage);
 
             vm.Open(Path.Combine(dir, "missing.csv"));

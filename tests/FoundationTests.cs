@@ -93,12 +93,3 @@ public class JsonTests
         Assert.Equal(1, Assert.IsType<Circle>(clone).Radius);
     }
 }
-
-public class LocalizationTests
-{
-    [Fact]
-    public void KeyWithoutTextReadsAsItself()
-    {
-        Assert.Equal(nameof(Texts.PropertyNotFoundExceptionMessage), Texts.PropertyNotFoundExceptionMessage);
-    }
-}

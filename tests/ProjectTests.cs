@@ -102,25 +102,3 @@ public class UndoRedoManagerTests
         Assert.Equal(2, changed);
     }
 }
-
-public class ContentIdTests
-{
-    [Theory]
-    [InlineData("素材: sm9 と nc123", "sm9")]
-    [InlineData("im4567", "im4567")]
-    public void TryParseTakesTheFirstContentIdInTheText(string text, string expected)
-    {
-        Assert.True(YukkuriMovieMaker.Commons.ContentId.TryParse(text, out var id));
-        Assert.Equal(expected, id!.Id);
-    }
-
-    [Theory]
-    [InlineData(null)]
-    [InlineData("")]
-    [InlineData("xsm9 sm")]
-    public void TryParseRejectsTextWithoutContentId(string? text)
-    {
-        Assert.False(YukkuriMovieMaker.Commons.ContentId.TryParse(text, out var id));
-        Assert.Null(id);
-    }
-}

@@ -54,6 +54,10 @@ public class SdkTests
         Assert.True(ContentId.TryParses("素材: sm9 と nc12345", out var ids));
         Assert.Equal(["sm9", "nc12345"], ids);
         Assert.False(ContentId.TryParses("no ids here", out _));
+        Assert.True(ContentId.TryParse("素材: sm9 と nc123", out var first));
+        Assert.Equal("sm9", first!.Id);
+        Assert.False(ContentId.TryParse("xsm9 sm", out var none));
+        Assert.Null(none);
     }
 
     [Fact]

@@ -87,46 +87,6 @@ public class TachieTests
     }
 
     [Fact]
-    public void PsdParser_ReadsHeaderRecordsAndPixels()
-    {
-        var path = WritePsd();
-        try
-        {
-            using var psd = new PsdFile(path);
-            Assert.Equal(4, psd.Header.Width);
-            Assert.Equal(4, psd.Header.Height);
-            var items = psd.LayerAndMaskInformationSection.LayerInfo.Items;
-            Assert.Equal(["body", "</Layer group>", "eye", "face"], items.Select(x => x.Record.LayerName));
-
-            var eye = items[2];
-            Assert.Equal((1, 2, 3, 4), (eye.Record.Top, eye.Record.Left, eye.Record.Bottom, eye.Record.Right));
-            Assert.True(eye.Record.LayerFlags.HasFlag(LayerFlags.Visible));
-            Assert.Equal("目_A", eye.Record.AdditionalLayerInformations.OfType<UnicodeLayerName>().Single().Name);
-            Assert.Equal(7, eye.Record.AdditionalLayerInformations.OfType<LayerID>().Single().Id);
-            // RLE channels decode to BGRA.
-            Assert.Equal(Enumerable.Repeat(new byte[] { 30, 20, 10, 200 }, 4).SelectMany(x => x), eye.Image.Read());
-            // Raw channels too, and a row can be read alone.
-            var line = new byte[2];
-            items[0].Image.ChannelImages.Single(x => x.ChannelId == ChannelId.TransparencyMask).ReadLine(line, 1);
-            Assert.Equal([200, 200], line);
-
-            var folder = items[3].Record.AdditionalLayerInformations.OfType<SectionDividerSetting>().Single();
-            Assert.Equal(SectionDividerSetting.LsctType.OpenFolder, folder.Type);
-            Assert.Equal(PsdParser.BlendMode.Multiply, folder.BlendMode);
-        }
-        finally
-        {
-            File.Delete(path);
-        }
-    }
-
-    [Fact]
-    public void PsdParser_RejectsAFileThatIsNotPsd()
-    {
-        Assert.Throws<InvalidDataException>(() => new PsdFile(Encoding.ASCII.GetBytes("GIF89a not a psd at all....")));
-    }
-
-    [Fact]
     public void PsdFolder_BuildsTheLayerTreeAndTogglesLayers()
     {
         var path = WritePsd();

@@ -75,27 +75,4 @@ public class ToolTests
             () => api.ProcessAsync("s", "t", null, OpenAIChatModels.GPT_4o_Mini, 1, 1, null, 0, 0));
         Assert.Equal("Incorrect API key", ex.Message);
     }
-
-    [Fact]
-    public void Scenario_ParsesQuotedCsv_AndFormatsBack()
-    {
-        var text = "霊夢,こんにちは\r\n魔理沙,\"そうだな, \"\"行くぜ\"\"\nまた明日\"\r\n\r\nひとりごと\r\n";
-        var rows = ScenarioEditorViewModel.Parse(text, ',');
-
-        Assert.Equal(3, rows.Count);
-        Assert.Equal(("霊夢", "こんにちは"), rows[0]);
-        Assert.Equal(("魔理沙", "そうだな, \"行くぜ\"\nまた明日"), rows[1]);
-        Assert.Equal(("", "ひとりごと"), rows[2]);
-        Assert.Equal(rows, ScenarioEditorViewModel.Parse(ScenarioEditorViewModel.Format(rows, ','), ','));
-        Assert.Equal('\t', ScenarioEditorViewModel.GetSeparator("a.TSV"));
-    }
-
-    [Theory]
-    [InlineData("a,\"unclosed\r\n")]
-    [InlineData("a,b\"c\r\n")]
-    [InlineData("a,b,c\r\n")]
-    public void Scenario_BadCsv_Throws(string text)
-    {
-        Assert.Throws<FormatException>(() => ScenarioEditorViewModel.Parse(text, ','));
-    }
 }

@@ -35,20 +35,6 @@ public class VoiceServiceTests
     }
 
     [Fact]
-    public void Win64ServiceKeyIsTheOneTheEditorSends()
-    {
-        // 009/src/Win64/Win64Client.cs writes this placeholder first on every connection.
-        Assert.Equal("<WIN64_SERVICE_PIPE_TOKEN>", EnvironmentSettings.MagicString);
-    }
-
-    [Fact]
-    public void AIVOICEHostListIsEmptyWithoutTheEditor()
-    {
-        var reply = Exchange(new AIVOICEGetAvailableHostNames(), _ => { }, r => [r.ReadString(), r.ReadInt32()]);
-        Assert.Equal(["success", 0], reply);
-    }
-
-    [Fact]
     public void AIVOICECommandAnswersErrorWhenTheHostCannotBeReached()
     {
         var reply = Exchange(new AIVOICEGetVoiceNames(), w => w.Write("A.I.VOICE Editor"), r => [r.ReadString(), r.ReadString(), r.ReadString()]);

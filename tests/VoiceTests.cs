@@ -27,8 +27,6 @@ public class VoiceTests
     [Fact]
     public void IPADicReadersGiveKanaReadingOfKanjiSentence()
     {
-        if (!Directory.Exists(IpadicDir))
-            return; // installed by .ci/run (libmecab2, mecab-ipadic-utf8)
         using var tagger = MeCabTagger.Create(IpadicDir);
         var nodes = tagger.Parse("私は学校に行きます");
 
