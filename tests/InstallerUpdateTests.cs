@@ -13,6 +13,20 @@ namespace YukkuriMovieMaker.Tests
     public class InstallerUpdateTests
     {
         [Fact]
+        public void PluginInstaller_IsBuiltThreeFoldersBelowTheAppFolder()
+        {
+            // Its plug-in folder (..\..\..\user\plugin), settings (..\..\..\user\setting) and the
+            // editor it waits for (..\..\..\YukkuriMovieMaker.exe) are all taken from its own folder.
+            var root = new DirectoryInfo(AppContext.BaseDirectory);
+            while (!File.Exists(Path.Combine(root.FullName, "YukkuriMovieMaker.sln")))
+                root = root.Parent!;
+            var installer = Path.Combine(root.FullName, "bin", "app", "Resources", "bin", "PluginInstaller", "YukkuriMovieMaker.Plugin.Installer.dll");
+            Assert.True(File.Exists(installer));
+            var app = Path.Combine(Path.GetDirectoryName(installer)!, "..", "..", "..");
+            Assert.True(File.Exists(Path.Combine(app, "YukkuriMovieMaker.dll")));
+        }
+
+        [Fact]
         public void FileHashCache_HitsOnlyForSameSizeAndTime_AndSurvivesSaveUnderSameAlgorithm()
         {
             var dir = Directory.CreateTempSubdirectory("ymm-hash-").FullName;

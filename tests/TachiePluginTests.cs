@@ -54,4 +54,74 @@ public class TachiePluginTests
             Directory.Delete(Path.GetDirectoryName(dir)!, true);
         }
     }
+
+    [Fact]
+    public void AnimationTachieManager_ListsTheFoldersParts_TakesDroppedPartsAndAddsOrRemovesFrames()
+    {
+        var root = Directory.CreateTempSubdirectory("ymm-manager-").FullName;
+        try
+        {
+            var eye = Directory.CreateDirectory(Path.Combine(root, "目")).FullName;
+            File.WriteAllText(Path.Combine(eye, "a.png"), "a");
+            File.WriteAllText(Path.Combine(eye, "a.0.png"), "a0");
+            File.WriteAllText(Path.Combine(root, "preset.ini"), "");
+            File.WriteAllText(Path.Combine(root, "b.png"), "b");
+            File.WriteAllText(Path.Combine(root, "a.png"), "other a");
+
+            var manager = new AnimationTachieManagerViewModel();
+            manager.Open(root);
+            Assert.Equal(["目"], manager.PartsDirectories.Select(x => x.DirectoryName));
+            manager.SelectedPartsDirectory = manager.PartsDirectories[0];
+            manager.SelectedPartsGroup = manager.SelectedPartsDirectory.Children[0];
+            var group = manager.PartsGroupViewModel!;
+            Assert.Equal("a", group.PartsName);
+
+            // A new frame is the part file's copy under the next number; removing takes the last.
+            group.IncreaseAnimationCommand.Execute(null);
+            Assert.Equal(["a.0.png", "a.1.png"], group.AnimationPartsFiles.Select(x => x.Name));
+            Assert.Equal("a", File.ReadAllText(Path.Combine(eye, "a.1.png")));
+            group.DecreaseAnimationCommand.Execute(null);
+            group.DecreaseAnimationCommand.Execute(null);
+            group.DecreaseAnimationCommand.Execute(null);
+            Assert.Empty(group.AnimationPartsFiles);
+            Assert.Equal(["a.png"], Directory.GetFiles(eye).Select(Path.GetFileName));
+
+            // Dropped pictures join the chosen folder (a part of the same name stays), which stays chosen.
+            manager.Drop([Path.Combine(root, "b.png"), Path.Combine(root, "a.png"), Path.Combine(root, "preset.ini")]);
+            Assert.Equal(["a", "b"], manager.SelectedPartsDirectory!.Children.Select(x => x.Name));
+            Assert.Equal("a", manager.SelectedPartsGroup!.Name);
+            Assert.Equal("a", File.ReadAllText(Path.Combine(eye, "a.png")));
+
+            // A dropped folder is opened as the character folder.
+            manager.Drop([eye]);
+            Assert.Equal(eye, manager.Directory);
+            Assert.Empty(manager.PartsDirectories);
+        }
+        finally
+        {
+            Directory.Delete(root, true);
+        }
+    }
+
+    // Presets holding parts are not written here: setting a part path validates the property's
+    // attributes, whose editor types need WPF at run time.
+    [Fact]
+    public void AnimationTachiePresets_AreWrittenReadBackAndUnregistered()
+    {
+        var dir = Directory.CreateTempSubdirectory("ymm-preset-").FullName;
+        try
+        {
+            Assert.Empty(PresetFile.Read(dir));
+            PresetFile.Write(dir, [new Preset("smile", null), new Preset("empty", null)]);
+            Assert.Equal(["smile", "empty"], PresetFile.Read(dir).Select(x => x.Name));
+
+            // Unregistering rewrites the file from its own lazy reading.
+            PresetFile.Write(dir, PresetFile.Read(dir).Where(x => x.Name != "smile"));
+            Assert.Equal(["empty"], PresetFile.Read(dir).Select(x => x.Name));
+        }
+        finally
+        {
+            Directory.Delete(dir, true);
+        }
+    }
 }

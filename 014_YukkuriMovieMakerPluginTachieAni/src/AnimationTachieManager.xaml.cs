@@ -14,12 +14,26 @@ namespace YukkuriMovieMaker.Plugin.Tachie.AnimationTachie
     /// </summary>
     public partial class AnimationTachieManager : UserControl
     {
-        /// <summary>
-        /// Only the XAML layout is loaded here; this control adds no code-behind logic of its own.
-        /// </summary>
         public AnimationTachieManager()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// Opens the character folder chosen in the folder dialog.
+        /// </summary>
+        private void OpenButton_Click(object sender, RoutedEventArgs e)
+        {
+            var viewModel = DataContext as AnimationTachieManagerViewModel;
+            var dialog = new OpenFolderDialog() { InitialDirectory = viewModel?.Directory ?? "" };
+            if (dialog.ShowDialog() == true)
+                viewModel?.Open(dialog.FolderName);
+        }
+
+        private void UserControl_Drop(object sender, DragEventArgs e)
+        {
+            if (e.Data.GetData(DataFormats.FileDrop) is string[] files)
+                (DataContext as AnimationTachieManagerViewModel)?.Drop(files);
         }
     }
 }

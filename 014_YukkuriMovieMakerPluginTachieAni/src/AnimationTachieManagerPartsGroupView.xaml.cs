@@ -45,6 +45,8 @@ namespace YukkuriMovieMaker.Plugin.Tachie.AnimationTachie
         public ICommand ChangePartsNameCommand { get; }
         public ICommand MoveUpSelectedAnimationPartsFile { get; }
         public ICommand MoveDownSelectedAnimationPartsFile { get; }
+        public ICommand IncreaseAnimationCommand { get; }
+        public ICommand DecreaseAnimationCommand { get; }
         public string PartsName
         {
             get => partsName;
@@ -182,6 +184,8 @@ namespace YukkuriMovieMaker.Plugin.Tachie.AnimationTachie
                         System.Windows.MessageBox.Show(Texts.AnimationTachieManagerDisplayOrUsedByAnotherProcessMessage);
                     }
                 });
+            IncreaseAnimationCommand = new ActionCommand(_ => true, _ => group.AddFrame());
+            DecreaseAnimationCommand = new ActionCommand(_ => true, _ => group.RemoveFrame());
             config = new LayerConfig();
             config.SetPartsPath(group.Path);
         }

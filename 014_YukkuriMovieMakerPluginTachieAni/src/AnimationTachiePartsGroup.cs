@@ -11,6 +11,7 @@ namespace YukkuriMovieMaker.Plugin.Tachie.AnimationTachie
     internal class AnimationTachiePartsGroup
     {
         public string Path { get; private set; }
+        public string Name => System.IO.Path.GetFileNameWithoutExtension(Path);
         public AnimationTachiePartsDirectory Parent { get; }
         public ObservableCollection<AnimationTachiePartsFile> Children { get; } = [];
 
@@ -24,6 +25,27 @@ namespace YukkuriMovieMaker.Plugin.Tachie.AnimationTachie
                 .OrderBy(x => int.Parse(System.IO.Path.GetFileNameWithoutExtension(x)[(name.Length + 1)..]));
             foreach (var frame in frames)
                 Children.Add(new AnimationTachiePartsFile(frame));
+        }
+
+        /// <summary>
+        /// Adds the next animation frame as a copy of the part file, numbered as the first frame
+        /// the renderer does not find yet ("a.png" with "a.0.png" gives "a.1.png").
+        /// </summary>
+        public void AddFrame()
+        {
+            var frame = System.IO.Path.Combine(Parent.Path, $"{Name}.{AnimationTachieSource.GetPartsCount(Path) - 1}.png");
+            File.Copy(Path, frame);
+            Children.Add(new AnimationTachiePartsFile(frame));
+        }
+
+        /// <summary>
+        /// Deletes the last animation frame; a part without frames is left as it is.
+        /// </summary>
+        public void RemoveFrame()
+        {
+            if (Children.Count == 0) return;
+            File.Delete(Children[^1].Path);
+            Children.RemoveAt(Children.Count - 1);
         }
 
         public bool CanRename(string name)
