@@ -27,12 +27,16 @@ namespace YukkuriMovieMaker.ViewModels
             SubmitCommand = SubmitCommandIsEnabled.ToReactiveCommand<string>().AddTo(disposer);
             // Result takes the command parameter, not Name, so the view must pass the name text
             // when invoking.
+            // The dialog closes once the name is taken.
             SubmitCommand.Subscribe(x =>
             {
                 Result = x;
+                WindowCloseControlViewModel.TryClose();
             }).AddTo(disposer);
         }
         public string PlaceHolder { get; }
+
+        public WindowCloseControlViewModel WindowCloseControlViewModel { get; } = new();
 
         public IEnumerable<string> TemplateNames { get; }
 

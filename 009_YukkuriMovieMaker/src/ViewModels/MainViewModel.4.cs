@@ -197,6 +197,168 @@ namespace YukkuriMovieMaker.ViewModels
         [GeneratedRegex(" ?\\(\\d+\\)$")]
         private static partial Regex TemplateNumberingRegex();
 
+        // The template files that import and export read and write (TemplateCatalog's zip).
+        static string TemplateFileFilter => $"{Texts.YMM4TemplateFile}|*.ymmt;";
+
+        /// <summary>
+        /// The selected items, or the scene for the scene group, stored as a template under the name
+        /// the naming dialog gives; a name in use is replaced once the user agrees.
+        /// </summary>
+        void SaveTemplate(ItemTemplateGroup group, Timeline? scene)
+        {
+            var templates = ItemSettings.Default.Templates;
+            using var editor = new ItemTemplateEditorViewModel(Texts.TemplateEditorPlaceHolder, templates.Select(x => x.Name));
+            editor.Group.Value = group;
+            editor.Name.Value = scene?.Name;
+            ShowModal(editor);
+            if (string.IsNullOrWhiteSpace(editor.Result))
+                return;
+            var name = editor.Result.Trim();
+            var template = scene is null
+                ? new ItemTemplate(editor.Group.Value, name, model.Timeline.SelectedAndGroupedItems.Select(x => x.GetClone()), model.Timeline.VideoInfo)
+                : new ItemTemplate(editor.Group.Value, name, scene.Items.Select(x => x.GetClone()), scene, scene.ID);
+            if (templates.FirstOrDefault(x => x.Name == name) is { } old)
+            {
+                if (ShowMessageBox(Texts.OverwriteTemplateMessage, Texts.ConfirmationDialogTitle, MessageBoxButton.YesNo) != MessageBoxResult.Yes)
+                    return;
+                templates.Remove(old);
+            }
+            templates.Add(template);
+        }
+
+        /// <summary>
+        /// A scene template becomes a new scene; when its scene is still in the project the user
+        /// chooses to overwrite that scene (Yes) or to add another (No).
+        /// </summary>
+        async Task AddTemplateSceneAsync(ItemTemplate template)
+        {
+            var isOverwrite = false;
+            if (model.Scenes.AllScenes.Any(x => x.ID == template.SceneId))
+            {
+                var result = ShowMessageBox(Texts.TemplateSceneExistsMessage, Texts.ConfirmationDialogTitle, MessageBoxButton.YesNoCancel);
+                if (result == MessageBoxResult.Cancel)
+                    return;
+                isOverwrite = result == MessageBoxResult.Yes;
+            }
+            await model.AddTemplateSceneAsync(template, isOverwrite);
+        }
+
+        /// <summary>
+        /// The templates a command names, else those selected in the template editor pane (else its
+        /// current one).
+        /// </summary>
+        ItemTemplate[] TemplatesOf(object? parameter)
+        {
+            if (parameter is ItemTemplate template)
+                return [template];
+            if (parameter is IEnumerable<ItemTemplate> templates)
+                return [.. templates];
+            if (AnchorableAreaViewModels.Select(x => x.ViewModel).OfType<TemplateEditorViewModel>().FirstOrDefault() is not { } editor)
+                return [];
+            var selected = editor.Templates.Where(x => x.IsSelected == true).Select(x => x.Template).ToArray();
+            return selected.Length > 0 ? selected : editor.CurrentTemplate is { } current ? [current.Template] : [];
+        }
+
+        void DeleteTemplates(object? parameter)
+        {
+            var templates = TemplatesOf(parameter);
+            if (templates.Length == 0)
+                return;
+            var message = templates.Length == 1 ? Texts.ConfirmDeleteTemplateMessage : Texts.ConfirmDeleteTemplatesMessage;
+            if (ShowMessageBox($"{message}\r\n{string.Join("\r\n", templates.Select(x => x.Name))}", Texts.ConfirmationDialogTitle, MessageBoxButton.YesNo) != MessageBoxResult.Yes)
+                return;
+            foreach (var template in templates)
+                ItemSettings.Default.Templates.Remove(template);
+        }
+
+        /// <summary>
+        /// The new name is asked with the text dialog and set under the template editor's naming rules.
+        /// </summary>
+        void RenameTemplate(object? parameter)
+        {
+            if (TemplatesOf(parameter).FirstOrDefault() is not { } template)
+                return;
+            using var item = new TemplateEditorItemViewModel(template, TemplateEditorViewMode.List);
+            var input = new InputTextViewModel(template.Name, false);
+            ShowModal(input);
+            var name = input.Text;
+            if (item.ChangeNameCommand.CanExecute(name))
+                item.ChangeNameCommand.Execute(name);
+        }
+
+        /// <summary>
+        /// Item and effect templates read from a template file; an item template whose name is in use
+        /// is overwritten, added under the next free "name (n)", or skipped, as the user chooses.
+        /// </summary>
+        void ImportTemplates()
+        {
+            var file = OpenFileDialogViewModel.Show(TemplateFileFilter);
+            if (string.IsNullOrEmpty(file))
+                return;
+            var catalog = TemplateCatalog.Load(file);
+            var templates = ItemSettings.Default.Templates;
+            foreach (var template in catalog.ItemTemplates)
+            {
+                if (templates.FirstOrDefault(x => x.Name == template.Name) is { } old)
+                {
+                    var selector = new OptionSelectorViewModel(Texts.ConfirmationDialogTitle, $"{Texts.TemplateImportDuplicateMessage}\r\n{template.Name}", 0,
+                        Texts.TemplateImportOverwriteOption, Texts.TemplateImportOtherNameOption, Texts.TemplateImportSkipOption);
+                    ShowModal(selector);
+                    if (selector.Result == 0)
+                        templates.Remove(old);
+                    else if (selector.Result == 1)
+                        template.Name = NextTemplateName(template.Name);
+                    else
+                        continue;
+                }
+                templates.Add(template);
+            }
+            foreach (var template in catalog.VideoEffectTemplates)
+                EffectSettings.Default.EffectTemplate.Add(template);
+            foreach (var template in catalog.AudioEffectTemplates)
+                EffectSettings.Default.AudioEffectTemplate.Add(template);
+            ShowMessageBox(Texts.TemplateImportSuccessMessage, Texts.ConfirmationDialogTitle);
+        }
+
+        /// <summary>
+        /// "Name (n)" with the first n from 2 that no template uses; a numbering the name already has
+        /// is replaced, so "Name (2)" gives "Name (3)".
+        /// </summary>
+        static string NextTemplateName(string name)
+        {
+            var baseName = TemplateNumberingRegex().Replace(name, "");
+            var names = ItemSettings.Default.Templates.Select(x => x.Name).ToHashSet();
+            var i = 2;
+            while (names.Contains($"{baseName} ({i})"))
+                i++;
+            return $"{baseName} ({i})";
+        }
+
+        /// <summary>
+        /// The templates (those a command names, else the ones chosen in the selection dialog) saved
+        /// to a template file, named after the first one's top folder.
+        /// </summary>
+        void ExportTemplates<T>(object? parameter, IEnumerable<T> all, Func<T, string> nameOf, Func<T[], TemplateCatalog> catalogOf)
+        {
+            T[] templates;
+            if (parameter is IEnumerable<T> given)
+            {
+                templates = [.. given];
+            }
+            else
+            {
+                var selector = new SelectEffectTemplateViewModel(all.ToArray());
+                ShowModal(selector);
+                templates = [.. selector.SelectedTemplates?.OfType<T>() ?? []];
+            }
+            if (templates.Length == 0)
+                return;
+            var file = ShowSaveFileDialog(FileSettings.Default.Groups.None, EscapeFileName(RemoveTemplateNameRegex().Replace(nameOf(templates[0]), "")), TemplateFileFilter);
+            if (string.IsNullOrEmpty(file))
+                return;
+            catalogOf(templates).Save(file);
+        }
+
         IToolAreaViewModel? GetAreaViewModel<T>()
         {
             return GetAreaViewModel(typeof(T));

@@ -112,7 +112,12 @@ namespace YukkuriMovieMaker.ViewModels
                     _ => [],
                 };
                 foreach (var template in templates)
-                    frame += await model.AddTemplateItemAsync(frame, layer, template);
+                {
+                    if (template.Group == ItemTemplateGroup.SceneTimeline)
+                        await AddTemplateSceneAsync(template);
+                    else
+                        frame += await model.AddTemplateItemAsync(frame, layer, template);
+                }
             }
             // Subtitle files: the parameter names the file, or the dialog asks; the progress dialog shows while it reads.
             void ImportSubtitle(object? p, string title, Func<string, ProgressMessage, Task<int>> import)
@@ -281,6 +286,27 @@ namespace YukkuriMovieMaker.ViewModels
                 (CommandType.AddTachieItem, p => model.AddTachieItem(Place(p).Frame, Place(p).Layer, p is AddCharacterItemCommandParameter x ? x.Character : CharacterSettings.Default.CurrentCharacter)),
                 (CommandType.AddFaceItem, p => model.AddFaceItem(Place(p).Frame, Place(p).Layer, p is AddCharacterItemCommandParameter x ? x.Character : CharacterSettings.Default.CurrentCharacter)),
                 (CommandType.AddTemplateItem, AddTemplates),
+                (CommandType.SaveTemplate, p => SaveTemplate(p as ItemTemplateGroup? ?? ItemTemplateGroup.None, p is ItemTemplateGroup.SceneTimeline ? model.Timeline : null)),
+                (CommandType.SaveSceneAsTemplate, p => SaveTemplate(ItemTemplateGroup.SceneTimeline, model.Scenes.Timelines.FirstOrDefault(x => x.ID == (p as Guid? ?? model.Timeline.ID)))),
+                (CommandType.DeleteTemplate, DeleteTemplates),
+                (CommandType.RenameTemplate, RenameTemplate),
+                (CommandType.ImportTemplate, _ => ImportTemplates()),
+                (CommandType.ExportItemTemplate, p => ExportTemplates(p, ItemSettings.Default.Templates, x => x.Name, x => new TemplateCatalog(x))),
+                (CommandType.ExportVideoEffectTemplate, p => ExportTemplates(p, EffectSettings.Default.EffectTemplate, x => x.Name, x => new TemplateCatalog(x))),
+                (CommandType.ExportAudioEffectTemplate, p => ExportTemplates(p, EffectSettings.Default.AudioEffectTemplate, x => x.Name, x => new TemplateCatalog(x))),
+                // The template menus of the shown timeline open by key.
+                (CommandType.OpenTemplateMenu, _ => { if (ActiveTimelineViewModel is { } t) t.IsTemplateMenuOpened = true; }),
+                (CommandType.OpenVoiceTemplateMenu, _ => { if (ActiveTimelineViewModel is { } t) t.IsVoiceTemplateMenuOpened = true; }),
+                (CommandType.OpenTextTemplateMenu, _ => { if (ActiveTimelineViewModel is { } t) t.IsTextTemplateMenuOpened = true; }),
+                (CommandType.OpenVideoTemplateMenu, _ => { if (ActiveTimelineViewModel is { } t) t.IsVideoTemplateMenuOpened = true; }),
+                (CommandType.OpenAudioTemplateMenu, _ => { if (ActiveTimelineViewModel is { } t) t.IsAudioTemplateMenuOpened = true; }),
+                (CommandType.OpenImageTemplateMenu, _ => { if (ActiveTimelineViewModel is { } t) t.IsImageTemplateMenuOpened = true; }),
+                (CommandType.OpenShapeTemplateMenu, _ => { if (ActiveTimelineViewModel is { } t) t.IsShapeTemplateMenuOpened = true; }),
+                (CommandType.OpenEffectTemplateMenu, _ => { if (ActiveTimelineViewModel is { } t) t.IsEffectTemplateMenuOpened = true; }),
+                (CommandType.OpenFrameBufferTemplateMenu, _ => { if (ActiveTimelineViewModel is { } t) t.IsFrameBufferTemplateMenuOpened = true; }),
+                (CommandType.OpenGroupTemplateMenu, _ => { if (ActiveTimelineViewModel is { } t) t.IsGroupTemplateMenuOpened = true; }),
+                (CommandType.OpenTachieTemplateMenu, _ => { if (ActiveTimelineViewModel is { } t) t.IsTachieTemplateMenuOpened = true; }),
+                (CommandType.OpenFaceTemplateMenu, _ => { if (ActiveTimelineViewModel is { } t) t.IsFaceTemplateMenuOpened = true; }),
                 (CommandType.SeparateVoiceTextToTextItem, _ => model.SeparateSelectedVoiceTextToTextItem()),
                 (CommandType.CreateFaceItemFromVoiceItem, _ => model.CreateFaceItemFromSelectedVoiceItem()),
                 (CommandType.ImportSubtitleFile, p => ImportSubtitle(p, Texts.CommandTypeImportSubtitleFileAsTextItemName, model.AddTextItemsFromSubtitleFileAsync)),
@@ -389,6 +415,7 @@ namespace YukkuriMovieMaker.ViewModels
                 [CommandType.SplitAtAllKeyFrames] = _ => model.CanSplitAtAllKeyFrames(),
                 [CommandType.AddSymmetricKeyFrames] = p => p is Point point ? model.CanAddSymmetricKeyFrame(At(point).Layer, At(point).Frame) : model.CanAddSymmetricKeyFrames(),
                 [CommandType.RemoveAllKeyFrames] = _ => model.CanRemoveAllKeyFrames(),
+                [CommandType.SaveTemplate] = p => p is ItemTemplateGroup.SceneTimeline || model.Timeline.SelectedAndGroupedItems.Any(),
                 [CommandType.SeparateVoiceTextToTextItem] = _ => model.CanSeparateSelectedVoiceTextToTextItem,
                 [CommandType.CreateFaceItemFromVoiceItem] = _ => model.CanCreateFaceItemFromSelectedVoiceItem,
             };
@@ -550,10 +577,18 @@ namespace YukkuriMovieMaker.ViewModels
         }
 
         /// <summary>
-        /// Plainest form: the level meter follows whichever view plays; nothing is rebound here.
+        /// The timeline shows the level meter of the player that plays its scene: the scene's own
+        /// preview pane while it is shown, else the main preview while its scene is the current one.
         /// </summary>
-        static void UpdateAudioLevelMeterBinding(TimelineViewModel timeline)
+        void UpdateAudioLevelMeterBinding(TimelineViewModel timeline)
         {
+            var preview = AnchorableAreaViewModels.OfType<ScenePreviewToolAreaViewModel>()
+                .Where(x => x.SceneId == timeline.ID && x.IsSelected)
+                .Select(x => x.ViewModel)
+                .OfType<PreviewViewModel>()
+                .FirstOrDefault()
+                ?? (model.Timeline?.ID == timeline.ID ? previewAreaViewModel.ViewModel as PreviewViewModel : null);
+            timeline.LevelMeter.Value = preview?.LevelMeter!;
         }
 
         async Task PausePreviewAsync()

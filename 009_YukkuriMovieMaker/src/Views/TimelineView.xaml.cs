@@ -87,6 +87,41 @@ namespace YukkuriMovieMaker.Views
                 scale.CursorPosition.Value = e.GetPosition((IInputElement)sender);
         }
 
+        // Enter in the serif box (or the add button) adds the voice item with the box's text and
+        // character (AddVoiceItemCommandParameter), then empties the box.
+        void AddVoice(KeyEventArgs? e)
+        {
+            if (ViewModel is not { } vm || !vm.IsAddVoiceCommandEnabled.Value || Settings.CommandSettings.Default[Settings.CommandType.AddVoiceItem] is not { } command)
+                return;
+            var parameter = vm.AddVoiceItemCommandParameter.Value;
+            if (command.CanExecute(parameter, this))
+                command.Execute(parameter, this);
+            vm.ClearSerifTextCommand.Execute(e!);
+        }
+
+        void AddVoiceButton_Click(object sender, RoutedEventArgs e) => AddVoice(null);
+
+        void Serif_PreviewKeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.Key != Key.Enter || Keyboard.Modifiers != ModifierKeys.None)
+                return;
+            AddVoice(e);
+            e.Handled = true;
+        }
+
+        // The hovered layer label (its view model shares the hovered index with the others).
+        void LayerLabel_MouseEnter(object sender, MouseEventArgs e)
+        {
+            if ((sender as FrameworkElement)?.DataContext is TimelineLayerLabelItemViewModel label)
+                label.IsMouseOver.Value = true;
+        }
+
+        void LayerLabel_MouseLeave(object sender, MouseEventArgs e)
+        {
+            if ((sender as FrameworkElement)?.DataContext is TimelineLayerLabelItemViewModel label)
+                label.IsMouseOver.Value = false;
+        }
+
         // An item drag: the press point and the offset from it, both in the item's own coordinates
         // (the item moves or resizes under the mouse, which is what its commands expect).
         ICommand? dragCommand;
