@@ -44,13 +44,17 @@ namespace YukkuriMovieMaker.ViewModels
                 if (vm.Result.Value && vm.SelectedVideoFileWriterPlugin.Value is IVideoFileWriterPlugin plugin)
                 {
                     string? file = null;
-                    if (plugin.OutputPathMode == VideoFileWriterOutputPath.File)
+                    // Mended: Fixed_File also needs a save location (the MF writer got none); its
+                    // extension is the plug-in's.
+                    if (plugin.OutputPathMode is VideoFileWriterOutputPath.File or VideoFileWriterOutputPath.Fixed_File)
                     {
                         var fileExtention = plugin.GetFileExtention();
                         // A plugin extension of ".mp4" gives the filter "name|*.mp4;".
                         file = ShowSaveFileDialog(FileSettings.Default.Groups.MP4, fileName, $"{Texts.FileFileFilterName}|*{fileExtention};");
                         if (string.IsNullOrEmpty(file))
                             return;
+                        if (plugin.OutputPathMode is VideoFileWriterOutputPath.Fixed_File)
+                            file = Path.ChangeExtension(file, fileExtention);
                     }
 
                     else if (plugin.OutputPathMode == VideoFileWriterOutputPath.Directory)

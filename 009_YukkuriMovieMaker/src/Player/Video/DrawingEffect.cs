@@ -43,10 +43,34 @@ namespace YukkuriMovieMaker.Player.Video.Effects
                 * Matrix4x4.CreateRotationX(desc.Rotation.X * MathF.PI / 180)
                 * Matrix4x4.CreateRotationY(desc.Rotation.Y * MathF.PI / 180)
                 * Matrix4x4.CreateRotationZ(desc.Rotation.Z * MathF.PI / 180)
+                * CreateBillboard(desc)
                 * Matrix4x4.CreateTranslation(desc.Draw);
-            var perspective = Matrix4x4.Identity;
-            perspective.M34 = 1f / PerspectiveDepth;
+            // Mended: the eye was always PerspectiveDepth away, so the field of view changed
+            // nothing. The eye now sits where the field of view puts it (CameraFinalizer); with a
+            // fixed camera it stays at the base distance and the field of view zooms the screen
+            // plane by PerspectiveDistance / eye. An infinite distance is orthographic (M34 = 0).
+            var eye = CameraFinalizer.GetEyeDistance(desc);
+            var zoom = desc.FovMode is CameraFovMode.FixedCamera ? desc.PerspectiveDistance / eye : 1f;
+            var perspective = Matrix4x4.CreateScale(zoom, zoom, 1);
+            perspective.M34 = 1f / eye;
             return world * desc.Camera * perspective;
+        }
+
+        /// <summary>
+        /// Turns a billboarded picture against the camera's rotation so it keeps facing the eye:
+        /// all of it (spherical), or only about the vertical axis (cylindrical).
+        /// </summary>
+        static Matrix4x4 CreateBillboard(DrawDescription desc)
+        {
+            if (desc.Billboard is null)
+                return Matrix4x4.Identity;
+            var rotation = desc.Camera with { M41 = 0, M42 = 0, M43 = 0 };
+            if (desc.Billboard is BillboardMode.Cylindrical)
+            {
+                var forward = Vector3.TransformNormal(Vector3.UnitZ, rotation);
+                return Matrix4x4.CreateRotationY(-MathF.Atan2(forward.X, forward.Z));
+            }
+            return Matrix4x4.Invert(rotation, out var inverse) ? inverse : Matrix4x4.Identity;
         }
 
         protected override ID2D1Image? CreateEffect(IGraphicsDevicesAndContext devices)

@@ -19,7 +19,6 @@ namespace YukkuriMovieMaker.Player.Video
         public TimeSpan TimeOffset { get; }
         public TimeSpan DurationOffset { get; }
         public IVideoEffectProcessor? DrawingEffect { get; private set; }
-        public bool InvalidateWhenSizeChanged { get; }
 
         readonly DisposeCollector disposer = new DisposeCollector();
 
@@ -31,9 +30,9 @@ namespace YukkuriMovieMaker.Player.Video
             TimeSpan timeOffset = default,
             TimeSpan durationOffset = default,
             bool dontDispose = false,
+            // Passed by the video source; nothing reads it.
             bool invalidateWhenSizeChanged = false)
         {
-            this.InvalidateWhenSizeChanged = invalidateWhenSizeChanged;
             this.Output = image;
             this.DrawingEffect = drawingEffect;
             this.DrawingOffset = drawingOffset;

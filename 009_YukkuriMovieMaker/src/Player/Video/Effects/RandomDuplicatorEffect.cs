@@ -10,7 +10,7 @@ namespace YukkuriMovieMaker.Player.Video.Effects
     /// turned by up to Rotation degrees; RandomMove (pixels per second) and RandomRotation (degrees
     /// per second) let every copy drift and spin in its own random direction over the item's time.
     /// The copies keep the same places from frame to frame (the random draws are seeded by the
-    /// effect), and are laid out on the screen plane.
+    /// effect), and are laid out on the screen plane, or in 3D also scattered in depth.
     /// </summary>
     internal class RandomDuplicatorEffect : IVideoEffectProcessor
     {
@@ -24,6 +24,8 @@ namespace YukkuriMovieMaker.Player.Video.Effects
         bool isInputChanged;
         int count;
         double range, rotation, move, spin, time;
+        bool isThreeDimensional;
+        float eye;
         AffineTransform2DInterpolationMode interpolationMode;
 
         public RandomDuplicatorEffect(IGraphicsDevicesAndContext devices, Project.Effects.RandomDuplicatorEffect item)
@@ -54,13 +56,16 @@ namespace YukkuriMovieMaker.Player.Video.Effects
             var spin = item.RandomRotation.GetValue(frame, length, fps);
             // The time only matters while the copies drift or spin.
             var time = move != 0 || spin != 0 ? effectDescription.ItemPosition.Time.TotalSeconds : 0;
+            var isThreeDimensional = item.IsThreeDimensional;
+            var eye = CameraFinalizer.GetEyeDistance(effectDescription.DrawDescription);
             var interpolationMode = effectDescription.DrawDescription.ZoomInterpolationMode.ToTransform2D();
             if (commandList is null || this.interpolationMode != interpolationMode)
             {
                 centeringEffect.InterPolationMode = interpolationMode;
             }
             if (!isInputChanged && commandList is not null && this.count == count && this.range == range && this.rotation == rotation
-                && this.move == move && this.spin == spin && this.time == time)
+                && this.move == move && this.spin == spin && this.time == time
+                && this.isThreeDimensional == isThreeDimensional && this.eye == eye)
             {
                 return effectDescription.DrawDescription;
             }
@@ -77,6 +82,7 @@ namespace YukkuriMovieMaker.Player.Video.Effects
             dc.BeginDraw();
             dc.Clear();
             var random = new Random(item.GetHashCode());
+            var copies = new List<(double z, Matrix3x2 transform)>(count);
             for (var i = 0; i < count; i++)
             {
                 // Five draws per copy, always in this order, so a copy keeps its place when the
@@ -90,7 +96,24 @@ namespace YukkuriMovieMaker.Player.Video.Effects
                 var x = distance * Math.Cos(direction) + move * time * Math.Cos(driftDirection);
                 var y = distance * Math.Sin(direction) + move * time * Math.Sin(driftDirection);
                 var degrees = angle + spin * time * spinSign;
-                dc.Transform = Matrix3x2.CreateRotation((float)(degrees * Math.PI / 180)) * Matrix3x2.CreateTranslation((float)x, (float)y);
+                var transform = Matrix3x2.CreateRotation((float)(degrees * Math.PI / 180)) * Matrix3x2.CreateTranslation((float)x, (float)y);
+                // Mended: IsThreeDimensional was read by nothing. In 3D a sixth draw puts the copy
+                // within Range in depth too, and it is drawn smaller or larger by the eye's
+                // distance, as the drawing stage projects depth; copies behind the eye are left out.
+                var z = 0d;
+                if (isThreeDimensional)
+                {
+                    z = range * (random.NextDouble() * 2 - 1);
+                    if (eye + z <= 0)
+                        continue;
+                    transform *= Matrix3x2.CreateScale(float.IsFinite(eye) ? eye / (eye + (float)z) : 1f);
+                }
+                copies.Add((z, transform));
+            }
+            // The farthest copy is drawn first, so nearer ones cover it.
+            foreach (var (_, transform) in copies.OrderByDescending(x => x.z))
+            {
+                dc.Transform = transform;
                 dc.DrawImage(input);
             }
             dc.Transform = Matrix3x2.Identity;
@@ -107,6 +130,8 @@ namespace YukkuriMovieMaker.Player.Video.Effects
             this.move = move;
             this.spin = spin;
             this.time = time;
+            this.isThreeDimensional = isThreeDimensional;
+            this.eye = eye;
             this.interpolationMode = interpolationMode;
             return effectDescription.DrawDescription;
         }

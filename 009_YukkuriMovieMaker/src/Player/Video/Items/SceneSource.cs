@@ -49,15 +49,16 @@ namespace YukkuriMovieMaker.Player.Video.Items
                 sceneLength = scene?.Duration.Time ?? TimeSpan.Zero;
                 if (scene is not null && scene.TryCreateVideoSource(devices, out source))
                 {
+                    // The output is taken after each update below: the timeline records a new
+                    // command list every frame.
                     disposer.Collect(source);
-                    output = new SourceOutput(source.Output, drawingEffect, Vector2.Zero, Vector2.Zero, TimeSpan.Zero, TimeSpan.Zero, invalidateWhenSizeChanged: true);
                 }
                 else
                 {
                     // A missing scene, or one that would nest itself, draws nothing.
-                    output = new SourceOutput(devices.DeviceContext.CreateEmptyBitmap(1, 1), new DrawingEffect(devices), Vector2.Zero, Vector2.Zero, TimeSpan.Zero, TimeSpan.Zero, invalidateWhenSizeChanged: false);
+                    output = new SourceOutput(devices.DeviceContext.CreateEmptyBitmap(1, 1), new DrawingEffect(devices), Vector2.Zero, Vector2.Zero, TimeSpan.Zero, TimeSpan.Zero);
+                    disposer.Collect(output);
                 }
-                disposer.Collect(output);
             }
 
             var position = desc.ItemPosition.Time;
@@ -73,7 +74,20 @@ namespace YukkuriMovieMaker.Player.Video.Items
             if (item.IsLooped)
                 position = TimeSpan.FromTicks(sceneLength == TimeSpan.Zero ? 0 : position.Ticks % sceneLength.Ticks);
 
-            source?.Update(position, desc.Usage);
+            if (source is null)
+                return;
+            source.Update(position, desc.Usage);
+
+            // Mended: the output was built once from the not yet updated timeline, whose command
+            // list is replaced every frame. It now carries the list of this frame; the timeline
+            // owns that list, so the output does not dispose it.
+            if (output?.Output != source.Output)
+            {
+                if (output is not null)
+                    disposer.RemoveAndDispose(ref output);
+                output = new SourceOutput(source.Output, drawingEffect, Vector2.Zero, Vector2.Zero, TimeSpan.Zero, TimeSpan.Zero, true);
+                disposer.Collect(output);
+            }
         }
 
         public void Dispose()
