@@ -108,6 +108,23 @@ public class VideoPipelineTests
         Assert.True(Enumerable.Range(0, 10).Select(f => Run(zoom, f, 300).Zoom.X).Distinct().Count() > 5);
     }
 
+    [Fact]
+    public void RotateEffects_TurnAboutXAndYOnlyIn3D()
+    {
+        var rotate = new Project.Effects.RotateEffect();
+        rotate.X.From = 30;
+        rotate.Z.From = 45;
+        Assert.Equal(new Vector3(0, 0, 45), Run(rotate, 0, 30).Rotation);
+        rotate.Is3D = true;
+        Assert.Equal(new Vector3(30, 0, 45), Run(rotate, 0, 30).Rotation);
+
+        var repeat = new Project.Effects.RepeatRotateEffect();
+        repeat.Y.From = 20;
+        Assert.Equal(0, Run(repeat, 5, 300).Rotation.Y);
+        repeat.Is3D = true;
+        Assert.NotEqual(0, Run(repeat, 5, 300).Rotation.Y);
+    }
+
     static Type[] LoadableTypes(Assembly assembly)
     {
         try { return assembly.GetTypes(); }

@@ -44,6 +44,33 @@ public class VideoTests
     }
 
     [Fact]
+    public void DrawingTransformPutsTheEyeWhereTheFieldOfViewSays()
+    {
+        var desc = Desc(new(0, 0, 500), default, 1, 0, false);
+        // eye 500 away: a picture 500 behind the screen is twice as far, half the size
+        Assert.Equal(5, Project(DrawingEffect.CreateTransform(desc with { PerspectiveDistance = 500 }), new(10, 0, 0)).X, 3);
+        // infinity is orthographic: no shrinking with depth
+        Assert.Equal(10, Project(DrawingEffect.CreateTransform(desc with { PerspectiveDistance = float.PositiveInfinity }), new(10, 0, 0)).X, 3);
+        // a fixed camera keeps the eye at 1000, and a distance of 2000 doubles the screen plane
+        var fixedCamera = Desc(default, default, 1, 0, false) with { PerspectiveDistance = 2000, FovMode = CameraFovMode.FixedCamera };
+        Assert.Equal(20, Project(DrawingEffect.CreateTransform(fixedCamera), new(10, 0, 0)).X, 3);
+    }
+
+    [Fact]
+    public void BillboardKeepsThePictureFacingTheCamera()
+    {
+        var turned = Desc(default, default, 1, 0, false) with { Camera = Matrix4x4.CreateRotationY(MathF.PI / 2) };
+        // seen edge-on without a billboard
+        Assert.Equal(0, Project(DrawingEffect.CreateTransform(turned), new(10, 0, 0)).X, 3);
+        Assert.Equal(10, Project(DrawingEffect.CreateTransform(turned with { Billboard = BillboardMode.Spherical }), new(10, 0, 0)).X, 3);
+        Assert.Equal(10, Project(DrawingEffect.CreateTransform(turned with { Billboard = BillboardMode.Cylindrical }), new(10, 0, 0)).X, 3);
+        // tilted about X: only the spherical billboard turns back
+        var tilted = turned with { Camera = Matrix4x4.CreateRotationX(MathF.PI / 3) };
+        Assert.Equal(10, Project(DrawingEffect.CreateTransform(tilted with { Billboard = BillboardMode.Spherical }), new(0, 10, 0)).Y, 3);
+        Assert.NotEqual(10, Project(DrawingEffect.CreateTransform(tilted with { Billboard = BillboardMode.Cylindrical }), new(0, 10, 0)).Y, 1);
+    }
+
+    [Fact]
     public void RandomLineAxisRangeCoversImageAndScreen()
     {
         // a 100-wide image at x 300..400 lies inside a 1920x1080 screen: the range is the screen width

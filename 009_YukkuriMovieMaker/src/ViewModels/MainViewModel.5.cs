@@ -429,8 +429,15 @@ namespace YukkuriMovieMaker.ViewModels
             yield return new CommandBinding(commands[CommandType.OpenUpdaterWindow], (_, _) => ShowModal(new UpdaterViewModel()));
             yield return new CommandBinding(CommandSettings.Default[CommandType.SaveThumbnail]!, (_, e) =>
             {
-                if (previewAreaViewModel.ViewModel is PreviewViewModel preview && ShowSaveFileDialog(FileSettings.Default.Groups.Thumbnail, System.IO.Path.GetFileNameWithoutExtension(model.ProjectFilePath) ?? string.Empty) is { Length: > 0 } file)
-                    preview.SaveImage(file, e.Parameter is ThumbnailExtension.PngAlpha);
+                // Mended: the extension and timestamp settings were not used. The parameter's
+                // extension comes first, then the setting's; the name carries it.
+                var extension = e.Parameter as ThumbnailExtension? ?? YMMSettings.Default.ThumbnailExtension2;
+                var name = System.IO.Path.GetFileNameWithoutExtension(model.ProjectFilePath) ?? string.Empty;
+                if (YMMSettings.Default.IsThumbnailFileNameWithTimestampEnabled)
+                    name += DateTime.Now.ToString("_yyyyMMdd_HHmmss");
+                name += extension is ThumbnailExtension.Jpeg ? ".jpg" : ".png";
+                if (previewAreaViewModel.ViewModel is PreviewViewModel preview && ShowSaveFileDialog(FileSettings.Default.Groups.Thumbnail, name) is { Length: > 0 } file)
+                    preview.SaveImage(file, extension is ThumbnailExtension.PngAlpha);
             });
         }
 
