@@ -13,8 +13,9 @@ namespace YukkuriMovieMaker.Player.Video.Effects
     public class DrawingEffect(IGraphicsDevicesAndContext devices) : VideoEffectProcessorBase(devices)
     {
         /// <summary>
-        /// Distance of the eye from the screen plane. The eye sits at z = -PerspectiveDepth (as the
-        /// camera effects place it), so a larger z is farther away and drawn smaller.
+        /// Distance of the eye from the screen plane with no field of view set. The eye sits at
+        /// z = -PerspectiveDepth (as the camera effects place it), so a larger z is farther away
+        /// and drawn smaller.
         /// </summary>
         public const float PerspectiveDepth = 1000f;
 
