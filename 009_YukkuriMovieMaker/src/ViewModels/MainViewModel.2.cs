@@ -107,11 +107,7 @@ namespace YukkuriMovieMaker.ViewModels
             itemEditorAreaViewModel = new ToolAreaViewModel(Texts.ItemWindowTitle, "ItemEditor", typeof(ItemEditorViewModel), Visibility.Visible, true, false);
             previewAreaViewModel = new ToolAreaViewModel(Texts.PreviewWindowTitle, "Preview", typeof(PreviewViewModel), Visibility.Visible, true, false);
 
-            foreach (var sceneItem in model.Scenes.AllScenes)
-            {
-                var vm = new DocumentAreaViewModel(model, sceneItem).AddTo(disposer);
-                DocumentViewModels.Add(vm);
-            }
+            SyncDocumentViewModels();
             UpdateAudioLevelMeterBindings();
 
             model.Scenes.PropertyChanged += Scenes_PropertyChanged;
@@ -134,6 +130,11 @@ namespace YukkuriMovieMaker.ViewModels
 
             DocumentViewModels.ObserveElementProperty(x => x.IsSelected).Subscribe(x =>
             {
+                // The chosen tab selects its scene.
+                if (x.Value && model.Scenes.Timelines.FirstOrDefault(t => t.ID == x.Instance.SceneId) is Timeline scene)
+                {
+                    model.SelectScene(scene);
+                }
                 if (x.Instance.TimelineViewModel is TimelineViewModel timeline)
                 {
                     UpdateAudioLevelMeterBinding(timeline);
@@ -194,6 +195,8 @@ namespace YukkuriMovieMaker.ViewModels
                 if (timeline is not null)
                 {
                     timeline.PropertyChanged += Timeline_PropertyChanged;
+                    // The scene's tab comes to the front (a new scene, undo, a deleted scene's neighbour).
+                    LayoutService.Activate(timeline.ID.ToString());
                 }
                 
                 foreach (var tool in AnchorableAreaViewModels.OfType<ITimelineToolViewModel>())

@@ -590,6 +590,28 @@ namespace YukkuriMovieMaker.ViewModels
         void Scenes_PropertyChanged(object? sender, PropertyChangedEventArgs e)
         {
             OnPropertyChanged(nameof(HasAnySceneOrSceneItems));
+            if (e.PropertyName == nameof(Scenes.Timelines))
+                SyncDocumentViewModels();
+        }
+
+        /// <summary>
+        /// One document tab per scene: the tabs of scenes gone (deleted, or a new or opened project's
+        /// old scenes) are removed and disposed, and each new scene gets a tab.
+        /// </summary>
+        void SyncDocumentViewModels()
+        {
+            var scenes = model.Scenes.AllScenes.ToList();
+            foreach (var document in DocumentViewModels.Where(d => !scenes.Any(s => s.ID == d.SceneId)).ToList())
+            {
+                DocumentViewModels.Remove(document);
+                disposer.Remove(document);
+            }
+            foreach (var scene in scenes.Where(s => !DocumentViewModels.Any(d => d.SceneId == s.ID)))
+            {
+                var document = new DocumentAreaViewModel(model, scene);
+                disposer.Add(document);
+                DocumentViewModels.Add(document);
+            }
         }
 
         void Timeline_PropertyChanged(object? sender, PropertyChangedEventArgs e)

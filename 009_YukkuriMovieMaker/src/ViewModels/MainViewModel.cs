@@ -29,6 +29,12 @@ namespace YukkuriMovieMaker.ViewModels
         public AsyncAwaitStatus AsyncAwaitStatus { get => model.AsyncAwaitStatus; }
         public ObservableCollection<CommandBinding> CommandBindings { get; } = new ObservableCollection<CommandBinding>();
 
+        /// <summary>
+        /// The recent files of the item groups (video, audio, image), each with its group, as the
+        /// File menu's entries add them (AddFileItem) and forget them (RemoveRecentFile).
+        /// </summary>
+        public IEnumerable<FileItemGroup.GroupedFile> RecentItemFiles => FileSettings.Default.Groups.FileItems.Groups.SelectMany(g => g.RecentFiles.Select(r => new FileItemGroup.GroupedFile(g, r.Path))).ToList();
+
         public ReactiveCommand<CancelEventArgs> SaveProjectOnCloseWindowCommand { get; } = new ReactiveCommand<CancelEventArgs>();
 
         private readonly ToolAreaViewModel itemEditorAreaViewModel;

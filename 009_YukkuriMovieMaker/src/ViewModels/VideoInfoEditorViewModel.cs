@@ -221,7 +221,13 @@ namespace YukkuriMovieMaker.ViewModels
             });
             SuccessDialogResultCommand = new ActionCommand(
                 _ => true,
-                _ => DialogResult = true
+                _ =>
+                {
+                    DialogResult = true;
+                    // Mended: the change was never raised, so OK left the dialog open (the modal
+                    // host closes it on this change, as Mp4ConfigViewModel's does).
+                    PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(DialogResult)));
+                }
             );
         }
 

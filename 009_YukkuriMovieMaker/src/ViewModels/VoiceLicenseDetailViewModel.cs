@@ -13,20 +13,26 @@ namespace YukkuriMovieMaker.ViewModels
         public ICommand AgreeCommand { get; }
         public ICommand DisagreeCommand { get; }
 
+        bool? dialogResult;
+        /// <summary>
+        /// Set by Agree (true) or Disagree (false); the modal host closes the dialog on its change.
+        /// </summary>
+        public bool? DialogResult { get => dialogResult; private set => Set(ref dialogResult, value); }
+
         public VoiceLicenseDetailViewModel(IVoiceLicense license)
         {
             License = license;
 
             // Both commands can always run; they only set the agreement flag on the shown licence
-            // and save nothing else.
+            // and save nothing else, then close the dialog.
             AgreeCommand = new ActionCommand(
                 _ => true,
-                _ => { License.IsTermsAgreed = true; }
+                _ => { License.IsTermsAgreed = true; DialogResult = true; }
             );
 
             DisagreeCommand = new ActionCommand(
                 _ => true,
-                _ => { License.IsTermsAgreed = false; }
+                _ => { License.IsTermsAgreed = false; DialogResult = false; }
             );
         }
     }

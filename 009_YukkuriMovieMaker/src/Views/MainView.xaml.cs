@@ -16,17 +16,22 @@ namespace YukkuriMovieMaker.Views
                 // The modal host: setting ModalViewModel.Value shows its dialog and returns only
                 // when the dialog has closed, as the callers read the result right after.
                 if (DataContext is MainViewModel vm)
-                    vm.ModalViewModel.Subscribe(modal =>
-                    {
-                        if (modal is null)
-                            return;
-                        // the window closes when the view model sets DialogResult
-                        var window = new Window { Owner = this, Content = CreateModalView(modal), DataContext = modal, SizeToContent = SizeToContent.WidthAndHeight, WindowStartupLocation = WindowStartupLocation.CenterOwner };
-                        if (modal is System.ComponentModel.INotifyPropertyChanged notifier)
-                            notifier.PropertyChanged += (_, e) => { if (e.PropertyName == "DialogResult" && window.IsVisible) window.Close(); };
-                        window.ShowDialog();
-                    });
+                    vm.ModalViewModel.Subscribe(modal => ShowModal(this, modal));
             };
+        }
+
+        /// <summary>
+        /// Shows the dialog of a modal view model over its owner and returns once it has closed; the
+        /// window closes when the view model sets DialogResult (or through its WindowCloseControlBehavior).
+        /// </summary>
+        internal static void ShowModal(Window? owner, object? modal)
+        {
+            if (modal is null)
+                return;
+            var window = new Window { Owner = owner, Content = CreateModalView(modal), DataContext = modal, SizeToContent = SizeToContent.WidthAndHeight, WindowStartupLocation = WindowStartupLocation.CenterOwner };
+            if (modal is System.ComponentModel.INotifyPropertyChanged notifier)
+                notifier.PropertyChanged += (_, e) => { if (e.PropertyName == "DialogResult" && window.IsVisible) window.Close(); };
+            window.ShowDialog();
         }
 
         /// <summary>
@@ -46,6 +51,15 @@ namespace YukkuriMovieMaker.Views
         {
             if (e.OriginalSource is MenuItem { DataContext: string backup } && DataContext is MainViewModel vm)
                 vm.OpenBackupProject(vm.ProjectFilePath.Value, backup);
+        }
+
+        /// <summary>
+        /// The recent item files are read anew each time the File menu opens.
+        /// </summary>
+        private void FileMenu_SubmenuOpened(object sender, RoutedEventArgs e)
+        {
+            if (e.OriginalSource == sender)
+                recentItemFiles.GetBindingExpression(ItemsControl.ItemsSourceProperty)?.UpdateTarget();
         }
 
         private void docker_Loaded(object sender, RoutedEventArgs e)
