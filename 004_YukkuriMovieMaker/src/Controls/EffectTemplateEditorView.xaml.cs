@@ -1,3 +1,4 @@
+using System.Windows;
 using System.Windows.Controls;
 
 namespace YukkuriMovieMaker.Controls
@@ -13,6 +14,19 @@ namespace YukkuriMovieMaker.Controls
         public EffectTemplateEditorView()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// OK stores the name through SubmitCommand and closes the dialog the callers show; Cancel
+        /// closes it with an empty Result.
+        /// </summary>
+        private void Submit_Click(object sender, RoutedEventArgs e)
+        {
+            if (DataContext is EffectTemplateEditorViewModel vm && vm.SubmitCommand.CanExecute(null))
+            {
+                vm.SubmitCommand.Execute(null);
+                Window.GetWindow(this)?.Close();
+            }
         }
     }
 }

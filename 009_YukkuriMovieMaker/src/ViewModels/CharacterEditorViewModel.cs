@@ -1,6 +1,7 @@
 using Reactive.Bindings;
 using Reactive.Bindings.Extensions;
 using System.ComponentModel;
+using System.Reactive.Linq;
 using System.Windows.Input;
 using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Controls;
@@ -84,10 +85,12 @@ namespace YukkuriMovieMaker.ViewModels
                 SettingsBase<CommandSettings>.Default[CommandType.Open],
                 SettingsBase<CommandSettings>.Default[CommandType.Undo],
                 null,
-                SettingsBase<CommandSettings>.Default[CommandType.Delete],
+                SettingsBase<CommandSettings>.Default[CommandType.DeleteCharacter],
             ];
             CurrentComboBoxButtonCommand.Value = ComboBoxButtonCommands.FirstOrDefault();
-            DeleteCommand = SettingsBase<CommandSettings>.Default[CommandType.Delete];
+            // Mended: CommandType.Delete is the timeline's delete (the selected items); the
+            // character editor deletes the current character.
+            DeleteCommand = SettingsBase<CommandSettings>.Default[CommandType.DeleteCharacter];
 
             MoveUpCommand = new ReactiveCommand().AddTo(disposer);
             MoveDownCommand = new ReactiveCommand().AddTo(disposer);
@@ -110,6 +113,9 @@ namespace YukkuriMovieMaker.ViewModels
                 CurrentCharacter.Value = c;
                 UpdateEditorInfo(c);
             }).AddTo(disposer);
+            // The combo box sets CurrentCharacter; the settings' current character follows it, so
+            // the move and delete commands act on the character shown.
+            CurrentCharacter.Where(c => c is not null).Subscribe(c => SettingsBase<CharacterSettings>.Default.CurrentCharacter = c!).AddTo(disposer);
 
             // Captured once at construction, so the reset command always returns to the character
             // that was current when this view model was created.

@@ -240,6 +240,10 @@ namespace YukkuriMovieMaker.ViewModels
                 (CommandType.SetToCharacterVoice, _ => model.SetToDefaultForVoiceParameter()),
                 (CommandType.SetToCharacterJimaku, _ => model.SetToDefaultForJimakuParameter()),
                 (CommandType.SetToCharacterFace, _ => model.SetToDefaultForFaceParameter()),
+                // The voice item's "set to default" menu (SetToDefaultItemCommandButtonForVoiceItemAttribute), in its order.
+                (CommandType.VoiceDefault, _ => model.SetToDefaultForVoiceParameter()),
+                (CommandType.VoiceUseDefault, _ => model.SetToDefaultForJimakuParameter()),
+                (CommandType.VoiceUseDefaultWithoutPhono, _ => model.SetToDefaultForFaceParameter()),
                 (CommandType.AddKeyFrame, p => model.AddKeyFrame(Place(p).Frame)),
                 (CommandType.RemoveKeyFrame, p => model.RemoveKeyFrame(Place(p).Frame)),
                 (CommandType.AddKeyFrameAtCurrentFrame, _ => model.AddKeyFrame(Frame())),

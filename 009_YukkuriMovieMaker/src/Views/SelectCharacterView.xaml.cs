@@ -16,5 +16,15 @@ namespace YukkuriMovieMaker.Views
         {
             InitializeComponent();
         }
+
+        /// <summary>
+        /// OK confirms through the view model and closes the dialog that shows this view.
+        /// </summary>
+        private void Confirm_Click(object sender, RoutedEventArgs e)
+        {
+            if (DataContext is SelectCharacterViewModel vm)
+                vm.ConfirmCommand.Execute(null);
+            Window.GetWindow(this)?.Close();
+        }
     }
 }

@@ -174,9 +174,10 @@ namespace YukkuriMovieMaker.ItemEditor.PropertyEditors
             // Three commands make the control show a toggle with a menu instead of a plain button.
             c.CommandSets = new[]
             {
-                new CommandSet(SettingsBase<CommandSettings>.Default[CommandType.VoiceDefault], null),
-                new CommandSet(SettingsBase<CommandSettings>.Default[CommandType.VoiceUseDefault], null),
-                new CommandSet(SettingsBase<CommandSettings>.Default[CommandType.VoiceUseDefaultWithoutPhono], null),
+                // Mended: the menu's headers bind Name, which was never set, so the entries were blank.
+                new CommandSet(SettingsBase<CommandSettings>.Default[CommandType.VoiceDefault], null) { Name = Texts.CommandTypeSetToCharacterVoiceName },
+                new CommandSet(SettingsBase<CommandSettings>.Default[CommandType.VoiceUseDefault], null) { Name = Texts.CommandTypeSetToCharacterJimakuName },
+                new CommandSet(SettingsBase<CommandSettings>.Default[CommandType.VoiceUseDefaultWithoutPhono], null) { Name = Texts.CommandTypeSetToCharacterFaceName },
             };
             // The toggle's text always comes from ButtonContent, so it is set here together with
             // the commands.

@@ -3,7 +3,9 @@ using System.ComponentModel.DataAnnotations;
 using System.Windows.Media;
 using Newtonsoft.Json;
 using YukkuriMovieMaker.Commons;
+using YukkuriMovieMaker.Controls;
 using YukkuriMovieMaker.Exo;
+using YukkuriMovieMaker.ItemEditor.PropertyEditors;
 using YukkuriMovieMaker.Plugin.Effects;
 using YukkuriMovieMaker.Plugin.Tachie;
 using YukkuriMovieMaker.Resources.Localization;
@@ -23,6 +25,7 @@ namespace YukkuriMovieMaker.Project.Items
         private ImmutableList<IVideoEffect> tachieFaceEffects = [];
 
         [Display(Name = nameof(Texts.TachieFaceItemCharacterName), Description = nameof(Texts.TachieFaceItemCharacterDesc), Order = 0, ResourceType = typeof(Texts))]
+        [CharacterComboBox]
         [JsonIgnore]
         public Character Character
         {
@@ -39,8 +42,11 @@ namespace YukkuriMovieMaker.Project.Items
         /// </summary>
         public string CharacterName { get => characterName; set => Set(ref characterName, value); }
 
+        [Display(GroupName = nameof(Texts.TachieFaceGroupName), Order = 1, AutoGenerateField = true, ResourceType = typeof(Texts))]
         public ITachieFaceParameter TachieFaceParameter { get => tachieFaceParameter; set => Set(ref tachieFaceParameter, value); }
 
+        [Display(GroupName = nameof(Texts.TachieFaceGroupName), Name = nameof(Texts.CharacterTachieDefaultFaceEffectsName), Description = nameof(Texts.CharacterTachieDefaultFaceEffectsDesc), Order = 2, ResourceType = typeof(Texts))]
+        [VideoEffectSelector]
         public ImmutableList<IVideoEffect> TachieFaceEffects { get => tachieFaceEffects; set => Set(ref tachieFaceEffects, value); }
 
         public override Color ItemColor { get => Character?.Color ?? Colors.Gray; set { } }

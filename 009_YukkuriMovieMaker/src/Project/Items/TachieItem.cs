@@ -3,6 +3,7 @@ using System.Windows.Media;
 using Newtonsoft.Json;
 using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Exo;
+using YukkuriMovieMaker.ItemEditor.PropertyEditors;
 using YukkuriMovieMaker.Player.Video;
 using YukkuriMovieMaker.Player.Video.Items;
 using YukkuriMovieMaker.Plugin.Effects;
@@ -24,6 +25,7 @@ namespace YukkuriMovieMaker.Project.Items
         private ITachieItemParameter? tachieItemParameter;
 
         [Display(GroupName = nameof(Texts.TachieItemGroupName), Name = nameof(Texts.TachieItemCharacterName), Description = nameof(Texts.TachieItemCharacterDesc), Order = 0, ResourceType = typeof(Texts))]
+        [CharacterComboBox]
         [JsonIgnore]
         public Character Character
         {
@@ -40,7 +42,9 @@ namespace YukkuriMovieMaker.Project.Items
         /// </summary>
         public string CharacterName { get => characterName; set => Set(ref characterName, value); }
 
-        [Display(GroupName = nameof(Texts.TachieItemGroupName), Order = 1, ResourceType = typeof(Texts))]
+        // Mended: the parameter has no editor of its own; like Character.TachieDefaultItemParameter its
+        // fields (with the tachie plug-in's editors) are listed, which AutoGenerateField asks for.
+        [Display(GroupName = nameof(Texts.TachieItemGroupName), Order = 1, AutoGenerateField = true, ResourceType = typeof(Texts))]
         public ITachieItemParameter? TachieItemParameter { get => tachieItemParameter; set => Set(ref tachieItemParameter, value); }
 
         public override Color ItemColor { get => Character?.Color ?? Colors.Gray; set { } }
