@@ -37,6 +37,24 @@ namespace YukkuriMovieMaker.ItemEditor.PropertyEditors
         public LicenseSummary()
         {
             InitializeComponent();
+            // The terms detail: setting the view model's ModalViewModel shows it as a dialog, as
+            // the main window's modal host does (it closes when its DialogResult changes).
+            DataContextChanged += (_, e) =>
+            {
+                if (e.OldValue is LicenseSummaryViewModel old)
+                    old.PropertyChanged -= ViewModel_PropertyChanged;
+                if (e.NewValue is LicenseSummaryViewModel vm)
+                    vm.PropertyChanged += ViewModel_PropertyChanged;
+            };
+        }
+
+        void ViewModel_PropertyChanged(object? sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName != nameof(LicenseSummaryViewModel.ModalViewModel) || sender is not LicenseSummaryViewModel { ModalViewModel: { } modal })
+                return;
+            var window = new Window { Owner = Window.GetWindow(this), Content = new Views.VoiceLicenseDetailView(), DataContext = modal, SizeToContent = SizeToContent.WidthAndHeight, WindowStartupLocation = WindowStartupLocation.CenterOwner };
+            modal.PropertyChanged += (_, e) => { if (e.PropertyName == "DialogResult" && window.IsVisible) window.Close(); };
+            window.ShowDialog();
         }
 
         void Hyperlink_Click(object sender, RoutedEventArgs e)

@@ -35,7 +35,16 @@ namespace YukkuriMovieMaker.ItemEditor.PropertyEditors
             {
                 vm.BeginEdit += this.OnBeginEdit;
                 vm.EndEdit += this.OnEndEdit;
+                vm.MessageBox.Requested += this.OnMessageBoxRequested;
             }
+        }
+
+        /// <summary>
+        /// The reset's confirmation: the answer goes back to the view model.
+        /// </summary>
+        private void OnMessageBoxRequested(object? sender, ViewModels.MessageBoxViewModel.MessageBoxEventArgs e)
+        {
+            e.Result = MessageBox.Show(Window.GetWindow(this), e.Message, e.Caption, e.Button, e.Image, e.DefaultResult, e.Options);
         }
 
         private void OnBeginEdit(object? sender, EventArgs e)

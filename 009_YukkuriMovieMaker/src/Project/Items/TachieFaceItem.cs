@@ -49,6 +49,12 @@ namespace YukkuriMovieMaker.Project.Items
         [VideoEffectSelector]
         public ImmutableList<IVideoEffect> TachieFaceEffects { get => tachieFaceEffects; set => Set(ref tachieFaceEffects, value); }
 
+        [Display(GroupName = "EtcGroupName", Order = 10000, ResourceType = typeof(Texts))]
+        [SetToDefaultItemCommandButton]
+        [JsonIgnore]
+        [Obsolete("コントロール生成用ダミープロパティ")]
+        public object SetToDefaultDummy { get; }
+
         public override Color ItemColor { get => Character?.Color ?? Colors.Gray; set { } }
         public override string Label => (Character?.Name ?? Texts.TachieFaceItemName) + base.Label;
         public override string Description => Texts.TachieFaceItemName + " / " + Character?.Name + base.Description;

@@ -47,6 +47,12 @@ namespace YukkuriMovieMaker.Project.Items
         [Display(GroupName = nameof(Texts.TachieItemGroupName), Order = 1, AutoGenerateField = true, ResourceType = typeof(Texts))]
         public ITachieItemParameter? TachieItemParameter { get => tachieItemParameter; set => Set(ref tachieItemParameter, value); }
 
+        [Display(GroupName = "EtcGroupName", Order = 10000, ResourceType = typeof(Texts))]
+        [SetToDefaultItemCommandButton]
+        [JsonIgnore]
+        [Obsolete("コントロール生成用ダミープロパティ")]
+        public object SetToDefaultDummy { get; }
+
         public override Color ItemColor { get => Character?.Color ?? Colors.Gray; set { } }
         public override string Label => (Character?.Name ?? Texts.TachieItemName) + base.Label;
         public override string Description => Texts.TachieItemName + " / " + Character?.Name + base.Description;
