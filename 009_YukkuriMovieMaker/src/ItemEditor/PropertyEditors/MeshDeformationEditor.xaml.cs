@@ -58,11 +58,13 @@ namespace YukkuriMovieMaker.ItemEditor.PropertyEditors
         }
 
         /// <summary>
-        /// Ignored unless the DataContext is a MeshDeformationEditorViewModel.
+        /// The view model (when the DataContext is one) and the point sliders get the info.
         /// </summary>
         public void SetEditorInfo(IEditorInfo frame)
         {
             (this.DataContext as MeshDeformationEditorViewModel)?.SetEditorInfo(frame);
+            this.xSlider.SetEditorInfo(frame);
+            this.ySlider.SetEditorInfo(frame);
         }
     }
 
