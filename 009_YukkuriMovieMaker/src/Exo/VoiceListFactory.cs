@@ -34,6 +34,10 @@ namespace YukkuriMovieMaker.Exo
                     var time = videoInfo.GetTimeFrom(item.Frame);
                     // The file column stays empty unless an export directory is given.
                     var file2 = string.IsNullOrWhiteSpace(exoDirectory) ? null : item.GetExoVoiceFilePath(exoDirectory);
+                    // The voice is copied there: this list, the voice items' exo entries and the
+                    // tachie lip sync all name that file.
+                    if (file2 is not null && File.Exists(item.FilePath))
+                        File.Copy(item.FilePath, file2, true);
 
                     // A null speaker, line or pronunciation becomes an empty quoted field.
                     writer.WriteLine($"\"{item.Frame}\",\"{time}\",\"{item.Layer}\",\"{item.Character?.Name?.Replace("\"", "\"\"")}\",\"{item.Serif?.Replace("\"", "\"\"")}\",\"{item.Hatsuon?.Replace("\"", "\"\"")}\",\"{file2}\",\"{sceneName}\",\"{sceneId}\"");

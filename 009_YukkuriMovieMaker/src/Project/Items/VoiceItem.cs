@@ -1,9 +1,13 @@
 using System.Collections.Immutable;
+using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using System.Windows.Media;
 using Newtonsoft.Json;
 using YukkuriMovieMaker.Commons;
+using YukkuriMovieMaker.Controls;
 using YukkuriMovieMaker.Exo;
+using YukkuriMovieMaker.ItemEditor.PropertyEditors;
+using YukkuriMovieMaker.ItemEditor.PropertyEditorVisibilityAttributes;
 using YukkuriMovieMaker.Player.Audio;
 using YukkuriMovieMaker.Player.Audio.Effects;
 using YukkuriMovieMaker.Player.Audio.Items;
@@ -38,11 +42,15 @@ namespace YukkuriMovieMaker.Project.Items
         private byte[]? voiceCache;
         private string? filePath;
         private string? createdVoiceKey;
+        private string? voiceCacheKey;
+        private string? editingSerif, editingHatsuon;
+        private Character? editingCharacter;
         private TimeSpan voiceLength;
         private bool isHatsuonChanged;
         private JimakuVisibility jimakuVisibility;
 
-        [Display(Name = nameof(Texts.VoiceItemCharacterName), Description = nameof(Texts.VoiceItemCharacterDesc), Order = 0, ResourceType = typeof(Texts))]
+        [Display(GroupName = nameof(Texts.VoiceGroupName), Name = nameof(Texts.VoiceItemCharacterName), Description = nameof(Texts.VoiceItemCharacterDesc), Order = 100, ResourceType = typeof(Texts))]
+        [CommonComboBox(nameof(YukkuriMovieMaker.Project.Character.Name), "", nameof(Characters))]
         [JsonIgnore]
         public Character Character
         {
@@ -55,16 +63,25 @@ namespace YukkuriMovieMaker.Project.Items
         }
 
         /// <summary>
+        /// The characters the Character combo box offers.
+        /// </summary>
+        [JsonIgnore]
+        public IEnumerable<Character> Characters => CharacterSettings.Default.Characters;
+
+        /// <summary>
         /// The project file keeps the character by name; the project binds Character from it on load.
         /// </summary>
         public string CharacterName { get => characterName; set => Set(ref characterName, value); }
 
-        [Display(Name = nameof(Texts.VoiceItemSerifName), Description = nameof(Texts.VoiceItemSerifDesc), Order = 1, ResourceType = typeof(Texts))]
+        [Display(GroupName = nameof(Texts.VoiceGroupName), Name = nameof(Texts.VoiceItemSerifName), Description = nameof(Texts.VoiceItemSerifDesc), Order = 101, ResourceType = typeof(Texts))]
+        [RichTextEditor(DecorationPropertyName = nameof(Decorations), FontPropertyName = nameof(Font), ForegroundPropertyName = nameof(FontColor))]
+        [DefaultFocus]
         public string Serif { get => serif; set => Set(ref serif, value, nameof(Serif), nameof(Label), nameof(Description)); }
 
         public ImmutableList<TextDecoration> Decorations { get => decorations; set => Set(ref decorations, value); }
 
-        [Display(Name = nameof(Texts.VoiceItemHatsuonName), Description = nameof(Texts.VoiceItemHatsuonDesc), Order = 2, ResourceType = typeof(Texts))]
+        [Display(GroupName = nameof(Texts.VoiceGroupName), Name = nameof(Texts.VoiceItemHatsuonName), Description = nameof(Texts.VoiceItemHatsuonDesc), Order = 102, ResourceType = typeof(Texts))]
+        [HatsuonTextBox(PropertyEditorSize = PropertyEditorSize.FullWidth)]
         public string Hatsuon { get => hatsuon; set => Set(ref hatsuon, value, nameof(Hatsuon), nameof(IsVoiceChanged)); }
 
         /// <summary>
@@ -72,11 +89,13 @@ namespace YukkuriMovieMaker.Project.Items
         /// </summary>
         public bool IsHatsuonChanged { get => isHatsuonChanged; set => Set(ref isHatsuonChanged, value); }
 
+        [Display(GroupName = nameof(Texts.VoiceGroupName), Order = 103, AutoGenerateField = true, ResourceType = typeof(Texts))]
         public IVoiceParameter VoiceParameter { get => voiceParameter; set => Set(ref voiceParameter, value, nameof(VoiceParameter), nameof(IsVoiceChanged)); }
 
         /// <summary>
         /// What the speaker returned for the last voice (e.g. accent and lip-sync data).
         /// </summary>
+        [Display(GroupName = nameof(Texts.VoiceGroupName), Order = 103, AutoGenerateField = true, ResourceType = typeof(Texts))]
         public IVoicePronounce? Pronounce { get => pronounce; set => Set(ref pronounce, value); }
 
         /// <summary>
@@ -86,142 +105,220 @@ namespace YukkuriMovieMaker.Project.Items
         public byte[]? VoiceCache { get => voiceCache; set => Set(ref voiceCache, value); }
 
         /// <summary>
-        /// The voice file last made for this item.
+        /// The voice key (speaker, reading, parameter, pronunciation) VoiceCache was made for.
         /// </summary>
-        [JsonIgnore]
+        public string? VoiceCacheKey { get => voiceCacheKey; set => Set(ref voiceCacheKey, value); }
+
+        /// <summary>
+        /// The voice file last made for this item. Kept in clones, so a copy plays the same voice.
+        /// </summary>
+        [JsonProperty]
         public string? FilePath { get => filePath; private set => Set(ref filePath, value); }
 
         public TimeSpan VoiceLength { get => voiceLength; set => Set(ref voiceLength, value, nameof(VoiceLength), nameof(ContentLength), nameof(OriginalContentLength)); }
 
         /// <summary>
-        /// True while the voice file is missing or was made from another speaker, reading or
-        /// parameter than the current ones.
+        /// True while the voice file is missing or was made from another speaker, reading,
+        /// parameter or pronunciation than the current ones. A voice that failed for the current
+        /// ones counts as made (no file), so waiting for it ends.
         /// </summary>
         [JsonIgnore]
-        public bool IsVoiceChanged => FilePath is null || !File.Exists(FilePath) || createdVoiceKey != GetVoiceKey();
+        public bool IsVoiceChanged => createdVoiceKey != GetVoiceKey() || (FilePath is not null && !File.Exists(FilePath));
 
-        [Display(Name = nameof(Texts.VoiceItemJimakuVisibilityName), Description = nameof(Texts.VoiceItemJimakuVisibilityDesc), Order = 3, ResourceType = typeof(Texts))]
+        [Display(GroupName = nameof(Texts.CaptionGroupName), Name = nameof(Texts.VoiceItemJimakuVisibilityName), Description = nameof(Texts.VoiceItemJimakuVisibilityDesc), Order = 103, ResourceType = typeof(Texts))]
+        [EnumComboBox]
         public JimakuVisibility JimakuVisibility { get => jimakuVisibility; set => Set(ref jimakuVisibility, value); }
 
         // voice
-        [Display(Name = nameof(Texts.VoiceItemVolumeName), Description = nameof(Texts.VoiceItemVolumeDesc), Order = 10, ResourceType = typeof(Texts))]
+        [Display(GroupName = nameof(Texts.VoiceGroupName), Name = nameof(Texts.VoiceItemVolumeName), Description = nameof(Texts.VoiceItemVolumeDesc), Order = 110, ResourceType = typeof(Texts))]
+        [AnimationSlider("F1", "％", 0d, 200d)]
         public Animation Volume { get; } = new Animation(50, 0, 10000);
-        [Display(Name = nameof(Texts.VoiceItemPanName), Description = nameof(Texts.VoiceItemPanDesc), Order = 11, ResourceType = typeof(Texts))]
+        [Display(GroupName = nameof(Texts.VoiceGroupName), Name = nameof(Texts.VoiceItemPanName), Description = nameof(Texts.VoiceItemPanDesc), Order = 111, ResourceType = typeof(Texts))]
+        [AnimationSlider("F1", "", -100, 100)]
         public Animation Pan { get; } = new Animation(0, -100, 100);
-        [Display(Name = nameof(Texts.VoiceItemPlaybackRateName), Description = nameof(Texts.VoiceItemPlaybackRateDesc), Order = 12, ResourceType = typeof(Texts))]
+        [Display(GroupName = nameof(Texts.VoiceGroupName), Name = nameof(Texts.VoiceItemPlaybackRateName), Description = nameof(Texts.VoiceItemPlaybackRateDesc), Order = 112, ResourceType = typeof(Texts))]
+        [Range(0d, 2000d)]
+        [DefaultValue(100d)]
+        [TextBoxSlider("F1", "％", 0d, 500d)]
         public override double PlaybackRate { get => base.PlaybackRate; set => base.PlaybackRate = value; }
-        [Display(Name = nameof(Texts.VoiceItemContentOffsetName), Description = nameof(Texts.VoiceItemContentOffsetDesc), Order = 13, ResourceType = typeof(Texts))]
+        [Display(GroupName = nameof(Texts.VoiceGroupName), Name = nameof(Texts.VoiceItemContentOffsetName), Description = nameof(Texts.VoiceItemContentOffsetDesc), Order = 113, ResourceType = typeof(Texts))]
+        [TimeSpanEditor(DefaultMin = "-00:00:01.00", DefaultMax = "00:00:01.00")]
+        [TimeSpanRange("-23:59:59.99", "23:59:59.99")]
+        [TimeSpanDefaultValue]
         public override TimeSpan ContentOffset { get => base.ContentOffset; set => base.ContentOffset = value; }
-        [Display(Name = nameof(Texts.VoiceItemVoiceFadeInName), Description = nameof(Texts.VoiceItemVoiceFadeInDesc), Order = 14, ResourceType = typeof(Texts))]
+        [Display(GroupName = nameof(Texts.VoiceGroupName), Name = nameof(Texts.VoiceItemVoiceFadeInName), Description = nameof(Texts.VoiceItemVoiceFadeInDesc), Order = 114, ResourceType = typeof(Texts))]
+        [TextBoxSlider("F2", "SecUnit", 0, 1, ResourceType = typeof(Texts))]
+        [Range(0d, 100000d)]
+        [DefaultValue(0d)]
         public double VoiceFadeIn { get => voiceFadeIn; set => Set(ref voiceFadeIn, value); }
         double voiceFadeIn;
-        [Display(Name = nameof(Texts.VoiceItemVoiceFadeOutName), Description = nameof(Texts.VoiceItemVoiceFadeOutDesc), Order = 15, ResourceType = typeof(Texts))]
+        [Display(GroupName = nameof(Texts.VoiceGroupName), Name = nameof(Texts.VoiceItemVoiceFadeOutName), Description = nameof(Texts.VoiceItemVoiceFadeOutDesc), Order = 115, ResourceType = typeof(Texts))]
+        [TextBoxSlider("F2", "SecUnit", 0, 1, ResourceType = typeof(Texts))]
+        [Range(0d, 100000d)]
+        [DefaultValue(0d)]
         public double VoiceFadeOut { get => voiceFadeOut; set => Set(ref voiceFadeOut, value); }
         double voiceFadeOut;
-        [Display(Name = nameof(Texts.VoiceItemEchoIsEnabledName), Description = nameof(Texts.VoiceItemEchoIsEnabledDesc), Order = 16, ResourceType = typeof(Texts))]
+        [Display(GroupName = nameof(Texts.EchoGroupName), Name = nameof(Texts.VoiceItemEchoIsEnabledName), Description = nameof(Texts.VoiceItemEchoIsEnabledDesc), Order = 116, ResourceType = typeof(Texts))]
+        [ToggleSlider]
         public bool EchoIsEnabled { get => echoIsEnabled; set => Set(ref echoIsEnabled, value, nameof(EchoIsEnabled), nameof(ContentLength)); }
         bool echoIsEnabled;
-        [Display(Name = nameof(Texts.VoiceItemEchoIntervalName), Description = nameof(Texts.VoiceItemEchoIntervalDesc), Order = 17, ResourceType = typeof(Texts))]
+        [Display(GroupName = nameof(Texts.EchoGroupName), Name = nameof(Texts.VoiceItemEchoIntervalName), Description = nameof(Texts.VoiceItemEchoIntervalDesc), Order = 117, ResourceType = typeof(Texts))]
+        [TextBoxSlider("F2", "SecUnit", 0, 0.5, ResourceType = typeof(Texts))]
+        [Range(0d, 2d)]
+        [DefaultValue(0.1)]
         public double EchoInterval { get => echoInterval; set => Set(ref echoInterval, value, nameof(EchoInterval), nameof(ContentLength)); }
         double echoInterval = 0.1;
-        [Display(Name = nameof(Texts.VoiceItemEchoAttenuationName), Description = nameof(Texts.VoiceItemEchoAttenuationDesc), Order = 18, ResourceType = typeof(Texts))]
+        [Display(GroupName = nameof(Texts.EchoGroupName), Name = nameof(Texts.VoiceItemEchoAttenuationName), Description = nameof(Texts.VoiceItemEchoAttenuationDesc), Order = 118, ResourceType = typeof(Texts))]
+        [TextBoxSlider("F2", "％", 0d, 90d)]
+        [Range(0, 90.00)]
+        [DefaultValue(40d)]
         public double EchoAttenuation { get => echoAttenuation; set => Set(ref echoAttenuation, value, nameof(EchoAttenuation), nameof(ContentLength)); }
         double echoAttenuation = 40;
-        [Display(Name = nameof(Texts.VoiceItemIsWaveformEnabledName), Description = nameof(Texts.VoiceItemIsWaveformEnabledDesc), Order = 19, ResourceType = typeof(Texts))]
+        [Display(GroupName = nameof(Texts.VoiceGroupName), Name = nameof(Texts.VoiceItemIsWaveformEnabledName), Description = nameof(Texts.VoiceItemIsWaveformEnabledDesc), Order = 119, ResourceType = typeof(Texts))]
+        [ToggleSlider]
         public bool IsWaveformEnabled { get => isWaveformEnabled; set => Set(ref isWaveformEnabled, value); }
         bool isWaveformEnabled = true;
+        [Display(GroupName = nameof(Texts.AudioEffectGroupName), Order = 250, ResourceType = typeof(Texts))]
+        [AudioEffectSelector]
         public ImmutableList<IAudioEffect> AudioEffects { get => audioEffects; set => Set(ref audioEffects, value); }
         ImmutableList<IAudioEffect> audioEffects = [];
 
         // caption
-        [Display(Name = nameof(Texts.VoiceItemJimakuXName), Description = nameof(Texts.VoiceItemJimakuXDesc), Order = 30, ResourceType = typeof(Texts))]
+        [Display(GroupName = nameof(Texts.CaptionGroupName), Name = nameof(Texts.VoiceItemJimakuXName), Description = nameof(Texts.VoiceItemJimakuXDesc), Order = 130, ResourceType = typeof(Texts))]
+        [AnimationSlider("F1", "px", -500, 500)]
         public Animation JimakuX { get; } = new Animation(0, -100000, 100000);
-        [Display(Name = nameof(Texts.VoiceItemJimakuYName), Description = nameof(Texts.VoiceItemJimakuYDesc), Order = 31, ResourceType = typeof(Texts))]
+        [Display(GroupName = nameof(Texts.CaptionGroupName), Name = nameof(Texts.VoiceItemJimakuYName), Description = nameof(Texts.VoiceItemJimakuYDesc), Order = 131, ResourceType = typeof(Texts))]
+        [AnimationSlider("F1", "px", -500, 500)]
         public Animation JimakuY { get; } = new Animation(0, -100000, 100000);
-        [Display(Name = nameof(Texts.VoiceItemJimakuZName), Description = nameof(Texts.VoiceItemJimakuZDesc), Order = 32, ResourceType = typeof(Texts))]
+        [Display(GroupName = nameof(Texts.CaptionGroupName), Name = nameof(Texts.VoiceItemJimakuZName), Description = nameof(Texts.VoiceItemJimakuZDesc), Order = 132, ResourceType = typeof(Texts))]
+        [AnimationSlider("F1", "px", -500, 500)]
         public Animation JimakuZ { get; } = new Animation(0, -100000, 100000);
-        [Display(Name = nameof(Texts.VoiceItemJimakuOpacityName), Description = nameof(Texts.VoiceItemJimakuOpacityDesc), Order = 33, ResourceType = typeof(Texts))]
+        [Display(GroupName = nameof(Texts.CaptionGroupName), Name = nameof(Texts.VoiceItemJimakuOpacityName), Description = nameof(Texts.VoiceItemJimakuOpacityDesc), Order = 133, ResourceType = typeof(Texts))]
+        [AnimationSlider("F1", "%", 0, 100)]
         public Animation JimakuOpacity { get; } = new Animation(100, 0, 100);
-        [Display(Name = nameof(Texts.VoiceItemJimakuZoomName), Description = nameof(Texts.VoiceItemJimakuZoomDesc), Order = 34, ResourceType = typeof(Texts))]
+        [Display(GroupName = nameof(Texts.CaptionGroupName), Name = nameof(Texts.VoiceItemJimakuZoomName), Description = nameof(Texts.VoiceItemJimakuZoomDesc), Order = 134, ResourceType = typeof(Texts))]
+        [AnimationSlider("F1", "%", 0, 400)]
         public Animation JimakuZoom { get; } = new Animation(100, 0, 100000);
-        [Display(Name = nameof(Texts.VoiceItemJimakuRotationName), Description = nameof(Texts.VoiceItemJimakuRotationDesc), Order = 35, ResourceType = typeof(Texts))]
+        [Display(GroupName = nameof(Texts.CaptionGroupName), Name = nameof(Texts.VoiceItemJimakuRotationName), Description = nameof(Texts.VoiceItemJimakuRotationDesc), Order = 135, ResourceType = typeof(Texts))]
+        [AnimationSlider("F1", "°", -360, 360)]
         public Animation JimakuRotation { get; } = new Animation(0, -100000, 100000);
-        [Display(Name = nameof(Texts.VoiceItemJimakuFadeInName), Description = nameof(Texts.VoiceItemJimakuFadeInDesc), Order = 36, ResourceType = typeof(Texts))]
+        [Display(GroupName = nameof(Texts.CaptionGroupName), Name = nameof(Texts.VoiceItemJimakuFadeInName), Description = nameof(Texts.VoiceItemJimakuFadeInDesc), Order = 136, ResourceType = typeof(Texts))]
+        [TextBoxSlider("F2", "SecUnit", 0, 1, ResourceType = typeof(Texts))]
+        [Range(0d, 100000d)]
+        [DefaultValue(0d)]
         public double JimakuFadeIn { get => jimakuFadeIn; set => Set(ref jimakuFadeIn, value); }
         double jimakuFadeIn;
-        [Display(Name = nameof(Texts.VoiceItemJimakuFadeOutName), Description = nameof(Texts.VoiceItemJimakuFadeOutDesc), Order = 37, ResourceType = typeof(Texts))]
+        [Display(GroupName = nameof(Texts.CaptionGroupName), Name = nameof(Texts.VoiceItemJimakuFadeOutName), Description = nameof(Texts.VoiceItemJimakuFadeOutDesc), Order = 137, ResourceType = typeof(Texts))]
+        [TextBoxSlider("F2", "SecUnit", 0, 1, ResourceType = typeof(Texts))]
+        [Range(0d, 100000d)]
+        [DefaultValue(0d)]
         public double JimakuFadeOut { get => jimakuFadeOut; set => Set(ref jimakuFadeOut, value); }
         double jimakuFadeOut;
-        [Display(Name = nameof(Texts.VoiceItemJimakuBlendName), Description = nameof(Texts.VoiceItemJimakuBlendDesc), Order = 38, ResourceType = typeof(Texts))]
+        [Display(GroupName = nameof(Texts.CaptionGroupName), Name = nameof(Texts.VoiceItemJimakuBlendName), Description = nameof(Texts.VoiceItemJimakuBlendDesc), Order = 138, ResourceType = typeof(Texts))]
+        [EnumComboBox]
         public Blend JimakuBlend { get => jimakuBlend; set => Set(ref jimakuBlend, value); }
         Blend jimakuBlend;
-        [Display(Name = nameof(Texts.VoiceItemJimakuIsInvertedName), Description = nameof(Texts.VoiceItemJimakuIsInvertedDesc), Order = 39, ResourceType = typeof(Texts))]
+        [Display(GroupName = nameof(Texts.CaptionGroupName), Name = nameof(Texts.VoiceItemJimakuIsInvertedName), Description = nameof(Texts.VoiceItemJimakuIsInvertedDesc), Order = 139, ResourceType = typeof(Texts))]
+        [ToggleSlider]
         public bool JimakuIsInverted { get => jimakuIsInverted; set => Set(ref jimakuIsInverted, value); }
         bool jimakuIsInverted;
-        [Display(Name = nameof(Texts.VoiceItemJimakuIsAlwaysOnTopName), Description = nameof(Texts.VoiceItemJimakuIsAlwaysOnTopDesc), Order = 40, ResourceType = typeof(Texts))]
+        [Display(GroupName = nameof(Texts.CaptionGroupName), Name = nameof(Texts.VoiceItemJimakuIsAlwaysOnTopName), Description = nameof(Texts.VoiceItemJimakuIsAlwaysOnTopDesc), Order = 140, ResourceType = typeof(Texts))]
+        [ToggleSlider]
         public bool JimakuIsAlwaysOnTop { get => jimakuIsAlwaysOnTop; set => Set(ref jimakuIsAlwaysOnTop, value); }
         bool jimakuIsAlwaysOnTop;
-        [Display(Name = nameof(Texts.VoiceItemJimakuIsZOrderEnabledName), Description = nameof(Texts.VoiceItemJimakuIsZOrderEnabledDesc), Order = 41, ResourceType = typeof(Texts))]
+        [Display(GroupName = nameof(Texts.CaptionGroupName), Name = nameof(Texts.VoiceItemJimakuIsZOrderEnabledName), Description = nameof(Texts.VoiceItemJimakuIsZOrderEnabledDesc), Order = 141, ResourceType = typeof(Texts))]
+        [ToggleSlider]
         public bool JimakuIsZOrderEnabled { get => jimakuIsZOrderEnabled; set => Set(ref jimakuIsZOrderEnabled, value); }
         bool jimakuIsZOrderEnabled;
-        [Display(Name = nameof(Texts.VoiceItemJimakuIsClippingWithObjectAboveName), Description = nameof(Texts.VoiceItemJimakuIsClippingWithObjectAboveDesc), Order = 42, ResourceType = typeof(Texts))]
+        [Display(GroupName = nameof(Texts.CaptionGroupName), Name = nameof(Texts.VoiceItemJimakuIsClippingWithObjectAboveName), Description = nameof(Texts.VoiceItemJimakuIsClippingWithObjectAboveDesc), Order = 142, ResourceType = typeof(Texts))]
+        [ToggleSlider]
         public bool JimakuIsClippingWithObjectAbove { get => jimakuIsClippingWithObjectAbove; set => Set(ref jimakuIsClippingWithObjectAbove, value); }
         bool jimakuIsClippingWithObjectAbove;
-        [Display(Name = nameof(Texts.VoiceItemJimakuVideoEffectsName), Description = nameof(Texts.VoiceItemJimakuVideoEffectsDesc), Order = 43, ResourceType = typeof(Texts))]
+        [Display(GroupName = nameof(Texts.CaptionGroupName), Name = nameof(Texts.VoiceItemJimakuVideoEffectsName), Description = nameof(Texts.VoiceItemJimakuVideoEffectsDesc), Order = 143, ResourceType = typeof(Texts))]
+        [VideoEffectSelector]
         public ImmutableList<IVideoEffect> JimakuVideoEffects { get => jimakuVideoEffects; set => Set(ref jimakuVideoEffects, value); }
         ImmutableList<IVideoEffect> jimakuVideoEffects = [];
 
-        [Display(Name = nameof(Texts.VoiceItemFontName), Description = nameof(Texts.VoiceItemFontDesc), Order = 50, ResourceType = typeof(Texts))]
+        [Display(GroupName = nameof(Texts.CaptionGroupName), Name = nameof(Texts.VoiceItemFontName), Description = nameof(Texts.VoiceItemFontDesc), Order = 150, ResourceType = typeof(Texts))]
+        [FontComboBox]
         public string Font { get => font; set => Set(ref font, value); }
         string font = Texts.DefaultFont;
-        [Display(Name = nameof(Texts.VoiceItemFontSizeName), Description = nameof(Texts.VoiceItemFontSizeDesc), Order = 51, ResourceType = typeof(Texts))]
+        [Display(GroupName = nameof(Texts.CaptionGroupName), Name = nameof(Texts.VoiceItemFontSizeName), Description = nameof(Texts.VoiceItemFontSizeDesc), Order = 151, ResourceType = typeof(Texts))]
+        [AnimationSlider("F1", "px", 1, 50)]
         public Animation FontSize { get; } = new Animation(34, 1, 100000);
-        [Display(Name = nameof(Texts.VoiceItemLineHeight2Name), Description = nameof(Texts.VoiceItemLineHeight2Desc), Order = 52, ResourceType = typeof(Texts))]
+        [Display(GroupName = nameof(Texts.CaptionGroupName), Name = nameof(Texts.VoiceItemLineHeight2Name), Description = nameof(Texts.VoiceItemLineHeight2Desc), Order = 152, ResourceType = typeof(Texts))]
+        [AnimationSlider("F1", "％", 0, 200)]
         public Animation LineHeight2 { get; } = new Animation(100, 0, 100000);
-        [Display(Name = nameof(Texts.VoiceItemLetterSpacing2Name), Description = nameof(Texts.VoiceItemLetterSpacing2Desc), Order = 53, ResourceType = typeof(Texts))]
+        [Display(GroupName = nameof(Texts.CaptionGroupName), Name = nameof(Texts.VoiceItemLetterSpacing2Name), Description = nameof(Texts.VoiceItemLetterSpacing2Desc), Order = 153, ResourceType = typeof(Texts))]
+        [AnimationSlider("F1", "px", -100, 100)]
         public Animation LetterSpacing2 { get; } = new Animation(0, -100000, 100000);
-        [Display(Name = nameof(Texts.VoiceItemDisplayIntervalName), Description = nameof(Texts.VoiceItemDisplayIntervalDesc), Order = 54, ResourceType = typeof(Texts))]
+        [Display(GroupName = nameof(Texts.CaptionGroupName), Name = nameof(Texts.VoiceItemDisplayIntervalName), Description = nameof(Texts.VoiceItemDisplayIntervalDesc), Order = 154, ResourceType = typeof(Texts))]
+        [TextBoxSlider("F1", "MilliSecUnit", 0, 100, ResourceType = typeof(Texts))]
+        [Range(0d, 100000d)]
+        [DefaultValue(0d)]
         public double DisplayInterval { get => displayInterval; set => Set(ref displayInterval, value); }
         double displayInterval;
+        [Display(GroupName = nameof(Texts.CaptionGroupName), Name = nameof(Texts.DisplayDirectionName), Description = nameof(Texts.DisplayDirectionDesc), Order = 154, ResourceType = typeof(Texts))]
+        [EnumComboBox]
         public TypewriterAnimationDirection DisplayDirection { get => displayDirection; set => Set(ref displayDirection, value); }
         TypewriterAnimationDirection displayDirection;
+        [Display(GroupName = nameof(Texts.CaptionGroupName), Name = nameof(Texts.HideIntervalName), Description = nameof(Texts.HideIntervalDesc), Order = 154, ResourceType = typeof(Texts))]
+        [TextBoxSlider("F1", "MilliSecUnit", 0, 100, ResourceType = typeof(Texts))]
+        [Range(0d, 100000d)]
+        [DefaultValue(0d)]
         public double HideInterval { get => hideInterval; set => Set(ref hideInterval, value); }
         double hideInterval;
+        [Display(GroupName = nameof(Texts.CaptionGroupName), Name = nameof(Texts.HideDirectionName), Description = nameof(Texts.HideDirectionDesc), Order = 154, ResourceType = typeof(Texts))]
+        [EnumComboBox]
         public TypewriterAnimationDirection HideDirection { get => hideDirection; set => Set(ref hideDirection, value); }
         TypewriterAnimationDirection hideDirection;
-        [Display(Name = nameof(Texts.VoiceItemWordWrapName), Description = nameof(Texts.VoiceItemWordWrapDesc), Order = 55, ResourceType = typeof(Texts))]
+        [Display(GroupName = nameof(Texts.CaptionGroupName), Name = nameof(Texts.VoiceItemWordWrapName), Description = nameof(Texts.VoiceItemWordWrapDesc), Order = 155, ResourceType = typeof(Texts))]
+        [EnumComboBox]
         public WordWrap WordWrap { get => wordWrap; set => Set(ref wordWrap, value); }
         WordWrap wordWrap = WordWrap.NoWrap;
-        [Display(Name = nameof(Texts.VoiceItemMaxWidthName), Description = nameof(Texts.VoiceItemMaxWidthDesc), Order = 56, ResourceType = typeof(Texts))]
+        [Display(GroupName = nameof(Texts.CaptionGroupName), Name = nameof(Texts.VoiceItemMaxWidthName), Description = nameof(Texts.VoiceItemMaxWidthDesc), Order = 156, ResourceType = typeof(Texts))]
+        [AnimationSlider("F1", "px", 0, 2000)]
         public Animation MaxWidth { get; } = new Animation(1920, 0, 100000);
-        [Display(Name = nameof(Texts.VoiceItemBasePointName), Description = nameof(Texts.VoiceItemBasePointDesc), Order = 57, ResourceType = typeof(Texts))]
+        [Display(GroupName = nameof(Texts.CaptionGroupName), Name = nameof(Texts.VoiceItemBasePointName), Description = nameof(Texts.VoiceItemBasePointDesc), Order = 157, ResourceType = typeof(Texts))]
+        [EnumComboBox]
         public BasePoint BasePoint { get => basePoint; set => Set(ref basePoint, value); }
         BasePoint basePoint;
-        [Display(Name = nameof(Texts.VoiceItemFontColorName), Description = nameof(Texts.VoiceItemFontColorDesc), Order = 58, ResourceType = typeof(Texts))]
+        [Display(GroupName = nameof(Texts.CaptionGroupName), Name = nameof(Texts.VoiceItemFontColorName), Description = nameof(Texts.VoiceItemFontColorDesc), Order = 158, ResourceType = typeof(Texts))]
+        [ColorPicker]
         public Color FontColor { get => fontColor; set => Set(ref fontColor, value); }
         Color fontColor = Colors.White;
-        [Display(Name = nameof(Texts.VoiceItemStyleName), Description = nameof(Texts.VoiceItemStyleDesc), Order = 59, ResourceType = typeof(Texts))]
+        [Display(GroupName = nameof(Texts.CaptionGroupName), Name = nameof(Texts.VoiceItemStyleName), Description = nameof(Texts.VoiceItemStyleDesc), Order = 159, ResourceType = typeof(Texts))]
+        [EnumComboBox]
         public Style Style { get => style; set => Set(ref style, value); }
         Style style;
-        [Display(Name = nameof(Texts.VoiceItemStyleColorName), Description = nameof(Texts.VoiceItemStyleColorDesc), Order = 60, ResourceType = typeof(Texts))]
+        [Display(GroupName = nameof(Texts.CaptionGroupName), Name = nameof(Texts.VoiceItemStyleColorName), Description = nameof(Texts.VoiceItemStyleColorDesc), Order = 160, ResourceType = typeof(Texts))]
+        [ColorPicker]
         public Color StyleColor { get => styleColor; set => Set(ref styleColor, value); }
         Color styleColor = Colors.Black;
-        [Display(Name = nameof(Texts.VoiceItemBoldName), Description = nameof(Texts.VoiceItemBoldDesc), Order = 61, ResourceType = typeof(Texts))]
+        [Display(GroupName = nameof(Texts.CaptionGroupName), Name = nameof(Texts.VoiceItemBoldName), Description = nameof(Texts.VoiceItemBoldDesc), Order = 161, ResourceType = typeof(Texts))]
+        [ToggleSlider]
         public bool Bold { get => bold; set => Set(ref bold, value); }
         bool bold;
-        [Display(Name = nameof(Texts.VoiceItemItalicName), Description = nameof(Texts.VoiceItemItalicDesc), Order = 62, ResourceType = typeof(Texts))]
+        [Display(GroupName = nameof(Texts.CaptionGroupName), Name = nameof(Texts.VoiceItemItalicName), Description = nameof(Texts.VoiceItemItalicDesc), Order = 162, ResourceType = typeof(Texts))]
+        [ToggleSlider]
         public bool Italic { get => italic; set => Set(ref italic, value); }
         bool italic;
-        [Display(Name = nameof(Texts.VoiceItemIsTrimEndSpaceName), Description = nameof(Texts.VoiceItemIsTrimEndSpaceDesc), Order = 63, ResourceType = typeof(Texts))]
+        [Display(GroupName = nameof(Texts.CaptionGroupName), Name = nameof(Texts.VoiceItemIsTrimEndSpaceName), Description = nameof(Texts.VoiceItemIsTrimEndSpaceDesc), Order = 163, ResourceType = typeof(Texts))]
+        [ToggleSlider]
         public bool IsTrimEndSpace { get => isTrimEndSpace; set => Set(ref isTrimEndSpace, value); }
         bool isTrimEndSpace;
-        [Display(Name = nameof(Texts.VoiceItemIsDevidedPerCharacterName), Description = nameof(Texts.VoiceItemIsDevidedPerCharacterDesc), Order = 64, ResourceType = typeof(Texts))]
+        [Display(GroupName = nameof(Texts.CaptionGroupName), Name = nameof(Texts.VoiceItemIsDevidedPerCharacterName), Description = nameof(Texts.VoiceItemIsDevidedPerCharacterDesc), Order = 164, ResourceType = typeof(Texts))]
+        [ToggleSlider]
         public bool IsDevidedPerCharacter { get => isDevidedPerCharacter; set => Set(ref isDevidedPerCharacter, value); }
         bool isDevidedPerCharacter;
 
         // face
+        [Display(GroupName = nameof(Texts.TachieFaceGroupName), Order = 600, AutoGenerateField = true, ResourceType = typeof(Texts))]
         public ITachieFaceParameter TachieFaceParameter { get => tachieFaceParameter; set => Set(ref tachieFaceParameter, value); }
         ITachieFaceParameter tachieFaceParameter = null!;
+        [Display(GroupName = nameof(Texts.TachieFaceGroupName), Name = nameof(Texts.CharacterTachieDefaultFaceEffectsName), Description = nameof(Texts.CharacterTachieDefaultFaceEffectsDesc), Order = 650, ResourceType = typeof(Texts))]
+        [VideoEffectSelector]
+        [ShowOnlyIfNotNull(nameof(TachieFaceParameter))]
         public ImmutableList<IVideoEffect> TachieFaceEffects { get => tachieFaceEffects; set => Set(ref tachieFaceEffects, value); }
         ImmutableList<IVideoEffect> tachieFaceEffects = [];
 
@@ -335,32 +432,83 @@ namespace YukkuriMovieMaker.Project.Items
             if (!IsVoiceChanged)
                 return;
             var key = GetVoiceKey();
-            if (IsCustomVoice(Hatsuon))
+            try
             {
-                FilePath = Hatsuon;
-            }
-            else
-            {
-                var path = Path.Combine(AppDirectories.TemporaryDirectory, "Voice", $"{Guid.NewGuid():N}.wav");
-                Directory.CreateDirectory(Path.GetDirectoryName(path)!);
-                if (VoiceCache is not null)
+                if (IsCustomVoice(Hatsuon))
                 {
-                    await File.WriteAllBytesAsync(path, VoiceCache);
+                    FilePath = Hatsuon;
                 }
                 else
                 {
-                    var speaker = Character.Voice.Speaker;
-                    Pronounce = await speaker.CreateVoiceAsync(Hatsuon, Pronounce!, VoiceParameter, path);
-                    if (speaker.IsVoiceDataCachingRequired && File.Exists(path))
-                        VoiceCache = await File.ReadAllBytesAsync(path);
+                    var path = Path.Combine(AppDirectories.TemporaryDirectory, "Voice", $"{Guid.NewGuid():N}.wav");
+                    Directory.CreateDirectory(Path.GetDirectoryName(path)!);
+                    // Mended: any kept voice was written back, so after an edit a caching speaker
+                    // played the old voice; the cache now stands only for the key it was made for.
+                    if (VoiceCache is not null && VoiceCacheKey == key)
+                    {
+                        await File.WriteAllBytesAsync(path, VoiceCache);
+                    }
+                    else
+                    {
+                        var speaker = Character.Voice.Speaker;
+                        Pronounce = await speaker.CreateVoiceAsync(Hatsuon, Pronounce!, VoiceParameter, path);
+                        key = GetVoiceKey();
+                        VoiceCache = speaker.IsVoiceDataCachingRequired && File.Exists(path) ? await File.ReadAllBytesAsync(path) : null;
+                        VoiceCacheKey = VoiceCache is null ? null : key;
+                    }
+                    FilePath = path;
                 }
-                FilePath = path;
+                using (var source = AudioFileSourceFactory.Create(FilePath, 0))
+                    VoiceLength = source?.Duration ?? TimeSpan.Zero;
             }
-            createdVoiceKey = key;
-            IsHatsuonChanged = false;
-            using (var source = AudioFileSourceFactory.Create(FilePath, 0))
-                VoiceLength = source?.Duration ?? TimeSpan.Zero;
-            OnPropertyChanged(nameof(IsVoiceChanged));
+            catch
+            {
+                FilePath = null;
+                VoiceLength = TimeSpan.Zero;
+                throw;
+            }
+            finally
+            {
+                createdVoiceKey = key;
+                IsHatsuonChanged = false;
+                OnPropertyChanged(nameof(IsVoiceChanged));
+            }
+        }
+
+        public override void BeginEdit()
+        {
+            base.BeginEdit();
+            (editingSerif, editingHatsuon, editingCharacter) = (Serif, Hatsuon, Character);
+        }
+
+        /// <summary>
+        /// Ends an edit: another character takes the item's parameters over to its speaker, an
+        /// edited serif gets its reading anew (unless the reading was edited too), a new reading,
+        /// character or style (IsHatsuonChanged) drops the old pronunciation, and then a voice out
+        /// of date is made again.
+        /// </summary>
+        public override async ValueTask EndEditAsync()
+        {
+            await base.EndEditAsync();
+            try
+            {
+                if (Character != editingCharacter && Character is not null)
+                {
+                    VoiceParameter = Character.Voice.Speaker.MigrateParameter(VoiceParameter);
+                    if (TachieFaceParameter?.GetType() != Character.TachieDefaultFaceParameter?.GetType())
+                        ResetFaceParameter();
+                }
+                if (Serif != editingSerif && Hatsuon == editingHatsuon && !IsCustomVoice(Hatsuon))
+                    Hatsuon = string.IsNullOrEmpty(Serif) ? string.Empty : await ConvertKanjiToYomiAsync(Character!.Voice.Speaker, Serif, VoiceParameter);
+                if (Hatsuon != editingHatsuon || Character != editingCharacter || IsHatsuonChanged)
+                    Pronounce = null;
+                if (IsVoiceChanged)
+                    await CreateVoiceFileAsync();
+            }
+            catch (Exception ex)
+            {
+                Log.Default.Write(Texts.CreateVoiceFileFailedLogMessage, ex);
+            }
         }
 
         /// <summary>
@@ -485,7 +633,7 @@ namespace YukkuriMovieMaker.Project.Items
                 $"再生速度={PlaybackRate:F1}\r\n" +
                 $"ループ再生=0\r\n" +
                 $"動画ファイルと連携=0\r\n" +
-                $"file={FilePath}\r\n",
+                $"file={GetExoVoiceFilePath(outputDescription.ExoFilesDirectory)}\r\n",
                 .. ItemEx.GetAudioExoFilters(this, keyFrameIndex, outputDescription),
                 ], false))
             {
@@ -531,7 +679,8 @@ namespace YukkuriMovieMaker.Project.Items
 
         private string GetVoiceKey()
         {
-            return $"{Character?.Voice?.API}/{Character?.Voice?.Arg}/{Hatsuon}/{(VoiceParameter is null ? "" : Json.Json.GetJsonText(VoiceParameter))}";
+            var text = $"{Character?.Voice?.API}/{Character?.Voice?.Arg}/{Hatsuon}/{(VoiceParameter is null ? "" : Json.Json.GetJsonText(VoiceParameter))}/{(Pronounce is null ? "" : Json.Json.GetJsonText(Pronounce))}";
+            return Convert.ToHexString(System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(text)));
         }
 
         private TimeSpan GetEchoLength()
