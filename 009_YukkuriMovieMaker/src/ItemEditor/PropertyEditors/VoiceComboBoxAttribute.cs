@@ -4,6 +4,7 @@ using System.Windows.Data;
 using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Plugin;
 using YukkuriMovieMaker.Plugin.Voice;
+using YukkuriMovieMaker.Resources.Localization;
 using YukkuriMovieMaker.Views.Converters;
 
 namespace YukkuriMovieMaker.Controls
@@ -29,9 +30,10 @@ namespace YukkuriMovieMaker.Controls
 
     /// <summary>
     /// Lists every speaker; the entry whose API and ID match Value is selected. A choice made by
-    /// the user is one edit and writes a new VoiceDescription to Value.
+    /// the user is one edit and writes a new VoiceDescription to Value. The button beside it and
+    /// its context menu reload the voice plug-ins' lists.
     /// </summary>
-    public class VoiceComboBox : ComboBox, IPropertyEditorControl
+    public class VoiceComboBox : UserControl, IPropertyEditorControl
     {
         public event EventHandler? BeginEdit;
         public event EventHandler? EndEdit;
@@ -44,25 +46,62 @@ namespace YukkuriMovieMaker.Controls
         public static readonly DependencyProperty ValueProperty =
             DependencyProperty.Register(nameof(Value), typeof(VoiceDescription), typeof(VoiceComboBox), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, (d, e) => ((VoiceComboBox)d).SelectValue()));
 
+        readonly ComboBox comboBox = new() { DisplayMemberPath = nameof(IVoiceSpeaker.SpeakerName) };
         bool isSelecting;
 
         public VoiceComboBox()
         {
-            ItemsSource = PluginLoader.VoicePlugins.SelectMany(x => x.Voices).ToList();
-            DisplayMemberPath = nameof(IVoiceSpeaker.SpeakerName);
+            var reloadButton = new Button { Content = "↻", ToolTip = Texts.VoiceComboBoxReloadVoicesButtonToolTop };
+            reloadButton.Click += async (s, e) => await ReloadVoicesAsync();
+            var reloadMenuItem = new MenuItem { Header = Texts.VoiceComboBoxReloadVoicesContextMenuHeader };
+            reloadMenuItem.Click += async (s, e) => await ReloadVoicesAsync();
+            comboBox.ContextMenu = new ContextMenu { Items = { reloadMenuItem } };
+            comboBox.SelectionChanged += ComboBox_SelectionChanged;
+            DockPanel.SetDock(reloadButton, Dock.Right);
+            Content = new DockPanel { Children = { reloadButton, comboBox } };
+            LoadVoices();
+        }
+
+        void LoadVoices()
+        {
+            comboBox.ItemsSource = PluginLoader.VoicePlugins.SelectMany(x => x.Voices).ToList();
+            SelectValue();
+        }
+
+        /// <summary>
+        /// Asks each voice plug-in that can for its list anew; a plug-in that fails is logged and
+        /// named in one message, the others' lists are shown.
+        /// </summary>
+        async Task ReloadVoicesAsync()
+        {
+            var failed = new List<string>();
+            foreach (var plugin in PluginLoader.VoicePlugins.Where(x => x.CanUpdateVoices))
+            {
+                try
+                {
+                    await plugin.UpdateVoicesAsync();
+                }
+                catch (Exception ex)
+                {
+                    Log.Default.Write(Texts.VoiceComboBoxReloadVoicesFailedMessage, ex);
+                    failed.Add($"{plugin.Name}: {ex.Message}");
+                }
+            }
+            LoadVoices();
+            if (failed.Count > 0)
+                MessageBox.Show(Texts.VoiceComboBoxReloadVoicesFailedMessage + Environment.NewLine + string.Join(Environment.NewLine, failed));
         }
 
         void SelectValue()
         {
             isSelecting = true;
-            SelectedItem = Value is null ? null : ItemsSource.OfType<IVoiceSpeaker>().FirstOrDefault(x => x.API == Value.API && x.ID == Value.Arg);
+            comboBox.SelectedItem = Value is null ? null : comboBox.ItemsSource.OfType<IVoiceSpeaker>().FirstOrDefault(x => x.API == Value.API && x.ID == Value.Arg);
             isSelecting = false;
         }
 
-        protected override void OnSelectionChanged(SelectionChangedEventArgs e)
+        void ComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            base.OnSelectionChanged(e);
-            if (isSelecting || SelectedItem is not IVoiceSpeaker speaker)
+            if (isSelecting || comboBox.SelectedItem is not IVoiceSpeaker speaker)
                 return;
             if (Value?.API == speaker.API && Value?.Arg == speaker.ID)
                 return;
