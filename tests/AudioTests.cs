@@ -144,6 +144,25 @@ public class AudioTests
     }
 
     [Fact]
+    public void SolaPitchShiftRaisesTheToneWithoutJumps()
+    {
+        var effect = CreateEffect("PitchEffect", 1.25d, Enum.Parse(typeof(AudioStreamBase).Assembly.GetType("YukkuriMovieMaker.Project.Effects.Audio.TimeStretchAlgorithm", true)!, "Sola"));
+        effect.Input = new RampStream(48000 * 2, sine: true);
+        effect.Seek(0);
+        var output = new List<float>();
+        var buffer = new float[1920];
+        int r;
+        while ((r = effect.Read(buffer, 0, buffer.Length)) > 0)
+            output.AddRange(buffer[..r]);
+        var left = output.Where((_, i) => i % 2 == 0).Skip(2000).Take(40000).ToArray();
+        // A 550 Hz sine moves at most 2π·550/48000 ≈ 0.072 a frame; the old per-block processing
+        // jumped by up to about 1 at each 8192-frame block edge.
+        Assert.True(left.Zip(left.Skip(1), (a, b) => Math.Abs(b - a)).Max() < 0.1);
+        var crossings = left.Zip(left.Skip(1)).Count(x => x.First < 0 && x.Second >= 0);
+        Assert.InRange(crossings / (left.Length / 48000d), 530, 570);
+    }
+
+    [Fact]
     public void LevelMeterReportsPeakInDecibels()
     {
         var meter = new SoundLevelMeter { IsLoudnessMeterEnabled = false };
