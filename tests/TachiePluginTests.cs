@@ -5,7 +5,7 @@ using Xunit;
 
 namespace YukkuriMovieMaker.Tests;
 
-/// <summary>Issue 18: the PSD character's blink timing and the animation-tachie parts folders.</summary>
+/// <summary>Issue 18: the PSD character's blink timing and the animation-tachie parts folders; issue 28: its vowel mouths.</summary>
 public class TachiePluginTests
 {
     [Fact]
@@ -21,6 +21,31 @@ public class TachiePluginTests
         Assert.Equal(1, PsdTachieSource.GetBlinkIndex(TimeSpan.FromSeconds(3.3), eye));
         // A single layer cannot blink.
         Assert.Equal(0, PsdTachieSource.GetBlinkIndex(TimeSpan.FromSeconds(1.0), new PsdEyeAnimation(["open"], 1, 2)));
+    }
+
+    [Fact]
+    public void PsdTachieSource_PicksTheVowelMouthByPriorityAndFallsBackToVolume()
+    {
+        var settings = new PsdFileSettings
+        {
+            MouthAnimations = [new PsdMouthAnimation(["closed", "half", "open"])],
+            VowelMouthAnimations = [new PsdVowelMouthAnimation("mouth", "a", "i", "u", "e", "o", "n")],
+        };
+        List<string> Mouths(Plugin.Tachie.Psd.MouthAnimationMode mode, bool hasVowels, Plugin.Voice.MouthShape? vowel, PsdFileSettings? s = null)
+        {
+            var layers = new List<string> { "body", "closed", "mouth" };
+            PsdTachieSource.SetMouthLayers(layers, s ?? settings, mode, 1, hasVowels, vowel);
+            return layers;
+        }
+        // Vowel priority shows the vowel spoken (the silence layer between vowels) and leaves the
+        // volume mouth shut.
+        Assert.Equal(["body", "closed", "o"], Mouths(Plugin.Tachie.Psd.MouthAnimationMode.VowelLipSyncPriority, true, Plugin.Voice.MouthShape.O));
+        Assert.Equal(["body", "closed", "n"], Mouths(Plugin.Tachie.Psd.MouthAnimationMode.VowelLipSyncPriority, true, null));
+        // A voice without vowels, or volume priority with volume mouths, opens by the volume.
+        Assert.Equal(["body", "open", "mouth"], Mouths(Plugin.Tachie.Psd.MouthAnimationMode.VowelLipSyncPriority, false, null));
+        Assert.Equal(["body", "open", "mouth"], Mouths(Plugin.Tachie.Psd.MouthAnimationMode.VolumeLipSyncPriority, true, Plugin.Voice.MouthShape.A));
+        // Volume priority takes the vowels when the file has no volume mouths.
+        Assert.Equal(["body", "closed", "i"], Mouths(Plugin.Tachie.Psd.MouthAnimationMode.VolumeLipSyncPriority, true, Plugin.Voice.MouthShape.I, new PsdFileSettings { VowelMouthAnimations = settings.VowelMouthAnimations }));
     }
 
     [Fact]

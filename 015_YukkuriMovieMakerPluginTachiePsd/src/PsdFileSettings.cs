@@ -29,6 +29,16 @@ namespace YukkuriMovieMaker.Plugin.Tachie.Psd
             set => Set(ref mouthAnimations, value);
         }
 
+        /// <summary>
+        /// Mouths by vowel: while its Key layer is shown, the layer of the vowel spoken replaces it.
+        /// </summary>
+        private ImmutableList<PsdVowelMouthAnimation> vowelMouthAnimations = ImmutableList.Create<PsdVowelMouthAnimation>();
+        public ImmutableList<PsdVowelMouthAnimation> VowelMouthAnimations
+        {
+            get => vowelMouthAnimations;
+            set => Set(ref vowelMouthAnimations, value);
+        }
+
         private ImmutableList<PsdEyeAnimation> eyeAnimations = ImmutableList.Create<PsdEyeAnimation>();
         public ImmutableList<PsdEyeAnimation> EyeAnimations
         {
@@ -126,6 +136,11 @@ namespace YukkuriMovieMaker.Plugin.Tachie.Psd
         public IEnumerable<PsdMouthAnimation> GetActiveMouthAnimations(IEnumerable<string> activeLayers)
         {
             return MouthAnimations.Where(x => !x.Layers.IsEmpty && activeLayers.Contains(x.Layers.First()));
+        }
+
+        public IEnumerable<PsdVowelMouthAnimation> GetActiveVowelMouthAnimations(IEnumerable<string> activeLayers)
+        {
+            return VowelMouthAnimations.Where(x => !string.IsNullOrEmpty(x.Key) && activeLayers.Contains(x.Key));
         }
     }
 }

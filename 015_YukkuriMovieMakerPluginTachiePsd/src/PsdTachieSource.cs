@@ -12,7 +12,8 @@ namespace YukkuriMovieMaker.Plugin.Tachie.Psd
 {
     /// <summary>
     /// Draws the character's PSD file with the face's layers (or the item's), switching the layers
-    /// of the file's eye animations to blink and of its mouth animations by the voice volume. The
+    /// of the file's eye animations to blink and of its mouth animations by the voice volume (or its
+    /// vowel mouth animations by the vowel spoken). The
     /// picture is centred on the origin and redrawn only when the shown layers change.
     /// </summary>
     internal class PsdTachieSource : ITachieSource2
@@ -79,8 +80,7 @@ namespace YukkuriMovieMaker.Plugin.Tachie.Psd
                 volume = 1;
             else if (mouthMode == MouthAnimationMode.AlwaysClose)
                 volume = 0;
-            foreach (var animation in settings.GetActiveMouthAnimations(layers).ToList())
-                Replace(layers, animation.Layers[0], animation.Layers[(int)Math.Round(volume * (animation.Layers.Count - 1))]);
+            SetMouthLayers(layers, settings, mouthMode, volume, desc.HasVowels, desc.Vowel);
 
             var key = filePath + "\n" + string.Join("\n", layers);
             if (key != this.key || bitmap is null)
@@ -116,6 +116,27 @@ namespace YukkuriMovieMaker.Plugin.Tachie.Psd
             if (t < 0 || t >= BlinkSeconds)
                 return 0;
             return Math.Min(count - 1, 1 + (int)(t / BlinkSeconds * (count - 1)));
+        }
+
+        /// <summary>
+        /// Mended: vowel priority was drawn by volume. The vowel mouths are used when the voice gave
+        /// vowels and the file has them (by volume priority only when it has no volume mouths), the
+        /// silence layer between vowels; else the mouths open by the volume (0 to 1).
+        /// </summary>
+        internal static void SetMouthLayers(List<string> layers, PsdFileSettings settings, MouthAnimationMode mouthMode, double volume, bool hasVowels, Voice.MouthShape? vowel)
+        {
+            var mouthAnimations = settings.GetActiveMouthAnimations(layers).ToList();
+            var vowelAnimations = hasVowels ? settings.GetActiveVowelMouthAnimations(layers).ToList() : [];
+            if (vowelAnimations.Count > 0 && (mouthMode == MouthAnimationMode.VowelLipSyncPriority || (mouthMode == MouthAnimationMode.VolumeLipSyncPriority && mouthAnimations.Count == 0)))
+            {
+                foreach (var animation in vowelAnimations)
+                    Replace(layers, animation.Key, vowel is { } shape ? animation.GetMouthLayer(shape) : animation.Silence);
+            }
+            else
+            {
+                foreach (var animation in mouthAnimations)
+                    Replace(layers, animation.Layers[0], animation.Layers[(int)Math.Round(volume * (animation.Layers.Count - 1))]);
+            }
         }
 
         static void Replace(List<string> layers, string from, string to)

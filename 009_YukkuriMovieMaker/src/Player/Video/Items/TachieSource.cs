@@ -8,9 +8,12 @@ using YukkuriMovieMaker.Player.Audio;
 using YukkuriMovieMaker.Player.Video.Effects;
 using YukkuriMovieMaker.Plugin;
 using YukkuriMovieMaker.Plugin.Tachie;
+using YukkuriMovieMaker.Plugin.Voice;
 using YukkuriMovieMaker.Project;
 using YukkuriMovieMaker.Project.Items;
 using YukkuriMovieMaker.Settings;
+using YukkuriMovieMaker.Voice;
+using YukkuriMovieMaker.Voice.CustomVoice;
 
 namespace YukkuriMovieMaker.Player.Video.Items
 {
@@ -122,7 +125,8 @@ namespace YukkuriMovieMaker.Player.Video.Items
                         return new TachieFaceDescription(itemPosition, itemDuration, item.Layer, item.TachieFaceParameter);
                     }).ToList();
                 TachieDescription tachieDescription = new(item?.Character?.TachieCharacterParameter, item?.TachieItemParameter, actives);
-                TachieSourceDescription tachieSourceDescription = new(desc, tachieDescription, volume);
+                var (hasVowels, vowel) = readingVoice is null ? (false, null) : GetVowel(readingVoice, desc.TimelinePosition.Frame - readingVoice.Frame);
+                TachieSourceDescription tachieSourceDescription = new(desc, tachieDescription, volume, hasVowels, vowel);
                 tachie2.Update(tachieSourceDescription);
             }
             else
@@ -143,6 +147,33 @@ namespace YukkuriMovieMaker.Player.Video.Items
                 // Outputs reports nothing while the image's longest edge is under 2 units.
                 isEmptyOutput = longestEdge < 2;
             }
+        }
+
+        /// <summary>
+        /// The vowel the voice speaks at the frame (relative to the voice item), from the lip sync
+        /// data its speaker gave; hasVowels is false when it gave none.
+        /// </summary>
+        private (bool hasVowels, MouthShape? vowel) GetVowel(VoiceItem voice, int frame)
+        {
+            var frames = voice.Pronounce switch
+            {
+                AIVOICEPVoicePronounce x => x.LipSyncFrames,
+                CeVIOAIVoicePronounce x => x.LipSyncFrames,
+                CustomVoicePronounce x => x.LipSyncFrames,
+                _ => null,
+            };
+            if (frames is null || frames.Length == 0)
+                return (false, null);
+            var time = voice.ContentOffset + Commons.FrameTime.FrameToTime(frame, fps) * (voice.PlaybackRate / 100);
+            return (true, frames.FirstOrDefault(x => x.Start <= time && time < x.End)?.Vowel switch
+            {
+                "a" => MouthShape.A,
+                "i" => MouthShape.I,
+                "u" => MouthShape.U,
+                "e" => MouthShape.E,
+                "o" => MouthShape.O,
+                _ => null,
+            });
         }
 
         private int cachedVolumeFrame = -1;
