@@ -424,13 +424,13 @@ namespace YukkuriMovieMaker.Project.Items
         }
 
         /// <summary>
-        /// Makes the voice file when it is missing or out of date: a custom voice file is used as it
-        /// is, a kept voice cache is written back, else the character's speaker makes it.
+        /// Makes the voice file: a custom voice file is used as it is, a voice cache kept for the
+        /// same key is written back, else the character's speaker makes it. It is made whenever this is
+        /// called (the reading box's regenerate button); EndEditAsync and VoiceItemEditService call
+        /// it only while IsVoiceChanged.
         /// </summary>
         public async Task CreateVoiceFileAsync()
         {
-            if (!IsVoiceChanged)
-                return;
             var key = GetVoiceKey();
             try
             {
