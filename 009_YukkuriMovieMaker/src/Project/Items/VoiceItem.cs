@@ -125,7 +125,7 @@ namespace YukkuriMovieMaker.Project.Items
         [JsonIgnore]
         public bool IsVoiceChanged => createdVoiceKey != GetVoiceKey() || (FilePath is not null && !File.Exists(FilePath));
 
-        [Display(GroupName = nameof(Texts.CaptionGroupName), Name = nameof(Texts.VoiceItemJimakuVisibilityName), Description = nameof(Texts.VoiceItemJimakuVisibilityDesc), Order = 103, ResourceType = typeof(Texts))]
+        [Display(GroupName = nameof(Texts.CaptionGroupName), Name = nameof(Texts.VoiceItemJimakuVisibilityName), Description = nameof(Texts.VoiceItemJimakuVisibilityDesc), Order = 129, ResourceType = typeof(Texts))]
         [EnumComboBox]
         public JimakuVisibility JimakuVisibility { get => jimakuVisibility; set => Set(ref jimakuVisibility, value); }
 
