@@ -50,7 +50,7 @@ namespace YukkuriMovieMaker.Project.Items
         private JimakuVisibility jimakuVisibility;
 
         [Display(GroupName = nameof(Texts.VoiceGroupName), Name = nameof(Texts.VoiceItemCharacterName), Description = nameof(Texts.VoiceItemCharacterDesc), Order = 100, ResourceType = typeof(Texts))]
-        [CommonComboBox(nameof(YukkuriMovieMaker.Project.Character.Name), "", nameof(Characters))]
+        [CharacterComboBox]
         [JsonIgnore]
         public Character Character
         {
@@ -61,12 +61,6 @@ namespace YukkuriMovieMaker.Project.Items
                     CharacterName = value?.Name ?? string.Empty;
             }
         }
-
-        /// <summary>
-        /// The characters the Character combo box offers.
-        /// </summary>
-        [JsonIgnore]
-        public IEnumerable<Character> Characters => CharacterSettings.Default.Characters;
 
         /// <summary>
         /// The project file keeps the character by name; the project binds Character from it on load.
