@@ -101,7 +101,7 @@ namespace YukkuriMovieMaker
             commandServer.CreateNewProjectCommandRequested += (_, _) => Dispatcher.InvokeAsync(() => viewModel.CreateProject());
             commandServer.OpenLatestProjectCommandRequested += (_, _) => Dispatcher.InvokeAsync(() => OpenLatestProject(viewModel));
             commandServer.ShutdownRequested += (_, _) => Dispatcher.InvokeAsync(viewModel.Close);
-            commandServer.CreateNewWindowCommandRequested += (_, _) => Dispatcher.InvokeAsync(() => view.Activate());
+            commandServer.CreateNewWindowCommandRequested += (_, _) => Dispatcher.InvokeAsync(CreateNewWindow);
             JumpListService.Start();
 
             if (Enum.TryParse<ProcessCommands>(argument, out var command))
@@ -113,6 +113,20 @@ namespace YukkuriMovieMaker
             {
                 viewModel.OpenProject(argument);
             }
+        }
+
+        /// <summary>
+        /// Opens another main window on the first index no open window uses; its saved state
+        /// (MainWindowStates[index]) is added when there is none yet.
+        /// </summary>
+        internal void CreateNewWindow()
+        {
+            var used = Windows.OfType<MainView>().Select(x => (x.DataContext as MainViewModel)?.Index).ToArray();
+            var index = Enumerable.Range(0, used.Length + 1).First(i => !used.Contains(i));
+            var settings = SettingsBase<YMMSettings>.Default;
+            if (settings.MainWindowStates.Count <= index)
+                settings.MainWindowStates = settings.MainWindowStates.Add(new MainWindowState(new Settings.WindowState(1280, 720), new AreaLayouts(), new ToolWindowLayouts()));
+            new MainView { DataContext = new MainViewModel(index) }.Show();
         }
 
         static void OpenLatestProject(MainViewModel viewModel)

@@ -2200,6 +2200,32 @@ namespace YukkuriMovieMaker.Project
         }
 
         /// <summary>
+        /// 指定レイヤーで、指定フレームより右にあるアイテムを選択する
+        /// </summary>
+        internal void SelectRightItemsInLayer(int layer, int frame)
+        {
+            SelectItems(Items.Where(x => x.Layer == layer && frame <= x.Frame));
+        }
+
+        /// <summary>
+        /// 指定レイヤーで、指定フレームより左にあるアイテムを選択する
+        /// </summary>
+        internal void SelectLeftItemsInLayer(int layer, int frame)
+        {
+            SelectItems(Items.Where(x => x.Layer == layer && x.Frame < frame));
+        }
+
+        /// <summary>
+        /// The nearest start or end of an item after the frame (null when there is none).
+        /// </summary>
+        internal int? GetNextEditPoint(int frame) => Items.SelectMany(x => new[] { x.Frame, x.Frame + x.Length }).Where(x => frame < x).Cast<int?>().Min();
+
+        /// <summary>
+        /// The nearest start or end of an item before the frame (null when there is none).
+        /// </summary>
+        internal int? GetPrevEditPoint(int frame) => Items.SelectMany(x => new[] { x.Frame, x.Frame + x.Length }).Where(x => x < frame).Cast<int?>().Max();
+
+        /// <summary>
         /// 選択中のアイテムと同じレイヤーの、最も右にあるアイテムの右に存在するアイテムを選択する。
         /// </summary>
         internal void SelectRightItemsOfSelectedItems()

@@ -1,3 +1,4 @@
+using System.Windows.Input;
 using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Project;
 
@@ -10,14 +11,23 @@ class AddSpaceViewModel : Bindable
 {
     private readonly VideoInfo videoInfo;
     int frame;
+    bool? dialogResult;
 
     public AddSpaceViewModel(string title, VideoInfo videoInfo)
     {
         this.videoInfo = videoInfo;
         Title = title;
+        SuccessDialogResultCommand = new ActionCommand(_ => true, _ => DialogResult = true);
     }
 
     public string Title { get; }
+
+    /// <summary>
+    /// True once OK is pressed; its change closes the dialog (the modal host listens for it).
+    /// </summary>
+    public bool? DialogResult { get => dialogResult; set => Set(ref dialogResult, value); }
+    public ICommand SuccessDialogResultCommand { get; }
+
     public int Frame
     {
         get => frame;

@@ -2,6 +2,7 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Input;
 using YukkuriMovieMaker.Commons;
+using YukkuriMovieMaker.Plugin.Effects;
 using YukkuriMovieMaker.Project;
 using YukkuriMovieMaker.Project.Items;
 using YukkuriMovieMaker.Resources.Localization;
@@ -158,6 +159,11 @@ namespace YukkuriMovieMaker.ViewModels
                 DragBehavior.DragCommandParameter drag => Seek(At(drag.DragFrom + drag.Delta).Frame),
                 _ => Task.CompletedTask,
             };
+            // The in-layer selections start from a point on the timeline, or from the selected item.
+            (int Frame, int Layer)? InLayer(object? p) => p is Point x ? At(x) : model.Timeline.SelectedItem is { } item ? (item.Frame, item.Layer) : null;
+            // The step of the layer and toolbar heights (no setting gives one).
+            const int SizeStep = 4;
+            var settings = YMMSettings.Default;
 
             (CommandType, Action<object?>)[] actions =
             [
@@ -167,6 +173,7 @@ namespace YukkuriMovieMaker.ViewModels
                 (CommandType.SaveProject, _ => SaveProject(model.ProjectFilePath)),
                 (CommandType.SaveProjectAs, _ => SaveProject()),
                 (CommandType.CloseWindow, _ => Close()),
+                (CommandType.CreateNewWindow, _ => ((App)Application.Current).CreateNewWindow()),
                 (CommandType.Exit, _ => Close()),
                 (CommandType.OutputExo, _ => OutputExoFile()),
                 (CommandType.OutputVideo, async _ => await OutputMp4File()),
@@ -181,6 +188,7 @@ namespace YukkuriMovieMaker.ViewModels
                 (CommandType.DeleteAndMoveLayer, _ => model.DeleteAndMove()),
                 (CommandType.DeleteItemSpace, p => { if (SpaceOf(p) is { } x) model.DeleteItemSpace(x.Layer, x.Frame); }),
                 (CommandType.DeleteTimelineSpace, p => model.DeleteTimelineSpace(p is int frame ? frame : Frame())),
+                (CommandType.AddTimelineSpace, _ => { var space = new AddSpaceViewModel(Texts.CommandTypeAddTimelineSpaceName, model.Timeline.VideoInfo); ShowModal(space); if (space.DialogResult is true) { model.Timeline.AddSpace(space.Frame); model.UndoRedoManager.Record(); } }),
                 (CommandType.DeleteAllLayerSpaces, p => model.DeleteAllLayerSpaces(Place(p).Layer)),
                 (CommandType.DeleteAllTimelineSpaces, _ => model.DeleteAllTimelineSpaces()),
                 (CommandType.DeleteIsolatedRanges, _ => model.DeleteIsolatedRanges()),
@@ -206,6 +214,8 @@ namespace YukkuriMovieMaker.ViewModels
                 (CommandType.SelectLeftItems, _ => model.SelectLeftItems()),
                 (CommandType.SelectRightItemsOfSelectedItems, _ => model.SelectRightItemsOfSelectedItems()),
                 (CommandType.SelectLeftItemsOfSelectedItems, _ => model.SelectLeftItemsOfSelectedItems()),
+                (CommandType.SelectRightItemsInLayer, p => { if (InLayer(p) is { } x) model.Timeline.SelectRightItemsInLayer(x.Layer, x.Frame); }),
+                (CommandType.SelectLeftItemsInLayer, p => { if (InLayer(p) is { } x) model.Timeline.SelectLeftItemsInLayer(x.Layer, x.Frame); }),
                 (CommandType.SelectItem, p => { if (p is IItem item) model.Timeline.SelectItem(item); else if (p is IEnumerable<IItem> items) model.Timeline.SelectItems(items); }),
                 (CommandType.SelectUpItem, _ => ActiveTimelineViewModel?.SelectUpItem()),
                 (CommandType.SelectDownItem, _ => ActiveTimelineViewModel?.SelectDownItem()),
@@ -262,12 +272,15 @@ namespace YukkuriMovieMaker.ViewModels
                 (CommandType.ToggleLayerVisibility, p => model.ToggleLayerVisibility(LayerOf(p))),
                 (CommandType.DisableOtherLayers, p => model.DisableOtherLayers(LayerOf(p))),
                 (CommandType.EnableAllLayers, _ => model.EnableAllLayers()),
+                (CommandType.ResetAllLayerSettings, _ => { model.Timeline.LayerSettings.Items = []; model.UndoRedoManager.Record(); }),
+                (CommandType.OpenLayerSettingEditorWindow, p => { ShowModal(new LayerSettingEditorViewModel(model.Timeline, LayerOf(p))); model.UndoRedoManager.Record(); }),
                 (CommandType.CreateNewCharacter, _ => MainModel.CreateCharacter()),
                 (CommandType.CloneCurrentCharacter, _ => MainModel.CloneCharacter()),
                 (CommandType.DeleteCharacter, _ => MainModel.DeleteCharacter()),
                 (CommandType.LoadCharacterFromProject, _ => { foreach (var file in ShowOpenFileDialog(groups.Project)) model.LoadCharacterFrom(file); }),
                 (CommandType.AddFileItem, AddFiles),
                 (CommandType.AddVoiceItem, AddVoice),
+                (CommandType.ChangeVoiceMode, _ => settings.AddVoiceMode = settings.AddVoiceMode is AddVoiceMode.Add ? AddVoiceMode.AddAndSeek : AddVoiceMode.Add),
                 (CommandType.AddTextItem, p => model.AddTextItem(Place(p).Frame, Place(p).Layer, string.Empty)),
                 (CommandType.AddVideoItem, p => AddFromDialog(p, groups.VideoItem, model.AddVideoItem)),
                 (CommandType.AddAudioItem, p => AddFromDialog(p, groups.AudioItem, model.AddAudioItem)),
@@ -281,6 +294,7 @@ namespace YukkuriMovieMaker.ViewModels
                 (CommandType.AddTachieItem, p => model.AddTachieItem(Place(p).Frame, Place(p).Layer, p is AddCharacterItemCommandParameter x ? x.Character : CharacterSettings.Default.CurrentCharacter)),
                 (CommandType.AddFaceItem, p => model.AddFaceItem(Place(p).Frame, Place(p).Layer, p is AddCharacterItemCommandParameter x ? x.Character : CharacterSettings.Default.CurrentCharacter)),
                 (CommandType.AddTemplateItem, AddTemplates),
+                (CommandType.AddYMM4Json, p => { if (p is IItem[] items) model.AddItems(Frame(), Layer(), items); else if (p is IVideoEffect[] videoEffects) model.PasteVideoEffects(videoEffects); else if (p is IAudioEffect[] audioEffects) model.PasteAudioEffects(audioEffects); }),
                 (CommandType.SeparateVoiceTextToTextItem, _ => model.SeparateSelectedVoiceTextToTextItem()),
                 (CommandType.CreateFaceItemFromVoiceItem, _ => model.CreateFaceItemFromSelectedVoiceItem()),
                 (CommandType.ImportSubtitleFile, p => ImportSubtitle(p, Texts.CommandTypeImportSubtitleFileAsTextItemName, model.AddTextItemsFromSubtitleFileAsync)),
@@ -292,6 +306,7 @@ namespace YukkuriMovieMaker.ViewModels
                 (CommandType.MoveSceneLeft, _ => MoveScene(-1)),
                 (CommandType.MoveSceneRight, _ => MoveScene(1)),
                 (CommandType.RenameScene, p => { if (model.Scenes.Timelines.FirstOrDefault(x => x.ID == (p as Guid? ?? model.Timeline.ID)) is { } timeline) { timeline.Name = Ask(timeline.Name); model.UndoRedoManager.Record(); } }),
+                (CommandType.OpenScenePreviewWindow, p => { var id = p as Guid? ?? model.Timeline.ID; if ((AnchorableAreaViewModels.OfType<ScenePreviewToolAreaViewModel>().FirstOrDefault(x => x.SceneId == id) ?? CreateScenePreviewViewModel(id)) is { } area) { ShowTool(area.Id); LayoutService.Activate(area.Id); } }),
                 (CommandType.Seek, async p => await SeekTo(p)),
                 (CommandType.SeekWithoutSnap, async p => await SeekTo(p)),
                 (CommandType.MoveTimelineCursor, async p => await SeekTo(p)),
@@ -301,26 +316,62 @@ namespace YukkuriMovieMaker.ViewModels
                 (CommandType.SeekToEnd, async _ => await Seek(model.Timeline.Length)),
                 (CommandType.SeekToNextSecond, async _ => await Seek(Frame() + model.Timeline.VideoInfo.FPS)),
                 (CommandType.SeekToPreviousSecond, async _ => await Seek(Math.Max(0, Frame() - model.Timeline.VideoInfo.FPS))),
+                (CommandType.SeekToNextEditPoint, async _ => { if (model.Timeline.GetNextEditPoint(Frame()) is { } frame) await Seek(frame); }),
+                (CommandType.SeekToPrevEditPoint, async _ => { if (model.Timeline.GetPrevEditPoint(Frame()) is { } frame) await Seek(frame); }),
                 (CommandType.PlayPause, async _ => { if (Preview() is { } preview) await preview.TogglePlayAsync(); }),
                 (CommandType.Stop, async _ => { if (Preview() is { } preview) await preview.StopAsync(); }),
+                (CommandType.ToggleRepeat, _ => settings.IsRepeatPlayEnabled = !settings.IsRepeatPlayEnabled),
+                // The rate is an index the preview plays at (index + 1) × 25 %: 3 is 100 %, 0 the slowest.
+                (CommandType.PlaybackRateUp, _ => settings.PlaybackRate++),
+                (CommandType.PlaybackRateDown, _ => settings.PlaybackRate = Math.Max(0, settings.PlaybackRate - 1)),
+                (CommandType.PlaybackRateReset, _ => settings.PlaybackRate = 3),
+                // A value given (or its name) is set; none steps on from the shown one, after Never back to OnSelected.
+                (CommandType.SwitchControlPointVisibility, p => settings.ControlPointVisibility = p switch
+                {
+                    ControlPointVisibility x => x,
+                    string x when Enum.TryParse<ControlPointVisibility>(x, out var visibility) => visibility,
+                    _ => settings.GetControlPointVisibility() is ControlPointVisibility.Never ? ControlPointVisibility.OnSelected : settings.GetControlPointVisibility() + 1,
+                }),
                 (CommandType.SaveThumbnailToClipboard, _ => Preview()?.SaveImageToClipboard()),
                 (CommandType.MoveToHigherLayer, _ => ActiveTimelineViewModel?.ScrollToHigherLayer()),
                 (CommandType.MoveToLowerLayer, _ => ActiveTimelineViewModel?.ScrollToLowerLayer()),
+                // Zoom steps as the wheel over the scale does, within the setting's range (0.01 to 4000).
+                (CommandType.ZoomInTimeline, _ => settings.TimelineZoom = Math.Min(4000, settings.TimelineZoom * 9 / 8)),
+                (CommandType.ZoomOutTimeline, _ => settings.TimelineZoom = Math.Max(0.01, settings.TimelineZoom * 7 / 8)),
+                (CommandType.SizeUpLayer, _ => settings.LayerHeight += SizeStep),
+                (CommandType.SizeDownLayer, _ => settings.LayerHeight = Math.Max(SizeStep, settings.LayerHeight - SizeStep)),
+                (CommandType.SizeUpToolBar, _ => settings.ToolBarHeight += SizeStep),
+                (CommandType.SizeDownToolBar, _ => settings.ToolBarHeight = Math.Max(SizeStep, settings.ToolBarHeight - SizeStep)),
+                (CommandType.ResetUIScale, _ => settings.UIScale = 100),
+                (CommandType.TogglePeakMeterVisibility, _ => settings.PeakMeterSettings.IsEnabled = !settings.PeakMeterSettings.IsEnabled),
+                (CommandType.ToggleLoudnessMeterVisibility, _ => settings.LoudnessMeterSettings.IsEnabled = !settings.LoudnessMeterSettings.IsEnabled),
+                (CommandType.FocusToDefaultPropertyEditor, _ => (itemEditorAreaViewModel.ViewModel as ItemEditorViewModel)?.FocusToDefaultPropertyEditor()),
                 (CommandType.OpenToolWindow, p => { if (p is OpenToolWindowCommandArgs args) args.ViewModel = GetAreaViewModel(args.ViewModelType)?.ViewModel; else if (p is IAreaViewModel area) ShowTool(area.Id); }),
                 (CommandType.ScrollToItem, p => { if ((p as IItem ?? (p as IEnumerable<IItem>)?.FirstOrDefault()) is { } item) ActiveTimelineViewModel?.ScrollToItem(item); }),
                 (CommandType.ResetLayout, _ => RestoreLayout(Views.Dock.DefaultLayout.Create())),
+                (CommandType.ResetAllWindowStates, _ => { if (LayoutService.TryGetLayoutXml(out var xml)) RestoreLayout(Views.Dock.LayoutService.ResetWindowState(xml!, [.. DocumentViewModels.Select(x => x.SceneId)], [.. AnchorableAreaViewModels.Select(x => x.Id)])); }),
+                (CommandType.LoadAreaLayoutPreset, p => { if (p is AreaLayoutPresets preset) settings.MainWindowStates[Index].AreaLayouts.LoadPreset(preset); }),
+                (CommandType.SaveLayoutPreset, _ => { if (LayoutService.TryGetLayoutXml(out var xml)) settings.DockingLayoutPresets = settings.DockingLayoutPresets.Add(new DockingLayoutPreset(Ask(string.Empty), xml!)); }),
+                (CommandType.LoadLayoutPreset, p => { if (p is DockingLayoutPreset preset) RestoreLayout(preset.LayoutXml); }),
+                (CommandType.DeleteLayoutPreset, p => { if (p is DockingLayoutPreset preset) settings.DockingLayoutPresets = settings.DockingLayoutPresets.Remove(preset); }),
+                (CommandType.RenameLayoutPreset, p => { if (p is DockingLayoutPreset preset) preset.Name = Ask(preset.Name); }),
                 (CommandType.ReloadPlayer, async _ => { await StopPreviewPlayerThreadAsync(); await RestartPreviewPlayerThreadAsync(); }),
                 (CommandType.OpenUri, p => { if (((p as Uri)?.AbsoluteUri ?? p as string) is { } uri) MainModel.OpenURi(uri); }),
                 (CommandType.OpenApplicationDirectory, _ => MainModel.OpenURi(AppDirectories.AppDirectory)),
                 (CommandType.OpenUserDirectory, _ => MainModel.OpenURi(AppDirectories.UserDirectory)),
                 (CommandType.OpenPluginDirectory, _ => MainModel.OpenURi(AppDirectories.PluginDirectory)),
                 (CommandType.OpenTemporaryDirectory, _ => MainModel.OpenURi(AppDirectories.TemporaryDirectory)),
+                // A desktop shortcut to the editor; the parameter is its argument (a ProcessCommands name or none).
+                (CommandType.CreateAppShortcut, p => MainModel.CreateAppShortcut(string.IsNullOrEmpty(p as string) ? Texts.YukkuriMovieMaker : $"{Texts.YukkuriMovieMaker} {p}", p as string ?? string.Empty)),
                 (CommandType.ExportLogFile, _ => { if (ShowSaveFileDialog(groups.None, Texts.DefaultLogFileName, $"{Texts.LogFile}|*.log") is { Length: > 0 } file) Log.Default.Export(file); }),
                 (CommandType.RemoveRecentFile, p => { if (p is FileItemGroup.GroupedFile x) x.Group.RemoveRecentFile(x.Group.RecentFiles.FirstOrDefault(r => r.Path == x.FilePath)); }),
                 (CommandType.RemoveRecentProject, p => groups.Project.RemoveRecentFile(p as RecentFile)),
                 (CommandType.EnableVerticalLine, _ => { model.Timeline.VerticalLine.IsEnabled = true; model.UndoRedoManager.Record(); }),
                 (CommandType.DisableVerticalLine, _ => { model.Timeline.VerticalLine.IsEnabled = false; model.UndoRedoManager.Record(); }),
                 (CommandType.ToggleVerticalLine, _ => { model.Timeline.VerticalLine.IsEnabled = !model.Timeline.VerticalLine.IsEnabled; model.UndoRedoManager.Record(); }),
+                (CommandType.OpenVerticalLineSettingsWindow, _ => { ShowModal(new TimelineVerticalLineSettingsViewModel(model.Timeline.VerticalLine)); model.UndoRedoManager.Record(); }),
+                // The dialog edits the timeline's VideoInfo in place; a new frame rate rescales the items to it.
+                (CommandType.OpenVideoInfoEditorWindow, _ => { var info = model.Timeline.VideoInfo; var fps = info.FPS; ShowModal(new VideoInfoEditorViewModel(info)); if (info.FPS != fps) model.Timeline.ChangeFrameRate(fps, info.FPS); model.UndoRedoManager.Record(); }),
                 (CommandType.ScrollToFrame, p => ActiveTimelineViewModel?.ScrollFrame(p is TimeSpan time ? (int)(time.TotalSeconds * model.Timeline.VideoInfo.FPS) : p as int? ?? Frame())),
             ];
             // The model's own checks decide whether a command can run (several methods throw otherwise).
@@ -424,6 +475,8 @@ namespace YukkuriMovieMaker.ViewModels
             yield return new CommandBinding(commands[CommandType.OpenTemplateEditorWindow], (_, _) => ShowTool(typeof(TemplateEditorViewModel).FullName));
             yield return new CommandBinding(commands[CommandType.OpenSettingWindow], (_, _) => ShowTool(typeof(SettingsViewModel).FullName));
             yield return new CommandBinding(commands[CommandType.OpenSearchWindow], (_, _) => ShowTool(typeof(SearchViewModel).FullName));
+            yield return new CommandBinding(commands[CommandType.OpenReplaceWindow], (_, _) => ShowTool(typeof(SearchViewModel).FullName));
+            yield return new CommandBinding(commands[CommandType.OpenDictionaryWindow], (_, _) => ShowTool(typeof(UserDictionaryToolViewModel).FullName));
             yield return new CommandBinding(commands[CommandType.OpenAboutWindow], (_, _) => ShowModal(new AboutViewModel()));
             yield return new CommandBinding(commands[CommandType.OpenFeedbackWindow], (_, _) => ShowModal(new FeedbackViewModel()));
             yield return new CommandBinding(commands[CommandType.OpenUpdaterWindow], (_, _) => ShowModal(new UpdaterViewModel()));

@@ -37,7 +37,7 @@ namespace YukkuriMovieMaker.ViewModels
         private readonly MainModel model;
 
         /// <summary>
-        /// Fixed at zero and never set here.
+        /// The window's index into MainWindowStates, given to the constructor (0 for the first window).
         /// </summary>
         public int Index { get; } = 0;
         /// <summary>

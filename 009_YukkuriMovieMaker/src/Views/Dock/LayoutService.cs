@@ -150,7 +150,8 @@ namespace YukkuriMovieMaker.Views.Dock
             };
             foreach (var element in tagNames.SelectMany(t => root.Descendants(t)))
                 SetDefaultAttribute(element);
-            return layoutXml;
+            // Mended: this returned layoutXml, so the reset sizes and positions were dropped.
+            return root.ToString();
         }
 
         private static void SetDefaultAttribute(System.Xml.Linq.XElement element)
