@@ -304,6 +304,7 @@ namespace YukkuriMovieMaker.ViewModels
                 (CommandType.PlayPause, async _ => { if (Preview() is { } preview) await preview.TogglePlayAsync(); }),
                 (CommandType.Stop, async _ => { if (Preview() is { } preview) await preview.StopAsync(); }),
                 (CommandType.SaveThumbnailToClipboard, _ => Preview()?.SaveImageToClipboard()),
+                (CommandType.GenerateScenarioLineByAI, async p => await GenerateScenarioLineAsync(p as SerifInputRowViewModel, Preview())),
                 (CommandType.MoveToHigherLayer, _ => ActiveTimelineViewModel?.ScrollToHigherLayer()),
                 (CommandType.MoveToLowerLayer, _ => ActiveTimelineViewModel?.ScrollToLowerLayer()),
                 (CommandType.OpenToolWindow, p => { if (p is OpenToolWindowCommandArgs args) args.ViewModel = GetAreaViewModel(args.ViewModelType)?.ViewModel; else if (p is IAreaViewModel area) ShowTool(area.Id); }),
@@ -454,6 +455,37 @@ namespace YukkuriMovieMaker.ViewModels
             ShowTool(id);
             area.IsSelected = true;
             (area.ViewModel as ScenarioEditorViewModel)?.Open(file);
+        }
+
+        /// <summary>
+        /// Fills the serif box (the given input row's, else the shown timeline's) with the line that
+        /// the text completion plug-in writes after the voice lines up to the current frame, sending
+        /// the preview's frame with them.
+        /// </summary>
+        async Task GenerateScenarioLineAsync(SerifInputRowViewModel? row, PreviewViewModel? preview)
+        {
+            if (ActiveTimelineViewModel is not { } timeline || timeline.IsAITextGenerating.Value)
+                return;
+            var lines = model.Timeline.Items.OfType<VoiceItem>().Where(x => x.Frame <= model.Timeline.CurrentFrame).OrderBy(x => x.Frame).ThenBy(x => x.Layer).Select(x => (x.CharacterName, x.Serif)).ToList();
+            timeline.IsAITextGenerating.Value = true;
+            try
+            {
+                using var frame = preview?.GetBitmap(false);
+                var line = await Plugin.TextCompletion.TextCompletionService.GenerateLineAsync(lines, frame);
+                if (row is not null)
+                    row.Serif.Value = line;
+                else
+                    timeline.Serif.Value = line;
+            }
+            catch (Exception e)
+            {
+                Log.Default.Write("failed to generate a line", e);
+                MessageBoxViewModel.Show($"{Texts.AITextGeneratorFailedMessage}\r\n{e.Message}");
+            }
+            finally
+            {
+                timeline.IsAITextGenerating.Value = false;
+            }
         }
 
         void ShowModal(INotifyPropertyChanged viewModel)

@@ -10,10 +10,8 @@ namespace YukkuriMovieMaker.KanjiToYomi.Core
     {
         public override SettingsCategory Category => SettingsCategory.Voice;
         public override string Name => Resources.Localization.Texts.KanjiToYomiIPADicExpanderHeader;
-        // KanjiToYomiCoreSettingsView joins here (HasSettingView => true, SettingView => new
-        // KanjiToYomiCoreSettingsView()) once MessageBoxViewModel, which it uses, compiles.
-        public override bool HasSettingView => false;
-        public override object SettingView => null!;
+        public override bool HasSettingView => true;
+        public override object SettingView => new KanjiToYomiCoreSettingsView();
 
         KanjiToYomiCoreType coreType = KanjiToYomiCoreType.MeCabIPADic;
         public KanjiToYomiCoreType CoreType { get => coreType; set => Set(ref coreType, value); }

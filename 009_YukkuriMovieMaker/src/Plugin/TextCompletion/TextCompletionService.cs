@@ -1,3 +1,4 @@
+using YukkuriMovieMaker.Resources.Localization;
 using YukkuriMovieMaker.Settings;
 
 namespace YukkuriMovieMaker.Plugin.TextCompletion
@@ -73,6 +74,22 @@ namespace YukkuriMovieMaker.Plugin.TextCompletion
             {
                 return await plugin.ProcessAsync(systemPrompt, text);
             }
+        }
+
+        /// <summary>
+        /// Asks the current plug-in for the line that follows the given ones: the last LineLimit of
+        /// them ("speaker: line", or the line alone) after the completion prompt (the image prompt
+        /// when a frame goes with them); the user's additional prompt follows the system prompt.
+        /// </summary>
+        public static async Task<string> GenerateLineAsync(IEnumerable<(string Character, string Serif)> lines, System.Drawing.Bitmap? frame)
+        {
+            var settings = TextCompletionServiceSettings.Default;
+            var systemPrompt = string.IsNullOrWhiteSpace(settings.AdditionalPrompt)
+                ? Texts.OpenAIChatTextCompletionServiceSystemPrompt
+                : Texts.OpenAIChatTextCompletionServiceSystemPrompt + "\n" + settings.AdditionalPrompt;
+            var history = lines.TakeLast(Math.Max(0, settings.LineLimit)).Select(x => string.IsNullOrEmpty(x.Character) ? x.Serif : $"{x.Character}: {x.Serif}");
+            var text = string.Join("\n", history.Prepend(frame is null ? Texts.AITextCompletionPrompt : Texts.AITextCompletionImagePrompt));
+            return (await ProcessAsync(systemPrompt, text, frame)).Trim();
         }
     }
 }

@@ -1,4 +1,5 @@
 using YukkuriMovieMaker.Plugin;
+using YukkuriMovieMaker.Plugin.TextCompletion;
 using YukkuriMovieMaker.Resources.Localization;
 
 namespace YukkuriMovieMaker.Settings
@@ -10,11 +11,23 @@ namespace YukkuriMovieMaker.Settings
     {
         public override SettingsCategory Category => SettingsCategory.None;
         public override string Name => Texts.TextCompletionServiceSettingsName;
-        public override bool HasSettingView => false;
-        public override object SettingView => throw new NotSupportedException();
+        public override bool HasSettingView => true;
+        public override object SettingView => new TextCompletionServiceSettingsView { DataContext = new TextCompletionServiceSettingsViewModel() };
 
         private string? currentPlugin;
         public string? CurrentPlugin { get => currentPlugin; set => Set(ref currentPlugin, value); }
+
+        private bool isTextGenerationButtonEnabled = true;
+        public bool IsTextGenerationButtonEnabled { get => isTextGenerationButtonEnabled; set => Set(ref isTextGenerationButtonEnabled, value); }
+
+        /// <summary>
+        /// How many of the preceding lines go to the plug-in with the request.
+        /// </summary>
+        private int lineLimit = 10;
+        public int LineLimit { get => lineLimit; set => Set(ref lineLimit, value); }
+
+        private string additionalPrompt = string.Empty;
+        public string AdditionalPrompt { get => additionalPrompt; set => Set(ref additionalPrompt, value); }
 
         public override void Initialize()
         {
