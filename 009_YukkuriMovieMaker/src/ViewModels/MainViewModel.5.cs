@@ -444,13 +444,16 @@ namespace YukkuriMovieMaker.ViewModels
         }
 
         /// <summary>
-        /// Shows the scenario editor pane and opens the chosen .csv/.tsv/.txt in it.
+        /// Shows the scenario editor pane and opens the chosen .csv/.tsv/.txt in it, once the editor
+        /// has asked about its unsaved lines.
         /// </summary>
         void OpenScenarioFile()
         {
-            var file = OpenFileDialogViewModel.Show("*.csv;*.tsv;*.txt|*.csv;*.tsv;*.txt");
             var id = typeof(ScenarioEditorViewModel).FullName;
-            if (string.IsNullOrEmpty(file) || AnchorableAreaViewModels.FirstOrDefault(x => x.Id == id) is not { } area)
+            if (AnchorableAreaViewModels.FirstOrDefault(x => x.Id == id) is not { } area || area.ViewModel is ScenarioEditorViewModel editor && !editor.ConfirmSaved())
+                return;
+            var file = OpenFileDialogViewModel.Show("*.csv;*.tsv;*.txt|*.csv;*.tsv;*.txt");
+            if (string.IsNullOrEmpty(file))
                 return;
             ShowTool(id);
             area.IsSelected = true;

@@ -1,7 +1,13 @@
 using System.Collections.ObjectModel;
 using System.Text;
+using System.Windows;
 using YukkuriMovieMaker.Commons;
+using YukkuriMovieMaker.Player;
+using YukkuriMovieMaker.Plugin.TextCompletion;
+using YukkuriMovieMaker.Project;
+using YukkuriMovieMaker.Project.Items;
 using YukkuriMovieMaker.Resources.Localization;
+using YukkuriMovieMaker.Settings;
 
 namespace YukkuriMovieMaker.ViewModels
 {
@@ -33,6 +39,152 @@ namespace YukkuriMovieMaker.ViewModels
         string? errorMessage;
         public string? ErrorMessage { get => errorMessage; private set => Set(ref errorMessage, value); }
 
+        /// <summary>
+        /// Lines added, removed or edited since the file was opened or saved.
+        /// </summary>
+        bool isModified;
+        public bool IsModified { get => isModified; private set => Set(ref isModified, value); }
+
+        bool isPlaying, isGenerating, stopRequest;
+        public bool IsPlaying { get => isPlaying; private set => Set(ref isPlaying, value); }
+        public bool IsGenerating { get => isGenerating; private set => Set(ref isGenerating, value); }
+
+        public TextCompletionServiceSettings TextCompletionSettings => TextCompletionServiceSettings.Default;
+
+        public MessageBoxViewModel MessageBoxViewModel { get; } = new();
+        public OpenFileDialogViewModel OpenFileDialogViewModel { get; } = new();
+        public SaveFileDialogViewModel SaveFileDialogViewModel { get; } = new();
+
+        public ActionCommand OpenCommand { get; }
+        public ActionCommand SaveCommand { get; }
+        public ActionCommand SaveAsCommand { get; }
+        public ActionCommand PlayAllCommand { get; }
+        public ActionCommand GenerateLineCommand { get; }
+
+        static string Filter => $"{Texts.ScenarioFileFilterName}|*.csv|{Texts.ScenarioTsvFilter}|*.tsv|{Texts.ScenarioTxtFilter}|*.txt";
+
+        public ScenarioEditorViewModel()
+        {
+            Lines.CollectionChanged += (_, e) =>
+            {
+                foreach (var line in e.NewItems?.OfType<ScenarioLineViewModel>() ?? [])
+                    line.PropertyChanged += (_, _) => IsModified = true;
+                IsModified = true;
+            };
+            OpenCommand = new ActionCommand(_ => true, _ =>
+            {
+                if (ConfirmSaved() && OpenFileDialogViewModel.Show($"{Texts.ScenarioFileFilterName}|*.csv;*.tsv;*.txt|{Filter}") is { Length: > 0 } file)
+                    Open(file);
+            });
+            SaveCommand = new ActionCommand(_ => true, _ => SaveOrAsk(FilePath));
+            SaveAsCommand = new ActionCommand(_ => true, _ => SaveOrAsk(null));
+            PlayAllCommand = new ActionCommand(_ => true, async _ => await PlayAllAsync());
+            GenerateLineCommand = new ActionCommand(_ => !IsGenerating, async _ => await GenerateLineAsync());
+        }
+
+        /// <summary>
+        /// Before the lines are replaced: unsaved changes are saved (Yes, going on only if that
+        /// worked), dropped (No) or kept with nothing done (Cancel).
+        /// </summary>
+        public bool ConfirmSaved()
+        {
+            if (!IsModified)
+                return true;
+            return MessageBoxViewModel.Show(Texts.ScenarioFileNotSavedMessage, Texts.ScenarioEditorWindowTitle, MessageBoxButton.YesNoCancel, MessageBoxImage.Question, MessageBoxResult.Cancel) switch
+            {
+                MessageBoxResult.Yes => SaveOrAsk(FilePath),
+                MessageBoxResult.No => true,
+                _ => false,
+            };
+        }
+
+        /// <summary>
+        /// Saves to the path, or to one asked for when there is none; false when nothing was saved.
+        /// </summary>
+        bool SaveOrAsk(string? path)
+        {
+            path ??= SaveFileDialogViewModel.Show(Filter, Path.GetFileName(FilePath));
+            if (string.IsNullOrEmpty(path))
+                return false;
+            Save(path);
+            return ErrorMessage is null;
+        }
+
+        /// <summary>
+        /// Reads every line with a serif in its character's voice (a line whose speaker is no
+        /// character in the current one's), one after another; a second call stops it.
+        /// </summary>
+        async Task PlayAllAsync()
+        {
+            if (IsPlaying)
+            {
+                stopRequest = true;
+                return;
+            }
+            IsPlaying = true;
+            try
+            {
+                var characters = CharacterSettings.Default;
+                var timeline = new Timeline(string.Empty, 1920, 1080, 30, 48000, new());
+                var frame = 0;
+                foreach (var line in Lines.Where(x => !string.IsNullOrWhiteSpace(x.Serif)).ToList())
+                {
+                    if (stopRequest)
+                        return;
+                    if ((characters.Characters.FirstOrDefault(x => x.Name == line.Character) ?? characters.CurrentCharacter) is not { } character)
+                        continue;
+                    var voice = await VoiceItem.CreateVoiceItemAsync(character, line.Serif, [], null);
+                    await voice.CreateVoiceFileAsync();
+                    voice.ResetLength(timeline.VideoInfo, false);
+                    timeline.TryAddItems([voice], frame, 0, false);
+                    frame += voice.Length;
+                }
+                var scenes = new Scenes();
+                scenes.AddScene(timeline);
+                using var player = new TimelineAudioPlayer(timeline, scenes);
+                await player.SeekAsync(TimeSpan.Zero);
+                await player.TogglePlayAsync();
+                while (!stopRequest && player.Position < timeline.VideoInfo.GetTimeFrom(frame))
+                    await Task.Delay(33);
+                await player.StopAsync();
+            }
+            catch (Exception e)
+            {
+                Log.Default.Write("failed to play the scenario", e);
+                ErrorMessage = e.Message;
+            }
+            finally
+            {
+                IsPlaying = false;
+                stopRequest = false;
+            }
+        }
+
+        /// <summary>
+        /// Adds the line that the text completion plug-in writes after the lines; an answer
+        /// "speaker: line" whose speaker is one of the lines' goes into both columns.
+        /// </summary>
+        async Task GenerateLineAsync()
+        {
+            IsGenerating = true;
+            try
+            {
+                var answer = await TextCompletionService.GenerateLineAsync(Lines.Select(x => (x.Character, x.Serif)).ToList(), null);
+                var i = answer.IndexOf(": ", StringComparison.Ordinal);
+                var speaker = i > 0 && Lines.Any(x => x.Character == answer[..i]) ? answer[..i] : null;
+                Lines.Add(new ScenarioLineViewModel { Character = speaker ?? string.Empty, Serif = speaker is null ? answer : answer[(i + 2)..] });
+            }
+            catch (Exception e)
+            {
+                Log.Default.Write("failed to generate a line", e);
+                ErrorMessage = $"{Texts.AITextGeneratorFailedMessage} {e.Message}";
+            }
+            finally
+            {
+                IsGenerating = false;
+            }
+        }
+
         public void Open(string path)
         {
             string text;
@@ -58,6 +210,7 @@ namespace YukkuriMovieMaker.ViewModels
                     Lines.Add(new ScenarioLineViewModel { Character = character, Serif = serif });
                 FilePath = path;
                 ErrorMessage = null;
+                IsModified = false;
             }
             catch (FormatException e)
             {
@@ -72,6 +225,7 @@ namespace YukkuriMovieMaker.ViewModels
                 File.WriteAllText(path, Format(Lines.Select(x => (x.Character, x.Serif)), GetSeparator(path)), new UTF8Encoding(true));
                 FilePath = path;
                 ErrorMessage = null;
+                IsModified = false;
             }
             catch (UnauthorizedAccessException)
             {
