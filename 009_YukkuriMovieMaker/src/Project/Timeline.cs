@@ -779,6 +779,33 @@ namespace YukkuriMovieMaker.Project
         }
 
         /// <summary>
+        /// Cuts the frame ranges (ascending, not overlapping) out of every layer: items are split at
+        /// the ranges' edges, the pieces inside go, and each item after a range moves left by the
+        /// frames cut before it.
+        /// </summary>
+        internal void CutRanges(IReadOnlyList<(int From, int To)> ranges)
+        {
+            if (ranges.Count == 0)
+                return;
+            var builder = Items.ToBuilder();
+            foreach (var (from, to) in ranges)
+            {
+                foreach (var edge in new[] { from, to })
+                {
+                    var (removed, added) = SplitItemsCore(builder, builder.ToArray(), edge);
+                    builder.RemoveRange(removed);
+                    builder.AddRange(added);
+                }
+                builder.RemoveRange(builder.Where(x => from <= x.Frame && x.Frame + x.Length <= to).ToArray());
+            }
+            var cutLengths = CreateCutLengths(ranges);
+            foreach (var item in builder)
+                item.Frame -= GetCutLength(ranges, cutLengths, item.Frame);
+            Items = builder.ToImmutable();
+            RefreshTimelineLengthAndMaxLayer();
+        }
+
+        /// <summary>
         /// 選択アイテムの範囲にある孤立している範囲を削除して、後続アイテムを削除した範囲だけ左に移動させる。
         /// </summary>
         internal void DeleteIsolatedRanges()

@@ -39,11 +39,11 @@ namespace YukkuriMovieMaker.Transcription
                 disposer.Collect(src);
             }
 
-            // Resampling is added only when the rates differ; SampleRate is dereferenced here, so
-            // it must not be null at this point.
-            if (src.Hz != format.SampleRate)
+            // Resampling is added only when the plug-in names a rate that differs (mended: a null
+            // rate, "any rate", threw here on SampleRate!.Value).
+            if (format.SampleRate is int hz && src.Hz != hz)
             {
-                src = new Resampler(format.SampleRate!.Value)
+                src = new Resampler(hz)
                 {
                     Input = src,
                 };

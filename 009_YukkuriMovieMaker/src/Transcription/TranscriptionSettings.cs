@@ -26,6 +26,16 @@ namespace YukkuriMovieMaker.Transcription
         }
         private string? selectedPlugin;
 
+        /// <summary>
+        /// Whether a run also cuts the silence between the transcribed segments out of the timeline.
+        /// </summary>
+        public bool IsSilentRangeCutEnabled
+        {
+            get => this.isSilentRangeCutEnabled;
+            set => Set(ref this.isSilentRangeCutEnabled, value);
+        }
+        private bool isSilentRangeCutEnabled;
+
         public override void Initialize()
         {
 
