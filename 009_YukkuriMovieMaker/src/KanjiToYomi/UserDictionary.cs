@@ -311,6 +311,6 @@ namespace YukkuriMovieMaker.KanjiToYomi
         /// A new view instance is created on every access, so callers should not expect the same
         /// object back.
         /// </summary>
-        public override object SettingView => new UserDictionaryView();
+        public override object SettingView => new UserDictionaryView { DataContext = new UserDictionaryViewModel() };
     }
 }
