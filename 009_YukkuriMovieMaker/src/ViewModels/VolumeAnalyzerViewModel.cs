@@ -4,6 +4,7 @@ using System.Windows.Media;
 using System.Windows;
 using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Player.Audio;
+using YukkuriMovieMaker.Player.Audio.Effects;
 using YukkuriMovieMaker.Plugin;
 using YukkuriMovieMaker.Project;
 using YukkuriMovieMaker.Resources.Localization;
@@ -31,9 +32,10 @@ namespace YukkuriMovieMaker.ViewModels
     }
 
     /// <summary>
-    /// The volume analyzer tool: renders the shown timeline's sound, takes the peak of each video
-    /// frame and marks the stretches whose peak reaches full scale (over range). One frame is
-    /// Zoom/100 pixels wide; the graph is GraphHeight pixels high, full scale at the top.
+    /// The volume analyzer tool: renders the shown timeline's sound, takes the peak (Mode 0) or the
+    /// momentary loudness (Mode 1, -60 to 0 LUFS) of each video frame and marks the stretches that
+    /// reach full scale (over range). One frame is Zoom/100 pixels wide; the graph is GraphHeight
+    /// pixels high, full scale at the top.
     /// </summary>
     internal class VolumeAnalyzerViewModel : Bindable, ITimelineToolViewModel, IDisposable
     {
@@ -52,6 +54,21 @@ namespace YukkuriMovieMaker.ViewModels
                 SettingsBase<VolumeAnalyzerSettings>.Default.Zoom = Math.Max(1, value);
                 OnPropertyChanged();
                 UpdateGraph();
+            }
+        }
+
+        /// <summary>
+        /// 0 peak, 1 loudness; a change analyzes again what was analyzed.
+        /// </summary>
+        public int Mode
+        {
+            get => SettingsBase<VolumeAnalyzerSettings>.Default.Mode;
+            set
+            {
+                SettingsBase<VolumeAnalyzerSettings>.Default.Mode = value;
+                OnPropertyChanged();
+                if (peaks.Length > 0)
+                    _ = AnalyzeAsync();
             }
         }
 
@@ -91,11 +108,11 @@ namespace YukkuriMovieMaker.ViewModels
                 return;
             cancellation?.Cancel();
             var cts = cancellation = new CancellationTokenSource();
-            var (t, s) = (timeline, scenes);
+            var (t, s, mode) = (timeline, scenes, Mode);
             IsAnalyzing = true;
             try
             {
-                var result = await Task.Run(() => Analyze(t, s, cts.Token), cts.Token);
+                var result = await Task.Run(() => Analyze(t, s, mode, cts.Token), cts.Token);
                 peaks = result;
                 UpdateGraph();
             }
@@ -110,20 +127,33 @@ namespace YukkuriMovieMaker.ViewModels
         }
 
         /// <summary>
-        /// The largest absolute sample of either channel in each video frame.
+        /// Each video frame's value on a 0 to 1 scale: the largest absolute sample of either
+        /// channel, or in loudness mode the momentary loudness after it, -60 LUFS giving 0 and
+        /// 0 LUFS 1.
         /// </summary>
-        static float[] Analyze(Timeline timeline, Scenes scenes, CancellationToken token)
+        internal static float[] Analyze(Timeline timeline, Scenes scenes, int mode, CancellationToken token)
         {
-            var length = timeline.Length;
-            var result = new float[Math.Max(0, length)];
             using var source = new TimelineSource(new Scene(timeline, scenes));
             source.Seek(TimeSpan.Zero);
-            var samplesPerFrame = Math.Max(1, (int)Math.Round((double)timeline.VideoInfo.Hz / timeline.VideoInfo.FPS)) * AudioStreamBase.Channel;
+            return Analyze(source, timeline.VideoInfo, timeline.Length, mode, token);
+        }
+
+        internal static float[] Analyze(IAudioStream source, VideoInfo videoInfo, int frames, int mode, CancellationToken token)
+        {
+            var result = new float[Math.Max(0, frames)];
+            var samplesPerFrame = Math.Max(1, (int)Math.Round((double)videoInfo.Hz / videoInfo.FPS)) * AudioStreamBase.Channel;
             var buffer = new float[samplesPerFrame];
+            var loudness = mode == 1 ? new ItuRBs1770v3LoudnessAnalyzer(videoInfo.Hz) : null;
             for (var frame = 0; frame < result.Length; frame++)
             {
                 token.ThrowIfCancellationRequested();
                 var read = source.Read(buffer, 0, buffer.Length);
+                if (loudness is not null)
+                {
+                    loudness.Process(read == buffer.Length ? buffer : buffer[..read]);
+                    result[frame] = (loudness.Momentary + 60) / 60;
+                    continue;
+                }
                 var peak = 0f;
                 for (var i = 0; i < read; i++)
                     peak = Math.Max(peak, Math.Abs(buffer[i]));
