@@ -1,6 +1,12 @@
 using System.Net;
 using System.Text;
+using System.Collections.Immutable;
 using Newtonsoft.Json.Linq;
+using YukkuriMovieMaker.KanjiToYomi;
+using YukkuriMovieMaker.Player.Audio.Effects;
+using YukkuriMovieMaker.Plugin.Transcription;
+using YukkuriMovieMaker.Project;
+using YukkuriMovieMaker.Transcription;
 using YukkuriMovieMaker.Plugin.TextCompletion.OpenAI.API.Chat;
 using YukkuriMovieMaker.ViewModels;
 using Xunit;
@@ -97,5 +103,89 @@ public class ToolTests
     public void Scenario_BadCsv_Throws(string text)
     {
         Assert.Throws<FormatException>(() => ScenarioEditorViewModel.Parse(text, ','));
+    }
+
+    // Scenario editor: edits mark the lines as unsaved (what the not-saved question asks about),
+    // opening and saving clear it.
+    [Fact]
+    public void Scenario_ModifiedUntilSaved()
+    {
+        var file = Path.Combine(Directory.CreateTempSubdirectory("scenario-").FullName, "a.txt");
+        var vm = new ScenarioEditorViewModel();
+        vm.Lines.Add(new ScenarioLineViewModel { Serif = "a" });
+        Assert.True(vm.IsModified);
+        vm.Save(file);
+        Assert.False(vm.IsModified);
+        vm.Lines[0].Serif = "b";
+        Assert.True(vm.IsModified);
+        vm.Open(file);
+        Assert.False(vm.IsModified);
+        Assert.Equal("a", vm.Lines.Single().Serif);
+    }
+
+    // User dictionary lists: a new entry goes after the selected one (or last), deleting, the
+    // default lists' order, and export/import where entries the list already has and nulls are skipped.
+    [Fact]
+    public void UserDictionary_AddRemoveSortImportExport()
+    {
+        WordSet a = new("a", "A"), bcd = new("bcd", "B"), cc = new("cc", "C");
+        var list = ImmutableList.Create(a, bcd);
+        var (added, empty) = UserDictionaryListViewModel.Add(list, a);
+        Assert.Equal([a, empty, bcd], added);
+        var (appended, last) = UserDictionaryListViewModel.Add(list, null);
+        Assert.Equal([a, bcd, last], appended);
+        Assert.Equal([bcd], UserDictionaryListViewModel.Remove(added, [a, empty]));
+        Assert.Equal(["bcd", "cc", "a"], UserDictionaryListViewModel.Sort([a, cc, bcd]).Select(x => x.From));
+
+        var file = Path.GetTempFileName();
+        UserDictionaryListViewModel.Export([a, cc], file);
+        var imported = UserDictionaryListViewModel.Import(list, file);
+        Assert.Equal(["a", "bcd", "cc"], imported.Select(x => x.From));
+        Assert.Equal("C", imported[2].To);
+        File.WriteAllText(file, "[null]");
+        Assert.Equal(list, UserDictionaryListViewModel.Import(list, file));
+    }
+
+    // Transcription's cut: the gaps between merged speech segments (a nested and a zero-length
+    // segment open none) are the silent ranges, and times after a cut move left by it.
+    [Fact]
+    public void Transcription_SilentRangesAndShiftedTimes()
+    {
+        var videoInfo = new VideoInfo { FPS = 10 };
+        static TranscriptionSegment Segment(double from, double to) => new() { Start = TimeSpan.FromSeconds(from), End = TimeSpan.FromSeconds(to), Text = "" };
+        var ranges = SilentRangeCutter.GetSilentRanges([Segment(4, 5), Segment(0, 2), Segment(0.5, 1), Segment(3, 3), Segment(6, 7)], videoInfo);
+        Assert.Equal([(20, 40), (50, 60)], ranges);
+        var times = SilentRangeCutter.GetShiftedTimes([TimeSpan.FromSeconds(1.25), TimeSpan.FromSeconds(4.5), TimeSpan.FromSeconds(6.5)], ranges, videoInfo);
+        Assert.Equal([TimeSpan.FromSeconds(1.25), TimeSpan.FromSeconds(2.5), TimeSpan.FromSeconds(3.5)], times);
+    }
+
+    // A full-scale 1 kHz sine in both channels.
+    sealed class Sine(int hz) : IAudioStream
+    {
+        public int Hz => hz;
+        public long Position { get; private set; }
+        public long Duration => long.MaxValue;
+        public void Seek(TimeSpan time) => Position = (long)(time.TotalSeconds * hz);
+        public void Seek(long position) => Position = position;
+        public int Read(float[] destBuffer, int offset, int count)
+        {
+            for (var i = 0; i < count; i += 2, Position++)
+                destBuffer[offset + i] = destBuffer[offset + i + 1] = MathF.Sin(2 * MathF.PI * 1000 * Position / hz);
+            return count;
+        }
+        public void Dispose() { }
+    }
+
+    // Volume analyzer: Mode 0 gives each frame's peak, Mode 1 its momentary loudness on the
+    // -60..0 LUFS scale (the floor until the first 400 ms block).
+    [Fact]
+    public void VolumeAnalyzer_ModeChoosesPeakOrLoudness()
+    {
+        var videoInfo = new VideoInfo { FPS = 10, Hz = 48000 };
+        var peaks = VolumeAnalyzerViewModel.Analyze(new Sine(48000), videoInfo, 10, 0, default);
+        Assert.All(peaks, x => Assert.InRange(x, 0.99f, 1f));
+        var loudness = VolumeAnalyzerViewModel.Analyze(new Sine(48000), videoInfo, 10, 1, default);
+        Assert.Equal(0f, loudness[0]);
+        Assert.InRange(loudness[9], 0.9f, 1.05f);
     }
 }

@@ -51,7 +51,12 @@ namespace YukkuriMovieMaker.ViewModels
 
         public TextCompletionServiceSettings TextCompletionSettings => TextCompletionServiceSettings.Default;
 
-        public MessageBoxViewModel MessageBoxViewModel { get; } = new();
+        /// <summary>
+        /// Made on first use: its event type holds WPF's message-box types, which the lines'
+        /// own work does without.
+        /// </summary>
+        MessageBoxViewModel? messageBoxViewModel;
+        public MessageBoxViewModel MessageBoxViewModel => messageBoxViewModel ??= new();
         public OpenFileDialogViewModel OpenFileDialogViewModel { get; } = new();
         public SaveFileDialogViewModel SaveFileDialogViewModel { get; } = new();
 
