@@ -5,7 +5,8 @@ using YukkuriMovieMaker.Resources.Localization;
 namespace YukkuriMovieMaker.Settings
 {
     /// <summary>
-    /// Stores which text completion plugin is in use, by the plugin type's full name.
+    /// Stores which text completion plugin is in use, by the plugin type's full name, and how the
+    /// generation button and the lines sent with a request are set.
     /// </summary>
     public class TextCompletionServiceSettings : SettingsBase<TextCompletionServiceSettings>
     {
@@ -20,10 +21,10 @@ namespace YukkuriMovieMaker.Settings
         private bool isTextGenerationButtonEnabled = true;
         public bool IsTextGenerationButtonEnabled { get => isTextGenerationButtonEnabled; set => Set(ref isTextGenerationButtonEnabled, value); }
 
+        private int lineLimit = 10;
         /// <summary>
         /// How many of the preceding lines go to the plug-in with the request.
         /// </summary>
-        private int lineLimit = 10;
         public int LineLimit { get => lineLimit; set => Set(ref lineLimit, value); }
 
         private string additionalPrompt = string.Empty;
