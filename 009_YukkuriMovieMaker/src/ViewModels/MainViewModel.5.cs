@@ -363,6 +363,7 @@ namespace YukkuriMovieMaker.ViewModels
                     _ => settings.GetControlPointVisibility() is ControlPointVisibility.Never ? ControlPointVisibility.OnSelected : settings.GetControlPointVisibility() + 1,
                 }),
                 (CommandType.SaveThumbnailToClipboard, _ => Preview()?.SaveImageToClipboard()),
+                (CommandType.GenerateScenarioLineByAI, async p => await GenerateScenarioLineAsync(p as SerifInputRowViewModel, Preview())),
                 (CommandType.MoveToHigherLayer, _ => ActiveTimelineViewModel?.ScrollToHigherLayer()),
                 (CommandType.MoveToLowerLayer, _ => ActiveTimelineViewModel?.ScrollToLowerLayer()),
                 // Zoom steps as the wheel over the scale does, within the setting's range (0.01 to 4000).
@@ -534,17 +535,51 @@ namespace YukkuriMovieMaker.ViewModels
         }
 
         /// <summary>
-        /// Shows the scenario editor pane and opens the chosen .csv/.tsv/.txt in it.
+        /// Shows the scenario editor pane and opens the chosen .csv/.tsv/.txt in it, once the editor
+        /// has asked about its unsaved lines.
         /// </summary>
         void OpenScenarioFile()
         {
-            var file = OpenFileDialogViewModel.Show("*.csv;*.tsv;*.txt|*.csv;*.tsv;*.txt");
             var id = typeof(ScenarioEditorViewModel).FullName;
-            if (string.IsNullOrEmpty(file) || AnchorableAreaViewModels.FirstOrDefault(x => x.Id == id) is not { } area)
+            if (AnchorableAreaViewModels.FirstOrDefault(x => x.Id == id) is not { } area || area.ViewModel is ScenarioEditorViewModel editor && !editor.ConfirmSaved())
+                return;
+            var file = OpenFileDialogViewModel.Show("*.csv;*.tsv;*.txt|*.csv;*.tsv;*.txt");
+            if (string.IsNullOrEmpty(file))
                 return;
             ShowTool(id);
             area.IsSelected = true;
             (area.ViewModel as ScenarioEditorViewModel)?.Open(file);
+        }
+
+        /// <summary>
+        /// Fills the serif box (the given input row's, else the shown timeline's) with the line that
+        /// the text completion plug-in writes after the voice lines up to the current frame, sending
+        /// the preview's frame with them.
+        /// </summary>
+        async Task GenerateScenarioLineAsync(SerifInputRowViewModel? row, PreviewViewModel? preview)
+        {
+            if (ActiveTimelineViewModel is not { } timeline || timeline.IsAITextGenerating.Value)
+                return;
+            var lines = model.Timeline.Items.OfType<VoiceItem>().Where(x => x.Frame <= model.Timeline.CurrentFrame).OrderBy(x => x.Frame).ThenBy(x => x.Layer).Select(x => (x.CharacterName, x.Serif)).ToList();
+            timeline.IsAITextGenerating.Value = true;
+            try
+            {
+                using var frame = preview?.GetBitmap(false);
+                var line = await Plugin.TextCompletion.TextCompletionService.GenerateLineAsync(lines, frame);
+                if (row is not null)
+                    row.Serif.Value = line;
+                else
+                    timeline.Serif.Value = line;
+            }
+            catch (Exception e)
+            {
+                Log.Default.Write("failed to generate a line", e);
+                MessageBoxViewModel.Show($"{Texts.AITextGeneratorFailedMessage}\r\n{e.Message}");
+            }
+            finally
+            {
+                timeline.IsAITextGenerating.Value = false;
+            }
         }
 
         void ShowModal(INotifyPropertyChanged viewModel)
