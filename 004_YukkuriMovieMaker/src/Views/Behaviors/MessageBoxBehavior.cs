@@ -9,6 +9,13 @@ namespace YukkuriMovieMaker.Views.Behaviors
     {
         protected override void OnRequested(object? sender, MessageBoxViewModel.MessageBoxEventArgs e)
         {
+            // A request from a worker thread (the motion-tracking analyzer's download failure) is
+            // shown on the behavior's own thread, where its window lives.
+            if (!Dispatcher.CheckAccess())
+            {
+                Dispatcher.Invoke(() => OnRequested(sender, e));
+                return;
+            }
             // Owned by the window that holds the associated element, like the file dialogs.
             var owner = System.Windows.Window.GetWindow(AssociatedObject);
             e.Result = owner is null

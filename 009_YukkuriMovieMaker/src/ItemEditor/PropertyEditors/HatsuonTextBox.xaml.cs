@@ -27,8 +27,12 @@ namespace YukkuriMovieMaker.ItemEditor.PropertyEditors
             get => (INotifyPropertyChanged?)GetValue(ModalViewModelProperty);
             set => SetValue(ModalViewModelProperty, value);
         }
+        /// <summary>
+        /// Setting a dialog's view model shows it through the main window's modal host and returns
+        /// once it has closed, so the next line in Texteditor_EndEdit runs after the dialog.
+        /// </summary>
         public static readonly DependencyProperty ModalViewModelProperty =
-            DependencyProperty.Register(nameof(ModalViewModel), typeof(INotifyPropertyChanged), typeof(HatsuonTextBox), new PropertyMetadata(null));
+            DependencyProperty.Register(nameof(ModalViewModel), typeof(INotifyPropertyChanged), typeof(HatsuonTextBox), new PropertyMetadata(null, (d, e) => Views.MainView.ShowModal(Window.GetWindow(d), e.NewValue)));
 
         public VoiceItem? Item
         {

@@ -37,8 +37,8 @@ namespace YukkuriMovieMaker.ItemEditor.PropertyEditors
         public LicenseSummary()
         {
             InitializeComponent();
-            // The terms detail: setting the view model's ModalViewModel shows it as a dialog, as
-            // the main window's modal host does (it closes when its DialogResult changes).
+            // The terms detail: setting the view model's ModalViewModel shows it as a dialog through
+            // the main window's modal host (it closes when its DialogResult changes).
             DataContextChanged += (_, e) =>
             {
                 if (e.OldValue is LicenseSummaryViewModel old)
@@ -52,9 +52,7 @@ namespace YukkuriMovieMaker.ItemEditor.PropertyEditors
         {
             if (e.PropertyName != nameof(LicenseSummaryViewModel.ModalViewModel) || sender is not LicenseSummaryViewModel { ModalViewModel: { } modal })
                 return;
-            var window = new Window { Owner = Window.GetWindow(this), Content = new Views.VoiceLicenseDetailView(), DataContext = modal, SizeToContent = SizeToContent.WidthAndHeight, WindowStartupLocation = WindowStartupLocation.CenterOwner };
-            modal.PropertyChanged += (_, e) => { if (e.PropertyName == "DialogResult" && window.IsVisible) window.Close(); };
-            window.ShowDialog();
+            Views.MainView.ShowModal(Window.GetWindow(this), modal);
         }
 
         void Hyperlink_Click(object sender, RoutedEventArgs e)
