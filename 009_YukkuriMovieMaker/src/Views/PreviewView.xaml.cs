@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using YukkuriMovieMaker.ViewModels;
 
 namespace YukkuriMovieMaker.Views
 {
@@ -10,11 +11,33 @@ namespace YukkuriMovieMaker.Views
     {
         /// <summary>
         /// Loads the XAML-declared layout; without InitializeComponent the control would render
-        /// empty.
+        /// empty. A player thread's failure, which the view model sets in AudioThreadException or
+        /// VideoThreadException, is shown as the feedback dialog.
         /// </summary>
         public PreviewView()
         {
             InitializeComponent();
+            DataContextChanged += (_, e) =>
+            {
+                if (e.NewValue is PreviewViewModel vm)
+                    vm.PropertyChanged += (_, a) =>
+                    {
+                        if (a.PropertyName is nameof(PreviewViewModel.AudioThreadException) or nameof(PreviewViewModel.VideoThreadException))
+                            MainView.ShowModal(Window.GetWindow(this), a.PropertyName == nameof(PreviewViewModel.AudioThreadException) ? vm.AudioThreadException : vm.VideoThreadException);
+                    };
+            };
+        }
+
+        /// <summary>
+        /// The picture area's size, which the view model fits the frame into.
+        /// </summary>
+        private void PreviewArea_SizeChanged(object sender, SizeChangedEventArgs e)
+        {
+            if (DataContext is PreviewViewModel vm)
+            {
+                vm.ActualWidth = e.NewSize.Width;
+                vm.ActualHeight = e.NewSize.Height;
+            }
         }
     }
 }

@@ -18,5 +18,11 @@ namespace YukkuriMovieMaker.Views
             if (DataContext is SelectEffectTemplateViewModel viewModel)
                 viewModel.SelectedTemplates = listBox.SelectedItems;
         }
+
+        // OK closes the dialog that shows this view; the caller then reads the selection.
+        private void OK_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+            System.Windows.Window.GetWindow(this)?.Close();
+        }
     }
 }
