@@ -15,5 +15,14 @@ namespace YukkuriMovieMaker.Views
         {
             InitializeComponent();
         }
+
+        /// <summary>
+        /// A suggestion's link opens in the browser (a dialog has no navigation host of its own).
+        /// </summary>
+        private void Hyperlink_RequestNavigate(object sender, System.Windows.Navigation.RequestNavigateEventArgs e)
+        {
+            Project.MainModel.OpenURi(e.Uri.AbsoluteUri);
+            e.Handled = true;
+        }
     }
 }
