@@ -1,8 +1,8 @@
 namespace YukkuriMovieMaker.Views
 {
     /// <summary>
-    /// The plug-in settings page: lists the view models given as DataContext.ViewModels
-    /// (PluginLoaderSettingsViewModels, which joins once its category view model exists).
+    /// The plug-in settings page: lists the view models of its DataContext,
+    /// PluginLoaderSettingsViewModels (the plug-in list, then the file-source categories).
     /// </summary>
     public partial class PluginLoaderSettingsView : UserControl
     {

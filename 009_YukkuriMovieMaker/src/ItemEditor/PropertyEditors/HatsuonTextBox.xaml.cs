@@ -22,13 +22,16 @@ namespace YukkuriMovieMaker.ItemEditor.PropertyEditors
     {
         public MessageBoxViewModel MessageBoxViewModel { get; } = new();
 
+        /// <summary>
+        /// Setting it shows its dialog over this editor's window (the main window's modal host) and returns once it has closed.
+        /// </summary>
         public INotifyPropertyChanged? ModalViewModel
         {
             get => (INotifyPropertyChanged?)GetValue(ModalViewModelProperty);
             set => SetValue(ModalViewModelProperty, value);
         }
         public static readonly DependencyProperty ModalViewModelProperty =
-            DependencyProperty.Register(nameof(ModalViewModel), typeof(INotifyPropertyChanged), typeof(HatsuonTextBox), new PropertyMetadata(null));
+            DependencyProperty.Register(nameof(ModalViewModel), typeof(INotifyPropertyChanged), typeof(HatsuonTextBox), new PropertyMetadata(null, (s, a) => Views.MainView.ShowModal(Window.GetWindow(s), a.NewValue)));
 
         public VoiceItem? Item
         {

@@ -94,12 +94,23 @@ namespace YukkuriMovieMaker.ItemEditor.PropertyEditors
         {
             vm.BeginEdit += Editor_BeginEdit;
             vm.EndEdit += Editor_EndEdit;
+            vm.PropertyChanged += VM_PropertyChanged;
         }
 
         private void UnsubscribeVM(MotionTrackingPathEditorViewModel vm)
         {
             vm.BeginEdit -= Editor_BeginEdit;
             vm.EndEdit -= Editor_EndEdit;
+            vm.PropertyChanged -= VM_PropertyChanged;
+        }
+
+        /// <summary>
+        /// The analyzer set in ModalViewModel is shown as a dialog over this editor's window until it closes.
+        /// </summary>
+        void VM_PropertyChanged(object? sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == nameof(MotionTrackingPathEditorViewModel.ModalViewModel) && sender is MotionTrackingPathEditorViewModel vm)
+                Views.MainView.ShowModal(Window.GetWindow(this), vm.ModalViewModel);
         }
 
         /// <summary>

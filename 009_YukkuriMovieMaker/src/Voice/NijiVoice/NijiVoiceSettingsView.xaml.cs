@@ -14,6 +14,7 @@ namespace YukkuriMovieMaker.Voice.NijiVoice
         public NijiVoiceSettingsView()
         {
             InitializeComponent();
+            DataContext = NijiVoiceVoiceSettings.Default;
         }
 
         /// <summary>
