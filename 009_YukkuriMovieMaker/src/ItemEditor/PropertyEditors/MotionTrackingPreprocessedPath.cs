@@ -1,5 +1,8 @@
 using System.Collections.Immutable;
+using System.ComponentModel.DataAnnotations;
 using Newtonsoft.Json;
+using YukkuriMovieMaker.Controls;
+using YukkuriMovieMaker.Resources.Localization;
 using YukkuriMovieMaker.UndoRedo;
 
 namespace YukkuriMovieMaker.Project.Effects
@@ -52,12 +55,20 @@ namespace YukkuriMovieMaker.Project.Effects
     /// </summary>
     public class MotionTrackingRect : UndoRedoable
     {
+        [Display(Name = nameof(Texts.MotionTrackingRectLeftName), Description = nameof(Texts.MotionTrackingRectLeftDesc), ResourceType = typeof(Texts))]
+        [TextBoxSlider("F1", "px", -500, 500)]
         public double Left { get => left; set => Set(ref left, value, nameof(Left), nameof(Width)); }
         double left;
+        [Display(Name = nameof(Texts.MotionTrackingRectTopName), Description = nameof(Texts.MotionTrackingRectTopDesc), ResourceType = typeof(Texts))]
+        [TextBoxSlider("F1", "px", -500, 500)]
         public double Top { get => top; set => Set(ref top, value, nameof(Top), nameof(Height)); }
         double top;
+        [Display(Name = nameof(Texts.MotionTrackingRectRightName), Description = nameof(Texts.MotionTrackingRectRightDesc), ResourceType = typeof(Texts))]
+        [TextBoxSlider("F1", "px", -500, 500)]
         public double Right { get => right; set => Set(ref right, value, nameof(Right), nameof(Width)); }
         double right;
+        [Display(Name = nameof(Texts.MotionTrackingRectBottomName), Description = nameof(Texts.MotionTrackingRectBottomDesc), ResourceType = typeof(Texts))]
+        [TextBoxSlider("F1", "px", -500, 500)]
         public double Bottom { get => bottom; set => Set(ref bottom, value, nameof(Bottom), nameof(Height)); }
         double bottom;
 
