@@ -4,8 +4,9 @@ using System.Windows.Controls;
 namespace YukkuriMovieMaker.ItemEditor.PropertyEditors
 {
     /// <summary>
-    /// The motion-tracking analyzer's dialog (MotionTrackingAnalyzerViewModel), shown by the path
-    /// editor through the main window's modal host.
+    /// The motion-tracking analyzer dialog (DataContext: MotionTrackingAnalyzerViewModel): the frame with
+    /// the tracked box, the frame slider and the analyze commands. The frame's displayed size is handed
+    /// to the view model, which scales the box's border and handles by it.
     /// </summary>
     public partial class MotionTrackingAnalyzerView : UserControl
     {
@@ -14,10 +15,7 @@ namespace YukkuriMovieMaker.ItemEditor.PropertyEditors
             InitializeComponent();
         }
 
-        /// <summary>
-        /// The frame's displayed size, from which the tracking area's overlay takes its scale.
-        /// </summary>
-        void Preview_SizeChanged(object sender, SizeChangedEventArgs e)
+        private void FrameHost_SizeChanged(object sender, SizeChangedEventArgs e)
         {
             if (DataContext is MotionTrackingAnalyzerViewModel vm)
             {

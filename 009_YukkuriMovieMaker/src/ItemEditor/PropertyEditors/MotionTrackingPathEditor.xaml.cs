@@ -105,8 +105,7 @@ namespace YukkuriMovieMaker.ItemEditor.PropertyEditors
         }
 
         /// <summary>
-        /// The analyzer set in the view model's ModalViewModel is shown through the main window's
-        /// modal host; OpenAnalyzerCommand goes on once it has closed.
+        /// The analyzer set in ModalViewModel is shown as a dialog over this editor's window until it closes.
         /// </summary>
         void VM_PropertyChanged(object? sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
