@@ -104,6 +104,14 @@ namespace YukkuriMovieMaker.Project.Items
         public string? VoiceCacheKey { get => voiceCacheKey; set => Set(ref voiceCacheKey, value); }
 
         /// <summary>
+        /// The voice key FilePath was made for. Mended: it was a plain field, lost in clones (split,
+        /// duplicate) and not undone with FilePath, so such an item counted as changed for good and
+        /// the reading box's play and regenerate buttons waited on IsVoiceChanged for ever.
+        /// </summary>
+        [JsonProperty]
+        public string? CreatedVoiceKey { get => createdVoiceKey; private set => Set(ref createdVoiceKey, value); }
+
+        /// <summary>
         /// The voice file last made for this item. Kept in clones, so a copy plays the same voice.
         /// </summary>
         [JsonProperty]
@@ -463,10 +471,21 @@ namespace YukkuriMovieMaker.Project.Items
             }
             finally
             {
-                createdVoiceKey = key;
+                CreatedVoiceKey = key;
                 IsHatsuonChanged = false;
                 OnPropertyChanged(nameof(IsVoiceChanged));
             }
+        }
+
+        /// <summary>
+        /// Mended: the JSON clone (split, duplicate) lost the character, which the project file keeps
+        /// by name only, so a clone had no speaker to remake its voice with.
+        /// </summary>
+        public override IItem GetClone()
+        {
+            var item = (VoiceItem)base.GetClone();
+            item.character = character;
+            return item;
         }
 
         public override void BeginEdit()
@@ -511,7 +530,7 @@ namespace YukkuriMovieMaker.Project.Items
         public void ClearVoiceCache()
         {
             VoiceCache = null;
-            createdVoiceKey = null;
+            CreatedVoiceKey = null;
             OnPropertyChanged(nameof(IsVoiceChanged));
         }
 
