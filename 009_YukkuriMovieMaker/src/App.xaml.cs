@@ -126,7 +126,12 @@ namespace YukkuriMovieMaker
             var settings = SettingsBase<YMMSettings>.Default;
             if (settings.MainWindowStates.Count <= index)
                 settings.MainWindowStates = settings.MainWindowStates.Add(new MainWindowState(new Settings.WindowState(1280, 720), new AreaLayouts(), new ToolWindowLayouts()));
-            new MainView { DataContext = new MainViewModel(index) }.Show();
+            // Mended: a closed window's view model was never disposed, so its players, model and
+            // settings handlers (and through them the window) lived on.
+            var viewModel = new MainViewModel(index);
+            var view = new MainView { DataContext = viewModel };
+            view.Closed += (_, _) => viewModel.Dispose();
+            view.Show();
         }
 
         static void OpenLatestProject(MainViewModel viewModel)

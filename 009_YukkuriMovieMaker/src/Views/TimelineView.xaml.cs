@@ -94,8 +94,10 @@ namespace YukkuriMovieMaker.Views
             if (ViewModel is not { } vm || !vm.IsAddVoiceCommandEnabled.Value || Settings.CommandSettings.Default[Settings.CommandType.AddVoiceItem] is not { } command)
                 return;
             var parameter = vm.AddVoiceItemCommandParameter.Value;
-            if (command.CanExecute(parameter, this))
-                command.Execute(parameter, this);
+            // Mended: the box was emptied even when nothing was added, losing the text.
+            if (!command.CanExecute(parameter, this))
+                return;
+            command.Execute(parameter, this);
             vm.ClearSerifTextCommand.Execute(e!);
         }
 
