@@ -19,11 +19,22 @@ namespace YukkuriMovieMaker.Views
         public CharacterEditorView()
         {
             InitializeComponent();
-            DataContextChanged += (_, _) =>
+            // Mended: each DataContext change added a subscription that was never let go, also in
+            // the views a layout restore leaves behind; only the shown view listens now.
+            CharacterEditorViewModel? followed = null;
+            IDisposable? editorInfo = null;
+            void Follow(bool isLoaded)
             {
-                if (DataContext is CharacterEditorViewModel vm)
-                    vm.EditorInfo.Subscribe(info => { if (info is not null) editor.SetEditorInfo(info); });
-            };
+                var vm = isLoaded ? DataContext as CharacterEditorViewModel : null;
+                if (ReferenceEquals(vm, followed))
+                    return;
+                editorInfo?.Dispose();
+                followed = vm;
+                editorInfo = vm?.EditorInfo.Subscribe(info => { if (info is not null) editor.SetEditorInfo(info); });
+            }
+            DataContextChanged += (_, _) => Follow(IsLoaded);
+            Loaded += (_, _) => Follow(true);
+            Unloaded += (_, _) => Follow(false);
         }
 
         /// <summary>

@@ -16,17 +16,29 @@ namespace YukkuriMovieMaker.Views
         public ItemEditorView()
         {
             InitializeComponent();
-            DataContextChanged += (_, e) =>
+            // Mended: the focus request was never let go and the views a layout restore leaves
+            // behind (same view model) stayed subscribed; only the shown view listens now.
+            ItemEditorViewModel? followed = null;
+            IDisposable? focusRequest = null;
+            void Follow(bool isLoaded)
             {
-                if (e.OldValue is ItemEditorViewModel old)
-                    old.PropertyChanged -= ViewModel_PropertyChanged;
-                if (e.NewValue is not ItemEditorViewModel vm)
+                var vm = isLoaded ? DataContext as ItemEditorViewModel : null;
+                if (ReferenceEquals(vm, followed))
+                    return;
+                if (followed is not null)
+                    followed.PropertyChanged -= ViewModel_PropertyChanged;
+                focusRequest?.Dispose();
+                followed = vm;
+                if (vm is null)
                     return;
                 vm.PropertyChanged += ViewModel_PropertyChanged;
                 if (vm.EditorInfo is not null)
                     editor.SetEditorInfo(vm.EditorInfo);
-                vm.FocusToDefaultPropertyEditorRequest.Subscribe(x => { if (x) editor.FocusToDefaultPropertyEditor(); });
-            };
+                focusRequest = vm.FocusToDefaultPropertyEditorRequest.Subscribe(x => { if (x) editor.FocusToDefaultPropertyEditor(); });
+            }
+            DataContextChanged += (_, _) => Follow(IsLoaded);
+            Loaded += (_, _) => Follow(true);
+            Unloaded += (_, _) => Follow(false);
         }
 
         private void ViewModel_PropertyChanged(object? sender, System.ComponentModel.PropertyChangedEventArgs e)

@@ -17,15 +17,29 @@ namespace YukkuriMovieMaker.Views
         public PreviewView()
         {
             InitializeComponent();
-            DataContextChanged += (_, e) =>
+            // Mended: each view stayed subscribed for good, so the views a layout restore leaves
+            // behind (same view model) showed the dialog again; only the shown view listens now.
+            PreviewViewModel? followed = null;
+            void Follow(bool isLoaded)
             {
-                if (e.NewValue is PreviewViewModel vm)
-                    vm.PropertyChanged += (_, a) =>
-                    {
-                        if (a.PropertyName is nameof(PreviewViewModel.AudioThreadException) or nameof(PreviewViewModel.VideoThreadException))
-                            MainView.ShowModal(Window.GetWindow(this), a.PropertyName == nameof(PreviewViewModel.AudioThreadException) ? vm.AudioThreadException : vm.VideoThreadException);
-                    };
-            };
+                var vm = isLoaded ? DataContext as PreviewViewModel : null;
+                if (ReferenceEquals(vm, followed))
+                    return;
+                if (followed is not null)
+                    followed.PropertyChanged -= ViewModel_PropertyChanged;
+                followed = vm;
+                if (vm is not null)
+                    vm.PropertyChanged += ViewModel_PropertyChanged;
+            }
+            DataContextChanged += (_, _) => Follow(IsLoaded);
+            Loaded += (_, _) => Follow(true);
+            Unloaded += (_, _) => Follow(false);
+        }
+
+        private void ViewModel_PropertyChanged(object? sender, System.ComponentModel.PropertyChangedEventArgs a)
+        {
+            if (sender is PreviewViewModel vm && a.PropertyName is nameof(PreviewViewModel.AudioThreadException) or nameof(PreviewViewModel.VideoThreadException))
+                MainView.ShowModal(Window.GetWindow(this), a.PropertyName == nameof(PreviewViewModel.AudioThreadException) ? vm.AudioThreadException : vm.VideoThreadException);
         }
 
         /// <summary>
