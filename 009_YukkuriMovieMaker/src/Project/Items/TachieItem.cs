@@ -38,6 +38,17 @@ namespace YukkuriMovieMaker.Project.Items
         }
 
         /// <summary>
+        /// The JSON clone (split, duplicate) does not carry the character, which the project file
+        /// keeps by name only; the clone keeps the original's.
+        /// </summary>
+        public override IItem GetClone()
+        {
+            var item = (TachieItem)base.GetClone();
+            item.character = character;
+            return item;
+        }
+
+        /// <summary>
         /// The project file keeps the character by name; the project binds Character from it on load.
         /// </summary>
         public string CharacterName { get => characterName; set => Set(ref characterName, value); }
