@@ -97,7 +97,8 @@ namespace YukkuriMovieMaker
             splash.Close();
 
             commandServer = new ProcessCommandServer();
-            commandServer.OpenFileCommandRequested += (_, file) => Dispatcher.InvokeAsync(() => viewModel.OpenProject(file));
+            // A project handed over by a second start opens where the settings' OpenYMMPFileMode says.
+            commandServer.OpenFileCommandRequested += (_, file) => Dispatcher.InvokeAsync(() => (SettingsBase<YMMSettings>.Default.GetOpenYMMPFileMode() is OpenYMMPFileMode.OpenNewWindow ? CreateNewWindow() : viewModel).OpenProject(file));
             commandServer.CreateNewProjectCommandRequested += (_, _) => Dispatcher.InvokeAsync(() => viewModel.CreateProject());
             commandServer.OpenLatestProjectCommandRequested += (_, _) => Dispatcher.InvokeAsync(() => OpenLatestProject(viewModel));
             commandServer.ShutdownRequested += (_, _) => Dispatcher.InvokeAsync(viewModel.Close);
@@ -119,7 +120,7 @@ namespace YukkuriMovieMaker
         /// Opens another main window on the first index no open window uses; its saved state
         /// (MainWindowStates[index]) is added when there is none yet.
         /// </summary>
-        internal void CreateNewWindow()
+        internal MainViewModel CreateNewWindow()
         {
             var used = Windows.OfType<MainView>().Select(x => (x.DataContext as MainViewModel)?.Index).ToArray();
             var index = Enumerable.Range(0, used.Length + 1).First(i => !used.Contains(i));
@@ -132,6 +133,7 @@ namespace YukkuriMovieMaker
             var view = new MainView { DataContext = viewModel };
             view.Closed += (_, _) => viewModel.Dispose();
             view.Show();
+            return viewModel;
         }
 
         static void OpenLatestProject(MainViewModel viewModel)
