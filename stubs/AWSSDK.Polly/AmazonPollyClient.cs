@@ -15,14 +15,12 @@ namespace Amazon.Polly
 
     public sealed class TextType(string value) : PollyValue(value)
     {
-        public static readonly TextType Ssml = new("ssml");
         public static readonly TextType Text = new("text");
     }
 
     public sealed class OutputFormat(string value) : PollyValue(value)
     {
         public static readonly OutputFormat Mp3 = new("mp3");
-        public static readonly OutputFormat Pcm = new("pcm");
     }
 
     public sealed class LanguageCode(string value) : PollyValue(value);
@@ -33,8 +31,6 @@ namespace Amazon.Polly
 
     public class AmazonPollyClient(string awsAccessKeyId, string awsSecretAccessKey, RegionEndpoint region) : IDisposable
     {
-        public RegionEndpoint Region { get; } = region;
-
         public virtual Task<SynthesizeSpeechResponse> SynthesizeSpeechAsync(SynthesizeSpeechRequest request, CancellationToken cancellationToken = default) =>
             throw new NotSupportedException("Amazon Polly is not available in this build.");
 

@@ -31,8 +31,6 @@ namespace AvalonDock
         public static readonly DependencyProperty AnchorableHeaderTemplateProperty = DependencyProperty.Register(nameof(AnchorableHeaderTemplate), typeof(DataTemplate), typeof(DockingManager), new FrameworkPropertyMetadata(null, Rebuild));
         public static readonly DependencyProperty ThemeProperty = DependencyProperty.Register(nameof(Theme), typeof(Theme), typeof(DockingManager),
             new FrameworkPropertyMetadata(null, (d, e) => ((DockingManager)d).OnThemeChanged((Theme?)e.OldValue, (Theme?)e.NewValue)));
-        public static readonly DependencyProperty AllowMixedOrientationProperty = DependencyProperty.Register(nameof(AllowMixedOrientation), typeof(bool), typeof(DockingManager), new FrameworkPropertyMetadata(false));
-        public static readonly DependencyProperty ShowSystemMenuProperty = DependencyProperty.Register(nameof(ShowSystemMenu), typeof(bool), typeof(DockingManager), new FrameworkPropertyMetadata(true));
 
         private readonly Border host = new();
         private readonly Dictionary<LayoutContent, LayoutItem> items = [];
@@ -52,11 +50,7 @@ namespace AvalonDock
         }
 
         public event EventHandler<DocumentClosingEventArgs>? DocumentClosing;
-        public event EventHandler<DocumentClosedEventArgs>? DocumentClosed;
-        public event EventHandler<AnchorableClosingEventArgs>? AnchorableClosing;
         public event EventHandler<AnchorableClosedEventArgs>? AnchorableClosed;
-        public event EventHandler? LayoutChanged;
-        public event EventHandler? ActiveContentChanged;
 
         public LayoutRoot Layout { get => (LayoutRoot)GetValue(LayoutProperty); set => SetValue(LayoutProperty, value); }
         public IEnumerable? DocumentsSource { get => (IEnumerable?)GetValue(DocumentsSourceProperty); set => SetValue(DocumentsSourceProperty, value); }
@@ -70,12 +64,6 @@ namespace AvalonDock
         public DataTemplate? DocumentHeaderTemplate { get => (DataTemplate?)GetValue(DocumentHeaderTemplateProperty); set => SetValue(DocumentHeaderTemplateProperty, value); }
         public DataTemplate? AnchorableHeaderTemplate { get => (DataTemplate?)GetValue(AnchorableHeaderTemplateProperty); set => SetValue(AnchorableHeaderTemplateProperty, value); }
         public Theme? Theme { get => (Theme?)GetValue(ThemeProperty); set => SetValue(ThemeProperty, value); }
-        public bool AllowMixedOrientation { get => (bool)GetValue(AllowMixedOrientationProperty); set => SetValue(AllowMixedOrientationProperty, value); }
-        public bool ShowSystemMenu { get => (bool)GetValue(ShowSystemMenuProperty); set => SetValue(ShowSystemMenuProperty, value); }
-
-        /// <summary>The LayoutItem that shows a given content or model.</summary>
-        public LayoutItem? GetLayoutItemFromModel(object model)
-            => items.Values.FirstOrDefault(i => ReferenceEquals(i.Model, model) || ReferenceEquals(i.LayoutElement, model));
 
         // ---- layout and sources -------------------------------------------------------------------
 
@@ -91,7 +79,6 @@ namespace AvalonDock
                 SyncSource(AnchorablesSource, isDocument: false);
             }
             QueueRebuild();
-            LayoutChanged?.Invoke(this, EventArgs.Empty);
         }
 
         private void Layout_Updated(object? sender, EventArgs e) => QueueRebuild();
@@ -178,7 +165,7 @@ namespace AvalonDock
 
         // ---- closing and activation ---------------------------------------------------------------
 
-        /// <summary>The default close: raise the closing event, remove the content (and its source item), raise the closed event.</summary>
+        /// <summary>The default close: raise the closing event (documents), remove the content (and its source item), raise the closed event (anchorables).</summary>
         internal void CloseContent(LayoutContent content)
         {
             if (content is LayoutDocument document)
@@ -188,13 +175,9 @@ namespace AvalonDock
                 if (closing.Cancel) return;
                 RemoveFromSource(DocumentsSource, document);
                 document.Close();
-                DocumentClosed?.Invoke(this, new DocumentClosedEventArgs(document));
             }
             else if (content is LayoutAnchorable anchorable)
             {
-                var closing = new AnchorableClosingEventArgs(anchorable);
-                AnchorableClosing?.Invoke(this, closing);
-                if (closing.Cancel) return;
                 RemoveFromSource(AnchorablesSource, anchorable);
                 anchorable.Close();
                 AnchorableClosed?.Invoke(this, new AnchorableClosedEventArgs(anchorable));
@@ -210,7 +193,6 @@ namespace AvalonDock
         internal void OnContentActivated(LayoutContent content)
         {
             SetCurrentValue(ActiveContentProperty, content.Content);
-            ActiveContentChanged?.Invoke(this, EventArgs.Empty);
         }
 
         private void OnActiveContentChanged(object? model)

@@ -9,16 +9,6 @@ namespace AvalonDock
         public LayoutDocument Document { get; } = document;
     }
 
-    public class DocumentClosedEventArgs(LayoutDocument document) : EventArgs
-    {
-        public LayoutDocument Document { get; } = document;
-    }
-
-    public class AnchorableClosingEventArgs(LayoutAnchorable anchorable) : CancelEventArgs
-    {
-        public LayoutAnchorable Anchorable { get; } = anchorable;
-    }
-
     public class AnchorableClosedEventArgs(LayoutAnchorable anchorable) : EventArgs
     {
         public LayoutAnchorable Anchorable { get; } = anchorable;

@@ -15,7 +15,6 @@ namespace AvalonDock.Layout
     public interface ILayoutContainer : ILayoutElement
     {
         IEnumerable<ILayoutElement> Children { get; }
-        int ChildrenCount { get; }
         void RemoveChild(ILayoutElement element);
     }
 
@@ -112,13 +111,10 @@ namespace AvalonDock.Layout
         private double floatingWidth, floatingHeight, floatingLeft, floatingTop;
         public GridLength DockWidth { get => dockWidth; set => Set(ref dockWidth, value); }
         public GridLength DockHeight { get => dockHeight; set => Set(ref dockHeight, value); }
-        public double DockMinWidth { get; set; } = 25;
-        public double DockMinHeight { get; set; } = 25;
         public double FloatingWidth { get => floatingWidth; set => Set(ref floatingWidth, value); }
         public double FloatingHeight { get => floatingHeight; set => Set(ref floatingHeight, value); }
         public double FloatingLeft { get => floatingLeft; set => Set(ref floatingLeft, value); }
         public double FloatingTop { get => floatingTop; set => Set(ref floatingTop, value); }
-        public bool IsMaximized { get; set; }
         public bool IsHostedInFloatingWindow => this.Ancestors().OfType<LayoutFloatingWindow>().Any();
     }
 
@@ -151,7 +147,6 @@ namespace AvalonDock.Layout
                 for (int i = 0; i < Children.Count; i++) Children[i].IsSelected = i == value;
             }
         }
-        public LayoutContent? SelectedContent => selectedContentIndex >= 0 && selectedContentIndex < Children.Count ? Children[selectedContentIndex] : null;
 
         protected override void OnChildrenChanged()
         {
@@ -184,9 +179,7 @@ namespace AvalonDock.Layout
     public abstract class LayoutFloatingWindow : LayoutElement, ILayoutContainer
     {
         public abstract IEnumerable<ILayoutElement> Children { get; }
-        public int ChildrenCount => Children.Count();
         public abstract void RemoveChild(ILayoutElement element);
-        internal abstract ILayoutElement? RootElement { get; set; }
     }
 
     public class LayoutAnchorableFloatingWindow : LayoutFloatingWindow
@@ -205,7 +198,6 @@ namespace AvalonDock.Layout
         }
         public override IEnumerable<ILayoutElement> Children => rootPanel is null ? [] : [rootPanel];
         public override void RemoveChild(ILayoutElement element) { if (element == rootPanel) RootPanel = null; }
-        internal override ILayoutElement? RootElement { get => RootPanel; set => RootPanel = (LayoutAnchorablePaneGroup?)value; }
     }
 
     public class LayoutDocumentFloatingWindow : LayoutFloatingWindow
@@ -224,7 +216,6 @@ namespace AvalonDock.Layout
         }
         public override IEnumerable<ILayoutElement> Children => rootPanel is null ? [] : [rootPanel];
         public override void RemoveChild(ILayoutElement element) { if (element == rootPanel) RootPanel = null; }
-        internal override ILayoutElement? RootElement { get => RootPanel; set => RootPanel = (LayoutDocumentPaneGroup?)value; }
     }
 
     public static class LayoutElementExtensions

@@ -56,7 +56,6 @@ namespace AvalonDock.Layout
                 foreach (var h in Hidden) yield return h;
             }
         }
-        public int ChildrenCount => Children.Count();
 
         public void RemoveChild(ILayoutElement element)
         {
@@ -107,7 +106,6 @@ namespace AvalonDock.Layout
         public double FloatingHeight { get => floatingHeight; set => Set(ref floatingHeight, value); }
         public double FloatingLeft { get => floatingLeft; set => Set(ref floatingLeft, value); }
         public double FloatingTop { get => floatingTop; set => Set(ref floatingTop, value); }
-        public bool IsMaximized { get; set; }
         public string? PreviousContainerId { get; set; }
         public int PreviousContainerIndex { get; set; } = -1;
         public bool IsFloating => this.Ancestors().OfType<LayoutFloatingWindow>().Any();
@@ -216,15 +214,10 @@ namespace AvalonDock.Layout
         private bool canHide = true;
         public double AutoHideWidth { get; set; }
         public double AutoHideHeight { get; set; }
-        public double AutoHideMinWidth { get; set; } = 100;
-        public double AutoHideMinHeight { get; set; } = 100;
         public bool CanHide { get => canHide; set => Set(ref canHide, value); }
-        public bool CanAutoHide { get; set; } = true;
         public bool CanShowOnHover { get; set; } = true;
-        public bool CanDockAsTabbedDocument { get; set; } = true;
         public bool IsHidden => Parent is LayoutRoot;
         public bool IsVisible => Parent is not null && !IsHidden;
-        public bool IsAutoHidden => Parent is LayoutAnchorGroup;
 
         public event EventHandler? IsVisibleChanged;
 

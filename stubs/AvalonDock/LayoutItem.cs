@@ -16,7 +16,6 @@ namespace AvalonDock.Controls
         public static readonly DependencyProperty CanFloatProperty = Register(nameof(CanFloat), typeof(bool), true);
         public static readonly DependencyProperty CloseCommandProperty = Register(nameof(CloseCommand), typeof(ICommand), null);
         public static readonly DependencyProperty FloatCommandProperty = Register(nameof(FloatCommand), typeof(ICommand), null);
-        public static readonly DependencyProperty ActivateCommandProperty = Register(nameof(ActivateCommand), typeof(ICommand), null);
 
         private bool pushing;
 
@@ -48,7 +47,6 @@ namespace AvalonDock.Controls
         /// <summary>Replaces the default close; it is executed with Model as parameter.</summary>
         public ICommand? CloseCommand { get => (ICommand?)GetValue(CloseCommandProperty); set => SetValue(CloseCommandProperty, value); }
         public ICommand? FloatCommand { get => (ICommand?)GetValue(FloatCommandProperty); set => SetValue(FloatCommandProperty, value); }
-        public ICommand? ActivateCommand { get => (ICommand?)GetValue(ActivateCommandProperty); set => SetValue(ActivateCommandProperty, value); }
 
         internal void ExecuteClose()
         {
@@ -111,8 +109,6 @@ namespace AvalonDock.Controls
 
     public class LayoutAnchorableItem : LayoutItem
     {
-        public static readonly DependencyProperty HideCommandProperty =
-            DependencyProperty.Register(nameof(HideCommand), typeof(ICommand), typeof(LayoutAnchorableItem));
         public static readonly DependencyProperty CanHideProperty =
             DependencyProperty.Register(nameof(CanHide), typeof(bool), typeof(LayoutAnchorableItem), new FrameworkPropertyMetadata(true,
                 (d, e) => ((LayoutAnchorableItem)d).Anchorable.CanHide = (bool)e.NewValue));
@@ -134,13 +130,6 @@ namespace AvalonDock.Controls
         }
 
         public LayoutAnchorable Anchorable => (LayoutAnchorable)LayoutElement;
-        public ICommand? HideCommand { get => (ICommand?)GetValue(HideCommandProperty); set => SetValue(HideCommandProperty, value); }
         public bool CanHide { get => (bool)GetValue(CanHideProperty); set => SetValue(CanHideProperty, value); }
-
-        internal void ExecuteHide()
-        {
-            if (HideCommand is { } command) { if (command.CanExecute(Model)) command.Execute(Model); }
-            else Anchorable.Hide();
-        }
     }
 }

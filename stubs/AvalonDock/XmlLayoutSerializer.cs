@@ -47,9 +47,6 @@ namespace AvalonDock.Layout.Serialization
             new XDocument(new XDeclaration("1.0", "utf-16", null), element).Save(writer);
         }
 
-        public void Serialize(Stream stream) { using var w = new StreamWriter(stream, leaveOpen: true); Serialize(w); }
-        public void Serialize(string filepath) { using var w = new StreamWriter(filepath); Serialize(w); }
-
         private static XElement Write(ILayoutElement layout, string? name = null)
         {
             var element = new XElement(name ?? layout.GetType().Name);
@@ -73,9 +70,6 @@ namespace AvalonDock.Layout.Serialization
         // ---- reading ------------------------------------------------------------------------------
 
         public void Deserialize(TextReader reader) => Deserialize(XElement.Load(reader));
-        public void Deserialize(Stream stream) => Deserialize(XElement.Load(stream));
-        public void Deserialize(XmlReader reader) => Deserialize(XElement.Load(reader));
-        public void Deserialize(string filepath) => Deserialize(XElement.Load(filepath));
 
         private void Deserialize(XElement element)
         {

@@ -19,7 +19,6 @@ namespace Google.Cloud.TextToSpeech.V1
     public sealed class SynthesisInput
     {
         public string Text { get; set; } = "";
-        public string Ssml { get; set; } = "";
     }
 
     public sealed class VoiceSelectionParams
@@ -45,8 +44,6 @@ namespace Google.Cloud.TextToSpeech.V1
         public ICredential? Credential { get; set; }
 
         public Task<TextToSpeechClient> BuildAsync(CancellationToken cancellationToken = default) => Task.FromResult(new TextToSpeechClient());
-
-        public TextToSpeechClient Build() => new();
     }
 
     public class TextToSpeechClient

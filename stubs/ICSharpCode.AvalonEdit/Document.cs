@@ -36,7 +36,6 @@ namespace ICSharpCode.AvalonEdit.Document
         public int Length { get; }
         public int EndOffset => Offset + Length;
         public int DelimiterLength { get; }
-        public int TotalLength => Length + DelimiterLength;
     }
 
     public sealed class DocumentChangeEventArgs(int offset, string removedText, string insertedText) : EventArgs
@@ -77,7 +76,6 @@ namespace ICSharpCode.AvalonEdit.Document
         public string GetText(int offset, int length) => text.Substring(offset, length);
         public string GetText(ISegment segment) => GetText(segment.Offset, segment.Length);
 
-        public void Insert(int offset, string insertedText) => Replace(offset, 0, insertedText);
         public void Remove(int offset, int length) => Replace(offset, length, string.Empty);
         public void Replace(ISegment segment, string newText) => Replace(segment.Offset, segment.Length, newText);
         public void Replace(int offset, int length, string newText)
@@ -108,7 +106,6 @@ namespace ICSharpCode.AvalonEdit.Document
                 return lines;
             }
         }
-        public int LineCount => Lines.Count;
         public DocumentLine GetLineByNumber(int number)
         {
             var lines = Lines;

@@ -8,7 +8,6 @@ namespace ICSharpCode.AvalonEdit
     /// <summary>Marks the parts of the editor (used to recognise a text editor that has focus).</summary>
     public interface ITextEditorComponent : IServiceProvider
     {
-        TextDocument Document { get; }
     }
 }
 
@@ -25,7 +24,6 @@ namespace ICSharpCode.AvalonEdit.Editing
             AcceptsTab = true;
             BorderThickness = new Thickness(0);
             Caret = new Caret(this);
-            Selection = new Selection(this);
             document.Changed += Document_Changed;
             // TextBox handles TextInput itself, so the "entered" notice listens to handled events too.
             AddHandler(TextInputEvent, new TextCompositionEventHandler((s, e) => TextEntered?.Invoke(this, e)), true);
@@ -35,7 +33,6 @@ namespace ICSharpCode.AvalonEdit.Editing
         public event TextCompositionEventHandler? TextEntered;
 
         public Caret Caret { get; }
-        public Selection Selection { get; }
 
         public TextDocument Document
         {
@@ -109,17 +106,5 @@ namespace ICSharpCode.AvalonEdit.Editing
         public int Line => textArea.Document.GetLineByOffset(Offset).LineNumber;
         /// <summary>1-based column of the caret.</summary>
         public int Column => Offset - textArea.Document.GetLineByOffset(Offset).Offset + 1;
-        public void BringCaretToView() => textArea.ScrollToLine(Math.Max(0, Line - 1));
-    }
-
-    public sealed class Selection
-    {
-        private readonly TextArea textArea;
-        internal Selection(TextArea textArea) => this.textArea = textArea;
-
-        public bool IsEmpty => textArea.SelectionLength == 0;
-        public int Length => textArea.SelectionLength;
-        public ISegment SurroundingSegment => new TextSegment { StartOffset = textArea.SelectionStart, Length = textArea.SelectionLength };
-        public string GetText() => textArea.SelectedText;
     }
 }

@@ -19,7 +19,6 @@ namespace ICSharpCode.AvalonEdit.Folding
         public int EndOffset { get; set; }
         public string? Name { get; set; }
         public bool DefaultClosed { get; set; }
-        public bool IsDefinition { get; set; }
         int ISegment.Offset => StartOffset;
         int ISegment.Length => EndOffset - StartOffset;
     }
@@ -35,7 +34,6 @@ namespace ICSharpCode.AvalonEdit.Folding
         public bool IsFolded { get => isFolded; set { isFolded = value; Manager.OnChanged(); } }
         public string? Title { get; set; }
         public object? Tag { get; set; }
-        public string TextContent => Manager.Document.GetText(StartOffset, Length);
         int ISegment.Offset => StartOffset;
     }
 
@@ -72,20 +70,7 @@ namespace ICSharpCode.AvalonEdit.Folding
             if (manager.textArea?.FoldingManager == manager) manager.textArea.FoldingManager = null;
         }
 
-        public FoldingSection CreateFolding(int startOffset, int endOffset)
-        {
-            var section = new FoldingSection(this, startOffset, endOffset);
-            int index = foldings.FindIndex(f => f.StartOffset > startOffset);
-            foldings.Insert(index < 0 ? foldings.Count : index, section);
-            OnChanged();
-            return section;
-        }
-
-        public void RemoveFolding(FoldingSection fs) { foldings.Remove(fs); OnChanged(); }
         public void Clear() { foldings.Clear(); OnChanged(); }
-
-        public IEnumerable<FoldingSection> GetFoldingsAt(int startOffset) => foldings.Where(f => f.StartOffset == startOffset);
-        public IEnumerable<FoldingSection> GetFoldingsContaining(int offset) => foldings.Where(f => f.StartOffset < offset && offset < f.EndOffset);
 
         /// <summary>Replaces the sections with new ones (sorted by start); a section at the same place keeps its folded state.</summary>
         public void UpdateFoldings(IEnumerable<NewFolding> newFoldings, int firstErrorOffset)

@@ -11,13 +11,10 @@ namespace ICSharpCode.AvalonEdit.Highlighting
     public interface IHighlightingDefinition
     {
         string Name { get; }
-        IEnumerable<HighlightingColor> NamedHighlightingColors { get; }
-        HighlightingColor? GetNamedColor(string name);
     }
 
     public interface IHighlightingDefinitionReferenceResolver
     {
-        IHighlightingDefinition? GetDefinition(string name);
     }
 
     public sealed class HighlightingColor
@@ -26,51 +23,24 @@ namespace ICSharpCode.AvalonEdit.Highlighting
         public Color? Foreground { get; set; }
         public Color? Background { get; set; }
         public FontWeight? FontWeight { get; set; }
-        public FontStyle? FontStyle { get; set; }
     }
 
     internal sealed class XmlHighlightingDefinition(XshdSyntaxDefinition xshd) : IHighlightingDefinition
     {
-        private readonly Dictionary<string, HighlightingColor> colors = xshd.Colors.ToDictionary(
-            c => c.Name ?? string.Empty,
-            c => new HighlightingColor { Name = c.Name, Foreground = c.Foreground, Background = c.Background, FontWeight = c.FontWeight, FontStyle = c.FontStyle });
         public string Name { get; } = xshd.Name ?? string.Empty;
-        public IEnumerable<HighlightingColor> NamedHighlightingColors => colors.Values;
-        public HighlightingColor? GetNamedColor(string name) => colors.GetValueOrDefault(name);
         public override string ToString() => Name;
     }
 
     public class HighlightingManager : IHighlightingDefinitionReferenceResolver
     {
         private readonly Dictionary<string, IHighlightingDefinition> byName = new(StringComparer.OrdinalIgnoreCase);
-        private readonly Dictionary<string, IHighlightingDefinition> byExtension = new(StringComparer.OrdinalIgnoreCase);
         private readonly Lock locker = new();
 
         public static HighlightingManager Instance { get; } = new();
 
-        public IReadOnlyCollection<IHighlightingDefinition> HighlightingDefinitions
-        {
-            get { lock (locker) return byName.Values.Distinct().ToList(); }
-        }
-
         public IHighlightingDefinition? GetDefinition(string name)
         {
             lock (locker) return name is null ? null : byName.GetValueOrDefault(name);
-        }
-
-        public IHighlightingDefinition? GetDefinitionByExtension(string extension)
-        {
-            lock (locker) return byExtension.GetValueOrDefault(extension);
-        }
-
-        public void RegisterHighlighting(string name, string[]? extensions, IHighlightingDefinition highlighting)
-        {
-            ArgumentNullException.ThrowIfNull(highlighting);
-            lock (locker)
-            {
-                if (name is not null) byName[name] = highlighting;
-                foreach (var ext in extensions ?? []) byExtension[ext] = highlighting;
-            }
         }
     }
 
@@ -93,7 +63,6 @@ namespace ICSharpCode.AvalonEdit.Highlighting
                     Foreground = ParseColor((string?)c.Attribute("foreground")),
                     Background = ParseColor((string?)c.Attribute("background")),
                     FontWeight = (string?)c.Attribute("fontWeight") is { } w ? (FontWeight?)new FontWeightConverter().ConvertFromInvariantString(w) : null,
-                    FontStyle = (string?)c.Attribute("fontStyle") is { } s ? (FontStyle?)new FontStyleConverter().ConvertFromInvariantString(s) : null,
                 });
             }
             return def;
@@ -128,6 +97,5 @@ namespace ICSharpCode.AvalonEdit.Highlighting.Xshd
         public Color? Foreground { get; set; }
         public Color? Background { get; set; }
         public FontWeight? FontWeight { get; set; }
-        public FontStyle? FontStyle { get; set; }
     }
 }

@@ -10,13 +10,6 @@ namespace ICSharpCode.AvalonEdit
 {
     public class TextEditor : Control, ITextEditorComponent
     {
-        public static readonly DependencyProperty SyntaxHighlightingProperty =
-            DependencyProperty.Register(nameof(SyntaxHighlighting), typeof(IHighlightingDefinition), typeof(TextEditor));
-        public static readonly DependencyProperty ShowLineNumbersProperty =
-            DependencyProperty.Register(nameof(ShowLineNumbers), typeof(bool), typeof(TextEditor), new FrameworkPropertyMetadata(false));
-        public static readonly DependencyProperty WordWrapProperty =
-            DependencyProperty.Register(nameof(WordWrap), typeof(bool), typeof(TextEditor), new FrameworkPropertyMetadata(false,
-                (d, e) => ((TextEditor)d).TextArea.TextWrapping = (bool)e.NewValue ? TextWrapping.Wrap : TextWrapping.NoWrap));
         public static readonly DependencyProperty IsReadOnlyProperty =
             DependencyProperty.Register(nameof(IsReadOnly), typeof(bool), typeof(TextEditor), new FrameworkPropertyMetadata(false,
                 (d, e) => ((TextEditor)d).TextArea.IsReadOnly = (bool)e.NewValue));
@@ -75,19 +68,10 @@ namespace ICSharpCode.AvalonEdit
             get => Document.Text;
             set => Document.Text = value ?? string.Empty;
         }
-        public int CaretOffset { get => TextArea.Caret.Offset; set => TextArea.Caret.Offset = value; }
-        public int LineCount => Document.LineCount;
 
-        public IHighlightingDefinition? SyntaxHighlighting { get => (IHighlightingDefinition?)GetValue(SyntaxHighlightingProperty); set => SetValue(SyntaxHighlightingProperty, value); }
-        public bool ShowLineNumbers { get => (bool)GetValue(ShowLineNumbersProperty); set => SetValue(ShowLineNumbersProperty, value); }
-        public bool WordWrap { get => (bool)GetValue(WordWrapProperty); set => SetValue(WordWrapProperty, value); }
         public bool IsReadOnly { get => (bool)GetValue(IsReadOnlyProperty); set => SetValue(IsReadOnlyProperty, value); }
         public ScrollBarVisibility HorizontalScrollBarVisibility { get => (ScrollBarVisibility)GetValue(HorizontalScrollBarVisibilityProperty); set => SetValue(HorizontalScrollBarVisibilityProperty, value); }
         public ScrollBarVisibility VerticalScrollBarVisibility { get => (ScrollBarVisibility)GetValue(VerticalScrollBarVisibilityProperty); set => SetValue(VerticalScrollBarVisibilityProperty, value); }
-
-        public void SelectAll() => TextArea.SelectAll();
-        public void Select(int start, int length) => TextArea.Select(start, length);
-        public void ScrollToLine(int line) => TextArea.ScrollToLine(Math.Max(0, line - 1));
 
         object? IServiceProvider.GetService(Type serviceType) => serviceType.IsInstanceOfType(this) ? this : null;
 

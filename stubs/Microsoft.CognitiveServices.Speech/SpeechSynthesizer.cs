@@ -12,12 +12,6 @@ namespace Microsoft.CognitiveServices.Speech
         Riff48Khz16BitMonoPcm = 21,
     }
 
-    public enum ResultReason
-    {
-        Canceled = 1,
-        SynthesizingAudioCompleted = 10,
-    }
-
     public class SpeechConfig
     {
         public string SubscriptionKey { get; }
@@ -38,7 +32,6 @@ namespace Microsoft.CognitiveServices.Speech
 
     public class SpeechSynthesisResult
     {
-        public ResultReason Reason { get; init; }
         public byte[] AudioData { get; init; } = [];
     }
 

@@ -26,7 +26,6 @@ namespace Microsoft.Xaml.Behaviors
 
         protected DependencyObject? AssociatedObjectCore => associatedObject;
         DependencyObject? IAttachedObject.AssociatedObject => associatedObject;
-        protected Type AssociatedType => associatedType;
 
         public void Attach(DependencyObject dependencyObject)
         {
@@ -79,7 +78,6 @@ namespace Microsoft.Xaml.Behaviors
 
         protected AttachableCollection() => ((INotifyCollectionChanged)this).CollectionChanged += OnCollectionChanged;
 
-        protected DependencyObject? AssociatedObject => associatedObject;
         DependencyObject? IAttachedObject.AssociatedObject => associatedObject;
 
         public void Attach(DependencyObject dependencyObject)

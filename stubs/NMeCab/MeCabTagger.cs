@@ -24,8 +24,6 @@ namespace NMeCab
         public string Surface { get; internal set; } = string.Empty;
         public string? Feature { get; internal set; }
         public MeCabNodeStat Stat { get; internal set; }
-        public int PosId { get; internal set; }
-        public long Cost { get; internal set; }
     }
 
     public sealed class MeCabTagger : IDisposable
@@ -99,8 +97,6 @@ namespace NMeCab
                                 Surface = n->surface == IntPtr.Zero ? string.Empty : Marshal.PtrToStringUTF8(n->surface, n->length),
                                 Feature = Marshal.PtrToStringUTF8(n->feature),
                                 Stat = (MeCabNodeStat)n->stat,
-                                PosId = n->posid,
-                                Cost = (long)n->cost,
                                 Prev = prev,
                             };
                             if (prev is not null)

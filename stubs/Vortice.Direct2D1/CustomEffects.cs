@@ -15,8 +15,6 @@ public partial class ID2D1Properties : ComObject
 
     public ID2D1Properties(IntPtr nativePtr) : base(nativePtr) { }
 
-    public int PropertyCount { get { lock (values) return values.Count; } }
-
     public void SetValue<T>(int index, T value) where T : unmanaged { lock (values) values[index] = value; }
     public void SetValue(int index, string value) { lock (values) values[index] = value; }
     public void SetValue(int index, byte[] value) { lock (values) values[index] = value.ToArray(); }
@@ -28,20 +26,9 @@ public partial class ID2D1Properties : ComObject
     public T GetValue<T>(int index) where T : unmanaged => Raw(index) is T t ? t : default;
     public bool GetBoolValue(int index) => GetValue<bool>(index);
     public int GetIntValue(int index) => GetValue<int>(index);
-    public uint GetUIntValue(int index) => GetValue<uint>(index);
     public float GetFloatValue(int index) => GetValue<float>(index);
     public Vector2 GetVector2Value(int index) => GetValue<Vector2>(index);
-    public Vector3 GetVector3Value(int index) => GetValue<Vector3>(index);
     public Vector4 GetVector4Value(int index) => GetValue<Vector4>(index);
-    public Matrix3x2 GetMatrix3x2Value(int index) => GetValue<Matrix3x2>(index);
-    public Matrix4x4 GetMatrix4x4Value(int index) => GetValue<Matrix4x4>(index);
-    public Matrix5x4 GetMatrix5x4Value(int index) => GetValue<Matrix5x4>(index);
-    public Color4 GetColor4Value(int index) => GetValue<Color4>(index);
-    public RawRectF GetRectValue(int index) => GetValue<RawRectF>(index);
-    public string GetStringValue(int index) => Raw(index) as string ?? string.Empty;
-    public byte[] GetBlobValue(int index) => Raw(index) as byte[] ?? Array.Empty<byte>();
-    public T GetEnumValue<T>(int index) where T : unmanaged, Enum => GetValue<T>(index);
-    public T? GetIUnknownValue<T>(int index) where T : ComObject => Raw(index) as T;
 }
 
 /// <summary>An effect instance. Inputs are kept; Output needs the OS and fails here.</summary>
@@ -78,14 +65,8 @@ public partial class ID2D1Effect : ID2D1Properties
         }
     }
 
-    public void SetInputEffect(int index, ID2D1Effect? effect, bool invalidate = true)
-        => SetInput(index, effect is null ? null : effect.Output, invalidate);
-
-    public ID2D1Image? GetInput(int index) { lock (inputs) return index < inputs.Count ? inputs[index] : null; }
-
     /// <summary>The output image belongs to the OS-side effect; there is none here.</summary>
     public ID2D1Image Output => throw NotAvailable.Error();
-    public ID2D1Image GetOutput() => Output;
 }
 
 // ---- custom effects ----
@@ -126,9 +107,6 @@ public partial class ID2D1RenderInfo : ComObject
 {
     public ID2D1RenderInfo(IntPtr nativePtr) : base(nativePtr) { }
     public void SetInputDescription(int inputIndex, InputDescription inputDescription) => throw NotAvailable.Error();
-    public void SetOutputBuffer(BufferPrecision bufferPrecision, ChannelDepth channelDepth) => throw NotAvailable.Error();
-    public void SetCached(bool isCached) => throw NotAvailable.Error();
-    public void SetInstructionCountHint(int instructionCount) => throw NotAvailable.Error();
 }
 
 public partial class ID2D1DrawInfo : ID2D1RenderInfo
@@ -136,35 +114,19 @@ public partial class ID2D1DrawInfo : ID2D1RenderInfo
     public ID2D1DrawInfo(IntPtr nativePtr) : base(nativePtr) { }
     public void SetPixelShader(Guid shaderId, PixelOptions pixelOptions = PixelOptions.None) => throw NotAvailable.Error();
     public void SetPixelShaderConstantBuffer(byte[] buffer) => throw NotAvailable.Error();
-    public void SetPixelShaderConstantBuffer(IntPtr buffer, int bufferCount) => throw NotAvailable.Error();
-    public void SetPixelShaderConstantBuffer<T>(T value) where T : unmanaged => throw NotAvailable.Error();
     public void SetPixelShaderConstantBuffer<T>(ref T value) where T : unmanaged => throw NotAvailable.Error();
-    public void SetVertexProcessing(IntPtr vertexBuffer, int vertexOptions, IntPtr blendDescription, IntPtr vertexRange, Guid vertexShader) => throw NotAvailable.Error();
 }
 
 public partial class ID2D1TransformGraph : ComObject
 {
     public ID2D1TransformGraph(IntPtr nativePtr) : base(nativePtr) { }
-    public int InputCount => 0;
     public void SetSingleTransformNode(ID2D1TransformNode node) => throw NotAvailable.Error();
-    public void AddNode(ID2D1TransformNode node) => throw NotAvailable.Error();
-    public void RemoveNode(ID2D1TransformNode node) => throw NotAvailable.Error();
-    public void SetOutputNode(ID2D1TransformNode node) => throw NotAvailable.Error();
-    public void ConnectNode(ID2D1TransformNode fromNode, ID2D1TransformNode toNode, int toNodeInputIndex) => throw NotAvailable.Error();
-    public void ConnectToEffectInput(int toEffectInputIndex, ID2D1TransformNode node, int toNodeInputIndex) => throw NotAvailable.Error();
-    public void Clear() => throw NotAvailable.Error();
-    public void SetPassthroughGraph(int effectInputIndex) => throw NotAvailable.Error();
 }
 
 public partial class ID2D1EffectContext : ComObject
 {
     public ID2D1EffectContext(IntPtr nativePtr) : base(nativePtr) { }
-    public void GetDpi(out float dpiX, out float dpiY) { dpiX = 96; dpiY = 96; }
     public void LoadPixelShader(Guid shaderId, byte[] shaderBuffer, int shaderBufferCount) => throw NotAvailable.Error();
-    public void LoadPixelShader(Guid shaderId, IntPtr shaderBuffer, int shaderBufferCount) => throw NotAvailable.Error();
-    public bool IsShaderLoaded(Guid shaderId) => false;
-    public ID2D1Effect CreateEffect(Guid effectId) => throw NotAvailable.Error();
-    public bool IsBufferPrecisionSupported(BufferPrecision bufferPrecision) => false;
 }
 
 /// <summary>Marks a custom effect class: display name, author, category, description and its input names.</summary>
@@ -200,7 +162,6 @@ public sealed class CustomEffectPropertyAttribute : Attribute
     public CustomEffectPropertyAttribute(PropertyType type, int order) { Type = type; Order = order; }
     public PropertyType Type { get; }
     public int Order { get; }
-    public string? DisplayName { get; set; }
 }
 
 /// <summary>Registration metadata gathered from a custom effect class (what RegisterEffect would hand to Direct2D).</summary>
@@ -227,24 +188,4 @@ public sealed class CustomEffectRegistration
             Properties = props,
         };
     }
-
-    /// <summary>The effect XML that registration describes the effect with.</summary>
-    public string ToXml()
-    {
-        var sb = new System.Text.StringBuilder();
-        sb.Append("<?xml version='1.0'?><Effect>");
-        sb.Append($"<Property name='DisplayName' type='string' value='{Escape(Effect.DisplayName.Length > 0 ? Effect.DisplayName : Id.ToString())}'/>");
-        sb.Append($"<Property name='Author' type='string' value='{Escape(Effect.Author)}'/>");
-        sb.Append($"<Property name='Category' type='string' value='{Escape(Effect.Category)}'/>");
-        sb.Append($"<Property name='Description' type='string' value='{Escape(Effect.Description)}'/>");
-        sb.Append("<Inputs>");
-        foreach (var input in Effect.Inputs) sb.Append($"<Input name='{Escape(input)}'/>");
-        sb.Append("</Inputs>");
-        foreach (var (property, attribute) in Properties)
-            sb.Append($"<Property name='{Escape(property.Name)}' type='{attribute.Type.ToString().ToLowerInvariant()}'/>");
-        sb.Append("</Effect>");
-        return sb.ToString();
-    }
-
-    static string Escape(string s) => System.Security.SecurityElement.Escape(s) ?? string.Empty;
 }

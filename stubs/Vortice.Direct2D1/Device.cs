@@ -17,7 +17,6 @@ public partial class ID2D1Factory : ComObject
     public ID2D1RectangleGeometry CreateRectangleGeometry(RawRectF rectangle) => throw NotAvailable.Error();
     public ID2D1RoundedRectangleGeometry CreateRoundedRectangleGeometry(RoundedRectangle roundedRectangle) => throw NotAvailable.Error();
     public ID2D1EllipseGeometry CreateEllipseGeometry(Ellipse ellipse) => throw NotAvailable.Error();
-    public ID2D1GeometryGroup CreateGeometryGroup(FillMode fillMode, ID2D1Geometry[] geometries) => throw NotAvailable.Error();
     public ID2D1TransformedGeometry CreateTransformedGeometry(ID2D1Geometry sourceGeometry, Matrix3x2 transform) => throw NotAvailable.Error();
     public ID2D1StrokeStyle CreateStrokeStyle(StrokeStyleProperties strokeStyleProperties, float[]? dashes = null) => throw NotAvailable.Error();
 }
@@ -27,7 +26,6 @@ public partial class ID2D1Factory1 : ID2D1Factory
     public ID2D1Factory1(IntPtr nativePtr) : base(nativePtr) { }
     public new ID2D1PathGeometry1 CreatePathGeometry() => throw NotAvailable.Error();
     public ID2D1StrokeStyle1 CreateStrokeStyle(StrokeStyleProperties1 strokeStyleProperties, float[]? dashes = null) => throw NotAvailable.Error();
-    public ID2D1Device CreateDevice(Vortice.DXGI.IDXGIDevice dxgiDevice) => throw NotAvailable.Error();
 
     readonly List<Guid> registeredEffects = new();
 
@@ -45,16 +43,6 @@ public partial class ID2D1Factory1 : ID2D1Factory
         }
     }
 
-    public void RegisterEffect<T>(Guid effectId) where T : ID2D1EffectImpl, new()
-    {
-        CustomEffectRegistration.FromType(typeof(T));
-        lock (registeredEffects)
-        {
-            if (!registeredEffects.Contains(effectId))
-                registeredEffects.Add(effectId);
-        }
-    }
-
     public void RegisterEffect<T>(Func<ID2D1EffectImpl> effectFactory, Guid effectId) where T : ID2D1EffectImpl
     {
         CustomEffectRegistration.FromType(typeof(T));
@@ -63,11 +51,6 @@ public partial class ID2D1Factory1 : ID2D1Factory
             if (!registeredEffects.Contains(effectId))
                 registeredEffects.Add(effectId);
         }
-    }
-
-    public void UnregisterEffect<T>() where T : ID2D1EffectImpl
-    {
-        lock (registeredEffects) registeredEffects.Remove(typeof(T).GUID);
     }
 
     public void UnregisterEffect(Guid effectId)
@@ -91,9 +74,6 @@ public partial class ID2D1Factory7 : ID2D1Factory6 { public ID2D1Factory7(IntPtr
 public partial class ID2D1Device : ID2D1Resource
 {
     public ID2D1Device(IntPtr nativePtr) : base(nativePtr) { }
-    public ID2D1DeviceContext CreateDeviceContext(DeviceContextOptions options = DeviceContextOptions.None) => throw NotAvailable.Error();
-    public long MaximumTextureMemory { get; set; }
-    public void ClearResources(int millisecondsSinceUse = 0) { }
 }
 
 public partial class ID2D1Device1 : ID2D1Device { public ID2D1Device1(IntPtr nativePtr) : base(nativePtr) { } }
@@ -104,7 +84,6 @@ public partial class ID2D1Device5 : ID2D1Device4 { public ID2D1Device5(IntPtr na
 public partial class ID2D1Device6 : ID2D1Device5
 {
     public ID2D1Device6(IntPtr nativePtr) : base(nativePtr) { }
-    public ID2D1DeviceContext6 CreateDeviceContext6(DeviceContextOptions options = DeviceContextOptions.None) => throw NotAvailable.Error();
     public new ID2D1DeviceContext6 CreateDeviceContext(DeviceContextOptions options = DeviceContextOptions.None) => throw NotAvailable.Error();
 }
 
@@ -115,17 +94,10 @@ public partial class ID2D1RenderTarget : ID2D1Resource
     // State the caller sets and reads back.
     public Matrix3x2 Transform { get; set; } = Matrix3x2.Identity;
     public AntialiasMode AntialiasMode { get; set; }
-    public TextAntialiasMode TextAntialiasMode { get; set; }
-    public Vector2 Dpi { get; set; } = new(96, 96);
-    public Size Size => default;
-    public SizeI PixelSize => default;
     public int MaximumBitmapSize => 0;
-    public PixelFormat PixelFormat => default;
 
     public void BeginDraw() => throw NotAvailable.Error();
     public Result EndDraw() => Result.NotImplemented;
-    public Result EndDraw(out ulong tag1, out ulong tag2) { tag1 = tag2 = 0; return Result.NotImplemented; }
-    public Result Flush() => Result.NotImplemented;
     public void Clear(Color4? clearColor) => throw NotAvailable.Error();
     public void Clear() => throw NotAvailable.Error();
 
@@ -135,28 +107,20 @@ public partial class ID2D1RenderTarget : ID2D1Resource
     public ID2D1LinearGradientBrush CreateLinearGradientBrush(LinearGradientBrushProperties linearGradientBrushProperties, BrushProperties? brushProperties, ID2D1GradientStopCollection gradientStopCollection) => throw NotAvailable.Error();
     public ID2D1LinearGradientBrush CreateLinearGradientBrush(LinearGradientBrushProperties linearGradientBrushProperties, ID2D1GradientStopCollection gradientStopCollection) => throw NotAvailable.Error();
     public ID2D1RadialGradientBrush CreateRadialGradientBrush(RadialGradientBrushProperties radialGradientBrushProperties, BrushProperties? brushProperties, ID2D1GradientStopCollection gradientStopCollection) => throw NotAvailable.Error();
-    public ID2D1RadialGradientBrush CreateRadialGradientBrush(RadialGradientBrushProperties radialGradientBrushProperties, ID2D1GradientStopCollection gradientStopCollection) => throw NotAvailable.Error();
-    public ID2D1BitmapBrush CreateBitmapBrush(ID2D1Bitmap bitmap, BitmapBrushProperties? bitmapBrushProperties = null, BrushProperties? brushProperties = null) => throw NotAvailable.Error();
-    public ID2D1Layer CreateLayer(Size? size = null) => throw NotAvailable.Error();
-    public ID2D1Bitmap CreateBitmap(SizeI size, BitmapProperties bitmapProperties) => throw NotAvailable.Error();
     public ID2D1Bitmap CreateBitmap(SizeI size, IntPtr srcData, int pitch, BitmapProperties bitmapProperties) => throw NotAvailable.Error();
 
     public void DrawLine(Vector2 point0, Vector2 point1, ID2D1Brush brush, float strokeWidth = 1, ID2D1StrokeStyle? strokeStyle = null) => throw NotAvailable.Error();
     public void DrawRectangle(RawRectF rect, ID2D1Brush brush, float strokeWidth = 1, ID2D1StrokeStyle? strokeStyle = null) => throw NotAvailable.Error();
     public void FillRectangle(RawRectF rect, ID2D1Brush brush) => throw NotAvailable.Error();
-    public void DrawRoundedRectangle(RoundedRectangle roundedRect, ID2D1Brush brush, float strokeWidth = 1, ID2D1StrokeStyle? strokeStyle = null) => throw NotAvailable.Error();
     public void FillRoundedRectangle(RoundedRectangle roundedRect, ID2D1Brush brush) => throw NotAvailable.Error();
     public void DrawEllipse(Ellipse ellipse, ID2D1Brush brush, float strokeWidth = 1, ID2D1StrokeStyle? strokeStyle = null) => throw NotAvailable.Error();
     public void FillEllipse(Ellipse ellipse, ID2D1Brush brush) => throw NotAvailable.Error();
     public void DrawGeometry(ID2D1Geometry geometry, ID2D1Brush brush, float strokeWidth = 1, ID2D1StrokeStyle? strokeStyle = null) => throw NotAvailable.Error();
     public void FillGeometry(ID2D1Geometry geometry, ID2D1Brush brush, ID2D1Brush? opacityBrush = null) => throw NotAvailable.Error();
-    public void DrawBitmap(ID2D1Bitmap bitmap, float opacity = 1, BitmapInterpolationMode interpolationMode = BitmapInterpolationMode.Linear) => throw NotAvailable.Error();
     public void DrawBitmap(ID2D1Bitmap bitmap, RawRectF? destinationRectangle, float opacity, BitmapInterpolationMode interpolationMode, RawRectF? sourceRectangle = null) => throw NotAvailable.Error();
     public void DrawText(string text, IDWriteTextFormat textFormat, RawRectF layoutRect, ID2D1Brush defaultFillBrush, DrawTextOptions options = DrawTextOptions.None, MeasuringMode measuringMode = MeasuringMode.Natural) => throw NotAvailable.Error();
-    public void DrawTextLayout(Vector2 origin, IDWriteTextLayout textLayout, ID2D1Brush defaultFillBrush, DrawTextOptions options = DrawTextOptions.None) => throw NotAvailable.Error();
     public void DrawGlyphRun(Vector2 baselineOrigin, GlyphRun glyphRun, ID2D1Brush foregroundBrush, MeasuringMode measuringMode) => throw NotAvailable.Error();
 
-    public void PushLayer(LayerParameters layerParameters, ID2D1Layer? layer) => throw NotAvailable.Error();
     public void PopLayer() => throw NotAvailable.Error();
     public void PushAxisAlignedClip(RawRectF clipRect, AntialiasMode antialiasMode) => throw NotAvailable.Error();
     public void PopAxisAlignedClip() => throw NotAvailable.Error();
@@ -167,25 +131,16 @@ public partial class ID2D1DeviceContext : ID2D1RenderTarget
     public ID2D1DeviceContext(IntPtr nativePtr) : base(nativePtr) { }
 
     public ID2D1Image? Target { get; set; }
-    public UnitMode UnitMode { get; set; }
-    public PrimitiveBlend PrimitiveBlend { get; set; }
-    public RenderingControls RenderingControls { get; set; }
-    public ID2D1Device Device => throw NotAvailable.Error();
 
     /// <summary>Returns the native pointer of the new effect (callers wrap it); fails here.</summary>
     public IntPtr CreateEffect(Guid effectId) => throw NotAvailable.Error();
-    public Result CreateEffect(Guid effectId, out ID2D1Effect? effect) { effect = null; return Result.NotImplemented; }
 
     public ID2D1Bitmap1 CreateBitmap(SizeI size, IntPtr sourceData, int pitch, BitmapProperties1 bitmapProperties) => throw NotAvailable.Error();
-    public ID2D1Bitmap1 CreateBitmap(SizeI size, BitmapProperties1 bitmapProperties) => throw NotAvailable.Error();
     public ID2D1Bitmap1 CreateBitmapFromDxgiSurface(Vortice.DXGI.IDXGISurface surface, BitmapProperties1? bitmapProperties = null) => throw NotAvailable.Error();
     public ID2D1Bitmap1 CreateBitmapFromWicBitmap(Vortice.WIC.IWICBitmapSource wicBitmapSource, BitmapProperties1? bitmapProperties = null) => throw NotAvailable.Error();
     public ID2D1CommandList CreateCommandList() => throw NotAvailable.Error();
-    public ID2D1ColorContext CreateColorContext(ColorSpace space, byte[]? profile = null) => throw NotAvailable.Error();
-    public ID2D1ColorContext CreateColorContextFromWicColorContext(Vortice.WIC.IWICColorContext wicColorContext) => throw NotAvailable.Error();
     public ID2D1ImageBrush CreateImageBrush(ID2D1Image image, ImageBrushProperties imageBrushProperties, BrushProperties? brushProperties = null) => throw NotAvailable.Error();
     public ID2D1BitmapBrush1 CreateBitmapBrush(ID2D1Bitmap bitmap, BitmapBrushProperties1 bitmapBrushProperties, BrushProperties? brushProperties = null) => throw NotAvailable.Error();
-    public ID2D1GradientStopCollection CreateGradientStopCollection(GradientStop[] straightAlphaGradientStops, ColorSpace preInterpolationSpace, ColorSpace postInterpolationSpace, BufferPrecision bufferPrecision, ExtendMode extendMode, ColorInterpolationMode colorInterpolationMode) => throw NotAvailable.Error();
 
     public RawRectF GetImageLocalBounds(ID2D1Image image) => throw NotAvailable.Error();
     public RawRectF GetImageWorldBounds(ID2D1Image image) => throw NotAvailable.Error();
@@ -195,28 +150,20 @@ public partial class ID2D1DeviceContext : ID2D1RenderTarget
     public void DrawImage(ID2D1Image image, Vector2 targetOffset, InterpolationMode interpolationMode, CompositeMode compositeMode = CompositeMode.SourceOver) => throw NotAvailable.Error();
     public void DrawImage(ID2D1Effect effect, Vector2? targetOffset = null, RawRectF? imageRectangle = null, InterpolationMode interpolationMode = InterpolationMode.Linear, CompositeMode compositeMode = CompositeMode.SourceOver) => throw NotAvailable.Error();
     public void DrawImage(ID2D1Effect effect, InterpolationMode interpolationMode, CompositeMode compositeMode = CompositeMode.SourceOver) => throw NotAvailable.Error();
-    public void DrawImage(ID2D1Effect effect, Vector2 targetOffset, InterpolationMode interpolationMode, CompositeMode compositeMode = CompositeMode.SourceOver) => throw NotAvailable.Error();
-    public void DrawBitmap(ID2D1Bitmap bitmap, RawRectF? destinationRectangle, float opacity, InterpolationMode interpolationMode, RawRectF? sourceRectangle = null, Matrix4x4? perspectiveTransform = null) => throw NotAvailable.Error();
-    public void FillOpacityMask(ID2D1Bitmap opacityMask, ID2D1Brush brush, RawRectF? destinationRectangle = null, RawRectF? sourceRectangle = null) => throw NotAvailable.Error();
     public void PushLayer(LayerParameters1 layerParameters, ID2D1Layer? layer) => throw NotAvailable.Error();
-    public void DrawGlyphRun(Vector2 baselineOrigin, GlyphRun glyphRun, GlyphRunDescription? glyphRunDescription, ID2D1Brush foregroundBrush, MeasuringMode measuringMode) => throw NotAvailable.Error();
 }
 
 public partial class ID2D1DeviceContext1 : ID2D1DeviceContext
 {
     public ID2D1DeviceContext1(IntPtr nativePtr) : base(nativePtr) { }
     public ID2D1GeometryRealization CreateFilledGeometryRealization(ID2D1Geometry geometry, float flatteningTolerance) => throw NotAvailable.Error();
-    public ID2D1GeometryRealization CreateStrokedGeometryRealization(ID2D1Geometry geometry, float flatteningTolerance, float strokeWidth, ID2D1StrokeStyle? strokeStyle) => throw NotAvailable.Error();
-    public void DrawGeometryRealization(ID2D1GeometryRealization geometryRealization, ID2D1Brush brush) => throw NotAvailable.Error();
 }
 
 public partial class ID2D1DeviceContext2 : ID2D1DeviceContext1
 {
     public ID2D1DeviceContext2(IntPtr nativePtr) : base(nativePtr) { }
-    public ID2D1GradientMesh CreateGradientMesh(GradientMeshPatch[] patches) => throw NotAvailable.Error();
     public ID2D1GradientMesh CreateGradientMesh(GradientMeshPatch[] patches, int patchesCount) => throw NotAvailable.Error();
     public void DrawGradientMesh(ID2D1GradientMesh gradientMesh) => throw NotAvailable.Error();
-    public RawRectF GetGradientMeshWorldBounds(ID2D1GradientMesh gradientMesh) => throw NotAvailable.Error();
 }
 
 public partial class ID2D1DeviceContext3 : ID2D1DeviceContext2 { public ID2D1DeviceContext3(IntPtr nativePtr) : base(nativePtr) { } }
@@ -226,7 +173,6 @@ public partial class ID2D1DeviceContext4 : ID2D1DeviceContext3
     public ID2D1DeviceContext4(IntPtr nativePtr) : base(nativePtr) { }
     public void DrawSvgGlyphRun(Vector2 baselineOrigin, GlyphRun glyphRun, ID2D1Brush? defaultFillBrush = null, ID2D1SvgGlyphStyle? svgGlyphStyle = null, int colorPaletteIndex = 0, MeasuringMode measuringMode = MeasuringMode.Natural) => throw NotAvailable.Error();
     public void DrawColorBitmapGlyphRun(GlyphImageFormats glyphImageFormat, Vector2 baselineOrigin, GlyphRun glyphRun, MeasuringMode measuringMode = MeasuringMode.Natural, ColorBitmapGlyphSnapOption bitmapSnapOption = ColorBitmapGlyphSnapOption.Default) => throw NotAvailable.Error();
-    public void DrawText(string text, IDWriteTextFormat textFormat, RawRectF layoutRect, ID2D1Brush defaultFillBrush, ID2D1SvgGlyphStyle? svgGlyphStyle, int colorPaletteIndex = 0, DrawTextOptions options = DrawTextOptions.EnableColorFont, MeasuringMode measuringMode = MeasuringMode.Natural) => throw NotAvailable.Error();
 }
 
 public enum ColorBitmapGlyphSnapOption { Default = 0, Disable = 1 }

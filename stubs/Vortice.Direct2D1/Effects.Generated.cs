@@ -22,7 +22,6 @@ public sealed partial class AffineTransform2D : ID2D1Effect
     public AffineTransform2DInterpolationMode InterPolationMode { get => InterpolationMode; set => InterpolationMode = value; }
     public BorderMode BorderMode { get => GetValue<BorderMode>(1); set => SetValue(1, value); }
     public Matrix3x2 TransformMatrix { get => GetValue<Matrix3x2>(2); set => SetValue(2, value); }
-    public float Sharpness { get => GetFloatValue(3); set => SetValue(3, value); }
 }
 
 public sealed partial class Composite : ID2D1Effect
@@ -37,7 +36,6 @@ public sealed partial class Crop : ID2D1Effect
     public Crop(ID2D1DeviceContext context) : base(context.CreateEffect(EffectGuids.Crop)) { }
     public Crop(ID2D1EffectContext context) : base(IntPtr.Zero) => throw new PlatformNotSupportedException("Direct2D is not available on this platform (stand-in).");
     public Vector4 Rectangle { get => GetValue<Vector4>(0); set => SetValue(0, value); }
-    public BorderMode BorderMode { get => GetValue<BorderMode>(1); set => SetValue(1, value); }
 }
 
 public sealed partial class Shadow : ID2D1Effect
@@ -46,7 +44,6 @@ public sealed partial class Shadow : ID2D1Effect
     public Shadow(ID2D1EffectContext context) : base(IntPtr.Zero) => throw new PlatformNotSupportedException("Direct2D is not available on this platform (stand-in).");
     public float BlurStandardDeviation { get => GetFloatValue(0); set => SetValue(0, value); }
     public Vector4 Color { get => GetValue<Vector4>(1); set => SetValue(1, value); }
-    public ShadowOptimization Optimization { get => GetValue<ShadowOptimization>(2); set => SetValue(2, value); }
 }
 
 public sealed partial class ColorMatrix : ID2D1Effect
@@ -84,7 +81,6 @@ public sealed partial class Transform3D : ID2D1Effect
     public Transform3D(ID2D1EffectContext context) : base(IntPtr.Zero) => throw new PlatformNotSupportedException("Direct2D is not available on this platform (stand-in).");
     public Transform3DInterpolationMode InterpolationMode { get => GetValue<Transform3DInterpolationMode>(0); set => SetValue(0, value); }
     public Transform3DInterpolationMode InterPolationMode { get => InterpolationMode; set => InterpolationMode = value; }
-    public BorderMode BorderMode { get => GetValue<BorderMode>(1); set => SetValue(1, value); }
     public Matrix4x4 TransformMatrix { get => GetValue<Matrix4x4>(2); set => SetValue(2, value); }
 }
 
@@ -116,7 +112,6 @@ public sealed partial class Tint : ID2D1Effect
     public Tint(ID2D1DeviceContext context) : base(context.CreateEffect(EffectGuids.Tint)) { }
     public Tint(ID2D1EffectContext context) : base(IntPtr.Zero) => throw new PlatformNotSupportedException("Direct2D is not available on this platform (stand-in).");
     public Vector4 Color { get => GetValue<Vector4>(0); set => SetValue(0, value); }
-    public bool ClampOutput { get => GetBoolValue(1); set => SetValue(1, value); }
 }
 
 public sealed partial class WhiteLevelAdjustment : ID2D1Effect
@@ -140,23 +135,10 @@ public sealed partial class GammaTransfer : ID2D1Effect
 {
     public GammaTransfer(ID2D1DeviceContext context) : base(context.CreateEffect(EffectGuids.GammaTransfer)) { }
     public GammaTransfer(ID2D1EffectContext context) : base(IntPtr.Zero) => throw new PlatformNotSupportedException("Direct2D is not available on this platform (stand-in).");
-    public float RedAmplitude { get => GetFloatValue(0); set => SetValue(0, value); }
     public float RedExponent { get => GetFloatValue(1); set => SetValue(1, value); }
-    public float RedOffset { get => GetFloatValue(2); set => SetValue(2, value); }
-    public bool RedDisable { get => GetBoolValue(3); set => SetValue(3, value); }
-    public float GreenAmplitude { get => GetFloatValue(4); set => SetValue(4, value); }
     public float GreenExponent { get => GetFloatValue(5); set => SetValue(5, value); }
-    public float GreenOffset { get => GetFloatValue(6); set => SetValue(6, value); }
-    public bool GreenDisable { get => GetBoolValue(7); set => SetValue(7, value); }
-    public float BlueAmplitude { get => GetFloatValue(8); set => SetValue(8, value); }
     public float BlueExponent { get => GetFloatValue(9); set => SetValue(9, value); }
-    public float BlueOffset { get => GetFloatValue(10); set => SetValue(10, value); }
-    public bool BlueDisable { get => GetBoolValue(11); set => SetValue(11, value); }
-    public float AlphaAmplitude { get => GetFloatValue(12); set => SetValue(12, value); }
     public float AlphaExponent { get => GetFloatValue(13); set => SetValue(13, value); }
-    public float AlphaOffset { get => GetFloatValue(14); set => SetValue(14, value); }
-    public bool AlphaDisable { get => GetBoolValue(15); set => SetValue(15, value); }
-    public bool ClampOutput { get => GetBoolValue(16); set => SetValue(16, value); }
 }
 
 public sealed partial class CrossFade : ID2D1Effect
@@ -197,12 +179,8 @@ public sealed partial class ColorManagement : ID2D1Effect
 {
     public ColorManagement(ID2D1DeviceContext context) : base(context.CreateEffect(EffectGuids.ColorManagement)) { }
     public ColorManagement(ID2D1EffectContext context) : base(IntPtr.Zero) => throw new PlatformNotSupportedException("Direct2D is not available on this platform (stand-in).");
-    public ColorManagementRenderingIntent SourceRenderingIntent { get => GetValue<ColorManagementRenderingIntent>(1); set => SetValue(1, value); }
-    public ColorManagementRenderingIntent DestinationRenderingIntent { get => GetValue<ColorManagementRenderingIntent>(3); set => SetValue(3, value); }
-    public ColorManagementAlphaMode AlphaMode { get => GetValue<ColorManagementAlphaMode>(4); set => SetValue(4, value); }
     public ID2D1ColorContext? SourceColorContext { get; set; }
     public ID2D1ColorContext? DestinationColorContext { get; set; }
-    public ColorManagementQuality Quality { get => GetValue<ColorManagementQuality>(5); set => SetValue(5, value); }
 }
 
 public sealed partial class Blend : ID2D1Effect
@@ -217,26 +195,6 @@ public sealed partial class Morphology : ID2D1Effect
     public Morphology(ID2D1DeviceContext context) : base(context.CreateEffect(EffectGuids.Morphology)) { }
     public Morphology(ID2D1EffectContext context) : base(IntPtr.Zero) => throw new PlatformNotSupportedException("Direct2D is not available on this platform (stand-in).");
     public MorphologyMode Mode { get => GetValue<MorphologyMode>(0); set => SetValue(0, value); }
-    public int Width { get => GetIntValue(1); set => SetValue(1, value); }
-    public int Height { get => GetIntValue(2); set => SetValue(2, value); }
-}
-
-public sealed partial class Scale : ID2D1Effect
-{
-    public Scale(ID2D1DeviceContext context) : base(context.CreateEffect(EffectGuids.Scale)) { }
-    public Scale(ID2D1EffectContext context) : base(IntPtr.Zero) => throw new PlatformNotSupportedException("Direct2D is not available on this platform (stand-in).");
-    public Vector2 ScaleAmount { get => GetValue<Vector2>(0); set => SetValue(0, value); }
-    public Vector2 CenterPoint { get => GetValue<Vector2>(1); set => SetValue(1, value); }
-    public ScaleInterpolationMode InterpolationMode { get => GetValue<ScaleInterpolationMode>(2); set => SetValue(2, value); }
-    public BorderMode BorderMode { get => GetValue<BorderMode>(3); set => SetValue(3, value); }
-    public float Sharpness { get => GetFloatValue(4); set => SetValue(4, value); }
-}
-
-public sealed partial class Saturation : ID2D1Effect
-{
-    public Saturation(ID2D1DeviceContext context) : base(context.CreateEffect(EffectGuids.Saturation)) { }
-    public Saturation(ID2D1EffectContext context) : base(IntPtr.Zero) => throw new PlatformNotSupportedException("Direct2D is not available on this platform (stand-in).");
-    public float Value { get => GetFloatValue(0); set => SetValue(0, value); }
 }
 
 public sealed partial class Invert : ID2D1Effect

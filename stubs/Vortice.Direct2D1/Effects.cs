@@ -19,11 +19,9 @@ public static class EffectGuids
     public static readonly Guid AlphaMask = new("c80ecff0-3fd5-4f05-8328-c5d1724b4f0a");
     public static readonly Guid Opacity = new("811d79a4-de28-4454-8094-c64685f8bd4c");
     public static readonly Guid Transform3D = new("e8467b04-ec61-4b8a-b5de-d4d73debea5a");
-    public static readonly Guid PerspectiveTransform3D = new("c2844d0b-3d86-46e7-85ba-526c9240f3fb");
     public static readonly Guid Tile = new("b0784138-3b76-4bc5-b13b-0fa2ad02659f");
     public static readonly Guid DirectionalBlur = new("174319a6-58e9-49b2-bb63-caf2c811a3db");
     public static readonly Guid Premultiply = new("06eab419-deed-4018-80d2-3e1d471adeb2");
-    public static readonly Guid UnPremultiply = new("fb9ac489-ad8d-41ed-9999-bb6347d110f7");
     public static readonly Guid Tint = new("36312b17-f7dd-4014-915d-ffca768cf211");
     public static readonly Guid WhiteLevelAdjustment = new("44a1cadb-6cdd-4818-8ff4-26c1cfe95bdb");
     public static readonly Guid HdrToneMap = new("7b0b748d-4610-4486-a90c-999d9a2e2b11");
@@ -35,22 +33,8 @@ public static class EffectGuids
     public static readonly Guid ColorManagement = new("1a28524c-fdd6-4aa4-ae8f-837eb8267b37");
     public static readonly Guid Blend = new("81c5b77b-13f8-4cdd-ad20-c890547ac65d");
     public static readonly Guid Morphology = new("eae6c40d-626a-4c2d-bfcb-391001abe202");
-    public static readonly Guid Scale = new("9daf9369-3846-4d0e-a44e-0c607934a5d7");
-    public static readonly Guid Border = new("2a2d49c0-4acf-43c7-8c6a-7c4a27874d27");
-    public static readonly Guid Brightness = new("8cea8d1e-77b0-4986-b3b9-2f0c0eae7887");
-    public static readonly Guid Saturation = new("5cb2d9cf-327d-459f-a0ce-40c0b2086bf7");
-    public static readonly Guid HueRotation = new("0f4458ec-4b32-491b-9e85-bd73f44d3eb6");
     public static readonly Guid Invert = new("e0c3784d-cb39-4e84-b6fd-6b72f0810263");
-    public static readonly Guid Grayscale = new("36dde0eb-3725-42e0-836d-52fb20aee644");
-    public static readonly Guid LuminanceToAlpha = new("41251ab7-0beb-46f8-9da7-59e93fcce5de");
-    public static readonly Guid DisplacementMap = new("edc48364-0417-4111-9450-43845fa9f890");
-    public static readonly Guid Turbulence = new("cf2bb6ae-889a-4ad7-ba29-a2fd732c9fc9");
-    public static readonly Guid Contrast = new("b648a78a-0ed5-4f80-a94a-8e825aca6b77");
     public static readonly Guid Exposure = new("b56c8cfa-f634-41ee-bee0-ffa617106004");
     public static readonly Guid HighlightsAndShadows = new("cadc8384-323f-4c7e-a361-2e2b24df6ee4");
     public static readonly Guid Sepia = new("3a1af410-5f1d-4dbe-84df-915da79b7153");
-    public static readonly Guid Vignette = new("c00c40be-5e67-4ca3-95b4-f4b02c115135");
-    public static readonly Guid EdgeDetection = new("eff583ca-cb07-4aa9-ac5d-2cc44c76460f");
-    public static readonly Guid Emboss = new("b1c5eb2b-0348-43f0-8107-4957cacba2ae");
-    public static readonly Guid ConvolveMatrix = new("407f8c08-5533-4331-a341-23cc3877843e");
 }

@@ -9,11 +9,8 @@ public enum DeviceContextOptions { None = 0, EnableMultithreadedOptimizations = 
 public enum InterpolationMode { NearestNeighbor = 0, Linear = 1, Cubic = 2, MultiSampleLinear = 3, Anisotropic = 4, HighQualityCubic = 5 }
 public enum BitmapInterpolationMode { NearestNeighbor = 0, Linear = 1 }
 public enum CompositeMode { SourceOver = 0, DestinationOver = 1, SourceIn = 2, DestinationIn = 3, SourceOut = 4, DestinationOut = 5, SourceAtop = 6, DestinationAtop = 7, Xor = 8, Plus = 9, SourceCopy = 10, BoundedSourceCopy = 11, MaskInvert = 12 }
-public enum PrimitiveBlend { SourceOver = 0, Copy = 1, Min = 2, Add = 3, Max = 4 }
 public enum AntialiasMode { PerPrimitive = 0, Aliased = 1 }
-public enum TextAntialiasMode { Default = 0, Cleartype = 1, Grayscale = 2, Aliased = 3 }
 [Flags] public enum DrawTextOptions { None = 0, NoSnap = 1, Clip = 2, EnableColorFont = 4, DisableColorBitmapSnapping = 8 }
-public enum UnitMode { Dips = 0, Pixels = 1 }
 public enum ExtendMode { Clamp = 0, Wrap = 1, Mirror = 2 }
 public enum Gamma { Gamma22 = 0, Gamma10 = 1 }
 public enum CapStyle { Flat = 0, Square = 1, Round = 2, Triangle = 3 }
@@ -23,20 +20,12 @@ public enum StrokeTransformType { Normal = 0, Fixed = 1, Hairline = 2 }
 public enum FigureBegin { Filled = 0, Hollow = 1 }
 public enum FigureEnd { Open = 0, Closed = 1 }
 public enum FillMode { Alternate = 0, Winding = 1 }
-[Flags] public enum PathSegment { None = 0, ForceUnstroked = 1, ForceRoundLineJoin = 2 }
 public enum ArcSize { Small = 0, Large = 1 }
 public enum SweepDirection { CounterClockwise = 0, Clockwise = 1 }
 public enum CombineMode { Union = 0, Intersect = 1, Xor = 2, Exclude = 3 }
-public enum GeometryRelation { Unknown = 0, Disjoint = 1, IsContained = 2, Contains = 3, Overlap = 4 }
-public enum GeometrySimplificationOption { CubicsAndLines = 0, Lines = 1 }
-[Flags] public enum LayerOptions1 { None = 0, InitializeFromBackground = 1, IgnoreAlpha = 2 }
 public enum PatchEdgeMode { Aliased = 0, Antialiased = 1, AliasedInflated = 2 }
-public enum ColorSpace { Custom = 0, Srgb = 1, ScRgb = 2 }
-public enum BufferPrecision { Unknown = 0, PerChannel8UNorm = 1, PerChannel8UNormSrgb = 2, PerChannel16UNorm = 3, PerChannel16Float = 4, PerChannel32Float = 5 }
-public enum ColorInterpolationMode { Straight = 0, Premultiplied = 1 }
 public enum ChangeType { None = 0, Properties = 1, Context = 2, Graph = 3 }
 public enum PixelOptions { None = 0, TrivialSampling = 1 }
-public enum ChannelDepth { Default = 0, One = 1, Four = 4 }
 public enum Filter
 {
     MinMagMipPoint = 0x00, MinMagPointMipLinear = 0x01, MinPointMagLinearMipPoint = 0x04, MinPointMagMipLinear = 0x05,
@@ -51,14 +40,11 @@ public enum SvgAttributePodType { Float = 0, Color = 1, FillMode = 2, Display = 
 
 // Built-in effect property enums.
 public enum BorderMode { Soft = 0, Hard = 1 }
-public enum BorderEdgeMode { Clamp = 0, Wrap = 1, Mirror = 2 }
 public enum AffineTransform2DInterpolationMode { NearestNeighbor = 0, Linear = 1, Cubic = 2, MultiSampleLinear = 3, Anisotropic = 4, HighQualityCubic = 5 }
 public enum Transform3DInterpolationMode { NearestNeighbor = 0, Linear = 1, Cubic = 2, MultiSampleLinear = 3, Anisotropic = 4 }
 public enum PerspectiveTransform3DInteroplationMode { NearestNeighbor = 0, Linear = 1, Cubic = 2, MultiSampleLinear = 3, Anisotropic = 4 }
-public enum ScaleInterpolationMode { NearestNeighbor = 0, Linear = 1, Cubic = 2, MultiSampleLinear = 3, Anisotropic = 4, HighQualityCubic = 5 }
 public enum GaussianBlurOptimization { Speed = 0, Balanced = 1, Quality = 2 }
 public enum DirectionalBlurOptimization { Speed = 0, Balanced = 1, Quality = 2 }
-public enum ShadowOptimization { Speed = 0, Balanced = 1, Quality = 2 }
 public enum ColorMatrixAlphaMode { Premultiplied = 1, Straight = 2 }
 public enum BlendMode
 {
@@ -67,16 +53,5 @@ public enum BlendMode
     HardMix = 17, Difference = 18, Exclusion = 19, Hue = 20, Saturation = 21, Color = 22, Luminosity = 23, Subtract = 24, Division = 25,
 }
 public enum MorphologyMode { Erode = 0, Dilate = 1 }
-public enum TurbulenceNoise { FractalSum = 0, Turbulence = 1 }
-public enum ColorManagementAlphaMode { Premultiplied = 1, Straight = 2 }
-public enum ColorManagementQuality { Proper = 0, Best = 1 }
-public enum ColorManagementRenderingIntent { Perceptual = 0, RelativeColorimetric = 1, Saturation = 2, AbsoluteColorimetric = 3 }
 public enum HdrToneMapDisplayMode { Sdr = 0, Hdr = 1 }
-public enum ChromaKeyProperties { Color = 0, Tolerance = 1, InvertAlpha = 2, Feather = 3 }
-public enum SharpenProperties { Sharpness = 0, Threshold = 1 }
-public enum PosterizeProperties { RedValueCount = 0, GreenValueCount = 1, BlueValueCount = 2 }
-public enum TintProperties { Color = 0, ClampOutput = 1 }
-public enum ConvolveMatrixScaleMode { NearestNeighbor = 0, Linear = 1, Cubic = 2, MultiSampleLinear = 3, Anisotropic = 4, HighQualityCubic = 5 }
-public enum DisplacementMapChannelSelector { R = 0, G = 1, B = 2, A = 3 }
-public enum TileProperties { Rect = 0 }
 public enum MorphologyProperties { Mode = 0, Width = 1, Height = 2 }

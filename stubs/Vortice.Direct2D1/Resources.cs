@@ -26,21 +26,15 @@ public partial class ID2D1Bitmap : ID2D1Image
     public ID2D1Bitmap(IntPtr nativePtr) : base(nativePtr) { }
     public Size Size => default;
     public SizeI PixelSize => default;
-    public PixelFormat PixelFormat => default;
-    public void GetDpi(out float dpiX, out float dpiY) { dpiX = 96; dpiY = 96; }
     public void CopyFromBitmap(ID2D1Bitmap bitmap) => throw NotAvailable.Error();
-    public void CopyFromBitmap(Int2 destPoint, ID2D1Bitmap bitmap, RawRect srcRect) => throw NotAvailable.Error();
     public void CopyFromMemory(IntPtr data, int pitch) => throw NotAvailable.Error();
     public void CopyFromMemory(byte[] data, int pitch) => throw NotAvailable.Error();
-    public void CopyFromMemory(RawRect destinationRect, IntPtr data, int pitch) => throw NotAvailable.Error();
-    public void CopyFromRenderTarget(ID2D1RenderTarget renderTarget) => throw NotAvailable.Error();
 }
 
 public partial class ID2D1Bitmap1 : ID2D1Bitmap
 {
     public ID2D1Bitmap1(IntPtr nativePtr) : base(nativePtr) { }
     public BitmapOptions Options => default;
-    public ID2D1ColorContext? ColorContext => null;
     public Vortice.DXGI.IDXGISurface Surface => throw NotAvailable.Error();
     public MappedRectangle Map(MapOptions options) => throw NotAvailable.Error();
     public void Unmap() => throw NotAvailable.Error();
@@ -49,13 +43,11 @@ public partial class ID2D1Bitmap1 : ID2D1Bitmap
 public partial class ID2D1ColorContext : ID2D1Resource
 {
     public ID2D1ColorContext(IntPtr nativePtr) : base(nativePtr) { }
-    public ColorSpace ColorSpace => default;
 }
 
 public partial class ID2D1ColorContext1 : ID2D1ColorContext
 {
     public ID2D1ColorContext1(IntPtr nativePtr) : base(nativePtr) { }
-    public Vortice.DXGI.ColorSpaceType DXGIColorSpace => default;
 }
 
 public partial class ID2D1CommandList : ID2D1Image
@@ -69,8 +61,6 @@ public partial class ID2D1Layer : ID2D1Resource { public ID2D1Layer(IntPtr nativ
 public partial class ID2D1Brush : ID2D1Resource
 {
     public ID2D1Brush(IntPtr nativePtr) : base(nativePtr) { }
-    public float Opacity { get; set; } = 1;
-    public Matrix3x2 Transform { get; set; } = Matrix3x2.Identity;
 }
 
 public partial class ID2D1SolidColorBrush : ID2D1Brush
@@ -82,102 +72,61 @@ public partial class ID2D1SolidColorBrush : ID2D1Brush
 public partial class ID2D1BitmapBrush : ID2D1Brush
 {
     public ID2D1BitmapBrush(IntPtr nativePtr) : base(nativePtr) { }
-    public ExtendMode ExtendModeX { get; set; }
-    public ExtendMode ExtendModeY { get; set; }
-    public BitmapInterpolationMode InterpolationMode { get; set; }
-    public ID2D1Bitmap? Bitmap { get; set; }
 }
 
 public partial class ID2D1BitmapBrush1 : ID2D1BitmapBrush
 {
     public ID2D1BitmapBrush1(IntPtr nativePtr) : base(nativePtr) { }
-    public InterpolationMode InterpolationMode1 { get; set; }
 }
 
 public partial class ID2D1ImageBrush : ID2D1Brush
 {
     public ID2D1ImageBrush(IntPtr nativePtr) : base(nativePtr) { }
-    public ID2D1Image? Image { get; set; }
-    public ExtendMode ExtendModeX { get; set; }
-    public ExtendMode ExtendModeY { get; set; }
-    public InterpolationMode InterpolationMode { get; set; }
-    public RawRectF SourceRectangle { get; set; }
 }
 
 public partial class ID2D1GradientStopCollection : ID2D1Resource
 {
     public ID2D1GradientStopCollection(IntPtr nativePtr) : base(nativePtr) { }
-    public int GradientStopCount => 0;
 }
 
 public partial class ID2D1LinearGradientBrush : ID2D1Brush
 {
     public ID2D1LinearGradientBrush(IntPtr nativePtr) : base(nativePtr) { }
-    public Vector2 StartPoint { get; set; }
-    public Vector2 EndPoint { get; set; }
 }
 
 public partial class ID2D1RadialGradientBrush : ID2D1Brush
 {
     public ID2D1RadialGradientBrush(IntPtr nativePtr) : base(nativePtr) { }
-    public Vector2 Center { get; set; }
-    public Vector2 GradientOriginOffset { get; set; }
-    public float RadiusX { get; set; }
-    public float RadiusY { get; set; }
 }
 
 public partial class ID2D1StrokeStyle : ID2D1Resource
 {
     public ID2D1StrokeStyle(IntPtr nativePtr) : base(nativePtr) { }
-    public CapStyle StartCap => default;
-    public CapStyle EndCap => default;
-    public CapStyle DashCap => default;
-    public LineJoin LineJoin => default;
-    public float MiterLimit => 10;
-    public DashStyle DashStyle => default;
-    public float DashOffset => 0;
 }
 
 public partial class ID2D1StrokeStyle1 : ID2D1StrokeStyle
 {
     public ID2D1StrokeStyle1(IntPtr nativePtr) : base(nativePtr) { }
-    public StrokeTransformType StrokeTransformType => default;
 }
 
 public partial class ID2D1Geometry : ID2D1Resource
 {
     public ID2D1Geometry(IntPtr nativePtr) : base(nativePtr) { }
     public RawRectF GetBounds() => throw NotAvailable.Error();
-    public RawRectF GetBounds(Matrix3x2 worldTransform) => throw NotAvailable.Error();
-    public RawRectF GetWidenedBounds(float strokeWidth, ID2D1StrokeStyle? strokeStyle, Matrix3x2 worldTransform, float flatteningTolerance = 0.25f) => throw NotAvailable.Error();
-    public bool FillContainsPoint(Vector2 point, Matrix3x2 worldTransform, float flatteningTolerance = 0.25f) => throw NotAvailable.Error();
-    public bool FillContainsPoint(Vector2 point, float flatteningTolerance = 0.25f) => throw NotAvailable.Error();
-    public bool StrokeContainsPoint(Vector2 point, float strokeWidth, ID2D1StrokeStyle? strokeStyle, Matrix3x2 worldTransform, float flatteningTolerance = 0.25f) => throw NotAvailable.Error();
-    public GeometryRelation CompareWithGeometry(ID2D1Geometry inputGeometry, Matrix3x2? inputGeometryTransform, float flatteningTolerance = 0.25f) => throw NotAvailable.Error();
     public void CombineWithGeometry(ID2D1Geometry inputGeometry, CombineMode combineMode, Matrix3x2? inputGeometryTransform, float flatteningTolerance, ID2D1SimplifiedGeometrySink geometrySink) => throw NotAvailable.Error();
     public void CombineWithGeometry(ID2D1Geometry inputGeometry, CombineMode combineMode, ID2D1SimplifiedGeometrySink geometrySink) => throw NotAvailable.Error();
-    public void Outline(Matrix3x2? worldTransform, float flatteningTolerance, ID2D1SimplifiedGeometrySink geometrySink) => throw NotAvailable.Error();
-    public void Outline(ID2D1SimplifiedGeometrySink geometrySink) => throw NotAvailable.Error();
-    public void Simplify(GeometrySimplificationOption simplificationOption, Matrix3x2? worldTransform, float flatteningTolerance, ID2D1SimplifiedGeometrySink geometrySink) => throw NotAvailable.Error();
     public void Widen(float strokeWidth, ID2D1StrokeStyle? strokeStyle, Matrix3x2? worldTransform, float flatteningTolerance, ID2D1SimplifiedGeometrySink geometrySink) => throw NotAvailable.Error();
-    public float ComputeArea(Matrix3x2? worldTransform = null, float flatteningTolerance = 0.25f) => throw NotAvailable.Error();
-    public float ComputeLength(Matrix3x2? worldTransform = null, float flatteningTolerance = 0.25f) => throw NotAvailable.Error();
-    public Vector2 ComputePointAtLength(float length, Matrix3x2? worldTransform, float flatteningTolerance, out Vector2 unitTangentVector) => throw NotAvailable.Error();
 }
 
-public partial class ID2D1RectangleGeometry : ID2D1Geometry { public ID2D1RectangleGeometry(IntPtr nativePtr) : base(nativePtr) { } public RawRectF Rect => default; }
+public partial class ID2D1RectangleGeometry : ID2D1Geometry { public ID2D1RectangleGeometry(IntPtr nativePtr) : base(nativePtr) { } }
 public partial class ID2D1RoundedRectangleGeometry : ID2D1Geometry { public ID2D1RoundedRectangleGeometry(IntPtr nativePtr) : base(nativePtr) { } }
 public partial class ID2D1EllipseGeometry : ID2D1Geometry { public ID2D1EllipseGeometry(IntPtr nativePtr) : base(nativePtr) { } }
-public partial class ID2D1GeometryGroup : ID2D1Geometry { public ID2D1GeometryGroup(IntPtr nativePtr) : base(nativePtr) { } }
 public partial class ID2D1TransformedGeometry : ID2D1Geometry { public ID2D1TransformedGeometry(IntPtr nativePtr) : base(nativePtr) { } }
 
 public partial class ID2D1PathGeometry : ID2D1Geometry
 {
     public ID2D1PathGeometry(IntPtr nativePtr) : base(nativePtr) { }
     public ID2D1GeometrySink Open() => throw NotAvailable.Error();
-    public void Stream(ID2D1GeometrySink geometrySink) => throw NotAvailable.Error();
-    public int SegmentCount => 0;
-    public int FigureCount => 0;
 }
 
 public partial class ID2D1PathGeometry1 : ID2D1PathGeometry { public ID2D1PathGeometry1(IntPtr nativePtr) : base(nativePtr) { } }
@@ -189,7 +138,6 @@ public partial class ID2D1SimplifiedGeometrySink : Vortice.DirectWrite.IDWriteGe
 {
     public ID2D1SimplifiedGeometrySink(IntPtr nativePtr) : base(nativePtr) { }
     public void SetFillMode(FillMode fillMode) => throw NotAvailable.Error();
-    public void SetSegmentFlags(PathSegment vertexFlags) => throw NotAvailable.Error();
     public void BeginFigure(Vector2 startPoint, FigureBegin figureBegin) => throw NotAvailable.Error();
     public void AddLines(Vector2[] points) => throw NotAvailable.Error();
     public void AddBeziers(BezierSegment[] beziers) => throw NotAvailable.Error();
@@ -202,7 +150,6 @@ public partial class ID2D1GeometrySink : ID2D1SimplifiedGeometrySink
     public ID2D1GeometrySink(IntPtr nativePtr) : base(nativePtr) { }
     public void AddLine(Vector2 point) => throw NotAvailable.Error();
     public void AddBezier(BezierSegment bezier) => throw NotAvailable.Error();
-    public void AddQuadraticBezier(QuadraticBezierSegment bezier) => throw NotAvailable.Error();
     public void AddQuadraticBeziers(QuadraticBezierSegment[] beziers) => throw NotAvailable.Error();
     public void AddArc(ArcSegment arc) => throw NotAvailable.Error();
 }
@@ -210,7 +157,6 @@ public partial class ID2D1GeometrySink : ID2D1SimplifiedGeometrySink
 public partial class ID2D1GradientMesh : ID2D1Resource
 {
     public ID2D1GradientMesh(IntPtr nativePtr) : base(nativePtr) { }
-    public int PatchCount => 0;
 }
 
 public partial class ID2D1SvgDocument : ID2D1Resource
@@ -223,29 +169,15 @@ public partial class ID2D1SvgDocument : ID2D1Resource
 public partial class ID2D1SvgElement : ID2D1Resource
 {
     public ID2D1SvgElement(IntPtr nativePtr) : base(nativePtr) { }
-    public bool IsAttributeSpecified(string name) => false;
     public bool IsAttributeSpecified(string name, out bool inherited) { inherited = false; return false; }
     public void SetAttributeValue(string name, SvgAttributePodType type, IntPtr value, int valueSizeInBytes) => throw NotAvailable.Error();
     public void GetAttributeValue(string name, SvgAttributePodType type, IntPtr value, int valueSizeInBytes) => throw NotAvailable.Error();
-    public T GetAttributeValue<T>(string name, SvgAttributePodType type) where T : unmanaged => throw NotAvailable.Error();
 }
 
 /// <summary>Static entry points of d2d1.dll.</summary>
 public static class D2D1
 {
     public static T D2D1CreateFactory<T>(FactoryType factoryType = FactoryType.SingleThreaded, DebugLevel debugLevel = DebugLevel.None) where T : ID2D1Factory
-        => throw NotAvailable.Error();
-
-    public static Result D2D1CreateFactory<T>(FactoryType factoryType, out T? factory) where T : ID2D1Factory
-    {
-        factory = null;
-        return Result.NotImplemented;
-    }
-
-    public static ID2D1DeviceContext D2D1CreateDeviceContext(Vortice.DXGI.IDXGISurface dxgiSurface, CreationProperties creationProperties)
-        => throw NotAvailable.Error();
-
-    public static ID2D1Device D2D1CreateDevice(Vortice.DXGI.IDXGIDevice dxgiDevice, CreationProperties creationProperties)
         => throw NotAvailable.Error();
 
     /// <summary>Computes the interior points of a Coons patch (D2D1GetGradientMeshInteriorPointsFromCoonsPatch), which is pure arithmetic.</summary>

@@ -31,13 +31,6 @@ public struct BrushProperties
     public BrushProperties(float opacity, Matrix3x2 transform) { Opacity = opacity; Transform = transform; }
 }
 
-public struct BitmapBrushProperties
-{
-    public ExtendMode ExtendModeX, ExtendModeY;
-    public BitmapInterpolationMode InterpolationMode;
-    public BitmapBrushProperties(ExtendMode extendModeX, ExtendMode extendModeY, BitmapInterpolationMode interpolationMode) { ExtendModeX = extendModeX; ExtendModeY = extendModeY; InterpolationMode = interpolationMode; }
-}
-
 public struct BitmapBrushProperties1
 {
     public ExtendMode ExtendModeX, ExtendModeY;
@@ -93,28 +86,12 @@ public struct StrokeStyleProperties1
     public StrokeTransformType TransformType;
 }
 
-public class LayerParameters
-{
-    public RawRectF ContentBounds = new(float.NegativeInfinity, float.NegativeInfinity, float.PositiveInfinity, float.PositiveInfinity);
-    public ID2D1Geometry? GeometricMask;
-    public AntialiasMode MaskAntialiasMode;
-    public Matrix3x2 MaskTransform = Matrix3x2.Identity;
-    public float Opacity = 1;
-    public ID2D1Brush? OpacityBrush;
-    public LayerOptions LayerOptions;
-}
-
-public enum LayerOptions { None = 0, InitializeForClearType = 1 }
-
 public class LayerParameters1
 {
     public RawRectF ContentBounds = new(float.NegativeInfinity, float.NegativeInfinity, float.PositiveInfinity, float.PositiveInfinity);
     public ID2D1Geometry? GeometricMask;
-    public AntialiasMode MaskAntialiasMode;
     public Matrix3x2 MaskTransform = Matrix3x2.Identity;
     public float Opacity = 1;
-    public ID2D1Brush? OpacityBrush;
-    public LayerOptions1 LayerOptions;
 }
 
 public struct Ellipse
@@ -157,12 +134,6 @@ public struct ArcSegment
     }
 }
 
-public struct Triangle
-{
-    public Vector2 Point1, Point2, Point3;
-    public Triangle(Vector2 point1, Vector2 point2, Vector2 point3) { Point1 = point1; Point2 = point2; Point3 = point3; }
-}
-
 public struct GradientMeshPatch
 {
     public Vector2 Point00, Point01, Point02, Point03, Point10, Point11, Point12, Point13, Point20, Point21, Point22, Point23, Point30, Point31, Point32, Point33;
@@ -183,23 +154,9 @@ public struct MappedRectangle
     public IntPtr Bits;
 }
 
-public struct FactoryOptions { public DebugLevel DebugLevel; }
-
-public struct CreationProperties
-{
-    public int ThreadingMode;
-    public DebugLevel DebugLevel;
-    public DeviceContextOptions Options;
-}
-
 public struct SvgViewbox
 {
     public float X, Y, Width, Height;
     public SvgViewbox(float x, float y, float width, float height) { X = x; Y = y; Width = width; Height = height; }
 }
 
-public struct RenderingControls
-{
-    public BufferPrecision BufferPrecision;
-    public SizeI TileSize;
-}

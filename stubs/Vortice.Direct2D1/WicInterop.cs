@@ -20,7 +20,6 @@ public partial class IWICImageEncoder : SharpGen.Runtime.ComObject
     public IWICImageEncoder(IntPtr nativePtr) : base(nativePtr) { }
     public void WriteFrame(ID2D1Image image, IWICBitmapFrameEncode frameEncode, WICImageParameters imageParameters) => throw new PlatformNotSupportedException("Windows Imaging Component is not available on this platform (stand-in).");
     public void WriteFrame(ID2D1Image image, IWICBitmapFrameEncode frameEncode, ref WICImageParameters imageParameters) => throw new PlatformNotSupportedException("Windows Imaging Component is not available on this platform (stand-in).");
-    public void WriteFrameThumbnail(ID2D1Image image, IWICBitmapFrameEncode frameEncode, WICImageParameters imageParameters) => throw new PlatformNotSupportedException("Windows Imaging Component is not available on this platform (stand-in).");
 }
 
 public struct WICImageParameters

@@ -19,9 +19,6 @@ public static class DWrite
         return Result.NotImplemented;
     }
 
-    public static Result DWriteCreateFactory<T>(out T? factory) where T : IDWriteFactory
-        => DWriteCreateFactory(FactoryType.Shared, out factory);
-
     public static Result DWriteCreateFactory(out IDWriteFactory? factory)
         => DWriteCreateFactory<IDWriteFactory>(FactoryType.Shared, out factory);
 }
@@ -38,16 +35,11 @@ public partial class IDWriteFactory : ComObject
     public IDWriteTextFormat CreateTextFormat(string fontFamilyName, IDWriteFontCollection? fontCollection, FontWeight fontWeight, FontStyle fontStyle, FontStretch fontStretch, float fontSize, string localeName = "")
         => throw NotAvailable.Error();
 
-    public IDWriteTextFormat CreateTextFormat(string fontFamilyName, FontWeight fontWeight, FontStyle fontStyle, FontStretch fontStretch, float fontSize, string localeName = "")
-        => throw NotAvailable.Error();
-
     public IDWriteTextFormat CreateTextFormat(string fontFamilyName, float fontSize)
         => throw NotAvailable.Error();
 
     public IDWriteTextLayout CreateTextLayout(string text, IDWriteTextFormat textFormat, float maxWidth, float maxHeight)
         => throw NotAvailable.Error();
-
-    public IDWriteFontCollection GetSystemFontCollection(bool checkForUpdates) => throw NotAvailable.Error();
 }
 
 public partial class IDWriteFactory1 : IDWriteFactory { public IDWriteFactory1(IntPtr nativePtr) : base(nativePtr) { } }
@@ -66,7 +58,6 @@ public partial class IDWriteFactory2 : IDWriteFactory1
 public partial class IDWriteFactory3 : IDWriteFactory2
 {
     public IDWriteFactory3(IntPtr nativePtr) : base(nativePtr) { }
-    public IDWriteFontSet GetSystemFontSet() => throw NotAvailable.Error();
 }
 
 public partial class IDWriteFactory4 : IDWriteFactory3 { public IDWriteFactory4(IntPtr nativePtr) : base(nativePtr) { } }
@@ -90,18 +81,12 @@ public partial class IDWriteTextFormat : ComObject
     public WordWrapping WordWrapping { get; set; }
     public ReadingDirection ReadingDirection { get; set; }
     public FlowDirection FlowDirection { get; set; }
-    public float IncrementalTabStop { get; set; }
     public string FontFamilyName { get; protected set; } = string.Empty;
     public FontWeight FontWeight { get; protected set; } = FontWeight.Normal;
     public FontStyle FontStyle { get; protected set; }
     public FontStretch FontStretch { get; protected set; } = FontStretch.Normal;
     public float FontSize { get; protected set; }
-    public string LocaleName { get; protected set; } = string.Empty;
-    public IDWriteFontCollection? FontCollection => null;
 }
-
-public partial class IDWriteTextFormat1 : IDWriteTextFormat { public IDWriteTextFormat1(IntPtr nativePtr) : base(nativePtr) { } }
-public partial class IDWriteTextFormat2 : IDWriteTextFormat1 { public IDWriteTextFormat2(IntPtr nativePtr) : base(nativePtr) { } }
 
 public partial class IDWriteTextLayout : IDWriteTextFormat
 {
@@ -111,20 +96,13 @@ public partial class IDWriteTextLayout : IDWriteTextFormat
     public float MaxHeight { get; set; }
 
     public TextMetrics Metrics => default;
-    public OverhangMetrics OverhangMetrics => default;
-    public LineMetrics[] LineMetrics => Array.Empty<LineMetrics>();
-    public ClusterMetrics[] ClusterMetrics => Array.Empty<ClusterMetrics>();
 
     public Result SetFontFamilyName(string fontFamilyName, TextRange textRange) => Result.Ok;
     public Result SetFontWeight(FontWeight fontWeight, TextRange textRange) => Result.Ok;
     public Result SetFontStyle(FontStyle fontStyle, TextRange textRange) => Result.Ok;
     public Result SetFontStretch(FontStretch fontStretch, TextRange textRange) => Result.Ok;
     public Result SetFontSize(float fontSize, TextRange textRange) => Result.Ok;
-    public Result SetUnderline(bool hasUnderline, TextRange textRange) => Result.Ok;
-    public Result SetStrikethrough(bool hasStrikethrough, TextRange textRange) => Result.Ok;
     public Result SetDrawingEffect(IUnknown? drawingEffect, TextRange textRange) => Result.Ok;
-    public Result SetInlineObject(IDWriteInlineObject? inlineObject, TextRange textRange) => Result.Ok;
-    public Result SetLocaleName(string localeName, TextRange textRange) => Result.Ok;
 
     public Result GetFontWeight(int currentPosition, out FontWeight fontWeight, out TextRange textRange)
     { fontWeight = FontWeight; textRange = default; return Result.Ok; }
@@ -134,8 +112,6 @@ public partial class IDWriteTextLayout : IDWriteTextFormat
     { fontSize = FontSize; textRange = default; return Result.Ok; }
     public Result GetFontFamilyNameLength(int currentPosition, out int nameLength, out TextRange textRange)
     { nameLength = FontFamilyName.Length; textRange = default; return Result.Ok; }
-    public Result GetFontFamilyName(int currentPosition, out string fontFamilyName, out TextRange textRange)
-    { fontFamilyName = FontFamilyName; textRange = default; return Result.Ok; }
     public Result GetFontFamilyName(int currentPosition, IntPtr fontFamilyName, int nameSize)
     { var chars = (FontFamilyName + "\0").ToCharArray(); System.Runtime.InteropServices.Marshal.Copy(chars, 0, fontFamilyName, Math.Min(chars.Length, nameSize)); return Result.Ok; }
 
@@ -144,9 +120,6 @@ public partial class IDWriteTextLayout : IDWriteTextFormat
     public Result GetClusterMetrics(ClusterMetrics[]? clusterMetrics, out int actualClusterCount) { actualClusterCount = 0; return Result.Ok; }
 
     public Result Draw(IntPtr clientDrawingContext, IDWriteTextRenderer renderer, float originX, float originY) => Result.Ok;
-
-    public Result HitTestTextPosition(int textPosition, bool isTrailingHit, out float pointX, out float pointY, out HitTestMetrics hitTestMetrics)
-    { pointX = pointY = 0; hitTestMetrics = default; return Result.Ok; }
 }
 
 public partial class IDWriteTextLayout1 : IDWriteTextLayout
@@ -162,17 +135,13 @@ public partial class IDWriteTextLayout2 : IDWriteTextLayout1 { public IDWriteTex
 public partial class IDWriteTextLayout3 : IDWriteTextLayout2
 {
     public IDWriteTextLayout3(IntPtr nativePtr) : base(nativePtr) { }
-    public Result SetLineSpacing(LineSpacing lineSpacingOptions) => Result.Ok;
     public Result SetLineSpacing(LineSpacingMethod lineSpacingMethod, float lineSpacing, float baseline) => Result.Ok;
     public new LineMetrics1[] LineMetrics => Array.Empty<LineMetrics1>();
 }
 
-public partial class IDWriteTextLayout4 : IDWriteTextLayout3 { public IDWriteTextLayout4(IntPtr nativePtr) : base(nativePtr) { } }
-
 public partial class IDWriteFontCollection : ComObject
 {
     public IDWriteFontCollection(IntPtr nativePtr) : base(nativePtr) { }
-    public int FontFamilyCount => 0;
 }
 
 public partial class IDWriteFontSet : ComObject
@@ -188,10 +157,8 @@ public partial class IDWriteFontSet1 : IDWriteFontSet { public IDWriteFontSet1(I
 public partial class IDWriteLocalizedStrings : ComObject
 {
     public IDWriteLocalizedStrings(IntPtr nativePtr) : base(nativePtr) { }
-    public int Count => 0;
     public bool FindLocaleName(string localeName, out int index) { index = 0; return false; }
     public string GetString(int index) => throw new ArgumentOutOfRangeException(nameof(index));
-    public string GetLocaleName(int index) => throw new ArgumentOutOfRangeException(nameof(index));
 }
 
 public partial class IDWriteFontFace : ComObject
@@ -221,11 +188,7 @@ public partial class IDWriteColorGlyphRunEnumerator1 : IDWriteColorGlyphRunEnume
     public ColorGlyphRun1 CurrentRun => throw new InvalidOperationException("No colour run (stand-in).");
 }
 
-public partial class IDWriteRenderingParams : ComObject { public IDWriteRenderingParams(IntPtr nativePtr) : base(nativePtr) { } }
-
 // Callback interfaces the project's text renderers implement (with SharpGen.Runtime.CallbackBase).
-public partial interface IDWriteInlineObjectCallback : ICallbackable { }
-
 public partial class IDWriteInlineObject : ComObject
 {
     public IDWriteInlineObject(IntPtr nativePtr) : base(nativePtr) { }
@@ -254,14 +217,3 @@ public partial interface IDWriteTextRenderer1 : IDWriteTextRenderer
     void DrawInlineObject(IntPtr clientDrawingContext, float originX, float originY, GlyphOrientationAngle orientationAngle, IDWriteInlineObject inlineObject, RawBool isSideways, RawBool isRightToLeft, IUnknown clientDrawingEffect);
 }
 
-/// <summary>Convenience base for text renderers, as in Vortice: every callback does nothing.</summary>
-public abstract class TextRendererBase : CallbackBase, IDWriteTextRenderer
-{
-    public virtual RawBool IsPixelSnappingDisabled(IntPtr clientDrawingContext) => false;
-    public virtual Matrix3x2 GetCurrentTransform(IntPtr clientDrawingContext) => Matrix3x2.Identity;
-    public virtual float GetPixelsPerDip(IntPtr clientDrawingContext) => 1;
-    public virtual void DrawGlyphRun(IntPtr clientDrawingContext, float baselineOriginX, float baselineOriginY, MeasuringMode measuringMode, GlyphRun glyphRun, GlyphRunDescription glyphRunDescription, IUnknown clientDrawingEffect) { }
-    public virtual void DrawUnderline(IntPtr clientDrawingContext, float baselineOriginX, float baselineOriginY, ref Underline underline, IUnknown clientDrawingEffect) { }
-    public virtual void DrawStrikethrough(IntPtr clientDrawingContext, float baselineOriginX, float baselineOriginY, ref Strikethrough strikethrough, IUnknown clientDrawingEffect) { }
-    public virtual void DrawInlineObject(IntPtr clientDrawingContext, float originX, float originY, IDWriteInlineObject inlineObject, RawBool isSideways, RawBool isRightToLeft, IUnknown clientDrawingEffect) { }
-}

@@ -14,7 +14,6 @@ public enum WordWrapping { Wrap = 0, NoWrap = 1, EmergencyBreak = 2, WholeWord =
 public enum ReadingDirection { LeftToRight = 0, RightToLeft = 1, TopToBottom = 2, BottomToTop = 3 }
 public enum FlowDirection { TopToBottom = 0, BottomToTop = 1, LeftToRight = 2, RightToLeft = 3 }
 public enum LineSpacingMethod { Default = 0, Uniform = 1, Proportional = 2 }
-public enum FontLineGapUsage { Default = 0, Disabled = 1, Enabled = 2 }
 public enum GlyphOrientationAngle { Angle0Degrees = 0, Angle90Degrees = 1, Angle180Degrees = 2, Angle270Degrees = 3 }
 public enum FontPropertyId
 {
@@ -36,8 +35,6 @@ public struct TextMetrics
     public float Left, Top, Width, WidthIncludingTrailingWhitespace, Height, LayoutWidth, LayoutHeight;
     public int MaxBidiReorderingDepth, LineCount;
 }
-
-public struct OverhangMetrics { public float Left, Top, Right, Bottom; }
 
 public struct LineMetrics
 {
@@ -64,21 +61,6 @@ public struct ClusterMetrics
     public bool IsNewline => (Flags & 4) != 0;
     public bool IsSoftHyphen => (Flags & 8) != 0;
     public bool IsRightToLeft => (Flags & 16) != 0;
-}
-
-public struct HitTestMetrics
-{
-    public int TextPosition, Length;
-    public float Left, Top, Width, Height;
-    public int BidiLevel;
-    public SharpGen.Runtime.RawBool IsText, IsTrimmed;
-}
-
-public struct LineSpacing
-{
-    public LineSpacingMethod Method;
-    public float Height, Baseline, LeadingBefore;
-    public FontLineGapUsage FontLineGapUsage;
 }
 
 public struct FontMetrics
@@ -117,7 +99,6 @@ public class GlyphRun : IDisposable
 {
     public IDWriteFontFace? FontFace;
     public float FontEmSize;
-    public int GlyphCount;
     public ushort[]? Indices;
     public float[]? Advances;
     public GlyphOffset[]? Offsets;
@@ -129,19 +110,14 @@ public class GlyphRun : IDisposable
 
 public class GlyphRunDescription
 {
-    public string? LocaleName;
     public string? Text;
-    public int TextLength;
     public nint ClusterMap;
     public int TextPosition;
 }
 
-public struct ColorF { public float R, G, B, A; }
-
 public class ColorGlyphRun
 {
     public GlyphRun GlyphRun = new();
-    public GlyphRunDescription? GlyphRunDescription;
     public float BaselineOriginX, BaselineOriginY;
     public Vortice.Mathematics.Color4 RunColor;
     public ushort PaletteIndex;
@@ -150,5 +126,4 @@ public class ColorGlyphRun
 public class ColorGlyphRun1 : ColorGlyphRun
 {
     public GlyphImageFormats GlyphImageFormat;
-    public MeasuringMode MeasuringMode;
 }

@@ -19,16 +19,6 @@ public enum Role
     Communications = 2,
 }
 
-[Flags]
-public enum DeviceStates
-{
-    Active = 0x1,
-    Disabled = 0x2,
-    NotPresent = 0x4,
-    Unplugged = 0x8,
-    All = 0xF,
-}
-
 /// <summary>Receives audio endpoint events (IMMNotificationClient).</summary>
 [System.Runtime.InteropServices.Guid("7991eec9-7e89-4d85-8390-6c703cec60c0")]
 public interface IMMNotificationClient : ICallbackable

@@ -52,11 +52,6 @@ public enum VideoInterlaceMode
     FieldSingleUpper = 5, FieldSingleLower = 6, MixedInterlaceOrProgressive = 7,
 }
 
-public enum VideoRotationFormat
-{
-    Rotation0 = 0, Rotation90 = 90, Rotation180 = 180, Rotation270 = 270,
-}
-
 public enum TMessageType
 {
     CommandFlush = 0, MessageCommandFlush = 0,
@@ -100,15 +95,6 @@ public enum SourceReaderFlag
     CurrentMediaTypeChanged = 0x20, StreamTick = 0x100, AllEffectsRemoved = 0x200,
 }
 
-public enum SourceReaderIndex
-{
-    FirstVideoStream = unchecked((int)0xFFFFFFFC),
-    FirstAudioStream = unchecked((int)0xFFFFFFFD),
-    AllStreams = unchecked((int)0xFFFFFFFE),
-    AnyStream = unchecked((int)0xFFFFFFFE),
-    MediaSource = unchecked((int)0xFFFFFFFF),
-}
-
 [Flags]
 public enum SourceResolverFlags
 {
@@ -122,43 +108,14 @@ public enum SourceResolverFlags
 public static class SourceReader
 {
     public const int FirstVideoStream = unchecked((int)0xFFFFFFFC);
-    public const int FirstAudioStream = unchecked((int)0xFFFFFFFD);
     public const int AllStreams = unchecked((int)0xFFFFFFFE);
-    public const int AnyStream = unchecked((int)0xFFFFFFFE);
     public const int MediasourceStream = unchecked((int)0xFFFFFFFF);
-    public const int MediaSource = unchecked((int)0xFFFFFFFF);
-}
-
-/// <summary>The same constants under the other name the project uses.</summary>
-public static class MFSourceReader
-{
-    public const int FirstVideoStream = SourceReader.FirstVideoStream;
-    public const int FirstAudioStream = SourceReader.FirstAudioStream;
-    public const int AllStreams = SourceReader.AllStreams;
-    public const int AnyStream = SourceReader.AnyStream;
-    public const int MediasourceStream = SourceReader.MediasourceStream;
 }
 
 public static class ResultCode
 {
     public static readonly Result TransformNeedMoreInput = new(unchecked((int)0xC00D6D72));
     public static readonly Result TransformStreamChange = new(unchecked((int)0xC00D6D61));
-    public static readonly Result TransformTypeNotSet = new(unchecked((int)0xC00D6D60));
-    public static readonly Result NoMoreTypes = new(unchecked((int)0xC00D36B9));
-    public static readonly Result UnsupportedService = new(unchecked((int)0xC00D36BA));
-    public static readonly Result NotInitialized = new(unchecked((int)0xC00D36B6));
-}
-
-/// <summary>The Media Foundation codes also read as members of SharpGen's Result (the project writes both).</summary>
-public static class MediaFoundationResultExtensions
-{
-    extension(Result)
-    {
-        public static Result TransformNeedMoreInput => ResultCode.TransformNeedMoreInput;
-        public static Result TransformStreamChange => ResultCode.TransformStreamChange;
-        public static Result TransformTypeNotSet => ResultCode.TransformTypeNotSet;
-        public static Result NoMoreTypes => ResultCode.NoMoreTypes;
-    }
 }
 
 /// <summary>The spelling of ComContext's in-process member that older SharpGen releases used (and 010 calls).</summary>
@@ -168,21 +125,6 @@ public static class ComContextExtensions
     {
         public static ComContext InProcServer => ComContext.InprocServer;
     }
-}
-
-public struct MFOffset
-{
-    public short Fract;
-    public short Value;
-
-    public readonly float ToFloat() => Value + Fract / 65536f;
-}
-
-public struct MFVideoArea
-{
-    public MFOffset OffsetX;
-    public MFOffset OffsetY;
-    public System.Drawing.Size Area;
 }
 
 public struct MtCustomVideoPrimaries
@@ -208,15 +150,6 @@ public struct OutputStreamInfo
 {
     public int Flags;
     public int Size;
-    public int Alignment;
-}
-
-public struct InputStreamInfo
-{
-    public long MaxLatency;
-    public int Flags;
-    public int Size;
-    public int MaxLookahead;
     public int Alignment;
 }
 

@@ -25,10 +25,7 @@ public readonly struct AttributeKey<T>
 
 public static class MediaFactory
 {
-    public const int Version = 0x0002_0070;
-
     public static void MFStartup(bool useLightVersion = false) => throw MF.NotSupported();
-    public static void MFShutdown() => throw MF.NotSupported();
     public static IMFAttributes MFCreateAttributes(int initialSize) => throw MF.NotSupported();
     public static IMFMediaType MFCreateMediaType() => throw MF.NotSupported();
     public static IMFMediaType MFCreateVideoMediaTypeFromSubtype(Guid subtype) => throw MF.NotSupported();
@@ -44,27 +41,6 @@ public static class MediaFactory
     public static IMFSinkWriter MFCreateSinkWriterFromURL(string? outputURL, IMFByteStream? byteStream, IMFAttributes? attributes) => throw MF.NotSupported();
     public static Result MFGetService(IUnknown @object, Guid guidService, Guid riid, out nint service) => throw MF.NotSupported();
     public static void MFTEnumEx(Guid guidCategory, int flags, TRegisterTypeInfo? inputType, TRegisterTypeInfo? outputType, out nint activate, out int numMFTActivate) => throw MF.NotSupported();
-
-    /// <summary>Pure arithmetic: 100-ns units per frame at num/den frames a second.</summary>
-    public static ulong MFFrameRateToAverageTimePerFrame(int numerator, int denominator)
-        => numerator == 0 ? 0 : (ulong)Math.Round(10_000_000.0 * denominator / numerator);
-
-    /// <summary>Pure arithmetic: the frame rate of a frame duration in 100-ns units, as a ratio.</summary>
-    public static void MFAverageTimePerFrameToFrameRate(ulong averageTimePerFrame, ref int numerator, ref int denominator)
-    {
-        if (averageTimePerFrame == 0)
-        {
-            numerator = 0;
-            denominator = 1;
-            return;
-        }
-        numerator = 10_000_000;
-        denominator = checked((int)averageTimePerFrame);
-        var a = numerator; var b = denominator;
-        while (b != 0) (a, b) = (b, a % b);
-        numerator /= a;
-        denominator /= a;
-    }
 }
 
 [Guid("2cd2d921-c447-44a7-a13c-4adabfc247e3")]
@@ -78,15 +54,6 @@ public class IMFAttributes : ComObject
     public void Set<T>(AttributeKey<T> key, T value) => throw MF.NotSupported();
     public void Set<T>(Guid guidKey, T value) => throw MF.NotSupported();
     public Variant GetItem(Guid guidKey) => throw MF.NotSupported();
-    public Variant GetItemByIndex(int index, out Guid guidKey) => throw MF.NotSupported();
-    public AttributeType GetItemType(Guid guidKey) => throw MF.NotSupported();
-    public bool Exists(Guid guidKey) => throw MF.NotSupported();
-    public int GetBlobSize(Guid guidKey) => throw MF.NotSupported();
-    public void GetBlob(Guid guidKey, nint buffer, int bufferSize, out int blobSize) => throw MF.NotSupported();
-    public byte[] GetBlob(Guid guidKey) => throw MF.NotSupported();
-    public void SetBlob(Guid guidKey, nint buffer, int bufferSize) => throw MF.NotSupported();
-    public void DeleteItem(Guid guidKey) => throw MF.NotSupported();
-    public void DeleteAllItems() => throw MF.NotSupported();
     public void CopyAllItems(IMFAttributes dest) => throw MF.NotSupported();
     public void LockStore() => throw MF.NotSupported();
     public void UnlockStore() => throw MF.NotSupported();
@@ -95,18 +62,11 @@ public class IMFAttributes : ComObject
     public object GetByIndex(int index, out Guid guidKey) => throw MF.NotSupported();
 }
 
-public enum AttributeType
-{
-    UInt32 = 19, UInt64 = 21, Double = 5, Guid = 72, String = 31, Blob = 4113, IUnknown = 13,
-}
-
 [Guid("44ae0fa8-ea31-4109-8d2e-4cae4997c555")]
 public class IMFMediaType : IMFAttributes
 {
     public IMFMediaType(nint nativePtr) : base(nativePtr) { }
-    public Guid MajorType => throw MF.NotSupported();
     public bool IsCompressedFormat => throw MF.NotSupported();
-    public bool IsEqual(IMFMediaType type, out int flags) => throw MF.NotSupported();
 }
 
 [Guid("7fee9e9a-4a89-47a6-899c-b6a53a70fb67")]
@@ -114,16 +74,12 @@ public class IMFActivate : IMFAttributes
 {
     public IMFActivate(nint nativePtr) : base(nativePtr) { }
     public ComObject ActivateObject(Guid riid) => throw MF.NotSupported();
-    public T ActivateObject<T>() where T : ComObject => throw MF.NotSupported();
-    public void ShutdownObject() => throw MF.NotSupported();
-    public void DetachObject() => throw MF.NotSupported();
 }
 
 [Guid("5bc8a76b-869a-46a3-9b03-fa218a66aebe")]
 public class IMFCollection : ComObject
 {
     public IMFCollection(nint nativePtr) : base(nativePtr) { }
-    public int ElementCount => throw MF.NotSupported();
 }
 
 [Guid("c40a00f2-b93a-4d80-ae8c-5a1c634f58e4")]
@@ -132,13 +88,9 @@ public class IMFSample : IMFAttributes
     public IMFSample(nint nativePtr) : base(nativePtr) { }
     public long SampleTime { get => throw MF.NotSupported(); set => throw MF.NotSupported(); }
     public long SampleDuration { get => throw MF.NotSupported(); set => throw MF.NotSupported(); }
-    public int SampleFlags { get => throw MF.NotSupported(); set => throw MF.NotSupported(); }
-    public int BufferCount => throw MF.NotSupported();
-    public int TotalLength => throw MF.NotSupported();
     public IMFMediaBuffer GetBufferByIndex(int index) => throw MF.NotSupported();
     public IMFMediaBuffer ConvertToContiguousBuffer() => throw MF.NotSupported();
     public void AddBuffer(IMFMediaBuffer buffer) => throw MF.NotSupported();
-    public void RemoveAllBuffers() => throw MF.NotSupported();
 }
 
 [Guid("045fa593-8799-42b8-bc8d-8968c6453507")]
@@ -156,8 +108,6 @@ public class IMFDXGIBuffer : ComObject
 {
     public IMFDXGIBuffer(nint nativePtr) : base(nativePtr) { }
     public nint GetResource(Guid riid) => throw MF.NotSupported();
-    public T GetResource<T>() where T : ComObject => throw MF.NotSupported();
-    public int SubresourceIndex => throw MF.NotSupported();
 }
 
 [Guid("eb533d5d-2db6-40f8-97a9-494692014f07")]
@@ -172,12 +122,8 @@ public class IMFTransform : ComObject
 {
     public IMFTransform(nint nativePtr) : base(nativePtr) { }
     public IMFAttributes Attributes => throw MF.NotSupported();
-    public IMFAttributes GetOutputStreamAttributes(int outputStreamID) => throw MF.NotSupported();
     public OutputStreamInfo GetOutputStreamInfo(int outputStreamID) => throw MF.NotSupported();
-    public InputStreamInfo GetInputStreamInfo(int inputStreamID) => throw MF.NotSupported();
-    public IMFMediaType GetInputAvailableType(int inputStreamID, int typeIndex) => throw MF.NotSupported();
     public IMFMediaType GetOutputAvailableType(int outputStreamID, int typeIndex) => throw MF.NotSupported();
-    public IMFMediaType GetInputCurrentType(int inputStreamID) => throw MF.NotSupported();
     public IMFMediaType GetOutputCurrentType(int outputStreamID) => throw MF.NotSupported();
     public void SetInputType(int inputStreamID, IMFMediaType? type, int flags = 0) => throw MF.NotSupported();
     public void SetOutputType(int outputStreamID, IMFMediaType? type, int flags = 0) => throw MF.NotSupported();
@@ -186,24 +132,11 @@ public class IMFTransform : ComObject
     public Result ProcessOutput(ProcessOutputFlags flags, int outputBufferCount, ref TOutputDataBuffer outputSamples, out ProcessOutputStatus status) => throw MF.NotSupported();
 }
 
-[Guid("a3f675d5-6119-4f7f-a100-1d8b280f0efb")]
-public class IMFVideoProcessorControl : ComObject
-{
-    public IMFVideoProcessorControl(nint nativePtr) : base(nativePtr) { }
-    public void SetBorderColor(Vortice.Mathematics.Color4? borderColor) => throw MF.NotSupported();
-    public void SetSourceRectangle(Vortice.RawRect? srcRect) => throw MF.NotSupported();
-    public void SetDestinationRectangle(Vortice.RawRect? dstRect) => throw MF.NotSupported();
-    public void SetMirror(int mirror) => throw MF.NotSupported();
-    public void SetRotation(int rotation) => throw MF.NotSupported();
-    public void SetConstrictionSize(System.Drawing.Size? constrictionSize) => throw MF.NotSupported();
-}
-
 [Guid("279a808d-aec7-40c8-9c6b-a6b492c78a66")]
 public class IMFMediaSource : ComObject
 {
     public IMFMediaSource(nint nativePtr) : base(nativePtr) { }
     public IMFPresentationDescriptor CreatePresentationDescriptor() => throw MF.NotSupported();
-    public void Shutdown() => throw MF.NotSupported();
 }
 
 [Guid("03cb2711-24d7-4db6-a17f-f3a7a479a536")]
@@ -212,15 +145,12 @@ public class IMFPresentationDescriptor : IMFAttributes
     public IMFPresentationDescriptor(nint nativePtr) : base(nativePtr) { }
     public int StreamDescriptorCount => throw MF.NotSupported();
     public void GetStreamDescriptorByIndex(int index, out RawBool selected, out IMFStreamDescriptor descriptor) => throw MF.NotSupported();
-    public void SelectStream(int descriptorIndex) => throw MF.NotSupported();
-    public void DeselectStream(int descriptorIndex) => throw MF.NotSupported();
 }
 
 [Guid("56c03d9c-9dbb-45f5-ab4b-d80f47c05938")]
 public class IMFStreamDescriptor : IMFAttributes
 {
     public IMFStreamDescriptor(nint nativePtr) : base(nativePtr) { }
-    public int StreamIdentifier => throw MF.NotSupported();
     public IMFMediaTypeHandler MediaTypeHandler => throw MF.NotSupported();
 }
 
@@ -242,59 +172,25 @@ public class IMFSourceResolver : ComObject
 {
     public IMFSourceResolver(nint nativePtr) : base(nativePtr) { }
     public IMFMediaSource CreateObjectFromURL(string url, SourceResolverFlags flags, IPropertyStore? props = null) => throw MF.NotSupported();
-    public IMFMediaSource CreateObjectFromByteStream(IMFByteStream byteStream, string? url, SourceResolverFlags flags, IPropertyStore? props = null) => throw MF.NotSupported();
 }
 
 [Guid("70ae66f2-c809-4e4f-8915-bdcb406b7993")]
 public class IMFSourceReader : ComObject
 {
     public IMFSourceReader(nint nativePtr) : base(nativePtr) { }
-    public bool GetStreamSelection(int streamIndex) => throw MF.NotSupported();
     public void SetStreamSelection(int streamIndex, bool selected) => throw MF.NotSupported();
     public IMFMediaType GetNativeMediaType(int streamIndex, int mediaTypeIndex) => throw MF.NotSupported();
     public IMFMediaType GetCurrentMediaType(int streamIndex) => throw MF.NotSupported();
     public void SetCurrentMediaType(int streamIndex, IMFMediaType mediaType) => throw MF.NotSupported();
-    public void SetCurrentPosition(long position) => throw MF.NotSupported();
     public void SetCurrentPosition(Guid guidTimeFormat, Variant position) => throw MF.NotSupported();
-    public IMFSample ReadSample(int streamIndex, int controlFlags, out int actualStreamIndex, out SourceReaderFlag streamFlags, out long timestamp) => throw MF.NotSupported();
     public void ReadSample(int streamIndex, int controlFlags, out int actualStreamIndex, out SourceReaderFlag streamFlags, out long timestamp, out IMFSample sample) => throw MF.NotSupported();
-    public void Flush(int streamIndex) => throw MF.NotSupported();
     public Variant GetPresentationAttribute(int streamIndex, Guid guidAttribute) => throw MF.NotSupported();
-    public nint GetServiceForStream(int streamIndex, Guid guidService, Guid riid) => throw MF.NotSupported();
-}
-
-[Guid("7b981cf0-560e-4116-9875-b099895f23d7")]
-public class IMFSourceReaderEx : IMFSourceReader
-{
-    public IMFSourceReaderEx(nint nativePtr) : base(nativePtr) { }
-    public void SetNativeMediaType(int streamIndex, IMFMediaType mediaType, out int streamFlags) => throw MF.NotSupported();
-    public void AddTransformForStream(int streamIndex, IUnknown transformOrActivate) => throw MF.NotSupported();
-    public void RemoveAllTransformsForStream(int streamIndex) => throw MF.NotSupported();
-    public void GetTransformForStream(int streamIndex, int transformIndex, ref Guid guidCategory, ref IMFTransform? transform) => throw MF.NotSupported();
-}
-
-/// <summary>Asynchronous source reader callback (IMFSourceReaderCallback).</summary>
-[Guid("deec8d99-fa1d-4d82-84c2-2c8969944867")]
-public interface IMFSourceReaderCallback : ICallbackable
-{
-    void OnReadSample(Result hrStatus, int streamIndex, int streamFlags, long timestamp, IMFSample? sample);
-    void OnFlush(int streamIndex);
-    void OnEvent(int streamIndex, IMFMediaEvent mediaEvent);
-}
-
-[Guid("df598932-f10c-4e39-bba2-c308f101daa3")]
-public class IMFMediaEvent : IMFAttributes
-{
-    public IMFMediaEvent(nint nativePtr) : base(nativePtr) { }
-    public int Type => throw MF.NotSupported();
-    public Result Status => throw MF.NotSupported();
 }
 
 [Guid("6ef2a660-47c0-4666-b13d-cbb717f2fa2c")]
 public class IMFMediaSink : ComObject
 {
     public IMFMediaSink(nint nativePtr) : base(nativePtr) { }
-    public int StreamSinkCount => throw MF.NotSupported();
     public IMFStreamSink GetStreamSinkByIndex(int index) => throw MF.NotSupported();
     public IMFPresentationClock PresentationClock { get => throw MF.NotSupported(); set => throw MF.NotSupported(); }
     public void Shutdown() => throw MF.NotSupported();
@@ -314,7 +210,6 @@ public class IMFMediaTypeHandler : ComObject
     public int MediaTypeCount => throw MF.NotSupported();
     public IMFMediaType GetMediaTypeByIndex(int index) => throw MF.NotSupported();
     public IMFMediaType CurrentMediaType { get => throw MF.NotSupported(); set => throw MF.NotSupported(); }
-    public Guid MajorType => throw MF.NotSupported();
 }
 
 [Guid("3137f1cd-fe5e-4805-a5d8-fb477448cb3d")]
@@ -336,7 +231,6 @@ public class IMFPresentationClock : ComObject
     public long Time => throw MF.NotSupported();
     public void Start(long clockStartOffset) => throw MF.NotSupported();
     public void Stop() => throw MF.NotSupported();
-    public void Pause() => throw MF.NotSupported();
 }
 
 [Guid("88ddcd21-03c3-4275-91ed-55ee3929328f")]
@@ -352,5 +246,4 @@ public class IMFSimpleAudioVolume : ComObject
 {
     public IMFSimpleAudioVolume(nint nativePtr) : base(nativePtr) { }
     public float MasterVolume { get => throw MF.NotSupported(); set => throw MF.NotSupported(); }
-    public bool Mute { get => throw MF.NotSupported(); set => throw MF.NotSupported(); }
 }

@@ -23,8 +23,6 @@ internal unsafe class CppObjectVtbl
     /// <summary>Address of the native table.</summary>
     public nint Pointer { get; }
 
-    public int Count => count;
-
     public void AddMethod(void* function)
     {
         methods[count] = (nint)function;
@@ -46,7 +44,6 @@ internal unsafe class CppObjectVtbl
     {
         private readonly CppObjectVtbl vtbl;
         public CppObjectVtblDebugView(CppObjectVtbl vtbl) => this.vtbl = vtbl;
-        public nint[] Methods => vtbl.methods[..vtbl.count];
     }
 }
 
@@ -104,20 +101,6 @@ internal abstract unsafe class ComObjectShadow : IDisposable
     public ICallbackable? Callback { get; private set; }
 
     internal Guid InterfaceGuid { get; private set; }
-
-    /// <summary>Binds the shadow to its callback; returns the native pointer to hand to COM.</summary>
-    public nint Initialize(ICallbackable callback, Guid interfaceGuid)
-    {
-        Callback = callback;
-        InterfaceGuid = interfaceGuid;
-        handle = GCHandle.Alloc(this);
-        native = (nint)NativeMemory.Alloc((nuint)(2 * sizeof(nint)));
-        ((nint*)native)[0] = Vtbl.Pointer;
-        ((nint*)native)[1] = GCHandle.ToIntPtr(handle);
-        return native;
-    }
-
-    public nint NativePointer => native;
 
     internal uint AddRef() => (uint)Interlocked.Increment(ref refCount);
 

@@ -16,10 +16,7 @@ public partial class IWICImagingFactory : ComObject
     /// <summary>The real constructor calls CoCreateInstance; there is no WIC here.</summary>
     public IWICImagingFactory() : base(IntPtr.Zero) => throw NotAvailable.Error();
 
-    public IWICStream CreateStream() => throw NotAvailable.Error();
     public IWICStream CreateStream(string fileName, FileAccess access) => throw NotAvailable.Error();
-    public IWICStream CreateStream(Stream stream) => throw NotAvailable.Error();
-    public IWICBitmapDecoder CreateDecoderFromStream(Stream stream, DecodeOptions metadataOptions = DecodeOptions.CacheOnDemand) => throw NotAvailable.Error();
     public IWICBitmapDecoder CreateDecoderFromStream(IStream stream, DecodeOptions metadataOptions = DecodeOptions.CacheOnDemand) => throw NotAvailable.Error();
     public IWICBitmapDecoder CreateDecoderFromFileName(string fileName, FileAccess desiredAccess = FileAccess.Read, DecodeOptions metadataOptions = DecodeOptions.CacheOnDemand) => throw NotAvailable.Error();
     public IWICBitmapEncoder CreateEncoder(Guid containerFormat) => throw NotAvailable.Error();
@@ -34,7 +31,6 @@ public partial class IStream : ComObject { public IStream(IntPtr nativePtr) : ba
 public partial class IWICStream : IStream
 {
     public IWICStream(IntPtr nativePtr) : base(nativePtr) { }
-    public Result Initialize(string fileName, FileAccess access) => Result.NotImplemented;
 }
 
 public partial class IWICBitmapSource : ComObject
@@ -42,10 +38,7 @@ public partial class IWICBitmapSource : ComObject
     public IWICBitmapSource(IntPtr nativePtr) : base(nativePtr) { }
     public SizeI Size => default;
     public Guid PixelFormat => Guid.Empty;
-    public void GetResolution(out double dpiX, out double dpiY) { dpiX = 96; dpiY = 96; }
     public void CopyPixels(RectI rectangle, int stride, byte[] buffer) => throw NotAvailable.Error();
-    public void CopyPixels(RectI rectangle, int stride, int bufferSize, IntPtr buffer) => throw NotAvailable.Error();
-    public void CopyPixels(int stride, int bufferSize, IntPtr buffer) => throw NotAvailable.Error();
 }
 
 public partial class IWICBitmapFrameDecode : IWICBitmapSource
@@ -59,7 +52,6 @@ public partial class IWICBitmapFrameDecode : IWICBitmapSource
 public partial class IWICMetadataQueryReader : ComObject
 {
     public IWICMetadataQueryReader(IntPtr nativePtr) : base(nativePtr) { }
-    public object? GetMetadataByName(string name) => null;
     public bool TryGetMetadataByName(string name, out object? value) { value = null; return false; }
 }
 
@@ -76,7 +68,6 @@ public partial class IWICFormatConverter : IWICBitmapSource
     public IWICFormatConverter(IntPtr nativePtr) : base(nativePtr) { }
     public Result Initialize(IWICBitmapSource source, Guid destinationFormat, BitmapDitherType dither, IWICPalette? palette, double alphaThresholdPercent, BitmapPaletteType paletteTranslate)
         => Result.NotImplemented;
-    public bool CanConvert(Guid sourcePixelFormat, Guid destinationPixelFormat) => false;
 }
 
 public partial class IWICPalette : ComObject { public IWICPalette(IntPtr nativePtr) : base(nativePtr) { } }
@@ -85,9 +76,7 @@ public partial class IWICColorContext : ComObject
 {
     public IWICColorContext(IntPtr nativePtr) : base(nativePtr) { }
     public ColorContextType Type => ColorContextType.Uninitialized;
-    public int ExifColorSpace => 0;
     public Result InitializeFromExifColorSpace(int value) => Result.NotImplemented;
-    public Result InitializeFromFilename(string fileName) => Result.NotImplemented;
 }
 
 public partial class IWICColorTransform : IWICBitmapSource
@@ -101,9 +90,7 @@ public partial class IWICBitmapEncoder : ComObject
 {
     public IWICBitmapEncoder(IntPtr nativePtr) : base(nativePtr) { }
     public void Initialize(Stream stream, BitmapEncoderCacheOption cacheOption = BitmapEncoderCacheOption.NoCache) => throw NotAvailable.Error();
-    public void Initialize(IStream stream, BitmapEncoderCacheOption cacheOption = BitmapEncoderCacheOption.NoCache) => throw NotAvailable.Error();
     public IWICBitmapFrameEncode CreateNewFrame(out IPropertyBag2? encoderOptions) => throw NotAvailable.Error();
-    public IWICBitmapFrameEncode CreateNewFrame() => throw NotAvailable.Error();
     public void Commit() => throw NotAvailable.Error();
 }
 
@@ -111,9 +98,6 @@ public partial class IWICBitmapFrameEncode : ComObject
 {
     public IWICBitmapFrameEncode(IntPtr nativePtr) : base(nativePtr) { }
     public void Initialize(IPropertyBag2? encoderOptions = null) => throw NotAvailable.Error();
-    public void SetSize(int width, int height) => throw NotAvailable.Error();
-    public void SetPixelFormat(ref Guid pixelFormat) => throw NotAvailable.Error();
-    public void WriteSource(IWICBitmapSource bitmapSource, RectI? rectangle = null) => throw NotAvailable.Error();
     public void Commit() => throw NotAvailable.Error();
 }
 
@@ -134,37 +118,19 @@ public static class ContainerFormatGuids
 {
     public static readonly Guid Bmp = new("0af1d87e-fcfe-4188-bdeb-a7906471cbe3");
     public static readonly Guid Png = new("1b7cfaf4-713f-473c-bbcd-6137425faeaf");
-    public static readonly Guid Ico = new("a3a860c4-338f-4c17-919a-fba4b5628f21");
     public static readonly Guid Jpeg = new("19e4a5aa-5662-4fc5-a0c0-1758028e1057");
-    public static readonly Guid Tiff = new("163bcc30-e2e9-4f0b-961d-a3e9fdb788a3");
     public static readonly Guid Gif = new("1f8a5601-7d4d-4cbd-9c82-1bc8d4eeb9a5");
-    public static readonly Guid Wmp = new("57a37caa-367a-4540-916b-f183c5093a4b");
-    public static readonly Guid Dds = new("9967cb95-2e85-4ac8-8ca2-83d7ccd425c9");
-    public static readonly Guid Adng = new("f3ff6d0d-38c0-41c4-b1fe-1f3824f17b84");
-    public static readonly Guid Heif = new("e1e62521-6787-405b-a339-500715b5763f");
-    public static readonly Guid Webp = new("e094b0e2-67f2-45b3-b0ea-115337ca7cf3");
-    public static readonly Guid Raw = new("fe99ce60-f19c-433c-a3ae-00acefa9ca21");
 }
 
 /// <summary>Pixel format GUIDs (wincodec.h): 6fddc324-4e03-4bfe-b185-3d77768dc9XX.</summary>
 public static class PixelFormat
 {
     static Guid F(byte last) => new(0x6fddc324, 0x4e03, 0x4bfe, 0xb1, 0x85, 0x3d, 0x77, 0x76, 0x8d, 0xc9, last);
-    public static readonly Guid FormatDontCare = F(0x00);
-    public static readonly Guid Format24bppBGR = F(0x0c);
-    public static readonly Guid Format24bppRGB = F(0x0d);
-    public static readonly Guid Format32bppBGR = F(0x0e);
     public static readonly Guid Format32bppBGRA = F(0x0f);
     public static readonly Guid Format32bppPBGRA = F(0x10);
-    public static readonly Guid Format48bppRGB = F(0x15);
-    public static readonly Guid Format64bppRGBA = F(0x16);
     public static readonly Guid Format64bppPRGBA = F(0x17);
     public static readonly Guid Format128bppPRGBAFloat = F(0x1a);
-    public static readonly Guid Format128bppRGBAFloat = F(0x19);
-    public static readonly Guid Format32bppRGBA = new(0xf5c7ad2d, 0x6a8d, 0x43dd, 0xa7, 0xa8, 0xa2, 0x99, 0x35, 0x26, 0x1a, 0xe9);
     public static readonly Guid Format32bppPRGBA = new(0x3cc4a650, 0xa527, 0x4d37, 0xa9, 0x16, 0x31, 0x42, 0xc7, 0xeb, 0xed, 0xba);
-    public static readonly Guid Format64bppBGRA = new(0x1562ff7c, 0xd352, 0x46f9, 0x97, 0x9e, 0x42, 0x97, 0x6b, 0x79, 0x22, 0x46);
     public static readonly Guid Format64bppPBGRA = new(0x8c518e8e, 0xa4ec, 0x468b, 0xae, 0x70, 0xc9, 0xa3, 0x5a, 0x9c, 0x55, 0x30);
-    public static readonly Guid Format64bppRGBAHalf = F(0x3a);
     public static readonly Guid Format64bppPRGBAHalf = new(0x58ad26c2, 0xc623, 0x4d9d, 0xb3, 0x20, 0x38, 0x7e, 0x49, 0xf8, 0xc4, 0x42);
 }

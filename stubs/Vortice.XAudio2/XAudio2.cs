@@ -100,12 +100,6 @@ public sealed class AudioBuffer : IDisposable
     public BufferFlags Flags { get; set; }
     public int AudioBytes { get; set; }
     public nint AudioDataPointer { get; private set; }
-    public int PlayBegin { get; set; }
-    public int PlayLength { get; set; }
-    public int LoopBegin { get; set; }
-    public int LoopLength { get; set; }
-    public int LoopCount { get; set; }
-    public nint Context { get; set; }
 
     public void Dispose()
     {

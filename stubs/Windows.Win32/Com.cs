@@ -43,15 +43,11 @@ namespace Windows.Win32.System.Com
     public unsafe partial struct IUnknown
     {
         public HRESULT QueryInterface(Guid* riid, void** ppvObject) => throw Com.NotSupported();
-        public uint AddRef() => throw Com.NotSupported();
-        public uint Release() => throw Com.NotSupported();
     }
 
     public unsafe partial struct ITypeInfo_unmanaged
     {
         public HRESULT QueryInterface(Guid* riid, void** ppvObject) => throw Com.NotSupported();
-        public uint AddRef() => throw Com.NotSupported();
-        public uint Release() => throw Com.NotSupported();
         public void GetTypeAttr(TYPEATTR** ppTypeAttr) => throw Com.NotSupported();
         public void GetNames(int memid, BSTR* rgBstrNames, uint cMaxNames, out uint pcNames) => throw Com.NotSupported();
         public void GetImplTypeFlags(uint index, IMPLTYPEFLAGS* pImplTypeFlags) => throw Com.NotSupported();
@@ -67,9 +63,6 @@ namespace Windows.Win32.System.Com
     public unsafe partial struct ITypeLib_unmanaged
     {
         public HRESULT QueryInterface(Guid* riid, void** ppvObject) => throw Com.NotSupported();
-        public uint AddRef() => throw Com.NotSupported();
-        public uint Release() => throw Com.NotSupported();
-        public uint GetTypeInfoCount() => throw Com.NotSupported();
         public void GetTypeInfoType(uint index, TYPEKIND* pTKind) => throw Com.NotSupported();
         public void GetTypeInfoOfGuid(Guid* guid, out ITypeInfo_unmanaged* ppTinfo) => throw Com.NotSupported();
         public void GetLibAttr(TLIBATTR** ppTLibAttr) => throw Com.NotSupported();

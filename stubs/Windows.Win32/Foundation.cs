@@ -11,9 +11,6 @@ namespace Windows.Win32.Foundation
         public readonly int Value;
         public HRESULT(int value) => Value = value;
         public static readonly HRESULT S_OK = new(0);
-        public static readonly HRESULT S_FALSE = new(1);
-        public static readonly HRESULT E_NOTIMPL = new(unchecked((int)0x80004001));
-        public static readonly HRESULT E_FAIL = new(unchecked((int)0x80004005));
         public bool Succeeded => Value >= 0;
         public bool Failed => Value < 0;
         public HRESULT ThrowOnFailure()
@@ -78,7 +75,6 @@ namespace Windows.Win32.Foundation
         public static implicit operator PWSTR(char* value) => new(value);
         public static implicit operator PCWSTR(PWSTR value) => new(value.Value);
         public int Length => Value is null ? 0 : new ReadOnlySpan<char>(Value, int.MaxValue).IndexOf('\0');
-        public Span<char> AsSpan() => Value is null ? default : new Span<char>(Value, Length);
         public override string? ToString() => Value is null ? null : new string(Value);
         public bool Equals(PWSTR other) => Value == other.Value;
         public override bool Equals(object? obj) => obj is PWSTR other && Equals(other);
@@ -92,7 +88,6 @@ namespace Windows.Win32.Foundation
         public static implicit operator char*(PCWSTR value) => value.Value;
         public static explicit operator PCWSTR(char* value) => new(value);
         public int Length => Value is null ? 0 : new ReadOnlySpan<char>(Value, int.MaxValue).IndexOf('\0');
-        public ReadOnlySpan<char> AsSpan() => Value is null ? default : new ReadOnlySpan<char>(Value, Length);
         public override string? ToString() => Value is null ? null : new string(Value);
         public bool Equals(PCWSTR other) => Value == other.Value;
         public override bool Equals(object? obj) => obj is PCWSTR other && Equals(other);
@@ -109,14 +104,6 @@ namespace Windows.Win32.Foundation
         public bool Equals(BSTR other) => Value == other.Value;
         public override bool Equals(object? obj) => obj is BSTR other && Equals(other);
         public override int GetHashCode() => ((nint)Value).GetHashCode();
-    }
-
-    public partial struct SIZE
-    {
-        public int cx;
-        public int cy;
-        public static implicit operator global::System.Drawing.Size(SIZE value) => new(value.cx, value.cy);
-        public static implicit operator SIZE(global::System.Drawing.Size value) => new() { cx = value.Width, cy = value.Height };
     }
 
     /// <summary>Owns a BSTR and frees it with SysFreeString (Windows only) when released.</summary>
@@ -144,7 +131,5 @@ namespace Windows.Win32
         public T e0;
         [global::System.Diagnostics.CodeAnalysis.UnscopedRef]
         public ref T this[int index] => ref global::System.Runtime.CompilerServices.Unsafe.Add(ref e0, index);
-        [global::System.Diagnostics.CodeAnalysis.UnscopedRef]
-        public Span<T> AsSpan(int length) => global::System.Runtime.InteropServices.MemoryMarshal.CreateSpan(ref e0, length);
     }
 }
