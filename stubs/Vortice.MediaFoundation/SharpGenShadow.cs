@@ -44,6 +44,7 @@ internal unsafe class CppObjectVtbl
     {
         private readonly CppObjectVtbl vtbl;
         public CppObjectVtblDebugView(CppObjectVtbl vtbl) => this.vtbl = vtbl;
+        public nint[] Methods => vtbl.methods[..vtbl.count];
     }
 }
 
