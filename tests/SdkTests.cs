@@ -11,12 +11,13 @@ namespace YukkuriMovieMaker.Tests;
 public class SdkTests
 {
     [Theory]
-    [InlineData(EasingType.Quad, EasingMode.In, 0.5, 0.25)]
-    [InlineData(EasingType.Quad, EasingMode.Out, 0.5, 0.75)]
-    [InlineData(EasingType.Cubic, EasingMode.InOut, 0.5, 0.5)]
-    [InlineData(EasingType.Linear, EasingMode.In, 0.3, 0.3)]
-    public void Easing_GivesTheCurveValue(EasingType type, EasingMode mode, double rate, double expected)
+    [InlineData(nameof(EasingType.Quad), nameof(EasingMode.In), 0.5, 0.25)]
+    [InlineData(nameof(EasingType.Quad), nameof(EasingMode.Out), 0.5, 0.75)]
+    [InlineData(nameof(EasingType.Cubic), nameof(EasingMode.InOut), 0.5, 0.5)]
+    [InlineData(nameof(EasingType.Linear), nameof(EasingMode.In), 0.3, 0.3)]
+    public void Easing_GivesTheCurveValue(string typeName, string modeName, double rate, double expected)
     {
+        var (type, mode) = (Enum.Parse<EasingType>(typeName), Enum.Parse<EasingMode>(modeName));
         Assert.Equal(expected, Easing.GetValue(type, mode, rate), 6);
         Assert.Equal(0, Easing.GetValue(type, mode, 0), 6);
         Assert.Equal(1, Easing.GetValue(type, mode, 1), 6);

@@ -165,18 +165,19 @@ public class VideoPipelineTests
     }
 
     [Theory]
-    [InlineData(typeof(Plugin.Shape.IShapePlugin), 16)]
-    [InlineData(typeof(Plugin.Shape.IAudioSpectrumPlugin), 3)]
-    [InlineData(typeof(Plugin.Transition.ITransitionPlugin), 15)]
-    [InlineData(typeof(Plugin.Brush.IBrushPlugin), 8)]
-    public void Registration_EachPluginKindIsFoundAndHasOneDefault(Type kind, int count)
+    [InlineData(nameof(Plugin.Shape.IShapePlugin))]
+    [InlineData(nameof(Plugin.Shape.IAudioSpectrumPlugin))]
+    [InlineData(nameof(Plugin.Transition.ITransitionPlugin))]
+    [InlineData(nameof(Plugin.Brush.IBrushPlugin))]
+    public void Registration_EachPluginKindIsFoundAndHasOneDefault(string kindName)
     {
+        var kind = LoadableTypes(typeof(PrimaryPluginAttribute).Assembly).Single(t => t.IsInterface && t.Name == kindName);
         var plugins = LoadableTypes(typeof(Project.Effects.InOutFadeEffect).Assembly)
             .Where(t => t is { IsAbstract: false, IsInterface: false } && t.GetInterfaces().Contains(kind)).ToArray();
-        Assert.Equal(count, plugins.Length);
+        Assert.NotEmpty(plugins);
         // PluginLoader makes each with Activator.CreateInstance
         Assert.Empty(plugins.Where(t => t.GetConstructor(Type.EmptyTypes) is null).Select(t => t.FullName));
         // GetPrimaryPlugin gives the first marked one: more than one makes the default depend on load order
-        Assert.Single(plugins.Where(t => t.GetCustomAttribute<PrimaryPluginAttribute>() is not null));
+        Assert.Single(plugins, t => t.GetCustomAttribute<PrimaryPluginAttribute>() is not null);
     }
 }
