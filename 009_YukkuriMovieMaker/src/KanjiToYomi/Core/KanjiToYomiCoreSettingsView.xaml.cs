@@ -51,18 +51,18 @@ namespace YukkuriMovieMaker.KanjiToYomi.Core
 
         private void IPADicDownloadButton_Click(object sender, RoutedEventArgs e)
         {
-            OpenDownloadDialog("ipadic", KanjiToYomiCoreSettings.Default.MeCabIPADicDirectory);
+            OpenDownloadDialog("ipadic", () => KanjiToYomiCoreSettings.Default.MeCabIPADicDirectory);
         }
 
         private void UniDicDownloadButton_Click(object sender, RoutedEventArgs e)
         {
-            OpenDownloadDialog("unidic", KanjiToYomiCoreSettings.Default.MeCabUniDicDirectory);
+            OpenDownloadDialog("unidic", () => KanjiToYomiCoreSettings.Default.MeCabUniDicDirectory);
         }
 
         /// <summary>
         /// ダウンロードダイアログ起動
         /// </summary>
-        private void OpenDownloadDialog(string dicname, string dicdir)
+        private void OpenDownloadDialog(string dicname, Func<string> getDicdir)
         {
             Task task;
 
@@ -80,6 +80,8 @@ namespace YukkuriMovieMaker.KanjiToYomi.Core
                 }
                 KanjiToYomiCoreSettings.Default.MeCabDirectory = dialog.SelectedPath;
             }
+            // The target is read after the pick, so it lies in the folder the readers look in.
+            var dicdir = getDicdir();
             // Checks dicdir, not the MeCab directory, so an installed dictionary is reported and
             // the buttons refreshed without downloading again.
             if (File.Exists(Path.Combine(dicdir, "char.bin")))
