@@ -9,8 +9,8 @@ namespace YukkuriMovieMaker.Settings
     {
         public override SettingsCategory Category => SettingsCategory.Voice;
         public override string Name => "Koemotion";
-        public override bool HasSettingView => false;
-        public override object SettingView => null!;
+        public override bool HasSettingView => true;
+        public override object SettingView => new KoemotionSettingsView();
 
         public KoemotionAPISettings Koemotion { get; } = new();
 

@@ -10,8 +10,8 @@ namespace YukkuriMovieMaker.Settings
     {
         public override SettingsCategory Category => SettingsCategory.Voice;
         public override string Name => "OpenAI TTS";
-        public override bool HasSettingView => false;
-        public override object SettingView => null!;
+        public override bool HasSettingView => true;
+        public override object SettingView => new OpenAITTSSettingsView();
 
         string apiKey = string.Empty;
         public string ApiKey { get => apiKey; set => Set(ref apiKey, value); }

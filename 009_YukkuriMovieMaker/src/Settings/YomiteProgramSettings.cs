@@ -9,8 +9,8 @@ namespace YukkuriMovieMaker.Settings
     {
         public override SettingsCategory Category => SettingsCategory.Voice;
         public override string Name => "よみてのれゐ";
-        public override bool HasSettingView => false;
-        public override object SettingView => null!;
+        public override bool HasSettingView => true;
+        public override object SettingView => new YomiteProgramSettingsView();
 
         string rayFilePath = string.Empty;
         public string RayFilePath { get => rayFilePath; set => Set(ref rayFilePath, value); }
