@@ -109,6 +109,13 @@ namespace YukkuriMovieMaker.Settings
                     Characters.Add(character);
                 }
             }
+            // Legacy command-line characters get their registered command first, since the lookup
+            // below knows only the registered commands' IDs.
+            if (!CommandLineSettings.Default.IsLegacyCharacterParameterMigrated)
+            {
+                CommandLineSettings.Default.MigrateLegacyCharacterParameters(Characters);
+                CommandLineSettings.Default.IsLegacyCharacterParameterMigrated = true;
+            }
             foreach (var character in Characters)
             {
                 if (character.Voice is VoiceDescription voice)

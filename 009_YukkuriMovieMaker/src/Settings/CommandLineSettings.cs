@@ -99,7 +99,7 @@ namespace YukkuriMovieMaker.Settings
                     Commands = Commands.Add(matchingCommand);
                 }
 
-                character.Voice = new VoiceDescription(new CommandLineVoiceSpeaker(matchingCommand.Name, matchingCommand.Id, matchingCommand.Format));
+                character.Voice = new VoiceDescription(new CommandLineVoiceSpeaker(matchingCommand));
                 // Clearing the old path and arguments makes a second run skip this character at
                 // the blank-path check.
                 parameter.Path = null;

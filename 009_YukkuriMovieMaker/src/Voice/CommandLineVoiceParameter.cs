@@ -6,7 +6,9 @@ using YukkuriMovieMaker.UndoRedo;
 
 namespace YukkuriMovieMaker.Voice;
 /// <summary>
-/// Settings for the command-line voice: an executable and its argument template.
+/// Settings for the command-line voice: the text put in place of $param in the registered
+/// command's arguments. Path and Args are the legacy per-character program and argument template,
+/// kept only so CommandLineSettings.MigrateLegacyCharacterParameters can move them into a command.
 /// </summary>
 class CommandLineVoiceParameter : UndoRedoable, IVoiceParameter
 {
@@ -16,20 +18,25 @@ class CommandLineVoiceParameter : UndoRedoable, IVoiceParameter
     /// argument each.
     /// </summary>
     private string args = "\"$text\" \"$file\"";
+    private string additionalArgument = "";
 
-    [Display(Name = nameof(Texts.CommandLineVoiceParameterPathName), ResourceType = typeof(Texts), Description = nameof(Texts.CommandLineVoiceParameterPathDesc))]
-    [FileSelector(Settings.FileGroupType.None, FileType = Settings.FileType.Exe)]
     public string Path
     {
         get => path;
         set => Set(ref path, value);
     }
 
-    [Display(Name = nameof(Texts.CommandLineVoiceParameterArgsName), ResourceType = typeof(Texts), Description = nameof(Texts.CommandLineVoiceParameterArgsDesc))]
-    [TextEditor(AcceptsReturn = false, UpdateSourceTrigger = System.Windows.Data.UpdateSourceTrigger.LostFocus)]
     public string Args
     {
         get => args;
         set => Set(ref args, value);
+    }
+
+    [Display(Name = "$param")]
+    [TextEditor(AcceptsReturn = false, UpdateSourceTrigger = System.Windows.Data.UpdateSourceTrigger.LostFocus)]
+    public string AdditionalArgument
+    {
+        get => additionalArgument;
+        set => Set(ref additionalArgument, value);
     }
 }

@@ -2,27 +2,22 @@ using System.Windows;
 using YukkuriMovieMaker.Plugin;
 using YukkuriMovieMaker.Plugin.Voice;
 using YukkuriMovieMaker.Resources.Localization;
+using YukkuriMovieMaker.Settings;
 
 namespace YukkuriMovieMaker.Voice;
 
 /// <summary>
-/// Fixed set of command-line voices, one per supported text format.
+/// One command-line voice per command registered in CommandLineSettings.
 /// </summary>
 class CommandLineVoicePlugin : IVoicePlugin
 {
     public string Name => Texts.CommandLineVoicePluginName;
 
     /// <summary>
-    /// Created once per plugin instance; the list never changes, matching CanUpdateVoices being
-    /// false.
+    /// Read anew on each get, so commands added or removed in the settings are listed without an
+    /// update.
     /// </summary>
-    public IEnumerable<IVoiceSpeaker> Voices { get; } =
-    [
-        new CommandLineVoiceSpeaker(Texts.CommandLineJa, "ja", SupportedTextFormat.Text),
-        new CommandLineVoiceSpeaker(Texts.CommandLineEn, "en", SupportedTextFormat.Pronounce),
-        new CommandLineVoiceSpeaker(Texts.CommandLineYukkuri, "yukkuri", SupportedTextFormat.Yukkuri),
-        new CommandLineVoiceSpeaker(Texts.CommandLineYukkuriLite, "yukkuri_lite", SupportedTextFormat.YukkuriLite),
-    ];
+    public IEnumerable<IVoiceSpeaker> Voices => CommandLineSettings.Default.Commands.Select(x => new CommandLineVoiceSpeaker(x));
 
     public bool CanUpdateVoices => false;
 

@@ -8,6 +8,13 @@ namespace YukkuriMovieMaker.Voice
 {
     internal partial class CommandLineVoiceSpeaker : IVoiceSpeaker
     {
+        public const string APIName = "commandline";
+
+        /// <summary>
+        /// The registered command this speaker stands for (CommandLineSettings.Commands).
+        /// </summary>
+        public CommandLineVoiceCommand Command { get; }
+
         public string EngineName => Texts.CommandLine;
         public string SpeakerName => Command.Name;
         public string API => APIName;
