@@ -7,11 +7,13 @@ namespace YukkuriMovieMaker.Plugin.FileSource.FFmpeg
     {
         public string Name => Texts.FFmpegVideoFileSourcePluginName;
 
-        /// <summary>
-        /// Always returns null, so this plugin never opens a video file.
-        /// </summary>
         public IVideoFileSource? CreateVideoFileSource(IGraphicsDevicesAndContext devices, string filePath)
         {
+            var videoFileSource = new FFmpegVideoFileSource(devices, filePath);
+            if (videoFileSource.IsReadable)
+                return videoFileSource;
+
+            videoFileSource.Dispose();
             return null;
         }
     }
