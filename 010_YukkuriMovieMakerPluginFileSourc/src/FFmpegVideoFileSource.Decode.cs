@@ -39,8 +39,8 @@ public partial class FFmpegVideoFileSource
                 return;
             }
 
-            // Decoding runs on a device of its own; decoded textures reach the render device
-            // through the bridge.
+            // Decoding runs on a context and cache of its own; decoded textures reach the render
+            // context through the bridge.
             decodeDevices = new GraphicsDevices();
             decodeContext = decodeDevices.CreateContext();
             bridge = new CrossDeviceFrameBridge(decodeContext, devices);

@@ -7,11 +7,15 @@ using YukkuriMovieMaker.Plugin;
 namespace YukkuriMovieMaker.Commons
 {
     /// <summary>
-    /// Creates the Direct3D 11 device (BGRA and video support), its DXGI device and factory, and the
-    /// Direct2D device on top of them; owns and releases all of them.
+    /// Hands out the process's Direct3D 11 device (BGRA and video support, multithread protected),
+    /// its DXGI device and factory, and the Direct2D device on top of them, so an image made through
+    /// one instance can be drawn and encoded through another. The devices are made on first use and
+    /// again once they have been removed; an instance releases only its own cache.
     /// </summary>
     public class GraphicsDevices : IGraphicsDevices
     {
+        private static readonly Lock locker = new();
+        private static GraphicsDevices? shared;
         private readonly DisposeCollector disposer = new();
 
         public D3DDevices D3D { get; }
@@ -23,9 +27,23 @@ namespace YukkuriMovieMaker.Commons
         public GraphicsDevices()
         {
             disposer.Collect(CacheProvider);
+            lock (locker)
+            {
+                if (shared is null || shared.D3D.Device.DeviceRemovedReason.Failure)
+                    shared = new GraphicsDevices(true);
+                (D3D, DXGI, D2D) = (shared.D3D, shared.DXGI, shared.D2D);
+            }
+            MF.Device = D3D.Device;
+        }
+
+        /// <summary>Makes the devices that every instance shares; they live as long as the process.</summary>
+        private GraphicsDevices(bool createDevices)
+        {
             D3D11.D3D11CreateDevice(null, DriverType.Hardware, DeviceCreationFlags.BgraSupport | DeviceCreationFlags.VideoSupport, [FeatureLevel.Level_11_1, FeatureLevel.Level_11_0], out ID3D11Device device, out ID3D11DeviceContext context).CheckError();
             disposer.Collect(device);
             disposer.Collect(context);
+            using (var multithread = device.QueryInterface<ID3D11Multithread>())
+                multithread.SetMultithreadProtected(true);
             var device5 = disposer.Collect(device.QueryInterface<ID3D11Device5>());
             var videoDevice = disposer.Collect(device.QueryInterface<ID3D11VideoDevice1>());
             var videoContext = disposer.Collect(context.QueryInterface<ID3D11VideoContext2>());

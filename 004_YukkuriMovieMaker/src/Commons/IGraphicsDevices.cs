@@ -9,8 +9,8 @@ namespace YukkuriMovieMaker.Commons;
 public interface IGraphicsDevices : IDisposable
 {
     /// <summary>
-    /// Each getter returns a device set owned by this object; disposing it disposes access to these
-    /// devices.
+    /// Each getter returns a device set this object hands out; they are not used through it after
+    /// it is disposed.
     /// </summary>
     D3DDevices D3D
     {

@@ -1839,8 +1839,8 @@ namespace YukkuriMovieMaker.Player
         }
 
         /// <summary>
-        /// Renders on a separate device pair, so it does not share or disturb the preview loop's
-        /// resources.
+        /// Renders on a context and cache of its own, so it does not share or disturb the preview
+        /// loop's resources.
         /// </summary>
         public Bitmap GetBitmap(bool alpha)
         {
