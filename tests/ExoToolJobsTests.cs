@@ -11,6 +11,7 @@ public class ExoToolJobsTests
 {
     static ExoOutputDescription CreateDescription(string dir)
     {
+        File.WriteAllText(Path.Combine(dir, "exedit.auf"), "");
         Assert.True(AviUtlDirectories.TryCreate(Path.Combine(dir, "aviutl.exe"), out var aviUtl));
         return new ExoOutputDescription(new VideoInfo { FPS = 30 }, dir, aviUtl);
     }
@@ -37,17 +38,22 @@ public class ExoToolJobsTests
     }
 
     [Fact]
-    public void AviUtlDirectories_TakesFolderOfExeOrFolderItself_AndRefusesMissing()
+    public void AviUtlDirectories_TakesFolderOfExeOrFolderItself_FindsExedit_AndRefusesMissing()
     {
         var dir = Directory.CreateTempSubdirectory("aviutl-").FullName;
         try
         {
+            Assert.False(AviUtlDirectories.TryCreate(Path.Combine(dir, "aviutl.exe"), out _));
+            var plugins = Directory.CreateDirectory(Path.Combine(dir, "plugins")).FullName;
+            File.WriteAllText(Path.Combine(plugins, "exedit.auf"), "");
             Assert.True(AviUtlDirectories.TryCreate(Path.Combine(dir, "aviutl.exe"), out var fromExe));
             Assert.Equal(dir, fromExe.Root);
-            Assert.Equal(Path.Combine(dir, "script"), fromExe.Script);
-            Assert.Equal(Path.Combine(dir, "transition"), fromExe.Transition);
+            Assert.Equal(Path.Combine(plugins, "script"), fromExe.Script);
+            Assert.Equal(Path.Combine(plugins, "transition"), fromExe.Transition);
+            File.WriteAllText(Path.Combine(dir, "exedit.auf"), "");
             Assert.True(AviUtlDirectories.TryCreate(dir, out var fromDir));
             Assert.Equal(dir, fromDir.Root);
+            Assert.Equal(Path.Combine(dir, "script"), fromDir.Script);
 
             Assert.False(AviUtlDirectories.TryCreate(null, out _));
             Assert.False(AviUtlDirectories.TryCreate("", out _));

@@ -14,15 +14,17 @@ namespace YukkuriMovieMaker.Exo
     }
 
     /// <summary>
-    /// The folders of an AviUtl installation that an .exo export writes into.
+    /// The folders of an AviUtl installation that an .exo export writes into: the script and
+    /// transition folders sit beside exedit.auf, in the AviUtl folder or its plugins folder.
     /// </summary>
     public class AviUtlDirectories
     {
         public string Root { get; }
-        public string Script => System.IO.Path.Combine(Root, "script");
-        public string Transition => System.IO.Path.Combine(Root, "transition");
+        public string Exedit { get; }
+        public string Script => System.IO.Path.Combine(Exedit, "script");
+        public string Transition => System.IO.Path.Combine(Exedit, "transition");
 
-        AviUtlDirectories(string root) => Root = root;
+        AviUtlDirectories(string root, string exedit) => (Root, Exedit) = (root, exedit);
 
         public static bool TryCreate(string? aviUtlPath, out AviUtlDirectories directories)
         {
@@ -30,7 +32,9 @@ namespace YukkuriMovieMaker.Exo
             if (string.IsNullOrEmpty(aviUtlPath)) return false;
             var root = System.IO.Directory.Exists(aviUtlPath) ? aviUtlPath : System.IO.Path.GetDirectoryName(aviUtlPath);
             if (string.IsNullOrEmpty(root) || !System.IO.Directory.Exists(root)) return false;
-            directories = new AviUtlDirectories(root);
+            var exedit = new[] { root, System.IO.Path.Combine(root, "plugins") }.FirstOrDefault(x => System.IO.File.Exists(System.IO.Path.Combine(x, "exedit.auf")));
+            if (exedit is null) return false;
+            directories = new AviUtlDirectories(root, exedit);
             return true;
         }
     }
