@@ -135,9 +135,9 @@ namespace YukkuriMovieMaker.ViewModels
                         else if (ex is SharpGenException wex4 && wex4.HResult == unchecked((int)0x80004002))
                         {
                             Log.Default.Write(Texts.OutputVideoFileFailedMessage, task.Exception);
-                            // Only a major version above 10 gets the update message. Version 10
-                            // and below get the not-supported message.
-                            if (Environment.OSVersion.Version.Major > 10)
+                            // A major version of 10 or later (Windows 10 and 11) gets the update
+                            // message; below 10 gets the not-supported message.
+                            if (Environment.OSVersion.Version.Major >= 10)
                             {
                                 ShowMessageBox(Texts.OutputVideoNeedUpdateMessage, Texts.ErrorDialogTitle);
                             }
