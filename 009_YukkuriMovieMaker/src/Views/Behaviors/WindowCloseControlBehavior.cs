@@ -42,7 +42,10 @@ namespace YukkuriMovieMaker.Views.Behaviors
             if (e.OldValue is WindowCloseControlViewModel oldValue)
                 oldValue.CloseWindowRequested -= behavior.Control_CloseWindowRequested;
             if (e.NewValue is WindowCloseControlViewModel newValue)
+            {
                 newValue.CloseWindowRequested += behavior.Control_CloseWindowRequested;
+                behavior.CloseIfRequested();
+            }
         }
 
         void AssociatedObject_Loaded(object sender, RoutedEventArgs e) => AttachWindow();
@@ -55,6 +58,16 @@ namespace YukkuriMovieMaker.Views.Behaviors
                 return;
             window.Closing += Window_Closing;
             window.Closed += Window_Closed;
+            CloseIfRequested();
+        }
+
+        /// <summary>
+        /// A close that the view model asked for before the window was attached.
+        /// </summary>
+        void CloseIfRequested()
+        {
+            if (window is not null && Control is { IsCloseRequested: true } control)
+                control.CloseWindow();
         }
 
         void DetachWindow()
@@ -66,10 +79,16 @@ namespace YukkuriMovieMaker.Views.Behaviors
             window = null;
         }
 
+        /// <summary>
+        /// Closes the attached window on its own thread (the request may come from a worker thread);
+        /// with no window attached yet, AttachWindow closes it.
+        /// </summary>
         void Control_CloseWindowRequested(object? sender, EventArgs e)
         {
-            var target = window ?? (AssociatedObject is null ? null : System.Windows.Window.GetWindow(AssociatedObject));
-            target?.Close();
+            if (Dispatcher.CheckAccess())
+                window?.Close();
+            else
+                Dispatcher.Invoke(() => window?.Close());
         }
 
         void Window_Closing(object? sender, CancelEventArgs e) => Control?.OnWindowClosing(e);
