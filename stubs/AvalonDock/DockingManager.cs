@@ -1,5 +1,6 @@
 // Stand-in for AvalonDock: DockingManager, a plain WPF control that shows its LayoutRoot as nested grids with
-// splitters, tab controls for panes and small windows for floating panes; it keeps the layout in step with
+// splitters, tab controls for panes and small windows for floating panes (LayoutFloatingWindowControl, logical
+// children of the manager, so they find its resources and styles); it keeps the layout in step with
 // DocumentsSource and AnchorablesSource and raises the closing events. Written from the project's callers.
 using System.Collections;
 using System.Collections.Specialized;
@@ -35,7 +36,7 @@ namespace AvalonDock
         private readonly Border host = new();
         private readonly Dictionary<LayoutContent, LayoutItem> items = [];
         private readonly HashSet<object> fromSources = new(ReferenceEqualityComparer.Instance);
-        private readonly List<Window> floatingWindows = [];
+        private readonly List<LayoutFloatingWindowControl> floatingWindows = [];
         private readonly List<TabItem> tabs = [];
         private ResourceDictionary? themeDictionary;
         private bool rebuildQueued;
@@ -382,7 +383,7 @@ namespace AvalonDock
             var p = layoutWindow.Descendents().OfType<ILayoutPane>().OfType<IPositionable>().FirstOrDefault();
             var content = layoutWindow.Descendents().OfType<LayoutContent>().FirstOrDefault();
             double Size(double paneValue, double contentValue, double fallback) => paneValue > 0 ? paneValue : contentValue > 0 ? contentValue : fallback;
-            var window = new Window
+            var window = new LayoutFloatingWindowControl
             {
                 Owner = Window.GetWindow(this),
                 ShowInTaskbar = false,
@@ -410,6 +411,7 @@ namespace AvalonDock
             window.LocationChanged += (s, e) => { if (p is not null) { p.FloatingLeft = window.Left; p.FloatingTop = window.Top; } };
             window.SizeChanged += (s, e) => { if (p is not null) { p.FloatingWidth = window.Width; p.FloatingHeight = window.Height; } };
             floatingWindows.Add(window);
+            AddLogicalChild(window);
             window.Show();
         }
 
@@ -417,12 +419,12 @@ namespace AvalonDock
         {
             var windows = floatingWindows.ToList();
             floatingWindows.Clear();
-            foreach (var w in windows) { w.Content = null; w.Close(); }
+            foreach (var w in windows) { w.Content = null; RemoveLogicalChild(w); w.Close(); }
         }
 
         protected override int VisualChildrenCount => 1;
         protected override Visual GetVisualChild(int index) => index == 0 ? host : throw new ArgumentOutOfRangeException(nameof(index));
-        protected override IEnumerator LogicalChildren => new object[] { host }.GetEnumerator();
+        protected override IEnumerator LogicalChildren => new object[] { host }.Concat(floatingWindows).GetEnumerator();
         protected override Size MeasureOverride(Size constraint) { host.Measure(constraint); return host.DesiredSize; }
         protected override Size ArrangeOverride(Size arrangeBounds) { host.Arrange(new Rect(arrangeBounds)); return arrangeBounds; }
     }
@@ -435,4 +437,10 @@ namespace AvalonDock
             return element;
         }
     }
+}
+
+namespace AvalonDock.Controls
+{
+    /// <summary>The window of a floating pane, owned by the manager's window.</summary>
+    public class LayoutFloatingWindowControl : Window { }
 }
