@@ -381,7 +381,6 @@ namespace YukkuriMovieMaker.ViewModels
                 (CommandType.ScrollToItem, p => { if ((p as IItem ?? (p as IEnumerable<IItem>)?.FirstOrDefault()) is { } item) ActiveTimelineViewModel?.ScrollToItem(item); }),
                 (CommandType.ResetLayout, _ => RestoreLayout(Views.Dock.DefaultLayout.Create())),
                 (CommandType.ResetAllWindowStates, _ => { if (LayoutService.TryGetLayoutXml(out var xml)) RestoreLayout(Views.Dock.LayoutService.ResetWindowState(xml!, [.. DocumentViewModels.Select(x => x.SceneId)], [.. AnchorableAreaViewModels.Select(x => x.Id)])); }),
-                (CommandType.LoadAreaLayoutPreset, p => { if (p is AreaLayoutPresets preset) settings.MainWindowStates[Index].AreaLayouts.LoadPreset(preset); }),
                 (CommandType.SaveLayoutPreset, _ => { if (LayoutService.TryGetLayoutXml(out var xml)) settings.DockingLayoutPresets = settings.DockingLayoutPresets.Add(new DockingLayoutPreset(Ask(string.Empty), xml!)); }),
                 (CommandType.LoadLayoutPreset, p => { if (p is DockingLayoutPreset preset) RestoreLayout(preset.LayoutXml); }),
                 (CommandType.DeleteLayoutPreset, p => { if (p is DockingLayoutPreset preset) settings.DockingLayoutPresets = settings.DockingLayoutPresets.Remove(preset); }),
