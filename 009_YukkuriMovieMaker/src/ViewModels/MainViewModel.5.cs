@@ -531,6 +531,7 @@ namespace YukkuriMovieMaker.ViewModels
                 return;
             area.IsVisible = true;
             LayoutService.Show(area.Id);
+            LayoutService.Activate(area.Id);
         }
 
         /// <summary>
