@@ -110,13 +110,6 @@ namespace YukkuriMovieMaker.ViewModels
         {
             WindowCloseControlView.TryClose();
         }
-        public void OpenBackupProject(string project, string backup)
-        {
-            // The backup's contents are loaded, then the path is switched to the original project
-            // so later saves go there rather than over the backup.
-            OpenProject(backup);
-            model.ChangeProjectPath(project);
-        }
         public void OpenProject(string? file = null)
         {
             // Guards against a second open starting while one is still in progress, since the

@@ -45,12 +45,13 @@ namespace YukkuriMovieMaker.Views
         }
 
         /// <summary>
-        /// A backup chosen from the restore menu opens in place of the current project.
+        /// A backup chosen from the restore menu opens in place of the current project, as a file of
+        /// the backup folder: with no project path, so saving asks where.
         /// </summary>
         private void RestoreBackup_Click(object sender, RoutedEventArgs e)
         {
             if (e.OriginalSource is MenuItem { DataContext: string backup } && DataContext is MainViewModel vm)
-                vm.OpenBackupProject(vm.ProjectFilePath.Value, backup);
+                vm.OpenProject(backup);
         }
 
         /// <summary>
