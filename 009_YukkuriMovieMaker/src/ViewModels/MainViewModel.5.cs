@@ -143,6 +143,7 @@ namespace YukkuriMovieMaker.ViewModels
                 if (index >= 0 && index + move >= 0 && index + move < model.Scenes.Timelines.Count)
                 {
                     model.Scenes.Timelines = model.Scenes.Timelines.RemoveAt(index).Insert(index + move, model.Timeline);
+                    LayoutService.MoveDocument(model.Timeline.ID.ToString(), move);
                     model.UndoRedoManager.Record();
                 }
             }

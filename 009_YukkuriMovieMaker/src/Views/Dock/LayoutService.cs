@@ -382,6 +382,17 @@ namespace YukkuriMovieMaker.Views.Dock
         }
 
         /// <summary>
+        /// Moves the document of the given content by the given number of places within its pane (a
+        /// scene moved left or right); a move past either end of the pane does nothing.
+        /// </summary>
+        public void MoveDocument(string contentId, int move)
+        {
+            var document = Manager?.Layout?.Descendents().OfType<AvalonDock.Layout.LayoutDocument>().FirstOrDefault(d => d.ContentId == contentId);
+            if (document?.Parent is AvalonDock.Layout.LayoutDocumentPane pane && pane.Children.IndexOf(document) is var index && index + move >= 0 && index + move < pane.ChildrenCount)
+                pane.Children.Move(index, index + move);
+        }
+
+        /// <summary>
         /// 指定したコンテンツをフロートウィンドウにする。
         /// 基本内部的なフラグ管理のために使われるAPIであり、ユーザーからは使われない。
         /// </summary>
