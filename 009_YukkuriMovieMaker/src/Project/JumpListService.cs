@@ -66,8 +66,8 @@ namespace YukkuriMovieMaker.Project
                 // Also shows the recent-files category that the shell maintains itself.
                 jumpList.ShowRecentCategory = true;
 
-                // Only existing files are listed, at most 10, in the saved order. The path itself
-                // is the command-line argument, so the app opens it on launch.
+                // Only existing files are listed, at most 10, in the saved order. The path, quoted
+                // so a space keeps it one argument, is the command line, so the app opens it on launch.
                 foreach (var recent in SettingsBase<FileSettings>.Default.Groups.Project.RecentFiles.Select(x => x.Path).Where(x => File.Exists(x)).Take(10))
                 {
                     jumpList.JumpItems.Add(new JumpTask
@@ -76,7 +76,7 @@ namespace YukkuriMovieMaker.Project
                         Title = Path.GetFileName(recent),
                         Description = recent,
                         ApplicationPath = AppDirectories.AppPath,
-                        Arguments = recent,
+                        Arguments = $"\"{recent}\"",
                         IconResourcePath = Path.Combine(AppDirectories.AppDirectory, "Resources", "YMMP_logo.ico"),
                     });
                 }
