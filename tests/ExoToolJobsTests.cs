@@ -88,7 +88,7 @@ public class ExoToolJobsTests
         {
             var csv = Path.Combine(dir, "a.csv");
             File.WriteAllText(csv, "霊夢,こんにちは\r\n魔理沙,\"そうだな, \"\"行くぜ\"\"\nまた明日\"\r\n\r\nナレーション\r\n");
-            var vm = new ScenarioEditorViewModel();
+            var vm = new ScenarioEditorViewModel(new());
             vm.Open(csv);
             Assert.Equal(csv, vm.FilePath);
             Assert.Equal(["霊夢", "魔理沙", ""], vm.Lines.Select(x => x.Character));

@@ -88,7 +88,7 @@ public class ToolTests
     public void Scenario_ModifiedUntilSaved()
     {
         var file = Path.Combine(Directory.CreateTempSubdirectory("scenario-").FullName, "a.txt");
-        var vm = new ScenarioEditorViewModel();
+        var vm = new ScenarioEditorViewModel(new());
         vm.Lines.Add(new ScenarioLineViewModel { Serif = "a" });
         Assert.True(vm.IsModified);
         vm.Save(file);
@@ -98,6 +98,21 @@ public class ToolTests
         vm.Open(file);
         Assert.False(vm.IsModified);
         Assert.Equal("a", vm.Lines.Single().Serif);
+    }
+
+    // Scenario editor: the pane makes a new editor each time it is selected again; the new one
+    // has the lines, the file and the unsaved flag of the one before.
+    [Fact]
+    public void Scenario_NewEditorKeepsUnsavedLines()
+    {
+        var file = Path.Combine(Directory.CreateTempSubdirectory("scenario-").FullName, "a.txt");
+        var first = new ScenarioEditorViewModel();
+        first.Save(file);
+        first.Lines.Add(new ScenarioLineViewModel { Serif = "a" });
+        var second = new ScenarioEditorViewModel();
+        Assert.Equal("a", second.Lines.Last().Serif);
+        Assert.Equal(file, second.FilePath);
+        Assert.True(second.IsModified);
     }
 
     // User dictionary lists: a new entry goes after the selected one (or last), deleting, the

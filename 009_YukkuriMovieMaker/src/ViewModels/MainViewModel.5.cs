@@ -542,14 +542,17 @@ namespace YukkuriMovieMaker.ViewModels
         void OpenScenarioFile()
         {
             var id = typeof(ScenarioEditorViewModel).FullName;
-            if (AnchorableAreaViewModels.FirstOrDefault(x => x.Id == id) is not { } area || area.ViewModel is ScenarioEditorViewModel editor && !editor.ConfirmSaved())
+            if (AnchorableAreaViewModels.FirstOrDefault(x => x.Id == id) is not { } area)
+                return;
+            // Selected first, so the pane's editor exists to ask about the lines it keeps.
+            ShowTool(id);
+            area.IsSelected = true;
+            if (area.ViewModel is not ScenarioEditorViewModel editor || !editor.ConfirmSaved())
                 return;
             var file = OpenFileDialogViewModel.Show("*.csv;*.tsv;*.txt|*.csv;*.tsv;*.txt");
             if (string.IsNullOrEmpty(file))
                 return;
-            ShowTool(id);
-            area.IsSelected = true;
-            (area.ViewModel as ScenarioEditorViewModel)?.Open(file);
+            editor.Open(file);
         }
 
         /// <summary>

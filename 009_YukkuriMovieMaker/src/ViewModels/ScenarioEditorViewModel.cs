@@ -24,6 +24,34 @@ namespace YukkuriMovieMaker.ViewModels
     }
 
     /// <summary>
+    /// The scenario editor's lines, file and unsaved flag. The pane drops its view model when it is
+    /// deselected and makes a new one when it is selected again; each one made by the pane works on
+    /// Default, so unsaved lines stay.
+    /// </summary>
+    internal class ScenarioEditorState
+    {
+        public static ScenarioEditorState Default { get; } = new();
+
+        public ObservableCollection<ScenarioLineViewModel> Lines { get; } = [];
+        public string? FilePath { get; set; }
+
+        /// <summary>
+        /// Lines added, removed or edited since the file was opened or saved.
+        /// </summary>
+        public bool IsModified { get; set; }
+
+        public ScenarioEditorState()
+        {
+            Lines.CollectionChanged += (_, e) =>
+            {
+                foreach (var line in e.NewItems?.OfType<ScenarioLineViewModel>() ?? [])
+                    line.PropertyChanged += (_, _) => IsModified = true;
+                IsModified = true;
+            };
+        }
+    }
+
+    /// <summary>
     /// The scenario editor's tool pane: a list of speaker/line pairs read from and written to a
     /// scenario file (.csv comma separated, .tsv tab separated, .txt one line per row without
     /// speaker). Fields may be wrapped in double quotation marks; inside them "" is one mark and
@@ -31,19 +59,16 @@ namespace YukkuriMovieMaker.ViewModels
     /// </summary>
     internal class ScenarioEditorViewModel : Bindable
     {
-        public ObservableCollection<ScenarioLineViewModel> Lines { get; } = [];
+        readonly ScenarioEditorState state;
 
-        string? filePath;
-        public string? FilePath { get => filePath; private set => Set(ref filePath, value); }
+        public ObservableCollection<ScenarioLineViewModel> Lines => state.Lines;
+
+        public string? FilePath { get => state.FilePath; private set { state.FilePath = value; OnPropertyChanged(); } }
 
         string? errorMessage;
         public string? ErrorMessage { get => errorMessage; private set => Set(ref errorMessage, value); }
 
-        /// <summary>
-        /// Lines added, removed or edited since the file was opened or saved.
-        /// </summary>
-        bool isModified;
-        public bool IsModified { get => isModified; private set => Set(ref isModified, value); }
+        public bool IsModified { get => state.IsModified; private set => state.IsModified = value; }
 
         bool isPlaying, isGenerating, stopRequest;
         public bool IsPlaying { get => isPlaying; private set => Set(ref isPlaying, value); }
@@ -68,14 +93,13 @@ namespace YukkuriMovieMaker.ViewModels
 
         static string Filter => $"{Texts.ScenarioFileFilterName}|*.csv|{Texts.ScenarioTsvFilter}|*.tsv|{Texts.ScenarioTxtFilter}|*.txt";
 
-        public ScenarioEditorViewModel()
+        public ScenarioEditorViewModel() : this(ScenarioEditorState.Default)
         {
-            Lines.CollectionChanged += (_, e) =>
-            {
-                foreach (var line in e.NewItems?.OfType<ScenarioLineViewModel>() ?? [])
-                    line.PropertyChanged += (_, _) => IsModified = true;
-                IsModified = true;
-            };
+        }
+
+        public ScenarioEditorViewModel(ScenarioEditorState state)
+        {
+            this.state = state;
             OpenCommand = new ActionCommand(_ => true, _ =>
             {
                 if (ConfirmSaved() && OpenFileDialogViewModel.Show($"{Texts.ScenarioFileFilterName}|*.csv;*.tsv;*.txt|{Filter}") is { Length: > 0 } file)
