@@ -143,6 +143,7 @@ namespace YukkuriMovieMaker.ViewModels
                 if (index >= 0 && index + move >= 0 && index + move < model.Scenes.Timelines.Count)
                 {
                     model.Scenes.Timelines = model.Scenes.Timelines.RemoveAt(index).Insert(index + move, model.Timeline);
+                    LayoutService.MoveDocument(model.Timeline.ID.ToString(), move);
                     model.UndoRedoManager.Record();
                 }
             }
@@ -381,7 +382,6 @@ namespace YukkuriMovieMaker.ViewModels
                 (CommandType.ScrollToItem, p => { if ((p as IItem ?? (p as IEnumerable<IItem>)?.FirstOrDefault()) is { } item) ActiveTimelineViewModel?.ScrollToItem(item); }),
                 (CommandType.ResetLayout, _ => RestoreLayout(Views.Dock.DefaultLayout.Create())),
                 (CommandType.ResetAllWindowStates, _ => { if (LayoutService.TryGetLayoutXml(out var xml)) RestoreLayout(Views.Dock.LayoutService.ResetWindowState(xml!, [.. DocumentViewModels.Select(x => x.SceneId)], [.. AnchorableAreaViewModels.Select(x => x.Id)])); }),
-                (CommandType.LoadAreaLayoutPreset, p => { if (p is AreaLayoutPresets preset) settings.MainWindowStates[Index].AreaLayouts.LoadPreset(preset); }),
                 (CommandType.SaveLayoutPreset, _ => { if (LayoutService.TryGetLayoutXml(out var xml)) settings.DockingLayoutPresets = settings.DockingLayoutPresets.Add(new DockingLayoutPreset(Ask(string.Empty), xml!)); }),
                 (CommandType.LoadLayoutPreset, p => { if (p is DockingLayoutPreset preset) RestoreLayout(preset.LayoutXml); }),
                 (CommandType.DeleteLayoutPreset, p => { if (p is DockingLayoutPreset preset) settings.DockingLayoutPresets = settings.DockingLayoutPresets.Remove(preset); }),
@@ -532,6 +532,7 @@ namespace YukkuriMovieMaker.ViewModels
                 return;
             area.IsVisible = true;
             LayoutService.Show(area.Id);
+            LayoutService.Activate(area.Id);
         }
 
         /// <summary>
@@ -541,14 +542,17 @@ namespace YukkuriMovieMaker.ViewModels
         void OpenScenarioFile()
         {
             var id = typeof(ScenarioEditorViewModel).FullName;
-            if (AnchorableAreaViewModels.FirstOrDefault(x => x.Id == id) is not { } area || area.ViewModel is ScenarioEditorViewModel editor && !editor.ConfirmSaved())
+            if (AnchorableAreaViewModels.FirstOrDefault(x => x.Id == id) is not { } area)
+                return;
+            // Selected first, so the pane's editor exists to ask about the lines it keeps.
+            ShowTool(id);
+            area.IsSelected = true;
+            if (area.ViewModel is not ScenarioEditorViewModel editor || !editor.ConfirmSaved())
                 return;
             var file = OpenFileDialogViewModel.Show("*.csv;*.tsv;*.txt|*.csv;*.tsv;*.txt");
             if (string.IsNullOrEmpty(file))
                 return;
-            ShowTool(id);
-            area.IsSelected = true;
-            (area.ViewModel as ScenarioEditorViewModel)?.Open(file);
+            editor.Open(file);
         }
 
         /// <summary>
