@@ -134,10 +134,10 @@ namespace YukkuriMovieMaker.Project
         internal bool CanDeleteItemSpace(int layer, int frame)
         {
             // Space can be deleted only if some item lies later on the layer and no item on the
-            // layer covers the frame. Here the end frame counts as covered: Frame <= frame <=
-            // Frame+Length.
+            // layer covers the frame. An item's end frame is not covered: Frame <= frame <
+            // Frame+Length, as in Timeline.DeleteItemSpace.
             return timeline.Items.Where(x => x.Layer == layer).Any(x => frame < x.Frame)
-                && !timeline.Items.Where(x => x.Layer == layer).Any(x => x.Frame <= frame && frame <= x.Frame + x.Length);
+                && !timeline.Items.Where(x => x.Layer == layer).Any(x => x.Frame <= frame && frame < x.Frame + x.Length);
         }
         internal void DeleteItemSpace(int layer, int frame)
         {
