@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.Windows.Input;
 using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Plugin;
@@ -81,6 +82,7 @@ namespace YukkuriMovieMaker.ViewModels
         {
             Template = template;
             this.viewMode = viewMode;
+            Template.PropertyChanged += Template_PropertyChanged;
             // The CanExecute test is repeated in Execute, because Execute can run without
             // CanExecute being checked. The name must be non-empty, unique among all templates
             // (case-sensitive), and must neither start nor end with a slash, which would give a
@@ -95,8 +97,18 @@ namespace YukkuriMovieMaker.ViewModels
                 });
         }
 
+        // The template's changes (a rename from elsewhere too) reach the views bound here; the
+        // shown name follows the template's name.
+        void Template_PropertyChanged(object? sender, PropertyChangedEventArgs e)
+        {
+            OnPropertyChanged(e.PropertyName ?? "");
+            if (e.PropertyName == nameof(ItemTemplate.Name))
+                OnPropertyChanged(nameof(Display));
+        }
+
         public void Dispose()
         {
+            Template.PropertyChanged -= Template_PropertyChanged;
         }
     }
 }

@@ -31,7 +31,7 @@ namespace YukkuriMovieMaker.ViewModels
         {
             foreach (var template in SettingsBase<ItemSettings>.Default.Templates)
             {
-                Templates.Add(new(template, default));
+                Templates.Add(Watch(new(template, default)));
             }
             // The handler is removed in Dispose; until then the settings list holds a reference to
             // this view model.
@@ -47,7 +47,7 @@ namespace YukkuriMovieMaker.ViewModels
             {
                 foreach (var item in e.NewItems.OfType<ItemTemplate>())
                 {
-                    Templates.Add(new(item, default));
+                    Templates.Add(Watch(new(item, default)));
                 }
             }
             if (e.OldItems is not null)
@@ -72,6 +72,12 @@ namespace YukkuriMovieMaker.ViewModels
                 }
             }
             UpdateSortOrder();
+        }
+        // A renamed template takes its new place in the sort order.
+        TemplateEditorItemViewModel Watch(TemplateEditorItemViewModel viewModel)
+        {
+            viewModel.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(viewModel.Name)) UpdateSortOrder(); };
+            return viewModel;
         }
         private class TemplatePathNaturalComparer : IComparer<string>
         {
@@ -126,6 +132,8 @@ namespace YukkuriMovieMaker.ViewModels
                 if (disposing)
                 {
                     SettingsBase<ItemSettings>.Default.Templates.CollectionChanged -= Templates_CollectionChanged;
+                    foreach (var template in Templates)
+                        template.Dispose();
                 }
                 disposedValue = true;
             }
