@@ -23,6 +23,7 @@ namespace YukkuriMovieMaker.Project.Items
         private string characterName = string.Empty;
         private ITachieFaceParameter tachieFaceParameter = null!;
         private ImmutableList<IVideoEffect> tachieFaceEffects = [];
+        private Character? editingCharacter;
 
         [Display(Name = nameof(Texts.TachieFaceItemCharacterName), Description = nameof(Texts.TachieFaceItemCharacterDesc), Order = 0, ResourceType = typeof(Texts))]
         [CharacterComboBox]
@@ -111,6 +112,22 @@ namespace YukkuriMovieMaker.Project.Items
         {
             TachieFaceParameter = Character?.TachieDefaultFaceParameter is { } parameter ? Json.Json.GetClone(parameter) : null!;
             TachieFaceEffects = Character is null ? [] : [.. Character.TachieDefaultFaceEffects.Select(x => Json.Json.GetClone(x))];
+        }
+
+        public override void BeginEdit()
+        {
+            editingCharacter = Character;
+            base.BeginEdit();
+        }
+
+        /// <summary>
+        /// Another character whose tachie takes another face parameter type gets its default face.
+        /// </summary>
+        public override async ValueTask EndEditAsync()
+        {
+            if (Character != editingCharacter && TachieFaceParameter?.GetType() != Character?.TachieDefaultFaceParameter?.GetType())
+                ResetFaceParameter();
+            await base.EndEditAsync();
         }
 
         /// <summary>

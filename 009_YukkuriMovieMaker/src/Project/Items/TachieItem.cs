@@ -23,6 +23,7 @@ namespace YukkuriMovieMaker.Project.Items
         private Character character = null!;
         private string characterName = string.Empty;
         private ITachieItemParameter? tachieItemParameter;
+        private Character? editingCharacter;
 
         [Display(GroupName = nameof(Texts.TachieItemGroupName), Name = nameof(Texts.TachieItemCharacterName), Description = nameof(Texts.TachieItemCharacterDesc), Order = 0, ResourceType = typeof(Texts))]
         [CharacterComboBox]
@@ -109,6 +110,22 @@ namespace YukkuriMovieMaker.Project.Items
         public void ResetTachieParameter()
         {
             TachieItemParameter = Character?.TachieDefaultItemParameter is { } parameter ? Json.Json.GetClone(parameter) : null;
+        }
+
+        public override void BeginEdit()
+        {
+            editingCharacter = Character;
+            base.BeginEdit();
+        }
+
+        /// <summary>
+        /// Another character whose tachie takes another parameter type gets its default parameter.
+        /// </summary>
+        public override async ValueTask EndEditAsync()
+        {
+            if (Character != editingCharacter && TachieItemParameter?.GetType() != Character?.TachieDefaultItemParameter?.GetType())
+                ResetTachieParameter();
+            await base.EndEditAsync();
         }
 
         public override ISource CreateVideoSource(IGraphicsDevices devices, Scene scene)
