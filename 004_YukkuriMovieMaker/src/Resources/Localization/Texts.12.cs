@@ -219,6 +219,8 @@ namespace YukkuriMovieMaker.Resources.Localization
         public static string GradientMeshBrushPointsDesc => GetString("GradientMeshBrushPointsDesc");
         public static string GradientMeshBrushWidthDesc => GetString("GradientMeshBrushWidthDesc");
         public static string GradientMeshBrushWidthName => GetString("GradientMeshBrushWidthName");
+        public static string GroupItemIsAudioCompositeDesc => GetString("GroupItemIsAudioCompositeDesc");
+        public static string GroupItemIsAudioCompositeName => GetString("GroupItemIsAudioCompositeName");
         public static string GroupNameWindowMessage => GetString("GroupNameWindowMessage");
         public static string GroupNameWindowTitle => GetString("GroupNameWindowTitle");
         public static string InOutEffectLabel => GetString("InOutEffectLabel");

@@ -86,6 +86,7 @@ namespace YukkuriMovieMaker.Project.Items
         /// When on, the audio of the items this group covers is mixed into one bus and the group's
         /// audio effects run on the mix; otherwise the effects run on each item's audio.
         /// </summary>
+        [Display(GroupName = nameof(Resources.Localization.Texts.AudioEffectGroupName), Name = nameof(Resources.Localization.Texts.GroupItemIsAudioCompositeName), Description = nameof(Resources.Localization.Texts.GroupItemIsAudioCompositeDesc), Order = 998, ResourceType = typeof(Resources.Localization.Texts))]
         [ToggleSlider]
         public bool IsAudioComposite { get => isAudioComposite; set => Set(ref isAudioComposite, value); }
         bool isAudioComposite = false;
