@@ -297,14 +297,12 @@ namespace YukkuriMovieMaker.Project
 
             IEnumerable<int> targetPoints = snapTargetFrames.Select(x => x + frameDelta);
 
-            // Only items within layerDistance of baseLayer count as snap sources, and baseLayer
-            // itself is excluded. Items in ignoreItems (usually the ones being dragged) never
-            // count.
+            // Only items on baseLayer or within layerDistance of it count as snap sources. Items
+            // in ignoreItems (usually the ones being dragged) never count.
             var otherItems = Items
                 .Except(ignoreItems)
                 .Where(item => item.Layer - layerDistance <= baseLayer)
                 .Where(item => baseLayer <= item.Layer + layerDistance)
-                .Where(item => item.Layer != baseLayer)
                 .ToList();
 
             IEnumerable<int> frameStartPoints = otherItems.Select(item => item.Frame);
