@@ -72,7 +72,7 @@ namespace YukkuriMovieMaker.Project.Items
         }
 
         /// <summary>
-        /// Only the inflation ratio is restored here; the stored corner target is left as it is.
+        /// The inflation ratio and the corner target are restored from the stored star data.
         /// With no star data in the store, the base values still load and the star values are kept.
         /// </summary>
         protected override void LoadSharedData(SharedDataStore sharedData)
@@ -80,7 +80,7 @@ namespace YukkuriMovieMaker.Project.Items
             base.LoadSharedData(sharedData);
             var data = sharedData.Load<StarShapeParameterData>();
             if (data == null) return;
-            InflationRatio.CopyFrom(data.InflationRatio);
+            data.CopyTo(this);
         }
 
         /// <summary>
