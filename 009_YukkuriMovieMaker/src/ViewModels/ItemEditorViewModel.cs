@@ -72,11 +72,12 @@ namespace YukkuriMovieMaker.ViewModels
                     // rate 300.
                     if (Item.Length < 1) Item.Length = 300;
                     // When the play direction flips, the offset is mirrored against ContentLength
-                    // so the same part of the content is covered. For example, ContentLength 10s,
-                    // offset 2s and span 3s give 10 - (2 + 3) = 5s.
+                    // so the same part of the content is covered. The span is the new Length at the
+                    // new rate. For example, ContentLength 10s, offset 2s and span 3s give
+                    // 10 - (2 + 3) = 5s.
                     if ((OldPlaybackRate < 0) != (Item.PlaybackRate < 0))
                     {
-                        Item.ContentOffset = Item.ContentLength - (Item.ContentOffset + timeline.VideoInfo.GetTimeFrom(Item.Length) * Math.Abs(OldPlaybackRate) / 100);
+                        Item.ContentOffset = Item.ContentLength - (Item.ContentOffset + timeline.VideoInfo.GetTimeFrom(Item.Length) * Math.Abs(Item.PlaybackRate) / 100);
                     }
                 }
             }
