@@ -20,10 +20,11 @@ namespace YukkuriMovieMaker.Player.Video.Effects
         {
             var drawDescription = effectDescription.DrawDescription;
 
-            // && binds tighter than ||. The clip shows in Preview only when IsPlaying is set, and
-            // in Timeline only when IsPaused is set. Any other usage hides it.
-            var preview = effectDescription.Usage == TimelineSourceUsage.Preview && item.IsPlaying ||
-                effectDescription.Usage == TimelineSourceUsage.Timeline && item.IsPaused;
+            // && binds tighter than ||. The clip shows while playing (PreviewPlaying) only when
+            // IsPlaying is set, and while paused (Preview) only when IsPaused is set. Any other
+            // usage hides it.
+            var preview = effectDescription.Usage == TimelineSourceUsage.PreviewPlaying && item.IsPlaying ||
+                effectDescription.Usage == TimelineSourceUsage.Preview && item.IsPaused;
 
             return drawDescription with
             {
