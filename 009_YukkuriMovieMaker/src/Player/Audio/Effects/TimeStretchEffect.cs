@@ -75,9 +75,9 @@ namespace YukkuriMovieMaker.Player.Audio.Effects
 
         protected override int read(float[] destBuffer, int offset, int count)
         {
-            // The comparison is against the raw percentage, so 1 here means 1%, not normal speed.
+            // Rate is a percentage, so 100 is normal speed and passes the input through unchanged.
             // Other values go through the chain.
-            if (rate == 1)
+            if (rate == 100)
             {
                 return Input.Read(destBuffer, offset, count);
             }
@@ -85,7 +85,7 @@ namespace YukkuriMovieMaker.Player.Audio.Effects
         }
         protected override void seek(long position)
         {
-            if (rate == 1)
+            if (rate == 100)
             {
                 Input.Seek(position);
                 return;
