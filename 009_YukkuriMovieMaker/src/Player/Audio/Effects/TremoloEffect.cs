@@ -6,7 +6,7 @@ namespace YukkuriMovieMaker.Player.Audio.Effects
     class TremoloEffect : WetDryNWavesOnlineEffectFilterEffectBase<global::NWaves.Effects.TremoloEffect>
     {
         readonly global::YukkuriMovieMaker.Project.Effects.Audio.TremoloEffect item;
-        bool isFirst;
+        bool isFirst = true;
         float freq;
         float depth;
         float index;
@@ -39,7 +39,6 @@ namespace YukkuriMovieMaker.Player.Audio.Effects
                 UpdateFilter(left, d, f, i);
                 UpdateFilter(right, d, f, i);
             }
-            // isFirst is never set to true anywhere in this code.
             isFirst = false;
             depth = d;
             freq = f;
