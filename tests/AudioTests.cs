@@ -144,6 +144,32 @@ public class AudioTests
     }
 
     [Fact]
+    public void TimeStretchAtOneHundredPercentPassesTheInputThrough()
+    {
+        var effect = new Project.Effects.Audio.TimeStretchEffect().CreateAudioEffect(TimeSpan.FromSeconds(1));
+        effect.Input = new RampStream(9600);
+        effect.Seek(0);
+        var buffer = new float[9600];
+        Assert.Equal(9600, effect.Read(buffer, 0, buffer.Length));
+        Assert.Equal(Enumerable.Range(0, 9600).Select(i => (float)(i % 2 == 0 ? i / 2 : -(i / 2))), buffer);
+    }
+
+    [Fact]
+    public void TremoloWithZeroDepthLeavesTheSignalUnmodulated()
+    {
+        var model = new Project.Effects.Audio.TremoloEffect();
+        model.Depth.Values[0].Value = 0;
+        model.Frequency.Values[0].Value = 0;
+        model.Index.Values[0].Value = 0;
+        var effect = model.CreateAudioEffect(TimeSpan.FromSeconds(1));
+        effect.Input = new ConstantStream(0.5f, 0.5f, 96000);
+        effect.Seek(0);
+        var buffer = new float[48000];
+        Assert.Equal(buffer.Length, effect.Read(buffer, 0, buffer.Length));
+        Assert.True(buffer.Max() - buffer.Min() < 1e-3, $"{buffer.Min()}..{buffer.Max()}");
+    }
+
+    [Fact]
     public void SolaPitchShiftRaisesTheToneWithoutJumps()
     {
         var effect = CreateEffect("PitchEffect", 1.25d, Enum.Parse(typeof(AudioStreamBase).Assembly.GetType("YukkuriMovieMaker.Project.Effects.Audio.TimeStretchAlgorithm", true)!, "Sola"));
