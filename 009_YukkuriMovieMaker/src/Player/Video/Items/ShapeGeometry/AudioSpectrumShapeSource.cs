@@ -157,10 +157,10 @@ namespace YukkuriMovieMaker.Player.Video.Items.ShapeGeometry
                     var round = (n / rn) / 2;
 
                     float[] buffer = new float[n];
-                    // Seeks 0.1 s early, then reads and discards a.Length values before filling
-                    // buffer.
+                    // Seeks 0.1 s early, then reads and discards those 0.1 s (two values per
+                    // sample) before filling buffer.
                     audioFileSource.Seek(sceneOffset + time - TimeSpan.FromSeconds(0.1));
-                    float[] a = new float[audioFileSource.Hz / 10];
+                    float[] a = new float[audioFileSource.Hz / 10 * 2];
                     audioFileSource.Read(a, 0, a.Length);
                     audioFileSource.Read(buffer, 0, buffer.Length);
 
