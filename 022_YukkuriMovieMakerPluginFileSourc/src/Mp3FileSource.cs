@@ -88,11 +88,9 @@ namespace YukkuriMovieMaker.Plugin.FileSource.Mp3
             // 1.5*44100*2*2 = 264600.
             var position = (long)(time.TotalSeconds * reader.Mp3WaveFormat.SampleRate * reader.Mp3WaveFormat.Channels * 2);
             reader.Seek(position, SeekOrigin.Begin);
-            // Seeking to or past the end makes every later Read return 0.
-            if (reader.Length <= reader.Position)
-            {
-                endOfStream = true;
-            }
+            // Seeking to or past the end makes every Read return 0 until a seek back before the
+            // end.
+            endOfStream = reader.Length <= reader.Position;
         }
 
         public TimeSpan Duration => reader.TotalTime;
