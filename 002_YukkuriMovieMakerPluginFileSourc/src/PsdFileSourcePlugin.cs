@@ -113,17 +113,24 @@ namespace YukkuriMovieMaker.Plugin.FileSource.Psd
             // loop and is disposed when it is replaced or when the loop ends.
             var tempBitmap = (ID2D1Bitmap?)null;
             var tempOffset = Vector2.Zero;
+            var isBaseHidden = false;
             try
             {
                 // Items are walked in reverse, so the last item is drawn first and later items are
                 // drawn over it.
                 foreach (var item in folder.Items.AsEnumerable().Reverse())
                 {
+                    // A non-clipped item is the base for the clipped items above it. While the
+                    // base is hidden or is a layer without pixels, those clipped items are skipped
+                    // with it.
+                    if (item.LayerRecordAndImage?.Record?.Clipping is not true)
+                        isBaseHidden = item.IsEnabled is false || item is PsdLayer { LayerImageBuffer: null or { Width: 0 } or { Height: 0 } };
+                    else if (isBaseHidden)
+                        continue;
+
                     if (item.IsEnabled is false)
                     {
-                        // A hidden item that is not clipped would have been the base for the
-                        // clipped items above it. Dropping the base means those clipped items are
-                        // drawn without a clip.
+                        // A hidden item that is not clipped drops the base it would have been.
                         if (item.LayerRecordAndImage?.Record?.Clipping is not true)
                         {
                             tempBitmap?.Dispose();
@@ -340,7 +347,8 @@ namespace YukkuriMovieMaker.Plugin.FileSource.Psd
                 effectedImage = clipping.Output;
                 disposer.Collect(effectedImage);
             }
-            if (layerResources.Opacity != 0)
+            // Opacity runs from 0 to 1, so only a fully opaque image skips this step.
+            if (layerResources.Opacity != 1)
             {
                 opacity.SetInput(0, effectedImage);
                 opacity.Value = layerResources.Opacity;
