@@ -81,6 +81,26 @@ public class TachiePluginTests
     }
 
     [Fact]
+    public void AnimationTachieLayerConfig_KeyAbsentFromTheNextPartsIniIsDefault()
+    {
+        var dir = Directory.CreateTempSubdirectory("ymm-layerconfig-").FullName;
+        try
+        {
+            File.WriteAllText(Path.Combine(dir, "a.ini"), "blend=3\nopacity=50\nplaceon=hair\n");
+            File.WriteAllText(Path.Combine(dir, "b.ini"), "blend=1\n");
+            var config = new LayerConfig();
+            config.SetPartsPath(Path.Combine(dir, "a.png"));
+            Assert.Equal((3, 50d, "hair"), (config.blend, config.opacity, config.placeon));
+            config.SetPartsPath(Path.Combine(dir, "b.png"));
+            Assert.Equal((1, 100d, (string?)null), (config.blend, config.opacity, config.placeon));
+        }
+        finally
+        {
+            Directory.Delete(dir, true);
+        }
+    }
+
+    [Fact]
     public void AnimationTachieManager_ListsTheFoldersParts_TakesDroppedPartsAndAddsOrRemovesFrames()
     {
         var root = Directory.CreateTempSubdirectory("ymm-manager-").FullName;

@@ -94,6 +94,9 @@ namespace YukkuriMovieMaker.Plugin.Tachie.AnimationTachie
 
         public void Load()
         {
+            // Every setting starts from default, so a key absent from this part's ini carries
+            // nothing over from the previous part.
+            Reset();
             if (File.Exists(iniPath))
             {
                 Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
@@ -123,7 +126,7 @@ namespace YukkuriMovieMaker.Plugin.Tachie.AnimationTachie
                                 break;
                             case "opacity":
                                 // Parses with the current culture; an unparsable value leaves the
-                                // earlier value in place.
+                                // default in place.
                                 if (double.TryParse(val, out double doubleValue))
                                 {
                                     opacity = doubleValue;
@@ -135,12 +138,6 @@ namespace YukkuriMovieMaker.Plugin.Tachie.AnimationTachie
                         }
                     }
                 }
-            }
-            else
-            {
-                // With no ini every setting returns to default so nothing carries over from the
-                // previous part.
-                Reset();
             }
         }
 
