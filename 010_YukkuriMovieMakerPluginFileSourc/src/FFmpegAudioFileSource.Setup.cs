@@ -5,9 +5,9 @@ namespace YukkuriMovieMaker.Plugin.FileSource.FFmpeg
     public unsafe partial class FFmpegAudioFileSource
     {
         /// <summary>
-        /// Opens the decoder of the audioTrackIndex-th audio stream (counted among audio streams
-        /// only) and reads its rate, start and duration. In Matroska/WebM the video stream's index
-        /// is also kept, because Seek may use its cues.
+        /// Opens the decoder of the audioTrackIndex-th audio stream (counted from 1 among audio
+        /// streams only; 0 also picks the first) and reads its rate, start and duration. In
+        /// Matroska/WebM the video stream's index is also kept, because Seek may use its cues.
         /// </summary>
         private bool SetupAudioStream(int audioTrackIndex)
         {
@@ -17,7 +17,7 @@ namespace YukkuriMovieMaker.Plugin.FileSource.FFmpeg
                 var stream = fmt->streams[i];
                 if (stream->codecpar->codec_type != AVMediaType.AVMEDIA_TYPE_AUDIO)
                     continue;
-                if (audioCount++ == audioTrackIndex)
+                if (++audioCount >= audioTrackIndex)
                 {
                     audioStreamIndex = i;
                     break;
