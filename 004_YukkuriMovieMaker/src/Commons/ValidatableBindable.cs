@@ -112,8 +112,7 @@ namespace YukkuriMovieMaker.Commons
 
         /// <summary>
         /// Checks the value against the property's validation attributes and replaces the stored
-        /// errors of that property. ErrorsChanged is raised only when the property had or now has
-        /// errors.
+        /// errors of that property.
         /// </summary>
         void ValidateProperty(string propertyName, object? value)
         {
@@ -124,8 +123,15 @@ namespace YukkuriMovieMaker.Commons
 
             var results = new List<ValidationResult>();
             Validator.TryValidateValue(value!, new ValidationContext(this) { MemberName = propertyName }, results, attributes);
-            var messages = results.Select(x => x.ErrorMessage ?? string.Empty).ToArray();
+            SetErrors(propertyName, results.Select(x => x.ErrorMessage ?? string.Empty).ToArray());
+        }
 
+        /// <summary>
+        /// Replaces the stored errors of the property (none when no message is given).
+        /// ErrorsChanged is raised only when the property had or now has errors.
+        /// </summary>
+        protected void SetErrors(string propertyName, params string[] messages)
+        {
             bool isErrorsChanged;
             lock (errors)
             {

@@ -429,7 +429,8 @@ namespace YukkuriMovieMaker.Project.Items
         /// Makes the voice file: a custom voice file is used as it is, a voice cache kept for the
         /// same key is written back, else the character's speaker makes it. It is made whenever this is
         /// called (the reading box's regenerate button); EndEditAsync and VoiceItemEditService call
-        /// it only while IsVoiceChanged.
+        /// it only while IsVoiceChanged. A failure is logged and kept as the reading's error, which
+        /// the reading box shows.
         /// </summary>
         public async Task CreateVoiceFileAsync()
         {
@@ -462,12 +463,14 @@ namespace YukkuriMovieMaker.Project.Items
                 }
                 using (var source = AudioFileSourceFactory.Create(FilePath, 0))
                     VoiceLength = source?.Duration ?? TimeSpan.Zero;
+                SetErrors(nameof(Hatsuon));
             }
-            catch
+            catch (Exception ex)
             {
                 FilePath = null;
                 VoiceLength = TimeSpan.Zero;
-                throw;
+                SetErrors(nameof(Hatsuon), ex.Message);
+                Log.Default.Write(Texts.CreateVoiceFileFailedLogMessage, ex);
             }
             finally
             {
