@@ -429,7 +429,7 @@ namespace YukkuriMovieMaker.Project.Items
         /// Makes the voice file: a custom voice file is used as it is, a voice cache kept for the
         /// same key is written back, else the character's speaker makes it. It is made whenever this is
         /// called (the reading box's regenerate button); EndEditAsync and VoiceItemEditService call
-        /// it only while IsVoiceChanged. A failure is logged and kept as the reading's error, which
+        /// it only while IsVoiceChanged. FilePath stays null when the speaker wrote no file. A failure is logged and kept as the reading's error, which
         /// the reading box shows.
         /// </summary>
         public async Task CreateVoiceFileAsync()
@@ -459,9 +459,9 @@ namespace YukkuriMovieMaker.Project.Items
                         VoiceCache = speaker.IsVoiceDataCachingRequired && File.Exists(path) ? await File.ReadAllBytesAsync(path) : null;
                         VoiceCacheKey = VoiceCache is null ? null : key;
                     }
-                    FilePath = path;
+                    FilePath = File.Exists(path) ? path : null;
                 }
-                using (var source = AudioFileSourceFactory.Create(FilePath, 0))
+                using (var source = FilePath is null ? null : AudioFileSourceFactory.Create(FilePath, 0))
                     VoiceLength = source?.Duration ?? TimeSpan.Zero;
                 SetErrors(nameof(Hatsuon));
             }
