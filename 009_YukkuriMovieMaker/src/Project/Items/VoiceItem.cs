@@ -362,7 +362,7 @@ namespace YukkuriMovieMaker.Project.Items
             characterName = character.Name;
             this.serif = serif;
             this.decorations = [.. decorations];
-            voiceParameter = character.VoiceParameter.Clone();
+            voiceParameter = character.VoiceParameter?.Clone()!;
             Length = character.VoiceItemLength;
             KeyFrames.CopyFrom(character.VoiceItemKeyFrames);
             Volume.CopyFrom(character.Volume);
