@@ -246,9 +246,10 @@ namespace YukkuriMovieMaker.ItemEditor.PropertyEditors
                 }
 
                 // CreateVoiceFileAsync runs between the item's BeginEdit and EndEditAsync; keep
-                // the two calls paired.
+                // the two calls paired. Forced, it drops the kept voice so the speaker is asked
+                // again.
                 voiceItem.BeginEdit();
-                await voiceItem.CreateVoiceFileAsync();
+                await new VoiceItemEditService(voiceItem).CreateVoiceFileAsync(true);
                 await voiceItem.EndEditAsync();
 
                 // Stamped after generation finishes, so the one-second gap counts from the end of

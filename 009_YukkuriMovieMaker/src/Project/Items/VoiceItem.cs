@@ -427,9 +427,10 @@ namespace YukkuriMovieMaker.Project.Items
 
         /// <summary>
         /// Makes the voice file: a custom voice file is used as it is, a voice cache kept for the
-        /// same key is written back, else the character's speaker makes it. It is made whenever this is
-        /// called (the reading box's regenerate button); EndEditAsync and VoiceItemEditService call
-        /// it only while IsVoiceChanged. FilePath stays null when the speaker wrote no file. A failure is logged and kept as the reading's error, which
+        /// same key is written back, else the character's speaker makes it. FilePath stays null
+        /// when no file was written. It is made whenever this is called; EndEditAsync and
+        /// VoiceItemEditService (unless forced, as the reading box's regenerate button does) call
+        /// it only while IsVoiceChanged. A failure is logged and kept as the reading's error, which
         /// the reading box shows.
         /// </summary>
         public async Task CreateVoiceFileAsync()
