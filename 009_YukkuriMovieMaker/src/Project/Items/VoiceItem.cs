@@ -20,6 +20,8 @@ using YukkuriMovieMaker.Plugin.Tachie;
 using YukkuriMovieMaker.Plugin.Voice;
 using YukkuriMovieMaker.Resources.Localization;
 using YukkuriMovieMaker.Settings;
+using YukkuriMovieMaker.Voice;
+using YukkuriMovieMaker.Voice.CustomVoice;
 using TextDecoration = YukkuriMovieMaker.Commons.TextDecoration;
 
 namespace YukkuriMovieMaker.Project.Items
@@ -426,12 +428,12 @@ namespace YukkuriMovieMaker.Project.Items
         }
 
         /// <summary>
-        /// Makes the voice file: a custom voice file is used as it is, a voice cache kept for the
-        /// same key is written back, else the character's speaker makes it. FilePath stays null
-        /// when no file was written. It is made whenever this is called; EndEditAsync and
-        /// VoiceItemEditService (unless forced, as the reading box's regenerate button does) call
-        /// it only while IsVoiceChanged. A failure is logged and kept as the reading's error, which
-        /// the reading box shows.
+        /// Makes the voice file: a custom voice file is used as it is (with the lip sync of the .lab
+        /// file beside it), a voice cache kept for the same key is written back, else the
+        /// character's speaker makes it. FilePath stays null when no file was written. It is made
+        /// whenever this is called; EndEditAsync and VoiceItemEditService (unless forced, as the
+        /// reading box's regenerate button does) call it only while IsVoiceChanged. A failure is
+        /// logged and kept as the reading's error, which the reading box shows.
         /// </summary>
         public async Task CreateVoiceFileAsync()
         {
@@ -441,6 +443,8 @@ namespace YukkuriMovieMaker.Project.Items
                 if (IsCustomVoice(Hatsuon))
                 {
                     FilePath = Hatsuon;
+                    Pronounce = LipSyncFrame.FromLabFile(Path.ChangeExtension(Hatsuon, ".lab")) is { } frames ? new CustomVoicePronounce { LipSyncFrames = frames } : null;
+                    key = GetVoiceKey();
                 }
                 else
                 {
