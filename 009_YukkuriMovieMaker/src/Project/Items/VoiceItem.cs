@@ -162,6 +162,11 @@ namespace YukkuriMovieMaker.Project.Items
         [DefaultValue(0d)]
         public double VoiceFadeOut { get => voiceFadeOut; set => Set(ref voiceFadeOut, value); }
         double voiceFadeOut;
+        [Display(GroupName = nameof(Texts.VoiceGroupName), Order = 115, ResourceType = typeof(Texts))]
+        [Obsolete("コントロール生成用ダミープロパティ")]
+        [LicenseSummary(VoiceLicenseDisplayLocation.ItemEditor, PropertyEditorSize = PropertyEditorSize.Custom, MinHeight = 0)]
+        [JsonIgnore]
+        public object LicenseOverviewDummy { get; } = null!;
         [Display(GroupName = nameof(Texts.EchoGroupName), Name = nameof(Texts.VoiceItemEchoIsEnabledName), Description = nameof(Texts.VoiceItemEchoIsEnabledDesc), Order = 116, ResourceType = typeof(Texts))]
         [ToggleSlider]
         public bool EchoIsEnabled { get => echoIsEnabled; set => Set(ref echoIsEnabled, value, nameof(EchoIsEnabled), nameof(ContentLength)); }
