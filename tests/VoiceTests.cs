@@ -187,6 +187,15 @@ public class VoiceRulesTests
     }
 
     /// <summary>
+    /// An AquesTalk reading keeps one separator of each run, so two accent phrases stay apart.
+    /// </summary>
+    [Fact]
+    public void AquesTalkRepeatedSeparatorsBecomeOne()
+    {
+        Assert.Equal("ゆっくり/して+いってね", KanjiToYomi.Etc.ATFormat.RemoveRedundantSymbols("ゆっくり//して++いってね"));
+    }
+
+    /// <summary>
     /// The normalisers: full-width letters and digits become half-width, half-width katakana
     /// full-width (with its voiced mark), katakana hiragana, upper-case words are spelled out,
     /// hiragana becomes romaji with a doubled consonant for "っ".

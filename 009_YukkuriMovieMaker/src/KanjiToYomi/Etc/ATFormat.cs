@@ -172,9 +172,8 @@ namespace YukkuriMovieMaker.KanjiToYomi.Etc
         public static string RemoveRedundantSymbols(string text)
         {
 
-            // Runs of two or more + or / are deleted entirely rather than reduced to one, so a//b
-            // becomes ab.
-            text = DuplicateSeparatorRegex().Replace(text, "");
+            // Each run of two or more + or / is reduced to its first separator, so a//b becomes a/b.
+            text = DuplicateSeparatorRegex().Replace(text, x => x.Value[..1]);
 
             // Multiline makes this trim the separators at the start of every line.
             text = StartWithSeparatorRegex().Replace(text, "");
