@@ -220,9 +220,9 @@ static class YMM3ProjectLoader
                 break;
         }
         item.LetterSpacing2.Values.First().Value = jimakuElement?.Element("Spacing_x")?.ParseOrNull<double>(double.TryParse) ?? 0;
-        // Spacing_y divided by the font size plus 100, e.g. 17 at size 34 gives 100.5. A size of
+        // Spacing_y as a percent of the font size plus 100, e.g. 17 at size 34 gives 150. A size of
         // zero gives NaN.
-        item.LineHeight2.Values.First().Value = (jimakuElement?.Element("Spacing_y")?.ParseOrNull<double>(double.TryParse) ?? 0) / item.FontSize.Values.First().Value + 100;
+        item.LineHeight2.Values.First().Value = (jimakuElement?.Element("Spacing_y")?.ParseOrNull<double>(double.TryParse) ?? 0) * 100 / item.FontSize.Values.First().Value + 100;
         var autoResize = jimakuElement?.Element("AutoResize")?.Value ?? "None";
         if (autoResize != "None")
         {
@@ -413,10 +413,10 @@ static class YMM3ProjectLoader
                 break;
         }
         newChar.LetterSpacing2.Values.First().Value = jimakuElement?.Element("Spacing_x")?.ParseOrNull<double>(double.TryParse) ?? 0;
-        // A Spacing_y is turned into a line height by dividing by the font size and adding 100,
-        // e.g. Spacing_y 17 at size 34 gives 17 / 34 + 100 = 100.5. A size of zero gives 0 / 0,
+        // A Spacing_y is turned into a line height percent of the font size plus 100, e.g.
+        // Spacing_y 17 at size 34 gives 17 * 100 / 34 + 100 = 150. A size of zero gives 0 / 0,
         // which is NaN.
-        newChar.LineHeight2.Values.First().Value = (jimakuElement?.Element("Spacing_y")?.ParseOrNull<double>(double.TryParse) ?? 0) / newChar.FontSize.Values.First().Value + 100;
+        newChar.LineHeight2.Values.First().Value = (jimakuElement?.Element("Spacing_y")?.ParseOrNull<double>(double.TryParse) ?? 0) * 100 / newChar.FontSize.Values.First().Value + 100;
         var autoResize = jimakuElement?.Element("AutoResize")?.Value ?? "None";
         if (autoResize != "None")
         {
@@ -461,9 +461,7 @@ static class YMM3ProjectLoader
             .Elements("CommonItem")
             .Any(x => (x.Element("IsShownOver")?.ParseOrNull<bool>(bool.TryParse) ?? false) == false) == true)
         {
-            // Both this branch and the one above write AdditionalForegroundTemplateName, so when a
-            // character has items on both sides only this back name survives.
-            newChar.AdditionalForegroundTemplateName = string.Format(Texts.AdditionalItemOfXXXBack, newChar.Name);
+            newChar.AdditionalBackgroundTemplateName = string.Format(Texts.AdditionalItemOfXXXBack, newChar.Name);
         }
 
         return newChar;
