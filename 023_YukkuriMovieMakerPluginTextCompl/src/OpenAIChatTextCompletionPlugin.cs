@@ -18,8 +18,8 @@ namespace YukkuriMovieMaker.Plugin.TextCompletion.OpenAI
         }
 
         /// <summary>
-        /// Sends the picture only when one is given; VisionMode here chooses size limits, and
-        /// Disabled is treated like low quality.
+        /// Sends the picture only when one is given and VisionMode is not Disabled; VisionMode
+        /// chooses its size limits.
         /// </summary>
         public async Task<string> ProcessAsync(string systemPrompt, string text, Bitmap? image)
         {
@@ -29,7 +29,7 @@ namespace YukkuriMovieMaker.Plugin.TextCompletion.OpenAI
             var response = await api.ProcessAsync(
                 systemPrompt,
                 text,
-                BitmapToBase64Url(image, settings.VisionMode == OpenAIChatTextCompletionVisionMode.HighQuality),
+                settings.VisionMode == OpenAIChatTextCompletionVisionMode.Disabled ? null : BitmapToBase64Url(image, settings.VisionMode == OpenAIChatTextCompletionVisionMode.HighQuality),
                 settings.Model,
                 settings.Temperature,
                 settings.TopP,
