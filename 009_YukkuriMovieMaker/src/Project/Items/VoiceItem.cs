@@ -20,6 +20,8 @@ using YukkuriMovieMaker.Plugin.Tachie;
 using YukkuriMovieMaker.Plugin.Voice;
 using YukkuriMovieMaker.Resources.Localization;
 using YukkuriMovieMaker.Settings;
+using YukkuriMovieMaker.Voice;
+using YukkuriMovieMaker.Voice.CustomVoice;
 using TextDecoration = YukkuriMovieMaker.Commons.TextDecoration;
 
 namespace YukkuriMovieMaker.Project.Items
@@ -160,6 +162,11 @@ namespace YukkuriMovieMaker.Project.Items
         [DefaultValue(0d)]
         public double VoiceFadeOut { get => voiceFadeOut; set => Set(ref voiceFadeOut, value); }
         double voiceFadeOut;
+        [Display(GroupName = nameof(Texts.VoiceGroupName), Order = 115, ResourceType = typeof(Texts))]
+        [Obsolete("コントロール生成用ダミープロパティ")]
+        [LicenseSummary(VoiceLicenseDisplayLocation.ItemEditor, PropertyEditorSize = PropertyEditorSize.Custom, MinHeight = 0)]
+        [JsonIgnore]
+        public object LicenseOverviewDummy { get; } = null!;
         [Display(GroupName = nameof(Texts.EchoGroupName), Name = nameof(Texts.VoiceItemEchoIsEnabledName), Description = nameof(Texts.VoiceItemEchoIsEnabledDesc), Order = 116, ResourceType = typeof(Texts))]
         [ToggleSlider]
         public bool EchoIsEnabled { get => echoIsEnabled; set => Set(ref echoIsEnabled, value, nameof(EchoIsEnabled), nameof(ContentLength)); }
@@ -362,7 +369,7 @@ namespace YukkuriMovieMaker.Project.Items
             characterName = character.Name;
             this.serif = serif;
             this.decorations = [.. decorations];
-            voiceParameter = character.VoiceParameter.Clone();
+            voiceParameter = character.VoiceParameter?.Clone()!;
             Length = character.VoiceItemLength;
             KeyFrames.CopyFrom(character.VoiceItemKeyFrames);
             Volume.CopyFrom(character.Volume);
@@ -426,10 +433,12 @@ namespace YukkuriMovieMaker.Project.Items
         }
 
         /// <summary>
-        /// Makes the voice file: a custom voice file is used as it is, a voice cache kept for the
-        /// same key is written back, else the character's speaker makes it. It is made whenever this is
-        /// called (the reading box's regenerate button); EndEditAsync and VoiceItemEditService call
-        /// it only while IsVoiceChanged.
+        /// Makes the voice file: a custom voice file is used as it is (with the lip sync of the .lab
+        /// file beside it), a voice cache kept for the same key is written back, else the
+        /// character's speaker makes it. FilePath stays null when no file was written. It is made
+        /// whenever this is called; EndEditAsync and VoiceItemEditService (unless forced, as the
+        /// reading box's regenerate button does) call it only while IsVoiceChanged. A failure is
+        /// logged and kept as the reading's error, which the reading box shows.
         /// </summary>
         public async Task CreateVoiceFileAsync()
         {
@@ -439,6 +448,8 @@ namespace YukkuriMovieMaker.Project.Items
                 if (IsCustomVoice(Hatsuon))
                 {
                     FilePath = Hatsuon;
+                    Pronounce = LipSyncFrame.FromLabFile(Path.ChangeExtension(Hatsuon, ".lab")) is { } frames ? new CustomVoicePronounce { LipSyncFrames = frames } : null;
+                    key = GetVoiceKey();
                 }
                 else
                 {
@@ -458,16 +469,18 @@ namespace YukkuriMovieMaker.Project.Items
                         VoiceCache = speaker.IsVoiceDataCachingRequired && File.Exists(path) ? await File.ReadAllBytesAsync(path) : null;
                         VoiceCacheKey = VoiceCache is null ? null : key;
                     }
-                    FilePath = path;
+                    FilePath = File.Exists(path) ? path : null;
                 }
-                using (var source = AudioFileSourceFactory.Create(FilePath, 0))
+                using (var source = FilePath is null ? null : AudioFileSourceFactory.Create(FilePath, 0))
                     VoiceLength = source?.Duration ?? TimeSpan.Zero;
+                SetErrors(nameof(Hatsuon));
             }
-            catch
+            catch (Exception ex)
             {
                 FilePath = null;
                 VoiceLength = TimeSpan.Zero;
-                throw;
+                SetErrors(nameof(Hatsuon), ex.Message);
+                Log.Default.Write(Texts.CreateVoiceFileFailedLogMessage, ex);
             }
             finally
             {
