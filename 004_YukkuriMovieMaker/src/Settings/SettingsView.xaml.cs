@@ -454,6 +454,10 @@ namespace YukkuriMovieMaker.Settings
         public LayerLabelClickMode GetLayerLabelClickMode() => LayerLabelClickMode == LayerLabelClickMode.Default ? LayerLabelClickMode.ToggleVisibility : LayerLabelClickMode;
 
         Language language;
+        /// <summary>
+        /// Stored by name, which the plug-in installer reads; files that hold the number still load.
+        /// </summary>
+        [JsonConverter(typeof(Newtonsoft.Json.Converters.StringEnumConverter))]
         public Language Language
         {
             get => language;
