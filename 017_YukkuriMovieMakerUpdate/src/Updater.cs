@@ -126,16 +126,25 @@ namespace YukkuriMovieMaker.Update
         }
 
         /// <summary>
-        /// Starts YukkuriMovieMaker.Updater beside the app: it copies the downloaded files over
-        /// the app and, when restart is true, starts the editor again with rebootArgs.
+        /// Starts YukkuriMovieMaker.Updater from a copy in temporaryDir, so that its own files in the
+        /// app folder can be overwritten: it copies the downloaded files over the app and, when
+        /// restart is true, starts the editor again with rebootArgs.
         /// </summary>
         public void LaunchUpdater(string temporaryDir, string rebootArgs, bool restart)
         {
             var appDir = AppDirectories.AppDirectory;
-            var psi = new ProcessStartInfo(Path.Combine(appDir, "YukkuriMovieMaker.Updater.exe"))
+            var updaterDir = Path.Combine(temporaryDir, "updater");
+            Directory.CreateDirectory(updaterDir);
+            // The updater needs only the framework; without its deps.json, which names the app's
+            // libraries, it starts from the copy alone.
+            foreach (var file in Directory.GetFiles(appDir, "YukkuriMovieMaker.Updater.*").Where(x => !x.EndsWith(".deps.json")))
+            {
+                File.Copy(file, Path.Combine(updaterDir, Path.GetFileName(file)), true);
+            }
+            var psi = new ProcessStartInfo(Path.Combine(updaterDir, "YukkuriMovieMaker.Updater.exe"))
             {
                 UseShellExecute = false,
-                WorkingDirectory = appDir,
+                WorkingDirectory = updaterDir,
             };
             psi.ArgumentList.Add(appDir);
             psi.ArgumentList.Add(GetDownloadDirectory(temporaryDir));
