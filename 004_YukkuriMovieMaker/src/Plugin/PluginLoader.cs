@@ -172,9 +172,10 @@ public class PluginLoader
         Plugins = new ReadOnlyCollection<IPlugin>(plugins);
 
         var settings = new List<ISetting>();
-        // A setting type is read through a static Default property declared on its base type, so a
-        // type whose base has no Default is skipped.
-        settings.AddRange(GetDerivedTypesOf<ISetting>().Select(x => x.BaseType?.GetProperty("Default")?.GetValue(null)).OfType<ISetting>());
+        // A setting type is read through the static Default property of its base type, declared
+        // there or further up (EffectTypeListSettingsBase<T> inherits SettingsBase<T>'s), so a type
+        // whose bases have no Default is skipped.
+        settings.AddRange(GetDerivedTypesOf<ISetting>().Select(x => x.BaseType?.GetProperty("Default", BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy)?.GetValue(null)).OfType<ISetting>());
         Settings = new ReadOnlyCollection<ISetting>(settings);
 
         var userPlugins = new List<IPlugin>();
