@@ -102,6 +102,13 @@ public class SdkTests
     }
 
     [Fact]
+    public void EffectTemplateFactory_ListsTheTemplateUnderTheCategoriesItWasSavedWith()
+    {
+        var template = new EffectTemplate<YukkuriMovieMaker.Plugin.Effects.IAudioEffect>("mix", []) { Categories = ["mine"] };
+        Assert.Equal(["mine"], new AudioEffectTemplateFactory(template).Categories);
+    }
+
+    [Fact]
     public void EncodingChecker_TellsShiftJisFromUtf8()
     {
         Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);

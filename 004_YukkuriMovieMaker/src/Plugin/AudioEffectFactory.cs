@@ -64,7 +64,7 @@ namespace YukkuriMovieMaker.Plugin
 
         public bool IsAviUtlSupported { get; }
         public bool IsObsolete => false;
-        public string[] Categories => [Texts.EffectTemplateGroupName];
+        public string[] Categories => Controls.EffectTypeGrouping.ResolveTemplateCategories(template.Categories, typeof(AudioEffectCategories));
 
         public string[] Keywords => [];
         public bool IsUserEffect { get; }

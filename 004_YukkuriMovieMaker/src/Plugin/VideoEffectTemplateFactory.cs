@@ -1,6 +1,5 @@
 using System.Reflection;
 using YukkuriMovieMaker.Plugin.Effects;
-using YukkuriMovieMaker.Resources.Localization;
 using YukkuriMovieMaker.Settings;
 
 namespace YukkuriMovieMaker.Plugin;
@@ -16,7 +15,7 @@ public class VideoEffectTemplateFactory : IEffectInfo
     public bool IsAviUtlSupported { get; }
     public bool IsEffectItemSupported { get; }
     public bool IsObsolete => false;
-    public string[] Categories => new[] { Texts.EffectTemplateGroupName };
+    public string[] Categories => Controls.EffectTypeGrouping.ResolveTemplateCategories(template.Categories, typeof(VideoEffectCategories));
     public string[] Keywords => Array.Empty<string>();
     public bool IsUserEffect { get; }
 
