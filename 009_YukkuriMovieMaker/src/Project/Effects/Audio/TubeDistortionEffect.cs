@@ -33,9 +33,6 @@ namespace YukkuriMovieMaker.Project.Effects.Audio
         [AnimationSlider("F0", "dB", -20, 20)]
         public Animation OutputGain { get; } = new Animation(-12, -60, 60);
 
-        /// <summary>
-        /// Q and Dist are Animation objects, but GetAnimatables does not list them.
-        /// </summary>
         [Display(GroupName = nameof(Texts.TubeDistortionEffectName), Name = nameof(Texts.TubeDistortionEffectQName), Description = nameof(Texts.TubeDistortionEffectQDesc), Order = 100, ResourceType = typeof(Texts))]
         [AnimationSlider("F2", "", 0, 10)]
         public Animation Q { get; } = new Animation(0.5, 0, 100000);
@@ -78,13 +75,12 @@ namespace YukkuriMovieMaker.Project.Effects.Audio
 
         public override IEnumerable<string> CreateExoAudioFilters(int keyFrameIndex, ExoOutputDescription exoOutputDescription) => [];
 
-        /// <summary>
-        /// Only Strength and the two gains are listed here.
-        /// </summary>
         protected override IEnumerable<IAnimatable> GetAnimatables() => [
             Strength,
             InputGain,
             OutputGain,
+            Q,
+            Dist,
         ];
     }
 }
