@@ -44,6 +44,7 @@ namespace YukkuriMovieMaker.Project
         /// </summary>
         [Display(ResourceType = typeof(Texts), Name = nameof(Texts.TimelineResourceTypeOtherName), Description = nameof(Texts.TimelineResourceTypeOtherName))]
         Other,
+        [Display(ResourceType = typeof(Texts), Name = nameof(Texts.TimelineResourceTypeDirectoryName), Description = nameof(Texts.TimelineResourceTypeDirectoryName))]
         Directory,
         [Display(ResourceType = typeof(Texts), Name = nameof(Texts.TimelineResourceTypeImageName), Description = nameof(Texts.TimelineResourceTypeImageDesc))]
         ImageView,

@@ -297,6 +297,7 @@ namespace YukkuriMovieMaker.Resources.Localization
         public static string SwapTransitionParameterRadiusDesc => GetString("SwapTransitionParameterRadiusDesc");
         public static string SwapTransitionParameterRadiusName => GetString("SwapTransitionParameterRadiusName");
         public static string SwapTransitionPluginName => GetString("SwapTransitionPluginName");
+        public static string TimelineResourceTypeDirectoryName => GetString("TimelineResourceTypeDirectoryName");
         public static string ToolGroupSettingsName => GetString("ToolGroupSettingsName");
         public static string ToolGroupVoiceName => GetString("ToolGroupVoiceName");
         public static string TransitionGroupBasicName => GetString("TransitionGroupBasicName");
