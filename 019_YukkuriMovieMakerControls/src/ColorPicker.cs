@@ -607,15 +607,17 @@ public partial class ColorPicker : Control, IPropertyEditorControl
     /// <summary>
     /// Opens the screen eyedropper as a modal dialog. The flag blocks InvokeEndEdit while the
     /// dialog is open, because the dialog takes activation and that closes the popup. EndEdit is
-    /// raised once afterwards, when the picked color has been applied.
+    /// raised once afterwards, after a picked color has been applied; a cancelled dialog leaves
+    /// Value unchanged.
     /// </summary>
     void OpenPickerPopupButton_Click(object sender, RoutedEventArgs e)
     {
         var popup = new ColorPickerPopup();
         isSpoitPopupOpened = true;
-        popup.ShowDialog();
+        var picked = popup.ShowDialog() == true;
         isSpoitPopupOpened = false;
-        Value = popup.Value;
+        if (picked)
+            Value = popup.Value;
         InvokeEndEdit();
     }
 
