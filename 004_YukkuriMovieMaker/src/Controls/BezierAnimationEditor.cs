@@ -1,6 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using YukkuriMovieMaker.Commons;
+using YukkuriMovieMaker.Views.Behaviors;
 
 namespace YukkuriMovieMaker.Controls
 {
@@ -49,6 +51,21 @@ namespace YukkuriMovieMaker.Controls
                 if (viewModel is null && Bezier is not null)
                     SetViewModel(new BezierAnimationEditorViewModel(Bezier));
             };
+        }
+
+        public override void OnApplyTemplate()
+        {
+            base.OnApplyTemplate();
+            // A right click keeps its place on the canvas, where the context menu's add command
+            // then puts the new point.
+            if (GetTemplateChild("PART_Canvas") is Canvas canvas)
+            {
+                canvas.MouseRightButtonDown += (s, e) =>
+                {
+                    var point = e.GetPosition(canvas);
+                    viewModel?.SaveRightClickPointCommand.Execute(new DragBehavior.DragCommandParameter(point, point, default));
+                };
+            }
         }
 
         private static void OnBezierChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
