@@ -228,8 +228,7 @@ namespace YukkuriMovieMaker.Settings
         /// </summary>
         private void CreateCommands()
         {
-            // Distinct: the alias members (ItemDefault, New, Open) repeat a value.
-            foreach (var commandType in Enum.GetValues<CommandType>().Distinct())
+            foreach (var commandType in Enum.GetValues<CommandType>())
             {
                 var command = CreateCommand(commandType);
                 UpdateText(commandType, command);

@@ -606,13 +606,4 @@ public enum CommandType
     ExportCharacters,
     MonotonizeSelectedAquesTalkVoice,
     ResetUIScale,
-    [Display(AutoGenerateField = false)]
-    ItemDefault = SetToDefaultItem,
-    /// <summary>
-    /// The character editor's buttons: a new character, and characters loaded from a project.
-    /// </summary>
-    [Display(AutoGenerateField = false)]
-    New = CreateNewCharacter,
-    [Display(AutoGenerateField = false)]
-    Open = LoadCharacterFromProject,
 }

@@ -81,8 +81,8 @@ namespace YukkuriMovieMaker.ViewModels
         {
             ComboBoxButtonCommands =
             [
-                SettingsBase<CommandSettings>.Default[CommandType.New],
-                SettingsBase<CommandSettings>.Default[CommandType.Open],
+                SettingsBase<CommandSettings>.Default[CommandType.CreateNewCharacter],
+                SettingsBase<CommandSettings>.Default[CommandType.LoadCharacterFromProject],
                 SettingsBase<CommandSettings>.Default[CommandType.Undo],
                 null,
                 SettingsBase<CommandSettings>.Default[CommandType.DeleteCharacter],

@@ -146,7 +146,7 @@ namespace YukkuriMovieMaker.ItemEditor.PropertyEditors
         {
             ((CommandButton)control).CommandSets = new[]
             {
-                new CommandSet(SettingsBase<CommandSettings>.Default[CommandType.ItemDefault], null)
+                new CommandSet(SettingsBase<CommandSettings>.Default[CommandType.SetToDefaultItem], null)
             };
         }
 
