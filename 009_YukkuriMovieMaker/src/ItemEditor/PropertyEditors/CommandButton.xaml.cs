@@ -139,20 +139,23 @@ namespace YukkuriMovieMaker.ItemEditor.PropertyEditors
         }
 
         /// <summary>
-        /// Gives a single command set with no name, so the button's text falls back to
-        /// ButtonContent, which this attribute does not set.
+        /// Gives a single command set with no name, so the button's text comes from ButtonContent.
         /// </summary>
         public override void SetBindings(FrameworkElement control, object item, object? propertyOwner, PropertyInfo propertyInfo)
         {
-            ((CommandButton)control).CommandSets = new[]
+            var c = (CommandButton)control;
+            c.CommandSets = new[]
             {
                 new CommandSet(SettingsBase<CommandSettings>.Default[CommandType.SetToDefaultItem], null)
             };
+            c.ButtonContent = Texts.SetToDefaultButtonContent;
         }
 
         public override void ClearBindings(FrameworkElement control)
         {
-            ((CommandButton)control).CommandSets = null;
+            var c = (CommandButton)control;
+            c.CommandSets = null;
+            c.ButtonContent = null;
         }
     }
 
