@@ -18,7 +18,10 @@ namespace YukkuriMovieMaker.Controls
         public override void SetBindings(FrameworkElement control, ItemProperty[] itemProperties)
         {
             var c = (TransitionTypeComboBox)control;
-            c.SetBinding(Selector.SelectedValueProperty, ItemPropertiesBinding.Create2(itemProperties));
+            // The combo box writes a choice itself, between BeginEdit and EndEdit.
+            var binding = ItemPropertiesBinding.Create2(itemProperties);
+            binding.UpdateSourceTrigger = UpdateSourceTrigger.Explicit;
+            c.SetBinding(Selector.SelectedValueProperty, binding);
         }
 
         public override void ClearBindings(FrameworkElement control)
@@ -50,6 +53,7 @@ namespace YukkuriMovieMaker.Controls
                 return;
             }
             BeginEdit?.Invoke(this, EventArgs.Empty);
+            BindingOperations.GetBindingExpressionBase(this, SelectedValueProperty)?.UpdateSource();
             base.OnSelectionChanged(e);
             EndEdit?.Invoke(this, EventArgs.Empty);
         }
