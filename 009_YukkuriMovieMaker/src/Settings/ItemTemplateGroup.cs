@@ -42,8 +42,10 @@ namespace YukkuriMovieMaker.Settings
         [Display(Name = nameof(Texts.ItemTemplateGroupSceneTimelineName), Description = nameof(Texts.ItemTemplateGroupSceneTimelineDesc), ResourceType = typeof(Texts))]
         SceneTimeline,
         /// <summary>
-        /// Every group: a filter for menus that list all templates, never stored on a template.
+        /// Every group: a filter for menus that list all templates, never stored on a template, so
+        /// the group combo box leaves it out.
         /// </summary>
+        [Display(AutoGenerateField = false)]
         All = -1,
     }
 
