@@ -1,5 +1,6 @@
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using Xunit;
 using YukkuriMovieMaker.Commons;
@@ -135,6 +136,40 @@ namespace YukkuriMovieMaker.Tests
             Assert.True(await updater.HasUpdateToAsync(new Version(4, 2, 0)));
             Assert.False(await updater.HasUpdateToAsync(new Version(9, 9, 9)));
             await serving;
+        }
+
+        /// <summary>
+        /// The updater hands the folders and the editor's arguments to its elevated child each as
+        /// one quoted argument (backslashes doubled before a quote and at the end), and the child
+        /// copies the download over the app folder and deletes the download.
+        /// </summary>
+        [Fact]
+        public void Updater_QuotesTheChildsArgumentsAndTheChildCopiesTheDownload()
+        {
+            var updater = Assembly.Load("YukkuriMovieMaker.Updater");
+            var quote = updater.GetType("YukkuriMovieMaker.Updater.ElevatedCopyRunner", true)!.GetMethod("QuoteArgument", BindingFlags.NonPublic | BindingFlags.Static)!;
+            string Quote(string value) => (string)quote.Invoke(null, [value])!;
+            Assert.Equal(@"""C:\dir\\""", Quote(@"C:\dir\"));
+            Assert.Equal(@"""a\\\""b c""", Quote(@"a\""b c"));
+            Assert.Equal(@"""""", Quote(""));
+
+            var dir = Directory.CreateTempSubdirectory("ymm-updater-").FullName;
+            try
+            {
+                var from = Path.Combine(dir, "download");
+                var to = Path.Combine(dir, "app");
+                Directory.CreateDirectory(Path.Combine(from, "sub"));
+                Directory.CreateDirectory(Path.Combine(to, "sub"));
+                File.WriteAllText(Path.Combine(from, "sub", "a.dll"), "new");
+                File.WriteAllText(Path.Combine(to, "sub", "a.dll"), "old");
+                updater.GetType("YukkuriMovieMaker.Updater.MainViewModel", true)!.GetMethod("CopyFiles")!.Invoke(null, [to, from]);
+                Assert.Equal("new", File.ReadAllText(Path.Combine(to, "sub", "a.dll")));
+                Assert.False(Directory.Exists(from));
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
         }
 
         private static int GetFreePort()

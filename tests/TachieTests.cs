@@ -1,9 +1,11 @@
 using System.Buffers.Binary;
+using System.Reflection;
 using System.Text;
 using PsdParser;
 using PsdParser.AdditionalLayerInformations;
 using YukkuriMovieMaker.Plugin.FileSource.Psd;
 using YukkuriMovieMaker.Plugin.Tachie.Psd;
+using YukkuriMovieMaker.Plugin.Tachie.SimpleTachie;
 using Xunit;
 using PsdFile = PsdParser.PsdFile;
 
@@ -84,6 +86,32 @@ public class TachieTests
         var path = Path.Combine(Path.GetTempPath(), $"tachie-{Guid.NewGuid():N}.psd");
         File.WriteAllBytes(path, BuildPsd());
         return path;
+    }
+
+    /// <summary>
+    /// The simple character shows the face's picture, else the item's default one, and none while
+    /// silent (kuchipaku -1) when the item hides then.
+    /// </summary>
+    [Fact]
+    public void SimpleTachie_ShowsTheFacePictureElseTheDefaultAndNoneWhenSilentAndHidden()
+    {
+        var plugin = new SimpleTachiePlugin();
+        var item = plugin.CreateItemParameter();
+        var face = plugin.CreateFaceParameter();
+        // Sets the fields: the setters validate through attributes of WPF types, which do not load here.
+        static void Set(object o, string name, object value) => o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance)!.SetValue(o, value);
+        var choose = typeof(SimpleTachiePlugin).Assembly.GetType("YukkuriMovieMaker.Plugin.Tachie.SimpleTachie.SimpleTachieSource", true)!
+            .GetMethod("GetTachieFilePath", BindingFlags.NonPublic | BindingFlags.Static)!;
+        string? Choose(object? f, double kuchipaku) => (string?)choose.Invoke(null, [item, f, kuchipaku]);
+
+        Set(item, "defaultFace", "default.png");
+        Assert.Equal("default.png", Choose(null, 0));
+        Assert.Equal("default.png", Choose(face, 0));
+        Set(face, "face", "smile.png");
+        Assert.Equal("smile.png", Choose(face, -1));
+        Set(item, "isHiddenWhenNoSpeech", true);
+        Assert.Null(Choose(face, -1));
+        Assert.Equal("smile.png", Choose(face, 0.5));
     }
 
     [Fact]

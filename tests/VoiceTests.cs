@@ -187,6 +187,17 @@ public class VoiceRulesTests
     }
 
     /// <summary>
+    /// The AquesTalk reading as the speakers hand it over: for the v1.7 engine small vowels after
+    /// く/ぐ and ゅ after ふ become sounds it knows, then full-width symbols become ASCII.
+    /// </summary>
+    [Fact]
+    public void AquesTalkHatsuonSanitizerTurnsV2ReadingIntoV1AndSymbolsIntoAscii()
+    {
+        Assert.Equal("クア+ひゅ/ぐい'_;", AquesTalkHatsuonSanitizer.Sanitize(AquesTalkHatsuonSanitizer.SanitizeV2ToV1Phoneme("クァ＋ふゅ／ぐぃ’＿；")));
+        Assert.Null(AquesTalkHatsuonSanitizer.Sanitize(null!));
+    }
+
+    /// <summary>
     /// The normalisers: full-width letters and digits become half-width, half-width katakana
     /// full-width (with its voiced mark), katakana hiragana, upper-case words are spelled out,
     /// hiragana becomes romaji with a doubled consonant for "っ".
