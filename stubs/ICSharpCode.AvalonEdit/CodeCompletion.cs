@@ -87,7 +87,6 @@ namespace ICSharpCode.AvalonEdit.CodeCompletion
         public CompletionList CompletionList { get; } = new();
         public int StartOffset { get; set; }
         public int EndOffset { get; set; }
-        public bool CloseWhenCaretAtBeginning { get; set; }
 
         private void PlaceAtCaret()
         {
@@ -119,7 +118,7 @@ namespace ICSharpCode.AvalonEdit.CodeCompletion
         private void TextArea_TextChanged(object sender, TextChangedEventArgs e)
         {
             var caret = TextArea.Caret.Offset;
-            if (caret < StartOffset || (CloseWhenCaretAtBeginning && caret == StartOffset)) { Close(); return; }
+            if (caret < StartOffset) { Close(); return; }
             EndOffset = caret;
             CompletionList.SelectItem(TextArea.Document.GetText(StartOffset, EndOffset - StartOffset));
         }

@@ -114,6 +114,5 @@ namespace ICSharpCode.AvalonEdit.Document
         }
         public DocumentLine GetLineByOffset(int offset)
             => Lines.First(l => offset <= l.EndOffset + (l.DelimiterLength > 0 ? l.DelimiterLength - 1 : 0));
-        public int GetOffset(int line, int column) => GetLineByNumber(line).Offset + column - 1;
     }
 }

@@ -18,7 +18,6 @@ namespace ICSharpCode.AvalonEdit.Folding
         public int StartOffset { get; set; }
         public int EndOffset { get; set; }
         public string? Name { get; set; }
-        public bool DefaultClosed { get; set; }
         int ISegment.Offset => StartOffset;
         int ISegment.Length => EndOffset - StartOffset;
     }
@@ -85,7 +84,7 @@ namespace ICSharpCode.AvalonEdit.Folding
                 if (kept is null && nf.StartOffset >= firstErrorOffset)
                     kept = old.FirstOrDefault(f => f.StartOffset == nf.StartOffset);
                 var section = new FoldingSection(this, nf.StartOffset, nf.EndOffset) { Title = nf.Name };
-                section.IsFolded = kept?.IsFolded ?? nf.DefaultClosed;
+                section.IsFolded = kept?.IsFolded ?? false;
                 foldings.Add(section);
             }
             // Past the first error, old sections not re-created are kept so folds do not jump while typing.

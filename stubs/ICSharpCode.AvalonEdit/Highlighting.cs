@@ -1,7 +1,6 @@
 // Stand-in for AvalonEdit: highlighting definitions (ICSharpCode.AvalonEdit.Highlighting and .Highlighting.Xshd).
-// Reads an .xshd file's name, extensions and named colors; this stand-in does not colour the text.
+// Reads an .xshd file's name; this stand-in does not colour the text.
 // Written from the project's callers; only the members they use.
-using System.Windows.Media;
 using System.Xml;
 using System.Xml.Linq;
 using ICSharpCode.AvalonEdit.Highlighting.Xshd;
@@ -15,14 +14,6 @@ namespace ICSharpCode.AvalonEdit.Highlighting
 
     public interface IHighlightingDefinitionReferenceResolver
     {
-    }
-
-    public sealed class HighlightingColor
-    {
-        public string? Name { get; set; }
-        public Color? Foreground { get; set; }
-        public Color? Background { get; set; }
-        public FontWeight? FontWeight { get; set; }
     }
 
     internal sealed class XmlHighlightingDefinition(XshdSyntaxDefinition xshd) : IHighlightingDefinition
@@ -53,18 +44,6 @@ namespace ICSharpCode.AvalonEdit.Highlighting
             {
                 Name = (string?)root.Attribute("name"),
             };
-            foreach (var ext in ((string?)root.Attribute("extensions") ?? "").Split(';', StringSplitOptions.RemoveEmptyEntries))
-                def.Extensions.Add(ext);
-            foreach (var c in root.Descendants().Where(e => e.Name.LocalName == "Color"))
-            {
-                def.Colors.Add(new XshdColor
-                {
-                    Name = (string?)c.Attribute("name"),
-                    Foreground = ParseColor((string?)c.Attribute("foreground")),
-                    Background = ParseColor((string?)c.Attribute("background")),
-                    FontWeight = (string?)c.Attribute("fontWeight") is { } w ? (FontWeight?)new FontWeightConverter().ConvertFromInvariantString(w) : null,
-                });
-            }
             return def;
         }
 
@@ -76,9 +55,6 @@ namespace ICSharpCode.AvalonEdit.Highlighting
 
         public static IHighlightingDefinition Load(XmlReader reader, IHighlightingDefinitionReferenceResolver? resolver)
             => Load(LoadXshd(reader), resolver);
-
-        private static Color? ParseColor(string? text)
-            => string.IsNullOrEmpty(text) ? null : (Color)ColorConverter.ConvertFromString(text);
     }
 }
 
@@ -87,15 +63,5 @@ namespace ICSharpCode.AvalonEdit.Highlighting.Xshd
     public sealed class XshdSyntaxDefinition
     {
         public string? Name { get; set; }
-        public IList<string> Extensions { get; } = new List<string>();
-        public IList<XshdColor> Colors { get; } = new List<XshdColor>();
-    }
-
-    public sealed class XshdColor
-    {
-        public string? Name { get; set; }
-        public Color? Foreground { get; set; }
-        public Color? Background { get; set; }
-        public FontWeight? FontWeight { get; set; }
     }
 }

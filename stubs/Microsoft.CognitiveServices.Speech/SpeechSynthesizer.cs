@@ -14,18 +14,16 @@ namespace Microsoft.CognitiveServices.Speech
 
     public class SpeechConfig
     {
-        public string SubscriptionKey { get; }
         public string Region { get; }
         public string SpeechSynthesisVoiceName { get; set; } = "";
         public SpeechSynthesisOutputFormat OutputFormat { get; private set; }
 
-        SpeechConfig(string subscriptionKey, string region)
+        SpeechConfig(string region)
         {
-            SubscriptionKey = subscriptionKey;
             Region = region;
         }
 
-        public static SpeechConfig FromSubscription(string subscriptionKey, string region) => new(subscriptionKey, region);
+        public static SpeechConfig FromSubscription(string subscriptionKey, string region) => new(region);
 
         public void SetSpeechSynthesisOutputFormat(SpeechSynthesisOutputFormat format) => OutputFormat = format;
     }

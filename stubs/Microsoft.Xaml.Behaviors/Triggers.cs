@@ -130,24 +130,15 @@ namespace Microsoft.Xaml.Behaviors
             DependencyProperty.Register(nameof(Command), typeof(ICommand), typeof(InvokeCommandAction));
         public static readonly DependencyProperty CommandParameterProperty =
             DependencyProperty.Register(nameof(CommandParameter), typeof(object), typeof(InvokeCommandAction));
-        public static readonly DependencyProperty EventArgsConverterProperty =
-            DependencyProperty.Register(nameof(EventArgsConverter), typeof(IValueConverter), typeof(InvokeCommandAction));
-        public static readonly DependencyProperty EventArgsConverterParameterProperty =
-            DependencyProperty.Register(nameof(EventArgsConverterParameter), typeof(object), typeof(InvokeCommandAction));
 
         public ICommand? Command { get => (ICommand?)GetValue(CommandProperty); set => SetValue(CommandProperty, value); }
         public object? CommandParameter { get => GetValue(CommandParameterProperty); set => SetValue(CommandParameterProperty, value); }
-        public IValueConverter? EventArgsConverter { get => (IValueConverter?)GetValue(EventArgsConverterProperty); set => SetValue(EventArgsConverterProperty, value); }
-        public object? EventArgsConverterParameter { get => GetValue(EventArgsConverterParameterProperty); set => SetValue(EventArgsConverterParameterProperty, value); }
         public bool PassEventArgsToCommand { get; set; }
 
         protected override void Invoke(object parameter)
         {
             if (AssociatedObject is null || Command is null) return;
-            var arg = CommandParameter
-                ?? (EventArgsConverter is not null
-                    ? EventArgsConverter.Convert(parameter, typeof(object), EventArgsConverterParameter, System.Globalization.CultureInfo.CurrentCulture)
-                    : PassEventArgsToCommand ? parameter : null);
+            var arg = CommandParameter ?? (PassEventArgsToCommand ? parameter : null);
             if (Command.CanExecute(arg)) Command.Execute(arg);
         }
     }

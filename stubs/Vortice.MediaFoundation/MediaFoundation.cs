@@ -53,7 +53,6 @@ public class IMFAttributes : ComObject
     public T Get<T>(Guid guidKey) => throw MF.NotSupported();
     public void Set<T>(AttributeKey<T> key, T value) => throw MF.NotSupported();
     public void Set<T>(Guid guidKey, T value) => throw MF.NotSupported();
-    public Variant GetItem(Guid guidKey) => throw MF.NotSupported();
     public void CopyAllItems(IMFAttributes dest) => throw MF.NotSupported();
     public void LockStore() => throw MF.NotSupported();
     public void UnlockStore() => throw MF.NotSupported();

@@ -39,8 +39,6 @@ public struct VoiceState
 
 public struct EffectDescriptor
 {
-    public bool InitialState;
-    public int OutputChannelCount;
 }
 
 public static class XAudio2
