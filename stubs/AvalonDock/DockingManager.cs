@@ -25,11 +25,7 @@ namespace AvalonDock
             new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, (d, e) => ((DockingManager)d).OnActiveContentChanged(e.NewValue)));
         public static readonly DependencyProperty LayoutUpdateStrategyProperty = DependencyProperty.Register(nameof(LayoutUpdateStrategy), typeof(ILayoutUpdateStrategy), typeof(DockingManager));
         public static readonly DependencyProperty LayoutItemTemplateProperty = DependencyProperty.Register(nameof(LayoutItemTemplate), typeof(DataTemplate), typeof(DockingManager), new FrameworkPropertyMetadata(null, Rebuild));
-        public static readonly DependencyProperty LayoutItemTemplateSelectorProperty = DependencyProperty.Register(nameof(LayoutItemTemplateSelector), typeof(DataTemplateSelector), typeof(DockingManager), new FrameworkPropertyMetadata(null, Rebuild));
-        public static readonly DependencyProperty LayoutItemContainerStyleProperty = DependencyProperty.Register(nameof(LayoutItemContainerStyle), typeof(Style), typeof(DockingManager), new FrameworkPropertyMetadata(null, Rebuild));
         public static readonly DependencyProperty LayoutItemContainerStyleSelectorProperty = DependencyProperty.Register(nameof(LayoutItemContainerStyleSelector), typeof(StyleSelector), typeof(DockingManager), new FrameworkPropertyMetadata(null, Rebuild));
-        public static readonly DependencyProperty DocumentHeaderTemplateProperty = DependencyProperty.Register(nameof(DocumentHeaderTemplate), typeof(DataTemplate), typeof(DockingManager), new FrameworkPropertyMetadata(null, Rebuild));
-        public static readonly DependencyProperty AnchorableHeaderTemplateProperty = DependencyProperty.Register(nameof(AnchorableHeaderTemplate), typeof(DataTemplate), typeof(DockingManager), new FrameworkPropertyMetadata(null, Rebuild));
         public static readonly DependencyProperty ThemeProperty = DependencyProperty.Register(nameof(Theme), typeof(Theme), typeof(DockingManager),
             new FrameworkPropertyMetadata(null, (d, e) => ((DockingManager)d).OnThemeChanged((Theme?)e.OldValue, (Theme?)e.NewValue)));
 
@@ -59,11 +55,7 @@ namespace AvalonDock
         public object? ActiveContent { get => GetValue(ActiveContentProperty); set => SetValue(ActiveContentProperty, value); }
         public ILayoutUpdateStrategy? LayoutUpdateStrategy { get => (ILayoutUpdateStrategy?)GetValue(LayoutUpdateStrategyProperty); set => SetValue(LayoutUpdateStrategyProperty, value); }
         public DataTemplate? LayoutItemTemplate { get => (DataTemplate?)GetValue(LayoutItemTemplateProperty); set => SetValue(LayoutItemTemplateProperty, value); }
-        public DataTemplateSelector? LayoutItemTemplateSelector { get => (DataTemplateSelector?)GetValue(LayoutItemTemplateSelectorProperty); set => SetValue(LayoutItemTemplateSelectorProperty, value); }
-        public Style? LayoutItemContainerStyle { get => (Style?)GetValue(LayoutItemContainerStyleProperty); set => SetValue(LayoutItemContainerStyleProperty, value); }
         public StyleSelector? LayoutItemContainerStyleSelector { get => (StyleSelector?)GetValue(LayoutItemContainerStyleSelectorProperty); set => SetValue(LayoutItemContainerStyleSelectorProperty, value); }
-        public DataTemplate? DocumentHeaderTemplate { get => (DataTemplate?)GetValue(DocumentHeaderTemplateProperty); set => SetValue(DocumentHeaderTemplateProperty, value); }
-        public DataTemplate? AnchorableHeaderTemplate { get => (DataTemplate?)GetValue(AnchorableHeaderTemplateProperty); set => SetValue(AnchorableHeaderTemplateProperty, value); }
         public Theme? Theme { get => (Theme?)GetValue(ThemeProperty); set => SetValue(ThemeProperty, value); }
 
         // ---- layout and sources -------------------------------------------------------------------
@@ -218,10 +210,9 @@ namespace AvalonDock
             items[content] = item;
             // Added as a logical child first, so the style's resource and DataContext lookups reach this manager.
             AddLogicalChild(item);
-            var style = LayoutItemContainerStyle ?? LayoutItemContainerStyleSelector?.SelectStyle(content.Content, item);
+            var style = LayoutItemContainerStyleSelector?.SelectStyle(content.Content, item);
             if (style is not null) item.Style = style;
             item.ContentTemplate = LayoutItemTemplate;
-            item.ContentTemplateSelector = LayoutItemTemplateSelector;
             RemoveLogicalChild(item);
             return item;
         }
@@ -356,15 +347,7 @@ namespace AvalonDock
         private UIElement BuildHeader(LayoutItem item)
         {
             var panel = new StackPanel { Orientation = Orientation.Horizontal };
-            var title = new ContentPresenter
-            {
-                Content = item,
-                ContentTemplate = (item is LayoutDocumentItem ? DocumentHeaderTemplate : AnchorableHeaderTemplate),
-                VerticalAlignment = VerticalAlignment.Center,
-            };
-            if (title.ContentTemplate is null)
-                title.Content = new TextBlock { Text = item.Title }.WithBinding(TextBlock.TextProperty, new Binding(nameof(LayoutItem.Title)) { Source = item });
-            panel.Children.Add(title);
+            panel.Children.Add(new TextBlock { Text = item.Title, VerticalAlignment = VerticalAlignment.Center }.WithBinding(TextBlock.TextProperty, new Binding(nameof(LayoutItem.Title)) { Source = item }));
             var close = new Button { Content = "×", Padding = new Thickness(3, 0, 3, 0), Margin = new Thickness(4, 0, 0, 0), Focusable = false, Background = Brushes.Transparent, BorderThickness = new Thickness(0) };
             close.SetBinding(VisibilityProperty, new Binding(nameof(LayoutItem.CanClose)) { Source = item, Converter = new BooleanToVisibilityConverter() });
             close.Click += (s, e) => item.ExecuteClose();
@@ -372,7 +355,7 @@ namespace AvalonDock
             panel.MouseDown += (s, e) =>
             {
                 if (e.ChangedButton == System.Windows.Input.MouseButton.Middle && item.CanClose) item.ExecuteClose();
-                else if (e.ClickCount == 2 && item.CanFloat) item.ExecuteFloat();
+                else if (e.ClickCount == 2) item.LayoutElement.Float();
             };
             return panel;
         }

@@ -93,7 +93,7 @@ namespace AvalonDock.Layout
     {
         private string? title, contentId;
         private object? content;
-        private bool isSelected, isActive, canClose = true, canFloat = true;
+        private bool isSelected, isActive, canClose = true;
         private double floatingWidth, floatingHeight, floatingLeft, floatingTop;
 
         public string? Title { get => title; set => Set(ref title, value); }
@@ -101,7 +101,6 @@ namespace AvalonDock.Layout
         public object? Content { get => content; set => Set(ref content, value); }
         public object? ToolTip { get; set; }
         public bool CanClose { get => canClose; set => Set(ref canClose, value); }
-        public bool CanFloat { get => canFloat; set => Set(ref canFloat, value); }
         public double FloatingWidth { get => floatingWidth; set => Set(ref floatingWidth, value); }
         public double FloatingHeight { get => floatingHeight; set => Set(ref floatingHeight, value); }
         public double FloatingLeft { get => floatingLeft; set => Set(ref floatingLeft, value); }

@@ -1,5 +1,5 @@
 // Stand-in for AvalonDock: LayoutItem and its kinds (AvalonDock.Controls), the element that shows one layout
-// content and that LayoutItemContainerStyle styles. Its DataContext is itself, so a style binds Model.X.
+// content and that the manager's LayoutItemContainerStyleSelector styles. Its DataContext is itself, so a style binds Model.X.
 // Written from the project's callers; only what they use.
 using System.Windows.Input;
 using AvalonDock.Layout;
@@ -13,9 +13,7 @@ namespace AvalonDock.Controls
         public static readonly DependencyProperty IsSelectedProperty = Register(nameof(IsSelected), typeof(bool), false);
         public static readonly DependencyProperty IsActiveProperty = Register(nameof(IsActive), typeof(bool), false);
         public static readonly DependencyProperty CanCloseProperty = Register(nameof(CanClose), typeof(bool), true);
-        public static readonly DependencyProperty CanFloatProperty = Register(nameof(CanFloat), typeof(bool), true);
         public static readonly DependencyProperty CloseCommandProperty = Register(nameof(CloseCommand), typeof(ICommand), null);
-        public static readonly DependencyProperty FloatCommandProperty = Register(nameof(FloatCommand), typeof(ICommand), null);
 
         private bool pushing;
 
@@ -43,21 +41,13 @@ namespace AvalonDock.Controls
         public bool IsSelected { get => (bool)GetValue(IsSelectedProperty); set => SetValue(IsSelectedProperty, value); }
         public bool IsActive { get => (bool)GetValue(IsActiveProperty); set => SetValue(IsActiveProperty, value); }
         public bool CanClose { get => (bool)GetValue(CanCloseProperty); set => SetValue(CanCloseProperty, value); }
-        public bool CanFloat { get => (bool)GetValue(CanFloatProperty); set => SetValue(CanFloatProperty, value); }
         /// <summary>Replaces the default close; it is executed with Model as parameter.</summary>
         public ICommand? CloseCommand { get => (ICommand?)GetValue(CloseCommandProperty); set => SetValue(CloseCommandProperty, value); }
-        public ICommand? FloatCommand { get => (ICommand?)GetValue(FloatCommandProperty); set => SetValue(FloatCommandProperty, value); }
 
         internal void ExecuteClose()
         {
             if (CloseCommand is { } command) { if (command.CanExecute(Model)) command.Execute(Model); }
             else Manager.CloseContent(LayoutElement);
-        }
-
-        internal void ExecuteFloat()
-        {
-            if (FloatCommand is { } command) { if (command.CanExecute(Model)) command.Execute(Model); }
-            else LayoutElement.Float();
         }
 
         private static DependencyProperty Register(string name, Type type, object? defaultValue)
@@ -75,7 +65,6 @@ namespace AvalonDock.Controls
                 else if (e.Property == IsSelectedProperty) LayoutElement.IsSelected = (bool)e.NewValue;
                 else if (e.Property == IsActiveProperty) LayoutElement.IsActive = (bool)e.NewValue;
                 else if (e.Property == CanCloseProperty) LayoutElement.CanClose = (bool)e.NewValue;
-                else if (e.Property == CanFloatProperty) LayoutElement.CanFloat = (bool)e.NewValue;
             }
             finally { pushing = false; }
         }
