@@ -127,8 +127,8 @@ namespace YukkuriMovieMaker
             var settings = SettingsBase<YMMSettings>.Default;
             if (settings.MainWindowStates.Count <= index)
                 settings.MainWindowStates = settings.MainWindowStates.Add(new MainWindowState(new Settings.WindowState(1280, 720), new AreaLayouts(), new ToolWindowLayouts()));
-            // Mended: a closed window's view model was never disposed, so its players, model and
-            // settings handlers (and through them the window) lived on.
+            // A closed window's view model is disposed, so its players, model and settings
+            // handlers (and through them the window) do not live on.
             var viewModel = new MainViewModel(index);
             var view = new MainView { DataContext = viewModel };
             view.Closed += (_, _) => viewModel.Dispose();

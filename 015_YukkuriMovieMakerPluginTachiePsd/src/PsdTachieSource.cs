@@ -119,9 +119,9 @@ namespace YukkuriMovieMaker.Plugin.Tachie.Psd
         }
 
         /// <summary>
-        /// Mended: vowel priority was drawn by volume. The vowel mouths are used when the voice gave
-        /// vowels and the file has them (by volume priority only when it has no volume mouths), the
-        /// silence layer between vowels; else the mouths open by the volume (0 to 1).
+        /// The vowel mouths are used when the voice gave vowels and the file has them (by volume
+        /// priority only when it has no volume mouths), the silence layer between vowels; else the
+        /// mouths open by the volume (0 to 1).
         /// </summary>
         internal static void SetMouthLayers(List<string> layers, PsdFileSettings settings, MouthAnimationMode mouthMode, double volume, bool hasVowels, Voice.MouthShape? vowel)
         {

@@ -2,9 +2,7 @@
 // and pitch of interleaved float samples as one running stream (WSOLA: Hann-windowed grains read
 // at the pitch rate, each placed where it best continues the last, half overlapped; the window is
 // the served NWaves'). The Tempo and Pitch set before each PutSamples hold for those samples, and
-// output lags input by about one grain until Flush. (Mended: blocks of 8192 frames were stretched
-// and resampled each on its own, so the sound jumped at every block edge and only the last Pitch
-// set before a block filled was used.)
+// output lags input by about one grain until Flush.
 using NWaves.Windows;
 
 namespace SoundTouch

@@ -17,7 +17,7 @@ public static class ID2D1Bitmap1Ex
         if (buffer.Length != stride * size.Height)
             buffer = new byte[stride * size.Height];
 
-        // Mended: the export hands in its render target, which Direct2D can't map. Such a bitmap
+        // The export hands in its render target, which Direct2D can't map. Such a bitmap
         // is first copied through a CPU-readable (staging) texture of its device.
         if (!bitmap.Options.HasFlag(BitmapOptions.CpuRead))
         {

@@ -15,8 +15,8 @@ public enum SettingsCategory
     None,
     [Display(Name = nameof(Texts.SettingsCategoryVoiceName), Description = nameof(Texts.SettingsCategoryVoiceDesc), ResourceType = typeof(Texts))]
     Voice,
-    // The members below are the ones the settings classes name; they carry no display text yet
-    // (no Texts key declares one), so the enum name is shown.
+    // The members below are the ones the settings classes name; they carry no display text (no
+    // Texts key declares one), so the enum name is shown.
     General,
     Workspace,
     UI,

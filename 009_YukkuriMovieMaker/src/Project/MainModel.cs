@@ -59,9 +59,8 @@ namespace YukkuriMovieMaker.Project
                     // max(0,-1)=0, then min(0,1)=0.
                     var newIndex = Math.Min(Math.Max(0, currentTimelineIndex - 1), Scenes.Timelines.Count - 1);
 
-                    // Mended: this was newIndex > 0, which left Timeline on the removed scene when
-                    // the scene to fall back to is the first (nothing after it selects another).
-                    // Only an empty list (-1, while scenes are cleared) assigns nothing.
+                    // Any remaining scene, the first included, becomes current (nothing after this
+                    // selects another); only an empty list (-1, while scenes are cleared) assigns nothing.
                     if(newIndex >= 0)
                     {
                         Timeline = Scenes.Timelines[newIndex];

@@ -5,7 +5,7 @@ namespace YukkuriMovieMaker.Settings
 {
     /// <summary>
     /// What a drop onto the timeline does with plain text: add it as a text item or as a voice
-    /// item. It has no settings page of its own yet, so SettingView throws.
+    /// item. It has no settings page of its own, so SettingView throws.
     /// </summary>
     internal class ResourceDirectorySettings : SettingsBase<ResourceDirectorySettings>
     {

@@ -39,8 +39,8 @@ namespace YukkuriMovieMaker.Transcription
                 disposer.Collect(src);
             }
 
-            // Resampling is added only when the plug-in names a rate that differs (mended: a null
-            // rate, "any rate", threw here on SampleRate!.Value).
+            // Resampling is added only when the plug-in names a rate that differs; a null rate
+            // means any rate.
             if (format.SampleRate is int hz && src.Hz != hz)
             {
                 src = new Resampler(hz)

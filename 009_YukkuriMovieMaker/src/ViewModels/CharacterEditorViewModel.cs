@@ -88,7 +88,7 @@ namespace YukkuriMovieMaker.ViewModels
                 SettingsBase<CommandSettings>.Default[CommandType.DeleteCharacter],
             ];
             CurrentComboBoxButtonCommand.Value = ComboBoxButtonCommands.FirstOrDefault();
-            // Mended: CommandType.Delete is the timeline's delete (the selected items); the
+            // CommandType.Delete is the timeline's delete (the selected items); the
             // character editor deletes the current character.
             DeleteCommand = SettingsBase<CommandSettings>.Default[CommandType.DeleteCharacter];
 

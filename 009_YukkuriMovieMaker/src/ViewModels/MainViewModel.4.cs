@@ -44,8 +44,8 @@ namespace YukkuriMovieMaker.ViewModels
                 if (vm.Result.Value && vm.SelectedVideoFileWriterPlugin.Value is IVideoFileWriterPlugin plugin)
                 {
                     string? file = null;
-                    // Mended: Fixed_File also needs a save location (the MF writer got none); its
-                    // extension is the plug-in's.
+                    // File and Fixed_File both need a save location; its extension is the
+                    // plug-in's.
                     if (plugin.OutputPathMode is VideoFileWriterOutputPath.File or VideoFileWriterOutputPath.Fixed_File)
                     {
                         var fileExtention = plugin.GetFileExtention();

@@ -12,7 +12,7 @@ using YukkuriMovieMaker.Views.Behaviors;
 
 namespace YukkuriMovieMaker.ViewModels
 {
-    // The members the other three parts call and nobody had written yet.
+    // Helpers the other parts call: dialogs, the command bindings, tools, scenes and previews.
     partial class MainViewModel
     {
         MessageBoxResult ShowMessageBox(string message, string caption, MessageBoxButton button = MessageBoxButton.OK)
@@ -514,8 +514,8 @@ namespace YukkuriMovieMaker.ViewModels
             yield return new CommandBinding(commands[CommandType.OpenUpdaterWindow], (_, _) => ShowModal(new UpdaterViewModel()));
             yield return new CommandBinding(CommandSettings.Default[CommandType.SaveThumbnail]!, (_, e) =>
             {
-                // Mended: the extension and timestamp settings were not used. The parameter's
-                // extension comes first, then the setting's; the name carries it.
+                // The parameter's extension comes first, then the setting's; the name carries it
+                // and, when the setting asks for it, a timestamp.
                 var extension = e.Parameter as ThumbnailExtension? ?? YMMSettings.Default.ThumbnailExtension2;
                 var name = System.IO.Path.GetFileNameWithoutExtension(model.ProjectFilePath) ?? string.Empty;
                 if (YMMSettings.Default.IsThumbnailFileNameWithTimestampEnabled)

@@ -173,8 +173,8 @@ namespace YukkuriMovieMaker.ViewModels
                 using var player = new TimelineAudioPlayer(timeline, scenes);
                 await player.SeekAsync(TimeSpan.Zero);
                 await player.TogglePlayAsync();
-                // Mended: with repeat on, the player ends back at the start, so waiting for the
-                // position alone never ended; the player's own end counts too.
+                // With repeat on, the player ends back at the start, so waiting for the position
+                // alone would never end; the player's own end counts too.
                 while (!stopRequest && player.IsPlaying && player.Position < timeline.VideoInfo.GetTimeFrom(frame))
                     await Task.Delay(33);
                 await player.StopAsync();

@@ -224,8 +224,7 @@ namespace YukkuriMovieMaker.ViewModels
                 _ =>
                 {
                     DialogResult = true;
-                    // Mended: the change was never raised, so OK left the dialog open (the modal
-                    // host closes it on this change, as Mp4ConfigViewModel's does).
+                    // The modal host closes the dialog on this change, as Mp4ConfigViewModel's does.
                     PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(DialogResult)));
                 }
             );

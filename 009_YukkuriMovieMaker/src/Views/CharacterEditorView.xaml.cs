@@ -19,8 +19,8 @@ namespace YukkuriMovieMaker.Views
         public CharacterEditorView()
         {
             InitializeComponent();
-            // Mended: each DataContext change added a subscription that was never let go, also in
-            // the views a layout restore leaves behind; only the shown view listens now.
+            // Only the shown view listens, and it lets its subscription go when the DataContext
+            // changes or it is unloaded, also in the views a layout restore leaves behind.
             CharacterEditorViewModel? followed = null;
             IDisposable? editorInfo = null;
             void Follow(bool isLoaded)

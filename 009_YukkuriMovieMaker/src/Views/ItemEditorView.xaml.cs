@@ -16,8 +16,8 @@ namespace YukkuriMovieMaker.Views
         public ItemEditorView()
         {
             InitializeComponent();
-            // Mended: the focus request was never let go and the views a layout restore leaves
-            // behind (same view model) stayed subscribed; only the shown view listens now.
+            // Only the shown view listens and holds the focus request, which it lets go when it is
+            // unloaded, so the views a layout restore leaves behind (same view model) do not.
             ItemEditorViewModel? followed = null;
             IDisposable? focusRequest = null;
             void Follow(bool isLoaded)

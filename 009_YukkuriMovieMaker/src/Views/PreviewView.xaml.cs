@@ -17,8 +17,8 @@ namespace YukkuriMovieMaker.Views
         public PreviewView()
         {
             InitializeComponent();
-            // Mended: each view stayed subscribed for good, so the views a layout restore leaves
-            // behind (same view model) showed the dialog again; only the shown view listens now.
+            // Only the shown view listens, so the views a layout restore leaves behind (same view
+            // model) do not show the dialog again.
             PreviewViewModel? followed = null;
             void Follow(bool isLoaded)
             {

@@ -94,7 +94,7 @@ namespace YukkuriMovieMaker.Views
             if (ViewModel is not { } vm || !vm.IsAddVoiceCommandEnabled.Value || Settings.CommandSettings.Default[Settings.CommandType.AddVoiceItem] is not { } command)
                 return;
             var parameter = vm.AddVoiceItemCommandParameter.Value;
-            // Mended: the box was emptied even when nothing was added, losing the text.
+            // The box is emptied only when the voice is added, so the text is not lost.
             if (!command.CanExecute(parameter, this))
                 return;
             command.Execute(parameter, this);

@@ -177,7 +177,7 @@ namespace YukkuriMovieMaker.ItemEditor.PropertyEditors
             // Three commands make the control show a toggle with a menu instead of a plain button.
             c.CommandSets = new[]
             {
-                // Mended: the menu's headers bind Name, which was never set, so the entries were blank.
+                // The menu's headers bind Name.
                 new CommandSet(SettingsBase<CommandSettings>.Default[CommandType.VoiceDefault], null) { Name = Texts.CommandTypeSetToCharacterVoiceName },
                 new CommandSet(SettingsBase<CommandSettings>.Default[CommandType.VoiceUseDefault], null) { Name = Texts.CommandTypeSetToCharacterJimakuName },
                 new CommandSet(SettingsBase<CommandSettings>.Default[CommandType.VoiceUseDefaultWithoutPhono], null) { Name = Texts.CommandTypeSetToCharacterFaceName },

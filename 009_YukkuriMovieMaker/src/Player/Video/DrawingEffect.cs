@@ -46,10 +46,9 @@ namespace YukkuriMovieMaker.Player.Video.Effects
                 * Matrix4x4.CreateRotationZ(desc.Rotation.Z * MathF.PI / 180)
                 * CreateBillboard(desc)
                 * Matrix4x4.CreateTranslation(desc.Draw);
-            // Mended: the eye was always PerspectiveDepth away, so the field of view changed
-            // nothing. The eye now sits where the field of view puts it (CameraFinalizer); with a
-            // fixed camera it stays at the base distance and the field of view zooms the screen
-            // plane by PerspectiveDistance / eye. An infinite distance is orthographic (M34 = 0).
+            // The eye sits where the field of view puts it (CameraFinalizer); with a fixed camera
+            // it stays at the base distance and the field of view zooms the screen plane by
+            // PerspectiveDistance / eye. An infinite distance is orthographic (M34 = 0).
             var eye = CameraFinalizer.GetEyeDistance(desc);
             var zoom = desc.FovMode is CameraFovMode.FixedCamera ? desc.PerspectiveDistance / eye : 1f;
             var perspective = Matrix4x4.CreateScale(zoom, zoom, 1);

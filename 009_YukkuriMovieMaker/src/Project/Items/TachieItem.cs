@@ -54,7 +54,7 @@ namespace YukkuriMovieMaker.Project.Items
         /// </summary>
         public string CharacterName { get => characterName; set => Set(ref characterName, value); }
 
-        // Mended: the parameter has no editor of its own; like Character.TachieDefaultItemParameter its
+        // The parameter has no editor of its own; like Character.TachieDefaultItemParameter its
         // fields (with the tachie plug-in's editors) are listed, which AutoGenerateField asks for.
         [Display(GroupName = nameof(Texts.TachieItemGroupName), Order = 1, AutoGenerateField = true, ResourceType = typeof(Texts))]
         public ITachieItemParameter? TachieItemParameter { get => tachieItemParameter; set => Set(ref tachieItemParameter, value); }

@@ -106,9 +106,8 @@ namespace YukkuriMovieMaker.Project.Items
         public string? VoiceCacheKey { get => voiceCacheKey; set => Set(ref voiceCacheKey, value); }
 
         /// <summary>
-        /// The voice key FilePath was made for. Mended: it was a plain field, lost in clones (split,
-        /// duplicate) and not undone with FilePath, so such an item counted as changed for good and
-        /// the reading box's play and regenerate buttons waited on IsVoiceChanged for ever.
+        /// The voice key FilePath was made for. A property, so clones (split, duplicate) keep it and
+        /// undo restores it with FilePath; otherwise such an item would count as changed for good.
         /// </summary>
         [JsonProperty]
         public string? CreatedVoiceKey { get => createdVoiceKey; private set => Set(ref createdVoiceKey, value); }
@@ -455,8 +454,8 @@ namespace YukkuriMovieMaker.Project.Items
                 {
                     var path = Path.Combine(AppDirectories.TemporaryDirectory, "Voice", $"{Guid.NewGuid():N}.wav");
                     Directory.CreateDirectory(Path.GetDirectoryName(path)!);
-                    // Mended: any kept voice was written back, so after an edit a caching speaker
-                    // played the old voice; the cache now stands only for the key it was made for.
+                    // The cache stands only for the key it was made for, so after an edit a caching
+                    // speaker does not play the old voice.
                     if (VoiceCache is not null && VoiceCacheKey == key)
                     {
                         await File.WriteAllBytesAsync(path, VoiceCache);
@@ -491,8 +490,8 @@ namespace YukkuriMovieMaker.Project.Items
         }
 
         /// <summary>
-        /// Mended: the JSON clone (split, duplicate) lost the character, which the project file keeps
-        /// by name only, so a clone had no speaker to remake its voice with.
+        /// The JSON clone (split, duplicate) keeps the character, which the project file holds by
+        /// name only, so a clone has a speaker to remake its voice with.
         /// </summary>
         public override IItem GetClone()
         {

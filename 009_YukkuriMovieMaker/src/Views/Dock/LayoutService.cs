@@ -150,7 +150,7 @@ namespace YukkuriMovieMaker.Views.Dock
             };
             foreach (var element in tagNames.SelectMany(t => root.Descendants(t)))
                 SetDefaultAttribute(element);
-            // Mended: this returned layoutXml, so the reset sizes and positions were dropped.
+            // The edited tree is returned, so it carries the reset sizes and positions.
             return root.ToString();
         }
 

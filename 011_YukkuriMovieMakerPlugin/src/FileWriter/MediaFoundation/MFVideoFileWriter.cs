@@ -119,7 +119,7 @@ internal sealed class MFVideoFileWriter : IVideoFileWriter2
             input.Set(MediaTypeAttributeKeys.FrameRate, Pack(fps, 1));
             input.Set(MediaTypeAttributeKeys.PixelAspectRatio, Pack(1, 1));
             input.Set(MediaTypeAttributeKeys.DefaultStride, isNv12 ? width : width * 4);
-            // Mended: the encoder settings of the config view were not passed on.
+            // The encoder takes the settings of the config view.
             using var parameters = MediaFactory.MFCreateAttributes(9);
             parameters.Set(RateControlMode, (int)settings.VideoBitRateControlMode);
             if (settings.VideoBitRateControlMode is VideoBitRateControlMode.Quality)

@@ -97,9 +97,9 @@ namespace YukkuriMovieMaker.Player.Video.Effects
                 var y = distance * Math.Sin(direction) + move * time * Math.Sin(driftDirection);
                 var degrees = angle + spin * time * spinSign;
                 var transform = Matrix3x2.CreateRotation((float)(degrees * Math.PI / 180)) * Matrix3x2.CreateTranslation((float)x, (float)y);
-                // Mended: IsThreeDimensional was read by nothing. In 3D a sixth draw puts the copy
-                // within Range in depth too, and it is drawn smaller or larger by the eye's
-                // distance, as the drawing stage projects depth; copies behind the eye are left out.
+                // In 3D a sixth draw puts the copy within Range in depth too, and it is drawn
+                // smaller or larger by the eye's distance, as the drawing stage projects depth;
+                // copies behind the eye are left out.
                 var z = 0d;
                 if (isThreeDimensional)
                 {

@@ -27,8 +27,8 @@ namespace YukkuriMovieMaker.Player.Video.Effects
                 (float)(RandomRepeatEffectHelper.GetRandom(effectDescription, span, 0) * item.X.GetValue(frame, length, fps)),
                 (float)(RandomRepeatEffectHelper.GetRandom(effectDescription, span, 1) * item.Y.GetValue(frame, length, fps)),
                 (float)(RandomRepeatEffectHelper.GetRandom(effectDescription, span, 2) * item.Z.GetValue(frame, length, fps)));
-            // Mended: Is3D was read by nothing; as in the in/out rotation, X and Y turn the
-            // picture only in 3D, else it turns about Z alone.
+            // As in the in/out rotation, X and Y turn the picture only in 3D, else it turns about
+            // Z alone.
             if (!item.Is3D)
                 rotation = new Vector3(0, 0, rotation.Z);
             return desc with { Rotation = desc.Rotation + rotation };

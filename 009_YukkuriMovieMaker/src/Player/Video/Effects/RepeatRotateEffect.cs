@@ -24,8 +24,8 @@ namespace YukkuriMovieMaker.Player.Video.Effects
             var desc = effectDescription.DrawDescription;
             var rate = RandomRepeatEffectHelper.GetRepeat(effectDescription, item.Span.GetValue(frame, length, fps), item.EasingType, item.EasingMode, item.IsCentering);
             var rotation = new Vector3((float)(rate * item.X.GetValue(frame, length, fps)), (float)(rate * item.Y.GetValue(frame, length, fps)), (float)(rate * item.Z.GetValue(frame, length, fps)));
-            // Mended: Is3D was read by nothing; as in the in/out rotation, X and Y turn the
-            // picture only in 3D, else it turns about Z alone.
+            // As in the in/out rotation, X and Y turn the picture only in 3D, else it turns about
+            // Z alone.
             if (!item.Is3D)
                 rotation = new Vector3(0, 0, rotation.Z);
             return desc with { Rotation = desc.Rotation + rotation };

@@ -78,9 +78,8 @@ namespace YukkuriMovieMaker.Player.Video.Items
                 return;
             source.Update(position, desc.Usage);
 
-            // Mended: the output was built once from the not yet updated timeline, whose command
-            // list is replaced every frame. It now carries the list of this frame; the timeline
-            // owns that list, so the output does not dispose it.
+            // The timeline's command list is replaced every frame, so the output carries the list
+            // of this frame; the timeline owns that list, so the output does not dispose it.
             if (output?.Output != source.Output)
             {
                 if (output is not null)
