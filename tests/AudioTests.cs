@@ -7,7 +7,7 @@ using YukkuriMovieMaker.Player.Audio.Effects;
 namespace YukkuriMovieMaker.Tests;
 
 /// <summary>
-/// Audio streams, effects and the level meter on float buffers (issue 11), through the editor's
+/// Audio streams, effects and the level meter on float buffers, through the editor's
 /// own classes; no sound device and no WPF at run time.
 /// </summary>
 public class AudioTests

@@ -6,8 +6,8 @@ namespace YukkuriMovieMaker.Tests;
 
 public class EditorCommandTests
 {
-    // Job: ResetAllWindowStates restores the layout with every pane's floating and auto-hide
-    // geometry back at its default (it used to hand back the layout unchanged).
+    // ResetAllWindowStates restores the layout with every pane's floating and auto-hide geometry
+    // back at its default.
     [Fact]
     public void ResetWindowStateGivesEveryPaneTheDefaultGeometry()
     {

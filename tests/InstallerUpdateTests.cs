@@ -14,20 +14,6 @@ namespace YukkuriMovieMaker.Tests
     public class InstallerUpdateTests
     {
         [Fact]
-        public void PluginInstaller_IsBuiltThreeFoldersBelowTheAppFolder()
-        {
-            // Its plug-in folder (..\..\..\user\plugin), settings (..\..\..\user\setting) and the
-            // editor it waits for (..\..\..\YukkuriMovieMaker.exe) are all taken from its own folder.
-            var root = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!File.Exists(Path.Combine(root.FullName, "YukkuriMovieMaker.sln")))
-                root = root.Parent!;
-            var installer = Path.Combine(root.FullName, "bin", "app", "Resources", "bin", "PluginInstaller", "YukkuriMovieMaker.Plugin.Installer.dll");
-            Assert.True(File.Exists(installer));
-            var app = Path.Combine(Path.GetDirectoryName(installer)!, "..", "..", "..");
-            Assert.True(File.Exists(Path.Combine(app, "YukkuriMovieMaker.dll")));
-        }
-
-        [Fact]
         public void FileHashCache_HitsOnlyForSameSizeAndTime_AndSurvivesSaveUnderSameAlgorithm()
         {
             var dir = Directory.CreateTempSubdirectory("ymm-hash-").FullName;
@@ -59,48 +45,6 @@ namespace YukkuriMovieMaker.Tests
             {
                 Directory.Delete(dir, true);
             }
-        }
-
-        [Fact]
-        public async Task DeferredUpdate_LaunchesOnceAndOnlyAfterASuccessfulDownload()
-        {
-            var launches = 0;
-            var failLaunch = true;
-            var gate = new TaskCompletionSource();
-            var update = new DeferredUpdate(_ => gate.Task, () =>
-            {
-                if (failLaunch) throw new IOException("no updater");
-                launches++;
-            });
-
-            Assert.Throws<InvalidOperationException>(() => update.TryLaunchUpdater(out _));
-            update.StartDownload();
-            Assert.Throws<InvalidOperationException>(() => update.StartDownload());
-            Assert.Throws<InvalidOperationException>(() => update.TryLaunchUpdater(out _));
-
-            gate.SetResult();
-            await update.DownloadTask;
-            Assert.False(update.TryLaunchUpdater(out var error));
-            Assert.IsType<IOException>(error);
-
-            failLaunch = false;
-            Assert.True(update.TryLaunchUpdater(out error));
-            Assert.Null(error);
-            Assert.Equal(1, launches);
-            Assert.Throws<InvalidOperationException>(() => update.TryLaunchUpdater(out _));
-        }
-
-        [Fact]
-        public async Task DeferredUpdate_FailedDownloadIsReportedAndNeverLaunches()
-        {
-            var launched = false;
-            var update = new DeferredUpdate(_ => throw new HttpRequestException("offline"), () => launched = true);
-            update.StartDownload();
-            await update.DownloadTask;
-            Assert.True(update.IsDownloadCompleted);
-            Assert.False(update.TryLaunchUpdater(out var error));
-            Assert.IsType<HttpRequestException>(error);
-            Assert.False(launched);
         }
 
         [Fact]

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace YukkuriMovieMaker.Tests;
 
-/// <summary>Issue 25 (item editor): which properties PropertiesEditor can show for an item type.</summary>
+/// <summary>Item editor: which properties PropertiesEditor can show for an item type.</summary>
 public class ItemEditorTests
 {
     /// <summary>

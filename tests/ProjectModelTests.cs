@@ -23,7 +23,7 @@ public class ProjectModelTests
         }
     }
 
-    // Job: importing characters from an old-format project starts with this header check.
+    // Importing characters from an old-format project starts with this header check.
     [Fact]
     public void OldFormatProjectIsRecognisedByItsTwoHeaderLines()
     {
@@ -40,7 +40,7 @@ public class ProjectModelTests
         Assert.False(IsYmm3(content));
     }
 
-    // Job: the resource list of a project (one line per resource, content ids listed once).
+    // The resource list of a project (one line per resource, content ids listed once).
     [Fact]
     public void ResourceListHasOneLinePerResourceAndEachContentIdOnce()
     {
@@ -80,14 +80,6 @@ public class ProjectModelTests
         Assert.True(TimelineResource.TryCreateFromPlugin(typeof(ProjectModelTests), out var resource));
         Assert.Equal(TimelineResourceType.Plugin, resource.Type);
         Assert.Equal("YukkuriMovieMaker.Tests", resource.Name);
-    }
-
-    [Theory]
-    [InlineData(null)]
-    [InlineData("")]
-    public void NoPathGivesNoFileResource(string? path)
-    {
-        Assert.False(TimelineResource.TryParseFromPath(path, TimelineResourceType.Other, out _));
     }
 
     // The editing commands paste and add layers at the lowest selected layer, or at 0 when

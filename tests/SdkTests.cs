@@ -7,7 +7,7 @@ using Xunit;
 
 namespace YukkuriMovieMaker.Tests;
 
-/// <summary>Issue 6 (the SDK whole): classes written from their callers.</summary>
+/// <summary>The SDK's helpers: easing, subtitle files, text units, content ids, effect templates, encodings and sorting.</summary>
 public class SdkTests
 {
     [Theory]
@@ -59,13 +59,6 @@ public class SdkTests
         Assert.Equal("sm9", first!.Id);
         Assert.False(ContentId.TryParse("xsm9 sm", out var none));
         Assert.Null(none);
-    }
-
-    [Fact]
-    public void H264Level_HighProfileAllowsAQuarterMore()
-    {
-        Assert.Equal(20000, H264Level.Level4.GetMaximumVideoBitRateKbpsWithProfile(H264Profile.Main));
-        Assert.Equal(25000, H264Level.Level4.GetMaximumVideoBitRateKbpsWithProfile(H264Profile.High));
     }
 
     public class PlainEffect

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace YukkuriMovieMaker.Tests;
 
-/// <summary>Issue 18: the PSD character's blink timing and the animation-tachie parts folders; issue 28: its vowel mouths.</summary>
+/// <summary>The PSD character's blink timing and vowel mouths, and the animation-tachie parts folders.</summary>
 public class TachiePluginTests
 {
     [Fact]

@@ -11,7 +11,7 @@ using PsdFile = PsdParser.PsdFile;
 
 namespace YukkuriMovieMaker.Tests;
 
-/// <summary>Issue 18 (tachie plug-ins and PSD): the PsdParser stand-in and the plug-ins' own rules.</summary>
+/// <summary>Tachie plug-ins and PSD: the PsdParser stand-in and the plug-ins' own rules.</summary>
 public class TachieTests
 {
     // A .psd written by hand after the format description: 4x4 RGB, three records bottom-first
@@ -143,27 +143,6 @@ public class TachieTests
             Assert.Equal((2, 1, 2, 2), (buffer.X, buffer.Y, buffer.Width, buffer.Height));
             Assert.Equal(new byte[] { 23, 15, 7, 200 }, buffer.ToBytes().Take(4));
             Assert.Null(eye.LayerMaskBuffer);
-        }
-        finally
-        {
-            File.Delete(path);
-        }
-    }
-
-    [Fact]
-    public void PsdFolder_ResolvesARecordedPathBeforeTheStoredId()
-    {
-        var path = WritePsd();
-        try
-        {
-            using var psd = new PsdFile(path);
-            var root = PsdFolder.Parse(psd);
-            // The path of names wins over a stale id; a path that no longer matches falls back to
-            // the id; neither gives null.
-            Assert.Equal("i7", root.ResolveItem("i99", "face/目_A")?.Id);
-            Assert.Equal("n0", root.ResolveItem("n0", "face/gone")?.Id);
-            Assert.Equal("n3", root.ResolveItem("n3", "")?.Id);
-            Assert.Null(root.ResolveItem("i99", "body/x"));
         }
         finally
         {

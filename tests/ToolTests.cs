@@ -82,22 +82,48 @@ public class ToolTests
         Assert.Equal("Incorrect API key", ex.Message);
     }
 
-    // Scenario editor: edits mark the lines as unsaved (what the not-saved question asks about),
-    // opening and saving clear it.
+    // Scenario editor: a file opened into the pane's lines, saved as .tsv and read back; edits mark
+    // the lines as unsaved (what the not-saved question asks about) until they are saved or a file
+    // is opened; a bad file leaves the lines and reports the row.
     [Fact]
-    public void Scenario_ModifiedUntilSaved()
+    public void ScenarioEditor_OpensSavesAndReportsBadFile()
     {
-        var file = Path.Combine(Directory.CreateTempSubdirectory("scenario-").FullName, "a.txt");
-        var vm = new ScenarioEditorViewModel(new());
-        vm.Lines.Add(new ScenarioLineViewModel { Serif = "a" });
-        Assert.True(vm.IsModified);
-        vm.Save(file);
-        Assert.False(vm.IsModified);
-        vm.Lines[0].Serif = "b";
-        Assert.True(vm.IsModified);
-        vm.Open(file);
-        Assert.False(vm.IsModified);
-        Assert.Equal("a", vm.Lines.Single().Serif);
+        var dir = Directory.CreateTempSubdirectory("scenario-").FullName;
+        try
+        {
+            var csv = Path.Combine(dir, "a.csv");
+            File.WriteAllText(csv, "霊夢,こんにちは\r\n魔理沙,\"そうだな, \"\"行くぜ\"\"\nまた明日\"\r\n\r\nナレーション\r\n");
+            var vm = new ScenarioEditorViewModel(new());
+            vm.Open(csv);
+            Assert.Equal(csv, vm.FilePath);
+            Assert.Equal(["霊夢", "魔理沙", ""], vm.Lines.Select(x => x.Character));
+            Assert.Equal("そうだな, \"行くぜ\"\nまた明日", vm.Lines[1].Serif);
+
+            var tsv = Path.Combine(dir, "b.tsv");
+            vm.Save(tsv);
+            Assert.Equal(tsv, vm.FilePath);
+            Assert.Equal("霊夢\tこんにちは\r\n魔理沙\t\"そうだな, \"\"行くぜ\"\"\nまた明日\"\r\n\tナレーション\r\n", File.ReadAllText(tsv));
+            Assert.False(vm.IsModified);
+            vm.Lines[0].Serif = "b";
+            Assert.True(vm.IsModified);
+
+            var bad = Path.Combine(dir, "c.csv");
+            File.WriteAllText(bad, "a,b\r\nx,y,z\r\n");
+            vm.Open(bad);
+            Assert.Equal(tsv, vm.FilePath);
+            Assert.Equal(3, vm.Lines.Count);
+            Assert.EndsWith("(2)", vm.ErrorMessage);
+            vm.Open(tsv);
+            Assert.False(vm.IsModified);
+            Assert.Equal("こんにちは", vm.Lines[0].Serif);
+
+            vm.Open(Path.Combine(dir, "missing.csv"));
+            Assert.NotNull(vm.ErrorMessage);
+        }
+        finally
+        {
+            Directory.Delete(dir, true);
+        }
     }
 
     // Scenario editor: the pane makes a new editor each time it is selected again; the new one

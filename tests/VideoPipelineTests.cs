@@ -13,7 +13,7 @@ using FrameTime = YukkuriMovieMaker.Player.Video.FrameTime;
 
 namespace YukkuriMovieMaker.Tests;
 
-/// <summary>Issues 9 and 10: the frame loop of the export, the time mapping of the sources, the effect processors' timing and the registration PluginLoader relies on.</summary>
+/// <summary>The frame loop of the export, the time mapping of the sources, the effect processors' timing and the registration PluginLoader relies on.</summary>
 public class VideoPipelineTests
 {
     static EffectDescription At(int frame, int length, int fps = 30) =>

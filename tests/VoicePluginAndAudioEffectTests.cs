@@ -11,11 +11,11 @@ using YukkuriMovieMaker.Voice;
 namespace YukkuriMovieMaker.Tests;
 
 /// <summary>
-/// Issues 11 and 12: the SAPI5 client against a loopback pipe that answers as the Win32 helper does,
+/// The SAPI5 client against a loopback pipe that answers as the Win32 helper does,
 /// the voice plug-ins PluginLoader finds in YukkuriMovieMaker.dll, and an [AudioEffect] model's
 /// processor on a float buffer.
 /// </summary>
-public class AudioVoiceJobsTests
+public class VoicePluginAndAudioEffectTests
 {
     static (NamedPipeServerStream Server, NamedPipeClientStream Client) Connect()
     {
@@ -29,7 +29,7 @@ public class AudioVoiceJobsTests
     }
 
     /// <summary>
-    /// SAPI5 job: the voices of one route are listed with "sapivoices" (name, voice, format, speed),
+    /// SAPI5: the voices of one route are listed with "sapivoices" (name, voice, format, speed),
     /// each becomes a speaker of API "SAPI5" whose text format follows the helper's number, and the
     /// "sapi" command sends platform, voice, text, rate and path; the helper's error reaches the caller.
     /// </summary>
@@ -163,7 +163,7 @@ public class AudioVoiceJobsTests
     }
 
     /// <summary>
-    /// Audio effect job: the low-pass model builds its processor, which lets a 100 Hz tone through
+    /// The low-pass model builds its processor, which lets a 100 Hz tone through
     /// and takes most of a 10 kHz tone away.
     /// </summary>
     [Fact]

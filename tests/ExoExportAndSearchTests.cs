@@ -7,7 +7,7 @@ using Xunit;
 
 namespace YukkuriMovieMaker.Tests;
 
-public class ExoToolJobsTests
+public class ExoExportAndSearchTests
 {
     static ExoOutputDescription CreateDescription(string dir)
     {
@@ -82,42 +82,5 @@ public class ExoToolJobsTests
         var bad = new SearchContext("(", true, false);
         Assert.False(bad.Match("("));
         Assert.Equal("(", bad.Replace("(", "x"));
-    }
-
-    // Scenario editor: a file opened into the pane's lines, saved as .tsv and read back; a bad
-    // file leaves the lines and reports the row.
-    [Fact]
-    public void ScenarioEditor_OpensSavesAndReportsBadFile()
-    {
-        var dir = Directory.CreateTempSubdirectory("scenario-").FullName;
-        try
-        {
-            var csv = Path.Combine(dir, "a.csv");
-            File.WriteAllText(csv, "霊夢,こんにちは\r\n魔理沙,\"そうだな, \"\"行くぜ\"\"\nまた明日\"\r\n\r\nナレーション\r\n");
-            var vm = new ScenarioEditorViewModel(new());
-            vm.Open(csv);
-            Assert.Equal(csv, vm.FilePath);
-            Assert.Equal(["霊夢", "魔理沙", ""], vm.Lines.Select(x => x.Character));
-            Assert.Equal("そうだな, \"行くぜ\"\nまた明日", vm.Lines[1].Serif);
-
-            var tsv = Path.Combine(dir, "b.tsv");
-            vm.Save(tsv);
-            Assert.Equal(tsv, vm.FilePath);
-            Assert.Equal("霊夢\tこんにちは\r\n魔理沙\t\"そうだな, \"\"行くぜ\"\"\nまた明日\"\r\n\tナレーション\r\n", File.ReadAllText(tsv));
-
-            var bad = Path.Combine(dir, "c.csv");
-            File.WriteAllText(bad, "a,b\r\nx,y,z\r\n");
-            vm.Open(bad);
-            Assert.Equal(tsv, vm.FilePath);
-            Assert.Equal(3, vm.Lines.Count);
-            Assert.EndsWith("(2)", vm.ErrorMessage);
-
-            vm.Open(Path.Combine(dir, "missing.csv"));
-            Assert.NotNull(vm.ErrorMessage);
-        }
-        finally
-        {
-            Directory.Delete(dir, true);
-        }
     }
 }

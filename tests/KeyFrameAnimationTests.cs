@@ -3,8 +3,8 @@ using Xunit;
 
 namespace YukkuriMovieMaker.Tests;
 
-/// <summary>Issue 6 (the SDK whole): animations and key frames, as an item's Animation joins its KeyFrames.</summary>
-public class SdkStandInJobsTests
+/// <summary>Animations and key frames, as an item's Animation joins its KeyFrames.</summary>
+public class KeyFrameAnimationTests
 {
     /// <summary>A linear animation from 0 to 100 over 100 frames at 30 fps, joined to a KeyFrames list.</summary>
     private static (Animation animation, KeyFrames keyFrames) Linear()
@@ -20,26 +20,18 @@ public class SdkStandInJobsTests
     }
 
     [Fact]
-    public void KeyFrame_SplitsTheAnimationIntoSegmentsBetweenItsValues()
+    public void InsertedKeyFrame_TakesTheCurrentValueAndSplitsTheAnimationIntoSegments()
     {
         var (animation, keyFrames) = Linear();
         keyFrames.Insert(50);
-        animation.Values[1].Value = 80;
+        Assert.Equal([0d, 50d, 100d], animation.Values.Select(v => v.Value));
+        Assert.Equal(75, animation.GetValue(75, 100, 30), 6);
 
+        animation.Values[1].Value = 80;
         Assert.Equal(3, animation.ActiveValues.Count());
         Assert.Equal(40, animation.GetValue(25, 100, 30), 6);
         Assert.Equal(80, animation.GetValue(50, 100, 30), 6);
         Assert.Equal(90, animation.GetValue(75, 100, 30), 6);
-    }
-
-    [Fact]
-    public void InsertedKeyFrame_TakesTheCurrentValueSoTheCurveKeepsItsShape()
-    {
-        var (animation, keyFrames) = Linear();
-        keyFrames.Insert(30);
-
-        Assert.Equal([0d, 30d, 100d], animation.Values.Select(v => v.Value));
-        Assert.Equal(65, animation.GetValue(65, 100, 30), 6);
     }
 
     [Fact]
