@@ -125,8 +125,8 @@ namespace AvalonDock.Layout
             get => isActive;
             set
             {
+                if (value) IsSelected = true;
                 if (!Set(ref isActive, value) || !value) return;
-                IsSelected = true;
                 foreach (var other in Root?.Descendents().OfType<LayoutContent>() ?? [])
                     if (other != this) other.IsActive = false;
                 Root?.Manager?.OnContentActivated(this);
