@@ -39,8 +39,8 @@ public class NearestNeighbor : IInterpolationAlgorithm
 
     public double GetWeight(double distance)
     {
-        // At exactly 0.5, both neighbours get weight 1, so a midpoint returns their sum.
-        return distance <= 0.5 ? 1 : 0;
+        // At exactly 0.5, both neighbours get weight 0.5, so a midpoint returns their average.
+        return distance < 0.5 ? 1 : distance == 0.5 ? 0.5 : 0;
     }
 }
 
