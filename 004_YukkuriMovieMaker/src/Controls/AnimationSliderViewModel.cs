@@ -206,6 +206,10 @@ namespace YukkuriMovieMaker.Controls
                     // step.
                     BeginEdit?.Invoke(this, EventArgs.Empty);
                     this.animation.Bezier.CopyFrom(animation);
+                    foreach (var anm in animations.Where(x => x != this.animation))
+                    {
+                        anm.CopyFrom(this.animation);
+                    }
                     EndEdit?.Invoke(this, EventArgs.Empty);
                 });
             }
@@ -221,6 +225,10 @@ namespace YukkuriMovieMaker.Controls
                 {
                     BeginEdit?.Invoke(this, EventArgs.Empty);
                     this.animation.Bezier.Points = BezierAnimationPoint.CreateDefaultPoints();
+                    foreach (var anm in animations.Where(x => x != this.animation))
+                    {
+                        anm.CopyFrom(this.animation);
+                    }
                     EndEdit?.Invoke(this, EventArgs.Empty);
                 });
             }
