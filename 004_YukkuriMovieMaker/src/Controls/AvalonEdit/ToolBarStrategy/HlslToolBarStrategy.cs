@@ -41,8 +41,8 @@ public class HlslToolBarStrategy : IToolBarStrategy
                         Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
                         Encoding targetEncoding = Encoding.GetEncoding("shift-jis");
 
-                        // The file is always read as Shift-JIS, so UTF-8 files with non-ASCII text
-                        // are decoded incorrectly.
+                        // Files without a byte order mark are read as Shift-JIS, so UTF-8 files
+                        // without one that contain non-ASCII text are decoded incorrectly.
                         using (var fs = new FileStream(dialog.FileName, FileMode.Open, FileAccess.Read))
                         using (var sr = new StreamReader(fs, targetEncoding))
                         {
@@ -66,9 +66,9 @@ public class HlslToolBarStrategy : IToolBarStrategy
                         }
 
                         using var fs = new FileStream(dialog.FileName, FileMode.Create, FileAccess.Write);
-                        // StreamWriter writes UTF-8 by default, which does not match the Shift-JIS
-                        // used on import.
-                        using var sw = new StreamWriter(fs);
+                        // UTF-8 is written with a byte order mark so that import detects it
+                        // instead of reading the file as Shift-JIS.
+                        using var sw = new StreamWriter(fs, new UTF8Encoding(true));
                         sw.Write(parameter.Text);
                     })),
                 new(Texts.Clear, Application.Current.FindResource("MDI_Delete"), new ActionCommand(
