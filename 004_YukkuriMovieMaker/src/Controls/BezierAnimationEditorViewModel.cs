@@ -488,11 +488,12 @@ namespace YukkuriMovieMaker.Controls
                     bezier.PropertyChanged -= Bezier_PropertyChanged;
                     foreach (var point in Points)
                     {
+                        point.Point.PropertyChanged -= Point_PropertyChanged;
                         point.BeginEdit -= Point_BeginEdit;
                         point.EndEdit -= Point_EndEdit;
                         point.Dispose();
                     }
-                    foreach (var presetViewModel in Presets)
+                    foreach (var presetViewModel in Presets.Where(x => x != customPreset))
                     {
                         presetViewModel.Dispose();
                     }
