@@ -352,9 +352,14 @@ namespace YukkuriMovieMaker.Controls
                                         Text = originalText,
                                     };
                                     item.Command.Execute(parameter);
-                                    // An unchanged result raises no BeginEdit or EndEdit.
+                                    // An unchanged result makes no edit of its own; a focused
+                                    // editor only gets its typing session back.
                                     if (originalText == parameter.Text)
                                     {
+                                        if (editor.IsKeyboardFocusWithin)
+                                        {
+                                            InvokeBeginEdit();
+                                        }
                                         return;
                                     }
                                     // Opening a session makes Editor_TextChanged copy the new text
@@ -363,6 +368,12 @@ namespace YukkuriMovieMaker.Controls
                                     InvokeBeginEdit();
                                     editor.Text = parameter.Text;
                                     InvokeEndEdit();
+                                    // The editor may still hold focus, so typing continues in a new
+                                    // session.
+                                    if (editor.IsKeyboardFocusWithin)
+                                    {
+                                        InvokeBeginEdit();
+                                    }
                                 })
                         };
                         toolBar.Items.Add(button);
