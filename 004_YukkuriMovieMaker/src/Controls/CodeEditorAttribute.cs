@@ -52,6 +52,7 @@ public class CodeEditorAttribute : PropertyEditorAttribute2
         editor.SetBinding(CodeEditor.TextProperty, Views.Converters.ItemPropertiesBinding.Create2(itemProperties));
         editor.ShowLineNumbers = ShowLineNumbers;
         editor.HorizontalScrollBarVisibility = HorizontalScrollBarVisibility;
+        editor.VerticalScrollBarVisibility = VerticalScrollBarVisibility;
         editor.CodeLanguage = Language;
         editor.MaxHeight = MaxHeight;
         // Strategy types need a public parameterless constructor and must implement the matching
