@@ -473,7 +473,7 @@ namespace YukkuriMovieMaker.Controls
         {
             // Skips the edit events when the selection already equals Value, for example when the
             // combo box is only following a Value set from outside.
-            if (combobox.SelectedValue == Value)
+            if (Equals(combobox.SelectedValue, Value))
             {
                 return;
             }
