@@ -370,7 +370,7 @@ namespace YukkuriMovieMaker.Controls
                 foreach (var pattern in parts[i].Split(';'))
                 {
                     string regexPattern = "^" + System.Text.RegularExpressions.Regex.Escape(pattern).Replace("\\*", ".*") + "$";
-                    if (System.Text.RegularExpressions.Regex.IsMatch(filename, regexPattern))
+                    if (System.Text.RegularExpressions.Regex.IsMatch(filename, regexPattern, RegexOptions.IgnoreCase))
                     {
                         return true;
                     }
