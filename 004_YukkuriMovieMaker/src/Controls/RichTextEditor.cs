@@ -625,6 +625,8 @@ namespace YukkuriMovieMaker.Controls
                         // Break entries themselves add no run.
                         if (currentParagraph is null || d.IsLineBreak)
                         {
+                            width = Math.Max(width, currentWidth);
+                            currentWidth = 0;
                             currentParagraph = new();
                             document.Blocks.Add(currentParagraph);
                         }
