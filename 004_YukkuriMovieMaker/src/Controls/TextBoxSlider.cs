@@ -564,7 +564,7 @@ namespace YukkuriMovieMaker.Controls
 				return;
 			}
 			// Cursor positions are in device pixels, so the horizontal movement is divided by the
-			// DPI scale. That way each logical pixel of drag changes Value by one unit.
+			// DPI scale. That way each logical pixel of drag changes Value by one Delta step.
 			var dpi = PresentationSource.FromVisual(this)!.CompositionTarget!.TransformToDevice.M11;
 			PInvoke.GetCursorPos(out var placement);
 			var delta = placement.X - cursorLockPoint.X;
@@ -578,7 +578,7 @@ namespace YukkuriMovieMaker.Controls
 			}
 			// After each move the cursor is sent back to the lock point, so the next move measures
 			// a fresh offset from that same spot.
-			Value = Math.Clamp(Value + Math.Round(delta / dpi), Min, Max);
+			Value = Math.Clamp(Value + Math.Round(delta / dpi) * Delta, Min, Max);
 			ChangeMinMax();
 			if (arrow is not null)
 			{
