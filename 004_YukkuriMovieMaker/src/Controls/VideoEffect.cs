@@ -391,6 +391,14 @@ public sealed class VirtualizingWrapPanel : VirtualizingPanel, IScrollInfo
             return;
         }
 
+        if ((args.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Remove
+            || args.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Replace
+            || args.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Move)
+            && args.ItemUICount > 0)
+        {
+            RemoveInternalChildRange(args.Position.Index, args.ItemUICount);
+        }
+
         InvalidateMeasure();
     }
 
