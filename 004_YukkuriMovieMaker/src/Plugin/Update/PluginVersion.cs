@@ -50,6 +50,7 @@ namespace YukkuriMovieMaker.Plugin.Update
             if (versionComparison != 0) return versionComparison;
             var parts1 = Suffix.Split('.', StringSplitOptions.RemoveEmptyEntries);
             var parts2 = other.Suffix.Split('.', StringSplitOptions.RemoveEmptyEntries);
+            if (parts1.Length == 0 || parts2.Length == 0) return parts2.Length.CompareTo(parts1.Length);
             int minLength = Math.Min(parts1.Length, parts2.Length);
             for (int i = 0; i < minLength; i++)
             {
