@@ -12,11 +12,11 @@ namespace Windows.Win32;
 public static class Media_Speech_ISpNotifySource_Extensions
 {
     /// <summary>
-    /// As with the event-source version, disposing or finalizing the returned handle closes it,
-    /// because ownsHandle is true.
+    /// Disposing or finalizing the returned handle does not close it,
+    /// because ownsHandle is false; the notify source owns the handle.
     /// </summary>
     public static SafeFileHandle GetNotifyEventHandle_SafeHandle(this ISpNotifySource @this)
     {
-        return new SafeFileHandle((nint)@this.GetNotifyEventHandle(), ownsHandle: true);
+        return new SafeFileHandle((nint)@this.GetNotifyEventHandle(), ownsHandle: false);
     }
 }
