@@ -53,13 +53,17 @@ namespace Windows.Win32.System.Com
 		}
 
 		/// <summary>
-		/// Every name in the span is passed with the span's length as the count; one member id
-		/// comes back.
+		/// Every name in the span is passed with the span's length as the count; the callee fills
+		/// one id per name, and the member id (the first) comes back.
 		/// </summary>
 		public void GetIDsOfNames(ReadOnlySpan<PWSTR> rgszNames, out int pMemId)
 		{
+			int[] memIds = new int[Math.Max(1, rgszNames.Length)];
 			fixed (PWSTR* prgszNames = &rgszNames.GetPinnableReference())
-			GetIDsOfNames(prgszNames, (uint)rgszNames.Length, out pMemId);
+			{
+				GetIDsOfNames(prgszNames, (uint)rgszNames.Length, out memIds[0]);
+			}
+			pMemId = memIds[0];
 		}
 
 		/// <summary>
