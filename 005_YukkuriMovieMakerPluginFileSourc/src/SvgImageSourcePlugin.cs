@@ -42,7 +42,7 @@ namespace YukkuriMovieMaker.Plugin.FileSource.Svg
 
                 var context = devices.DeviceContext;
                 // The int casts truncate fractional sizes.
-                var bitmap = context.CreateNotInitializedBitmap((int)viewbox.Width, (int)viewbox.Height, BitmapOptions.Target, Format.B8G8R8A8_UNorm);
+                var bitmap = context.CreateNotInitializedBitmap((int)(viewbox.Width * scale), (int)(viewbox.Height * scale), BitmapOptions.Target, Format.B8G8R8A8_UNorm);
                 context.Target = bitmap;
                 context.BeginDraw();
                 context.Clear(null);
