@@ -154,7 +154,7 @@ namespace YukkuriMovieMaker.Plugin.FileSource.DirectShow
             // Skips the seek when the graph already sits at the requested time. The first call
             // always runs, because the initial position would otherwise match time zero and the
             // bitmap would stay empty.
-            if (!isFirstUpdate && seeking.CurrentPosition == time.Ticks)
+            if (!isFirstUpdate && !isCleared && seeking.CurrentPosition == time.Ticks)
             {
                 return;
             }
