@@ -127,7 +127,7 @@ namespace YukkuriMovieMaker.ItemEditor.PropertyEditors
                 return;
             }
 
-            if (Item.PlaybackRate == 0)
+            if (Item?.PlaybackRate == 0)
             {
                 return;
             }
