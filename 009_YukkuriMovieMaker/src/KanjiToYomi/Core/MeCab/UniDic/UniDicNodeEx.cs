@@ -122,7 +122,7 @@ namespace YukkuriMovieMaker.KanjiToYomi.Core.MeCab.UniDic
 				}
 			}
 			//代名詞
-			if (node.GetPos1() is "代名詞")
+			if (node.GetPos1() is "代名詞" && Pos1 != "名詞")
 			{
 				//名詞検索
 				return node.GetAConTypeOf("名詞");
