@@ -54,7 +54,7 @@ namespace YukkuriMovieMaker.KanjiToYomi.Etc
         {
             // Only the tag syntax is removed, leaving the value and any counter text. Every > in
             // the text is removed, not only those inside tags.
-            return text.Replace("<NUM VAL=", "").Replace("<NUMK VAL=", "").Replace(" COUNT=", "").Replace(">", "");
+            return text.Replace("<NUM VAL=", "").Replace("<NUMK VAL=", "").Replace(" COUNTER=", "").Replace(">", "");
         }
 
         /// <summary>
