@@ -21,7 +21,7 @@ namespace YukkuriMovieMaker.Player.Audio
         public override int Hz => effected.Hz;
         private readonly List<IAudioEffectProcessor> effects = new List<IAudioEffectProcessor>();
         private readonly long duration;
-        public override long Duration => effected.Duration;
+        public override long Duration => duration;
 
         public EffectedItemSource(IAudioItem item, Scene scene, int hz, int fps, ResamplerMode resamplerMode, bool noVolumeControl = false, bool noEcho = false, bool noEffect = false)
         {
