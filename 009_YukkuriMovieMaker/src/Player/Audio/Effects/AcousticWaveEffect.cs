@@ -11,9 +11,9 @@ class AcousticWaveEffect(YukkuriMovieMaker.Project.Effects.Audio.AcousticWaveEff
     protected override int read(float[] destBuffer, int offset, int count)
     {
         var readCount = Input.Read(destBuffer, offset, count);
-        // Everything after the samples read is zeroed up to the end of the whole buffer, so the
+        // Everything after the samples read is zeroed up to the end of the requested range, so the
         // tone is mixed into silence once input ends.
-        for (var i = offset + readCount; i < destBuffer.Length; i++)
+        for (var i = offset + readCount; i < offset + count; i++)
         {
             destBuffer[i] = 0;
         }
