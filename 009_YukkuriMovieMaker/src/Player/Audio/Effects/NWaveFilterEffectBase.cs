@@ -45,7 +45,7 @@ namespace YukkuriMovieMaker.Player.Audio.Effects
         protected override int read(float[] destBuffer, int offset, int count)
         {
             var readSize = 0;
-            while (readSize < count)
+            while (count - readSize >= 2)
             {
                 // When all usable filtered frames are used up, the next block is filtered, unless
                 // the input has already ended.
