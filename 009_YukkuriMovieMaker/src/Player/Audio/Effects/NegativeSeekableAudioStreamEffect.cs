@@ -16,6 +16,7 @@ namespace YukkuriMovieMaker.Player.Audio.Effects
             // Covers at most the remaining negative span within this request, e.g. position -10
             // with count 4 skips all 4.
             var negativeSize = position < 0 ? (int)Math.Min(count, -position) : 0;
+            Array.Clear(destBuffer, offset, negativeSize);
             offset += negativeSize;
             count -= negativeSize;
             position += negativeSize;
