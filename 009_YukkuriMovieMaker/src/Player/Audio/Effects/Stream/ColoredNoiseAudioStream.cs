@@ -134,7 +134,7 @@ namespace YukkuriMovieMaker.Player.Audio.Effects.Stream
 
             // 出力バッファに実部を正規化しコピー
             for (int i = 0; i < N; i++)
-                block[i] = (float)(spectrum[i].Real * gain);
+                block[i] = (float)(spectrum[i].Real / N * gain);
         }
 
         public static ColoredNoiseAudioStream CreateWhiteNoise(int hz, bool isStereo, int blockFrameCount = 4096)
