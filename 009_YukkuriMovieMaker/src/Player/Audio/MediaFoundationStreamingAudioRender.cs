@@ -94,7 +94,7 @@ namespace YukkuriMovieMaker.Player.Audio
                         for (int j = 0; j < count; j++)
                         {
                             using var mediaType = mediaTypeHandler.GetMediaTypeByIndex(j);
-                            if (!mediaType.IsCompressedFormat) continue;
+                            if (mediaType.IsCompressedFormat) continue;
 
                             var subtype = mediaType.Get(MediaTypeAttributeKeys.Subtype);
                             if (subtype == AudioFormatGuids.Float)
