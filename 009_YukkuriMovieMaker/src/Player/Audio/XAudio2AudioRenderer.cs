@@ -154,6 +154,8 @@ class XAudio2AudioRenderer : IAudioRenderer, IDisposable
         // The 16f argument is the maximum frequency ratio, which caps PlaybackRate at 1600.
         source = device!.CreateSourceVoice(Vortice.Multimedia.WaveFormat.CreateIeeeFloatWaveFormat(Hz, Ch), VoiceFlags.None, 16f, false, null);
         disposer.Collect(source);
+        source.SetVolume((float)(volume / 100));
+        source.SetFrequencyRatio((float)(playbackRate / 100), 0);
 
         source.Start();
         IsPlaying = true;
