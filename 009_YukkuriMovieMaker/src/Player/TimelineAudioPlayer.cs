@@ -244,7 +244,7 @@ namespace YukkuriMovieMaker.Player
                                 {
                                     // Not awaited: EndAudioTask awaits positionTask, which is this
                                     // loop, so awaiting here would wait on itself.
-                                    EndAudioTask();
+                                    Application.Current?.Dispatcher?.BeginInvoke(() => { _ = EndAudioTask(); });
                                 }
                             }
                             else
