@@ -140,7 +140,7 @@ namespace YukkuriMovieMaker.Player.Video
             int length = updatedDesc.ItemDuration.Frame;
             int fps = updatedDesc.FPS;
 
-            var time = updatedDesc.ItemPosition.Time + input.TimeOffset;
+            var time = updatedDesc.ItemPosition.Time;
             var totalTime = updatedDesc.ItemDuration.Time;
 
             // A fade length of 0 disables that fade. With FadeIn 2 and time 0.5 s, fadeIn is 0.25;
