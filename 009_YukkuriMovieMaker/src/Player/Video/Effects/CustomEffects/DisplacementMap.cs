@@ -254,7 +254,7 @@ internal sealed class DisplacementMap : D2D1CustomShaderEffectBase
                 ];
                 // Radial mode takes the farthest corner distance and returns a square of that
                 // half-width around the centre, enough to hold any rotation of the input.
-                var max = rectPoints.Select(p => p + new Vector2(CenterX, CenterY))
+                var max = rectPoints.Select(p => p - new Vector2(CenterX, CenterY))
                     .Select(p => p.Length())
                     .Max();
 
