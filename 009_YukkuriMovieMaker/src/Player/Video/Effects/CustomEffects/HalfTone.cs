@@ -29,7 +29,7 @@ internal sealed class HalfTone : D2D1CustomShaderEffectBase
         }
 
         [CustomEffectProperty(PropertyType.Vector4, (int)Properties.Color)]
-        public Vector4 Color { get => constants.Color; set => constants.Color = value; }
+        public Vector4 Color { get => constants.Color; set { constants.Color = value; UpdateConstants(); } }
 
         [CustomEffectProperty(PropertyType.Float, (int)Properties.Distance)]
         public float Distance { get => constants.Distance; set { constants.Distance = value; UpdateConstants(); } }
