@@ -354,6 +354,7 @@ internal class HlslPixelShaderCustomEffect : ID2D1Effect
     public HlslPixelShaderCustomEffect(IGraphicsDevicesAndContext devices) : base(Create(devices, string.Empty))
     {
         this.devices = devices;
+        hlslKey = string.Empty;
     }
 
     /// <summary>
