@@ -69,7 +69,11 @@ namespace YukkuriMovieMaker.Player.Video.Effects.CustomEffects
             public Vector4 Color
             {
                 get => constants.Color;
-                set => constants.Color = value;
+                set
+                {
+                    constants.Color = value;
+                    UpdateConstants();
+                }
             }
 
             [CustomEffectProperty(PropertyType.Float, (int)Properties.Thickness)]
