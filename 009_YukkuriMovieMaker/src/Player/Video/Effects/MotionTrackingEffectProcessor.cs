@@ -134,7 +134,7 @@ class MotionTrackingEffectProcessor : VideoEffectProcessorBase
                 // handles them by clamping.
                 if (item.IsOnlyCurrentFrameRectLine) return Enumerable.Range(playFrame, 1);
 
-                return Enumerable.Range(pathRange, pathLength);
+                return Enumerable.Range(pathRange, pathLength2);
             }
             // This lambda parameter shadows playFrame, so each outline is built for its own frame.
             return Frames().Select(playFrame =>
