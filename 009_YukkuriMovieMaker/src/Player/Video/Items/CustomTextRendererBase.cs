@@ -53,9 +53,9 @@ namespace YukkuriMovieMaker.Player.Video.Items
         private int randomSeed;
         public void BeginDraw()
         {
-            // The shuffles are rebuilt only when the seed differs from the last one used, so one
-            // seed gives the same random order on every frame.
-            if (RandomSeed != randomSeed)
+            // The shuffles are rebuilt only when the seed differs from the last one used or the
+            // text length has changed, so one seed gives the same random order on every frame.
+            if (RandomSeed != randomSeed || randomDisplayIndex.Count != TextLength)
             {
                 randomSeed = RandomSeed;
                 var random = new MathNet.Numerics.Random.MersenneTwister(RandomSeed);
@@ -340,10 +340,10 @@ namespace YukkuriMovieMaker.Player.Video.Items
                 switch(TextFormat.ParagraphAlignment)
                 {
                     case Vortice.DirectWrite.ParagraphAlignment.Near:
-                        y = 0;
+                        y = metrics.Height / 2;
                         break;
                     case Vortice.DirectWrite.ParagraphAlignment.Center:
-                        y = metrics.Height / 2;
+                        y = 0;
                         break;
                     case Vortice.DirectWrite.ParagraphAlignment.Far:
                         y = -metrics.Height / 2;
