@@ -1443,9 +1443,9 @@ namespace YukkuriMovieMaker.Player.Video.Items.Text
                 };
                 centerY = TextFormat.ParagraphAlignment switch
                 {
-                    ParagraphAlignment.Near => 0,
+                    ParagraphAlignment.Near => metrics.Height / 2,
                     ParagraphAlignment.Far => -metrics.Height / 2,
-                    ParagraphAlignment.Center => metrics.Height / 2,
+                    ParagraphAlignment.Center => 0,
                     _ => throw new InvalidOperationException()
                 };
             }
