@@ -81,7 +81,7 @@ namespace YukkuriMovieMaker.Player.Video.Items
                             {
                                 resultDecoration[i] = resultDecoration[i] with { Length = resultDecoration[i].Length + addingLength };
                             }
-                            else if (start < resultDecoration[i].Start + matchOffset)
+                            else if (start + matchOffset < resultDecoration[i].Start)
                             {
                                 resultDecoration[i] = resultDecoration[i] with { Start = resultDecoration[i].Start + addingLength };
                             }
@@ -178,7 +178,13 @@ namespace YukkuriMovieMaker.Player.Video.Items
                 // with the range text during normalization.
                 if (readCount < decorationStart)
                 {
-                    mapped += SafeNormalize(text[readCount..decorationStart], NormalizationForm.FormC);
+                    var gapText = SafeNormalize(text[readCount..decorationStart], NormalizationForm.FormC);
+                    mapped += gapText;
+                    var gapDiff = gapText.Length - (decorationStart - readCount);
+                    for (int j = i; j < resultDecoration.Count; j++)
+                    {
+                        resultDecoration[j] = resultDecoration[j] with { Start = resultDecoration[j].Start + gapDiff };
+                    }
                 }
 
                 // Decorationそのもの
