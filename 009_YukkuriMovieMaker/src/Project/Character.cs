@@ -509,7 +509,28 @@ namespace YukkuriMovieMaker.Project
         [Display(GroupName = nameof(Texts.TachieFaceGroupName), Name = nameof(Texts.CharacterTachieDefaultFaceEffectsName), Description = nameof(Texts.CharacterTachieDefaultFaceEffectsDesc), Order = 650, ResourceType = typeof(Texts))]
         [VideoEffectSelector]
         [ShowOnlyIfNotNull(nameof(TachieDefaultFaceParameter))]
-        public ImmutableList<IVideoEffect> TachieDefaultFaceEffects { get => tachieDefaultFaceEffects; set => Set(ref tachieDefaultFaceEffects, value); }
+        public ImmutableList<IVideoEffect> TachieDefaultFaceEffects
+        {
+            get => tachieDefaultFaceEffects; set
+            {
+                var before = tachieDefaultFaceEffects;
+                if (Set(ref tachieDefaultFaceEffects, value))
+                {
+                    foreach (var item in before.Except(value))
+                    {
+                        (item as IAnimatable)?.SetKeyFrames(null);
+                    }
+                    foreach (var item in value.Except(before))
+                    {
+                        if (item is IAnimatable animatable)
+                        {
+                            animatable.SetKeyFrames(VoiceItemKeyFrames);
+                            animatable.SetAnimationParameters(voiceItemLength, videoFPS);
+                        }
+                    }
+                }
+            }
+        }
         ImmutableList<IVideoEffect> tachieDefaultFaceEffects = [];
 
         #endregion
@@ -793,6 +814,7 @@ namespace YukkuriMovieMaker.Project
                 TachieDefaultFaceParameter,
                 .. JimakuVideoEffects,
                 .. TachieDefaultFaceEffects,
+                .. AudioEffects.OfType<IAnimatable>(),
             ];
             return es;
         }
