@@ -50,8 +50,8 @@ namespace YukkuriMovieMaker.Project.Effects.Audio
         /// 開放時間
         /// </summary>
         [Display(GroupName = nameof(Texts.CompressorEffectName), Name = nameof(Texts.CompressorEffectReleaseName), Description = nameof(Texts.CompressorEffectReleaseDesc), ResourceType = typeof(Texts), Order = 100)]
-        [AnimationSlider("F2", "SecUnit", 1.00, 30.00, ResourceType = typeof(Texts))]
-        public Animation Release { get; } = new(0.12, 1, 30);
+        [AnimationSlider("F2", "SecUnit", 0.01, 30.00, ResourceType = typeof(Texts))]
+        public Animation Release { get; } = new(0.12, 0.01, 30);
 
         [Display(GroupName = nameof(Texts.CompressorEffectName), Name = nameof(Texts.CompressorEffectMinAmplitudeDbName), Description = nameof(Texts.CompressorEffectMinAmplitudeDbDesc), ResourceType = typeof(Texts), Order = 100)]
         [TextBoxSlider("F0", "dB", -100, 0)]
