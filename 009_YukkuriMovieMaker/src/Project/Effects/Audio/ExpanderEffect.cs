@@ -54,12 +54,12 @@ namespace YukkuriMovieMaker.Project.Effects.Audio
         public Animation Attack { get; } = new(0.03, 0.01, 5);
 
         /// <summary>
-        /// The default of 0.12 s is below the stated minimum of 1 s, so it may be clamped once
-        /// edited.
+        /// The default is 0.12 s, and release is at least 0.01 s, which keeps it from reaching
+        /// zero.
         /// </summary>
         [Display(GroupName = nameof(Texts.ExpanderEffectName), Name = nameof(Texts.ExpanderEffectReleaseName), Description = nameof(Texts.ExpanderEffectReleaseDesc), Order = 100, ResourceType = typeof(Texts))]
-        [AnimationSlider("F2", "SecUnit", 1, 30, ResourceType = typeof(Texts))]
-        public Animation Release { get; } = new(0.12, 1, 30);
+        [AnimationSlider("F2", "SecUnit", 0.01, 30, ResourceType = typeof(Texts))]
+        public Animation Release { get; } = new(0.12, 0.01, 30);
 
 
         public override IAudioEffectProcessor CreateAudioEffect(TimeSpan duration)
