@@ -86,10 +86,10 @@ namespace YukkuriMovieMaker.Project.Effects.Audio
         public Animation Attack { get; } = new Animation(0.03, 0.01, 5);
 
         /// <summary>
-        /// The default of 0.12 sits below the Animation minimum of 1.
+        /// Release in seconds, with a lower bound of 0.01 so it never reaches zero.
         /// </summary>
         [Display(GroupName = nameof(Texts.LimiterEffectName), Name = nameof(Texts.LimiterEffectReleaseName), Description = nameof(Texts.LimiterEffectReleaseDesc), Order = 100, ResourceType = typeof(Texts))]
-        [AnimationSlider("F2", "SecUnit", 1, 30, ResourceType = typeof(Texts))]
-        public Animation Release { get; } = new Animation(0.12, 1, 30);
+        [AnimationSlider("F2", "SecUnit", 0.01, 30, ResourceType = typeof(Texts))]
+        public Animation Release { get; } = new Animation(0.12, 0.01, 30);
     }
 }
