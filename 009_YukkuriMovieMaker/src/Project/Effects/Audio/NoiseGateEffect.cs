@@ -83,10 +83,10 @@ namespace YukkuriMovieMaker.Project.Effects.Audio
         public Animation Attack { get; } = new Animation(0.03, 0.01, 5);
 
         /// <summary>
-        /// The default of 0.12 sits below the Animation minimum of 1.
+        /// The default of 0.12 sits above the Animation minimum of 0.01.
         /// </summary>
         [Display(GroupName = nameof(Texts.NoiseGateEffectName), Name = nameof(Texts.NoiseGateEffectReleaseName), Description = nameof(Texts.NoiseGateEffectReleaseDesc), Order = 100, ResourceType = typeof(Texts))]
-        [AnimationSlider("F2", "SecUnit", 1, 30, ResourceType = typeof(Texts))]
-        public Animation Release { get; } = new Animation(0.12, 1, 30);
+        [AnimationSlider("F2", "SecUnit", 0.01, 30, ResourceType = typeof(Texts))]
+        public Animation Release { get; } = new Animation(0.12, 0.01, 30);
     }
 }
