@@ -146,8 +146,7 @@ namespace YukkuriMovieMaker.Project.Effects.NoiseParameters
         ];
 
         /// <summary>
-        /// Static X, Y, Z and the scales are not hashed alone; motion enters only as
-        /// speed*scale*frame, so two settings with equal products share a hash.
+        /// Offsets enter as position plus speed*frame, and the scales are hashed separately.
         /// </summary>
         public override HashCode GetParameterHash(int frame, int length, int fps)
         {
@@ -156,9 +155,12 @@ namespace YukkuriMovieMaker.Project.Effects.NoiseParameters
             hash.Add(Threshold.GetValue(frame, length, fps));
             hash.Add((int)Levels.GetValue(frame, length, fps));
             hash.Add((int)Octaves.GetValue(frame, length, fps));
-            hash.Add(SpeedX.GetValue(frame, length, fps) * ScaleX.GetValue(frame, length, fps) * frame);
-            hash.Add(SpeedY.GetValue(frame, length, fps) * ScaleY.GetValue(frame, length, fps) * frame);
-            hash.Add(SpeedZ.GetValue(frame, length, fps) * ScaleZ.GetValue(frame, length, fps) * frame);
+            hash.Add(X.GetValue(frame, length, fps) + SpeedX.GetValue(frame, length, fps) * frame);
+            hash.Add(Y.GetValue(frame, length, fps) + SpeedY.GetValue(frame, length, fps) * frame);
+            hash.Add(Z.GetValue(frame, length, fps) + SpeedZ.GetValue(frame, length, fps) * frame);
+            hash.Add(ScaleX.GetValue(frame, length, fps));
+            hash.Add(ScaleY.GetValue(frame, length, fps));
+            hash.Add(ScaleZ.GetValue(frame, length, fps));
             hash.Add(Angle.GetValue(frame, length, fps));
             return hash;
         }
