@@ -42,7 +42,7 @@ namespace YukkuriMovieMaker.Project.Effects
             yield return $"""
 _name=閃光
 _disable={(IsEnabled ? 0 : 1)}
-範囲={Value.ToExoString(keyFrameIndex, "F1", fps)}
+強さ={Value.ToExoString(keyFrameIndex, "F1", fps)}
 X={X.ToExoString(keyFrameIndex, "F1", fps)}
 Y={Y.ToExoString(keyFrameIndex, "F1", fps)}
 サイズを固定={(IsHardBorderMode ? 1 : 0)}
