@@ -55,8 +55,12 @@ namespace YukkuriMovieMaker.Project
 
         public T? GetValue<T>(Guid id, Func<Timeline, T> func)
         {
-            // Reads the dictionary without taking the lock, unlike the other members.
-            var timeline = dic.SelectMany(x => x.Value).Where(x => x.ID == id).FirstOrDefault();
+            // Reads the dictionary under the lock, like the other members.
+            Timeline? timeline;
+            lock (dic)
+            {
+                timeline = dic.SelectMany(x => x.Value).Where(x => x.ID == id).FirstOrDefault();
+            }
             if (timeline == null)
             {
                 // Returns default(T) for an unknown ID, so a caller cannot tell it from a real
