@@ -175,7 +175,7 @@ namespace YukkuriMovieMaker.Project.Items
         [JsonIgnore]
         public virtual IEnumerable<TimeSpan> ContentSeparations
         {
-            get => [-ContentOffset + ContentLength * PlaybackRate];
+            get => PlaybackRate == 0 ? [] : [(ContentLength - ContentOffset) / (PlaybackRate / 100)];
         }
 
         [Display(GroupName = nameof(Resources.Localization.Texts.GeneralGroupName), Name = nameof(Resources.Localization.Texts.BaseItemRemarkName), Description = nameof(Resources.Localization.Texts.BaseItemRemarkDesc), Order = 3, ResourceType = typeof(Resources.Localization.Texts))]
