@@ -174,7 +174,7 @@ namespace YukkuriMovieMaker.Project.Items
                 yield return item;
             }
 
-            var maskDescription = new ShapeMaskExoOutputDescription(true, X, Y, Rotation, Blur, IsInverted);
+            var maskDescription = new ShapeMaskExoOutputDescription(true, X, Y, Rotation, Blur, InvertMask);
             // A null shape parameter adds no mask filters.
             foreach (var item in ShapeParameter?.CreateMaskExoFilter(keyFrameIndex, outputDescription, maskDescription) ?? [])
             {
