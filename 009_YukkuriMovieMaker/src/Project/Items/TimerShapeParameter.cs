@@ -150,7 +150,7 @@ namespace YukkuriMovieMaker.Project.Items
                 $"track3={shapeMaskParameters.Blur.ToExoString(keyFrameIndex, "F2", fps)}\r\n" +
                 $"name=タイマーマスク（描画）@YMM4-2\r\n" +
                 $"param=" +
-                $"local isInverted={shapeMaskParameters.IsInverted}\r\n",
+                $"local isInverted={(shapeMaskParameters.IsInverted ? "true" : "false")}\r\n",
             ];
         }
         /// <summary>
