@@ -364,7 +364,7 @@ namespace YukkuriMovieMaker.Project.Items
                 yield return item;
             }
 
-            if (TimelineResource.TryParseFromPath(FilePath, TimelineResourceType.Image, out var video))
+            if (TimelineResource.TryParseFromPath(FilePath, TimelineResourceType.Video, out var video))
             {
                 yield return video;
             }
