@@ -52,7 +52,16 @@ namespace YukkuriMovieMaker.Project
                 if (!stream.IsConnected) continue;
 
                 using var br = new BinaryReader(stream, Encoding.Unicode, true);
-                var request = br.ReadString();
+                string request;
+                try
+                {
+                    request = br.ReadString();
+                }
+                catch (IOException)
+                {
+                    // The client went away before sending a complete request.
+                    continue;
+                }
                 if (request == ProcessCommands.CreateNewProject.ToString())
                 {
                     CreateNewProjectCommandRequested?.Invoke(this, null!);
