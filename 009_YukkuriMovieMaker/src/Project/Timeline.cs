@@ -2086,6 +2086,8 @@ namespace YukkuriMovieMaker.Project
                 item.Layer -= minLayer - layer;
             }
 
+            RenewGroupIDs(items);
+
             AddItems(items);
 
             LayerSelection.Clear();
