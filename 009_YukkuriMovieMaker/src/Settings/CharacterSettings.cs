@@ -132,9 +132,9 @@ namespace YukkuriMovieMaker.Settings
             {
                 // A loaded current character is matched by name to the instance that sits in the
                 // list.
-                CurrentCharacter = Characters.Where(x => x.Name == CurrentCharacter.Name).FirstOrDefault();
+                currentCharacter = Characters.Where(x => x.Name == CurrentCharacter.Name).FirstOrDefault()!;
             }
-            // This fills in a current character only when none was stored.
+            // This fills in a current character only when none was stored or none matched.
             CurrentCharacter ??= Characters.FirstOrDefault();
 
             // CollapsedGroupsのうち、Charactersに含まれるグループ名だけ残す
@@ -726,7 +726,7 @@ namespace YukkuriMovieMaker.Settings
                                 continue;
                             }
                         }
-                        catch (IOException ex)
+                        catch (Exception ex) when (ex is IOException or UnauthorizedAccessException)
                         {
                             Log.Default.Write(Texts.GetFilesFailedMessage, ex);
                             continue;
