@@ -218,9 +218,9 @@ namespace YukkuriMovieMaker.Shape
         }
 
         /// <summary>
-        /// Holds the settings shared between items. Animations are copied value by value, but the
-        /// audio source and drawing parameter objects are shared by reference, so applying the
-        /// store hands the same instances to another item.
+        /// Holds the settings shared between items. Animations are copied value by value, while the
+        /// audio source and drawing parameter objects are held by reference, and applying the
+        /// store builds new instances from them for the other item.
         /// </summary>
         class AudioSpectrumShapeSharedDataStore
         {
@@ -268,13 +268,13 @@ namespace YukkuriMovieMaker.Shape
             }
             /// <summary>
             /// Setting AudioType and SpectrumType directly here does not go through BeginEdit and
-            /// EndEditAsync, so no parameter object is rebuilt. The stored objects are assigned
-            /// alongside them.
+            /// EndEditAsync, so new objects built from the stored ones are assigned alongside
+            /// them.
             /// </summary>
             public void ApplyTo(AudioSpectrumShapeParameter parameter)
             {
                 parameter.AudioType = AudioType;
-                parameter.AudioSourceParameter = AudioSourceParameter;
+                parameter.AudioSourceParameter = AudioSourceParameterFactory.Create(AudioType, AudioSourceParameter);
                 parameter.Volume.CopyFrom(Volume);
                 parameter.ContentOffset = ContentOffset;
                 parameter.WaveformDataType = WaveformDataType;
@@ -287,7 +287,9 @@ namespace YukkuriMovieMaker.Shape
                 parameter.Channel = Channel;
                 parameter.IsAbsolute = IsAbsolute;
                 parameter.SpectrumType = SpectrumType;
-                parameter.AudioSpectrumParameter = AudioSpectrumParameter;
+                parameter.AudioSpectrumParameter = PluginLoader.AudioSpectrumPlugins
+                    .Single(x => x.GetType() == SpectrumType)
+                    .CreateAudioSpectrumParameter(AudioSpectrumParameter?.GetSharedData());
             }
         }
 
