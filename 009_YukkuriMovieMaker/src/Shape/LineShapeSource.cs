@@ -791,6 +791,9 @@ namespace YukkuriMovieMaker.Shape
 
             int i2 = 0;
             int i = 0;
+            // A pattern whose entries do not sum above zero never uses up the budget, so its first
+            // gap ends the pattern.
+            var noProgress = elements.Sum() <= 0;
             // i2 forces at least two passes, so a zero budget still yields dash and gap pairs,
             // such as [0, space, 0, space], rather than an empty array.
             while (remain > 0 || i2 < 2)
@@ -808,7 +811,7 @@ namespace YukkuriMovieMaker.Shape
                         // The gap in which the visible budget runs out becomes the final element.
                         // The break skips the rest of the pattern, and remain goes negative, which
                         // ends the loop.
-                        if (remain <= currentValue)
+                        if (remain <= currentValue || noProgress)
                         {
                             var value = Max(0f, Min(currentValue, remain)) + space;
                             yield return value;
