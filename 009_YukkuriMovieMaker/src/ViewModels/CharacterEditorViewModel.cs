@@ -261,6 +261,8 @@ namespace YukkuriMovieMaker.ViewModels
             {
                 undoRedoManager.HistoryChanged += UndoRedoManager_HistoryChanged;
             }
+
+            UpdateEditorInfo(CurrentCharacter.Value);
         }
 
         /// <summary>
