@@ -239,7 +239,8 @@ public partial class FeedbackViewModel : Bindable, IDisposable
             parameters.Add("mail", email);
         }
         var data = new FormUrlEncodedContent(parameters);
-        await client.PostAsync("https://support.example/Install/YukkuriMovieMaker_v4/debug.php", data).ConfigureAwait(false);
+        using var res = await client.PostAsync("https://support.example/Install/YukkuriMovieMaker_v4/debug.php", data).ConfigureAwait(false);
+        res.EnsureSuccessStatusCode();
     }
 
     private static string GetExceptionMessage(Exception? ex)
