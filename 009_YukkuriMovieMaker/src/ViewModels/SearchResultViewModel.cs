@@ -104,6 +104,8 @@ namespace YukkuriMovieMaker.ViewModels
             {
                 // Plain replacement copies the replacement text literally, without expanding "$"
                 // references.
+                if (string.IsNullOrEmpty(_from))
+                    return target;
                 return target?.Replace(_from, to, _ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal);
             }
         }
