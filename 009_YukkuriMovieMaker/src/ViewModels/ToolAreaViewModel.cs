@@ -127,7 +127,7 @@ namespace YukkuriMovieMaker.ViewModels
         {
             get => visibility;
             // Also notifies IsVisible, since that property is derived from this field.
-            set => Set(ref visibility, value, nameof(IsVisible));
+            set => Set(ref visibility, value, nameof(Visibility), nameof(IsVisible));
         }
 
         bool isSelected;
