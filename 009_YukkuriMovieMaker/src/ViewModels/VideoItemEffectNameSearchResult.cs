@@ -85,6 +85,10 @@ namespace YukkuriMovieMaker.ViewModels
             // Position is taken before removal so the new effect takes the old one's place and the
             // effect order is kept.
             int index = item.VideoEffects.IndexOf(effect);
+            if (index < 0)
+            {
+                return;
+            }
 
             // The list is reassigned instead of edited in place, so setting the property is the
             // change the item sees.
