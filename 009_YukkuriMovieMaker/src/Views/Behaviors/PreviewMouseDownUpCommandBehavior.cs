@@ -63,6 +63,7 @@ namespace YukkuriMovieMaker.Views.Behaviors
             // The release handler is subscribed only after a matching press, so a release without
             // a prior press here never reaches MouseUpCommand. It is added before the command
             // runs, so it is in place even if the command throws.
+            AssociatedObject.PreviewMouseUp -= AssociatedObject_PreviewMouseUp;
             AssociatedObject.PreviewMouseUp += AssociatedObject_PreviewMouseUp;
             if (MouseDownCommand?.CanExecute(e) ?? false)
             {
