@@ -64,7 +64,9 @@ namespace YukkuriMovieMaker.Views.Behaviors
                 var itemPresenter = GetVisualChild<ItemsPresenter>(AssociatedObject);
                 // The list's items panel is expected to be the first child of the ItemsPresenter;
                 // the cast yields null for a non-virtualizing panel and nothing is scrolled.
-                var panel = VisualTreeHelper.GetChild(itemPresenter, 0) as VirtualizingPanel;
+                var panel = itemPresenter != null && VisualTreeHelper.GetChildrenCount(itemPresenter) > 0
+                    ? VisualTreeHelper.GetChild(itemPresenter, 0) as VirtualizingPanel
+                    : null;
 
                 if (index != -1)
                 {
