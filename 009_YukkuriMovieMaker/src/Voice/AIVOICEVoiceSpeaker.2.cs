@@ -183,7 +183,7 @@ namespace YukkuriMovieMaker.Voice
             string filepathSelectionMode = saveWaveSetting?.SelectSingleNode("FilePathSelectionMode")?.InnerText ?? "FileSaveDialog";
             string outputDir = saveWaveSetting?.SelectSingleNode("NamingRule")?.SelectSingleNode("OutDir")?.InnerText;
 
-            bool isMultioutputEnabled = saveWaveSetting?.SelectSingleNode("SplitCondition")?.InnerText != "None";
+            bool isMultioutputEnabled = (saveWaveSetting?.SelectSingleNode("SplitCondition")?.InnerText ?? "None") != "None";
             var fmtNode = saveWaveSetting?.SelectSingleNode("Format");
             string formatType = fmtNode?.Attributes?["xsi:type"]?.InnerText ?? "PcmAudioFormat";
             int bitDepth;
