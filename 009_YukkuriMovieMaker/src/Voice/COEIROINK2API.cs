@@ -80,8 +80,9 @@ internal class COEIROINK2API
         request.Headers.Accept.Add(new MediaTypeWithQualityHeaderValue("audio/wav"));
 
         using var response = await client.SendAsync(request);
+        response.EnsureSuccessStatusCode();
 
-        // The file is created even when the request failed, and then holds whatever body came
+        // The file is created only when the request succeeded, and then holds the body that came
         // back.
         using var dstStream = File.Create(filePath);
 
