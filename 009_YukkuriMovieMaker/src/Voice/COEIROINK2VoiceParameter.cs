@@ -52,9 +52,10 @@ namespace YukkuriMovieMaker.Voice
         /// <summary>
         /// 波形の処理アルゴリズムの選択
         /// </summary>
+        private COEIROINK2ProcessingAlgorithm processingAlgorithm = COEIROINK2ProcessingAlgorithm.World;
         [Display(Name = "COEIROINK2VoiceParameterProcessingAlgorithmName", Description = "COEIROINK2VoiceParameterProcessingAlgorithmDesc", ResourceType = typeof(Texts))]
         [EnumComboBox]
-        public COEIROINK2ProcessingAlgorithm ProcessingAlgorithm { get; set; } = COEIROINK2ProcessingAlgorithm.World;
+        public COEIROINK2ProcessingAlgorithm ProcessingAlgorithm { get => processingAlgorithm; set => Set(ref processingAlgorithm, value); }
 
         /// <summary>
         /// Seconds of silence before the voice; the field starts at 0.1 although DefaultValue says
