@@ -66,8 +66,13 @@ namespace YukkuriMovieMaker.Voice
                 config.SpeechSynthesisVoiceName = ID;
 
                 using var synthesizer = new SpeechSynthesizer(config);
-                // The result's reason is not checked; whatever AudioData holds is written as is.
+                // A canceled synthesis raises an error; otherwise whatever AudioData holds is written as is.
                 var result = await synthesizer.SpeakTextAsync(text);
+                if (result.Reason == ResultReason.Canceled)
+                {
+                    var details = SpeechSynthesisCancellationDetails.FromResult(result);
+                    throw new InvalidOperationException($"{details.Reason}: {details.ErrorDetails}");
+                }
 
                 // FileMode.Create replaces any existing file at filePath.
                 using var fs = new System.IO.FileStream(filePath, System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite);
