@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
+using System.Globalization;
 using System.IO;
 using System.Net.Http;
 using System.Text;
@@ -38,7 +39,7 @@ namespace YukkuriMovieMaker.Voice.NijiVoice
             request.Headers.Add("x-api-key", apiKey);
             // JsonConvert.ToString quotes and escapes the script; the three numbers are sent as
             // quoted strings.
-            var jsonContent = "{\r\n  \"format\": \"mp3\",\r\n  \"script\": " + JsonConvert.ToString(text) + ",\r\n  \"speed\": \"" + speed + "\",\r\n  \"emotionalLevel\": \"" + emotionalLevel + "\",\r\n  \"soundDuration\": \"" + soundDuration + "\"\r\n}";
+            var jsonContent = "{\r\n  \"format\": \"mp3\",\r\n  \"script\": " + JsonConvert.ToString(text) + ",\r\n  \"speed\": \"" + speed.ToString(CultureInfo.InvariantCulture) + "\",\r\n  \"emotionalLevel\": \"" + emotionalLevel.ToString(CultureInfo.InvariantCulture) + "\",\r\n  \"soundDuration\": \"" + soundDuration.ToString(CultureInfo.InvariantCulture) + "\"\r\n}";
             request.Content = new StringContent(jsonContent, Encoding.UTF8, "application/json");
             using var response = await client.SendAsync(request);
             response.EnsureSuccessStatusCode();
