@@ -71,10 +71,10 @@ namespace YukkuriMovieMaker.Voice
         }
         async Task<string> ProcessAsync(string args)
         {
-            // With no path set, nothing is started and null is returned.
+            // With no path set, nothing is started and an empty string is returned.
             if (string.IsNullOrEmpty(Path))
             {
-                return null!;
+                return string.Empty;
             }
             string result = string.Empty;
             string error = string.Empty;
@@ -98,7 +98,7 @@ namespace YukkuriMovieMaker.Voice
             {
                 if (a.Data == null)
                 {
-                    // The end of either stream releases the wait below.
+                    // The end of either stream cancels the token.
                     c.Cancel();
                     return;
                 }
@@ -118,7 +118,7 @@ namespace YukkuriMovieMaker.Voice
             process.BeginOutputReadLine();
             process.BeginErrorReadLine();
 
-            await ct.WaitHandle.WaitOneAsync();
+            await process.WaitForExitAsync();
             // Any text on standard error counts as a failure, even when output was also produced.
             if (string.IsNullOrEmpty(error))
             {
