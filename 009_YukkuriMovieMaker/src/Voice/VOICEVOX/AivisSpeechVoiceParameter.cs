@@ -86,7 +86,7 @@ namespace YukkuriMovieMaker.Voice.VOICEVOX
         private double prePhonemeLength = 0.1;
         [Display(Name = nameof(Texts.VOICEVOXVoiceParameterPrePhonemeLengthName), Description = nameof(Texts.VOICEVOXVoiceParameterPrePhonemeLengthDesc), Order = 1, ResourceType = typeof(Texts))]
         [Range(0, 1.5)]
-        [DefaultValue(100d)]
+        [DefaultValue(0.1d)]
         [TextBoxSlider("F2", nameof(Texts.SecUnit), 0, 1.5, Delay = -1, ResourceType = typeof(Texts))]
         public double PrePhonemeLength
         {
