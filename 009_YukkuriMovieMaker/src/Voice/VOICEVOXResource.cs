@@ -168,7 +168,7 @@ namespace YukkuriMovieMaker.Voice
             // Sizes that fail to parse count as 0. For example, 1,610,612,736 bytes gives log base
             // 1024 of about 3.06, so index 3 and "1.50GB"; 734,003,200 bytes gives index 2 and
             // "700MB".
-            double fileLength = assets.Select(x => int.TryParse((string)x["size"]!, out var length) ? length : 0).Sum();
+            double fileLength = assets.Select(x => long.TryParse((string)x["size"]!, out var length) ? length : 0L).Sum();
             int index = (int)Math.Log(fileLength, 1024);
             var suffix = index switch
             {
@@ -413,6 +413,11 @@ namespace YukkuriMovieMaker.Voice
             startInfo.ArgumentList.Add("-y");
             var process = Process.Start(startInfo)!;
             await process.WaitForExitAsync();
+            if (process.ExitCode != 0)
+            {
+                throw new Exception("7zr exit code: " + process.ExitCode
+                                    + "\r\nFile:" + file);
+            }
         }
         #endregion
     }
