@@ -47,13 +47,13 @@ namespace YukkuriMovieMaker.Voice
 
         [Display(Name = nameof(Texts.VOICEVOXVoiceParameterPrePhonemeLengthName), Description = nameof(Texts.VOICEVOXVoiceParameterPrePhonemeLengthDesc), ResourceType = typeof(Texts), Order = 1)]
         [Range(0, 1.5)]
-        [System.ComponentModel.DefaultValue(100.0)]
+        [System.ComponentModel.DefaultValue(0.1)]
         [TextBoxSlider("F2", "SecUnit", 0, 1.5, Delay = -1, ResourceType = typeof(Texts))]
         public double PrePhonemeLength { get; set => Set(ref field, value); } = 0.1;
 
         [Display(Name = nameof(Texts.VOICEVOXVoiceParameterPostPhonemeLengthName), Description = nameof(Texts.VOICEVOXVoiceParameterPostPhonemeLengthDesc), ResourceType = typeof(Texts), Order = 1)]
         [Range(0, 1.5)]
-        [System.ComponentModel.DefaultValue(100.0)]
+        [System.ComponentModel.DefaultValue(0.1)]
         [TextBoxSlider("F2", "SecUnit", 0, 1.5, Delay = -1, ResourceType = typeof(Texts))]
         public double PostPhonemeLength { get; set => Set(ref field, value); } = 0.1;
 
