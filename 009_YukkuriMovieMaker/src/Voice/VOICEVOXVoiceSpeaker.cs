@@ -62,7 +62,7 @@ namespace YukkuriMovieMaker.Voice
             var engine = VOICEVOXSettings.Default.FindEngine(ID);
             // Falls back to the unchanged text when the engine is gone, kana conversion is off, or
             // the parameter is of another type.
-            if (engine is not { } || !engine.GetIsKanjiToYomiEnabled() || voiceParameter is not VOICEVOXVoiceParameter param)
+            if (engine is not { } || !engine.GetIsKanjiToYomiEnabled() || voiceParameter is not IVOICEVOXVoiceParameter param)
             {
                 return text;
             }
@@ -122,10 +122,10 @@ namespace YukkuriMovieMaker.Voice
             }
 
             // A bare speaker UUID saved from an engine without a manifest UUID is accepted here
-            // only if some other engine without a manifest UUID still offers that speaker.
+            // only if no other engine without a manifest UUID still offers that speaker.
             if (!string.IsNullOrEmpty(engine.EngineManifest?.Uuid))
             {
-                if(VOICEVOXSettings.Default.Engines.Except([engine]).Any(x=> string.IsNullOrEmpty(x.EngineManifest?.Uuid) && x.Characters.Any(a=>a.SpeakerUuid == id)))
+                if(!VOICEVOXSettings.Default.Engines.Except([engine]).Any(x=> string.IsNullOrEmpty(x.EngineManifest?.Uuid) && x.Characters.Any(a=>a.SpeakerUuid == id)))
                 {
                     if (!ID.Contains(':'))
                     {
