@@ -40,8 +40,6 @@ public sealed unsafe class FFmpegDeinterlaceFilterGraph : IDisposable
     {
         if (ffmpeg.av_buffersrc_add_frame_flags(bufferSrcCtx, src, AV_BUFFERSRC_FLAG_KEEP_REF) < 0)
             return null;
-        if (ffmpeg.av_buffersrc_add_frame_flags(bufferSrcCtx, src, AV_BUFFERSRC_FLAG_KEEP_REF) < 0)
-            return null;
 
         bool got = false;
         // Drains the sink until EAGAIN. Each new frame replaces the previous one in filteredFrame,
