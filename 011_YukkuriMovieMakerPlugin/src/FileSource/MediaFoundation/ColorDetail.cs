@@ -111,7 +111,7 @@ class ColorDetail
         }
         else if (VideoFormat == VideoFormatGuids.Rgb24)
         {
-            DXGIFormat = Format.X24_Typeless_G8_UInt;
+            DXGIFormat = Format.Unknown;
         }
         else if (VideoFormat == VideoFormatGuids.Rgb32
             || VideoFormat == VideoFormatGuids.Argb32)
