@@ -583,6 +583,10 @@ namespace YukkuriMovieMaker.Plugin.FileSource.MediaFoundation
                 CreateSourceReaderHardwareOrSoftware(FilePath);
                 if (reader == null) throw;
 
+                centeringEffect.SetInput(0, sampleSource.Output, true);
+                currentTime = TimeSpan.FromSeconds(-1);
+                currentDuration = TimeSpan.Zero;
+
                 RefreshCurrentFrame(time);
             }
         }
