@@ -1053,6 +1053,7 @@ namespace YukkuriMovieMaker.Plugin.FileSource.MediaFoundation.Source2
       }
       catch
       {
+        endOfStream = true;
       }
       if (streamFlags.HasFlag(SourceReaderFlag.EndOfStream))
       {
