@@ -179,7 +179,7 @@ namespace YukkuriMovieMaker.Plugin.FileSource.MediaFoundation.Source2
                 float visibleWidth = lastDecodedFrameSize.Width * pixelAspect;
 
                 Matrix3x2 scale = Matrix3x2.CreateScale(pixelAspect, 1f);
-                Matrix3x2 translate = Matrix3x2.CreateTranslation(-visibleWidth / 2f, -lastDecodedFrameSize.Height / 2f);
+                Matrix3x2 translate = Matrix3x2.CreateTranslation(-left * pixelAspect - visibleWidth / 2f, -top - lastDecodedFrameSize.Height / 2f);
                 Matrix3x2 rotate = Matrix3x2.CreateRotation(rotation / 180f * MathF.PI);
 
                 // Row-vector order: scale first, then move the centre to the origin, then rotate.
