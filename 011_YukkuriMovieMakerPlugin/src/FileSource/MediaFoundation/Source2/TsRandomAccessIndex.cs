@@ -205,7 +205,13 @@ namespace YukkuriMovieMaker.Plugin.FileSource.MediaFoundation.Source2
                 }
 
                 int remaining = end - p;
-                if (remaining > 0)
+                if (remaining < 0)
+                {
+                    // The next packet starts past the data read so far; skip the gap in the file.
+                    fs.Position -= remaining;
+                    remaining = 0;
+                }
+                else if (remaining > 0)
                 {
                     Array.Copy(buffer, p, buffer, 0, remaining);
                 }
