@@ -112,7 +112,8 @@ namespace YukkuriMovieMaker.Plugin.FileSource.WIC
                     return (path: x, parsed: r, n);
                 })
                 .Where(x => x.parsed)
-                .OrderBy(x => x.n);
+                .OrderBy(x => x.n)
+                .SkipWhile(x => x.n < startIndex);
 
             int currentIndex = startIndex;
             // Each file must carry the next expected number, so the run stops at the first gap or
