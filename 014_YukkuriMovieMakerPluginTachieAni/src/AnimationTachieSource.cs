@@ -196,14 +196,19 @@ namespace YukkuriMovieMaker.Plugin.Tachie.AnimationTachie
             // and can be used as the effect input.
             devices.DeviceContext.Target = commandList;
             devices.DeviceContext.BeginDraw();
-            // Clearing with null leaves transparent pixels, so areas with no layer stay
-            // see-through.
-            devices.DeviceContext.Clear(null);
+            try
+            {
+                // Clearing with null leaves transparent pixels, so areas with no layer stay
+                // see-through.
+                devices.DeviceContext.Clear(null);
 
-            DrawLayers();
-
-            devices.DeviceContext.EndDraw();
-            devices.DeviceContext.Target = null;
+                DrawLayers();
+            }
+            finally
+            {
+                devices.DeviceContext.EndDraw();
+                devices.DeviceContext.Target = null;
+            }
             commandList.Close();
             centeringEffect.SetInput(0, commandList, true);
         }
