@@ -105,6 +105,10 @@ namespace YukkuriMovieMaker.Plugin.Tachie.Psd
                 psdFile = null;
                 settings = null;
                 root = null;
+                SelectedLayer = null;
+                LayerAnimationEditorViewModel = null;
+                RootViewModel = null;
+                OnPropertyChanged(nameof(FileName));
             }
         }
     }
