@@ -159,6 +159,10 @@ namespace YukkuriMovieMaker.Controls
                     // Begin/End wrap the replacement so listeners treat it as one edit.
                     BeginEdit?.Invoke(this, EventArgs.Empty);
                     animation.Bezier.CopyFrom(bezier);
+                    foreach (var x in animations.Where(x => x != animation))
+                    {
+                        x.CopyFrom(animation);
+                    }
                     EndEdit?.Invoke(this, EventArgs.Empty);
                 }
             );
@@ -168,6 +172,10 @@ namespace YukkuriMovieMaker.Controls
                {
                    BeginEdit?.Invoke(this, EventArgs.Empty);
                    animation.Bezier.Points = BezierAnimationPoint.CreateDefaultPoints();
+                   foreach (var x in animations.Where(x => x != animation))
+                   {
+                       x.CopyFrom(animation);
+                   }
                    EndEdit?.Invoke(this, EventArgs.Empty);
                }
             );
