@@ -185,10 +185,10 @@ public class AnimationTypeToToolTipConverter : MarkupExtension, IValueConverter
             }
             else
             {
-                // Only the first half of the mode is kept, while both halves of the ease are. For
-                // example, ease "A / B", mode "X / Y" and isInterpolation true give "A / B / X
+                // Both halves of the mode are kept, as are both halves of the ease. For
+                // example, ease "A / B", mode "X / Y" and isInterpolation true give "A / B / X / Y
                 // (note)", where note is the EasingKeyFrameModeInterpolation text.
-                return $"{eases[0]} / {eases[1]} / {modes[0]}{(isInterpolation ? $" ({Resources.Localization.Texts.EasingKeyFrameModeInterpolation})" : null)}";
+                return $"{eases[0]} / {eases[1]} / {modes[0]} / {modes[1]}{(isInterpolation ? $" ({Resources.Localization.Texts.EasingKeyFrameModeInterpolation})" : null)}";
             }
         }
     }
