@@ -100,6 +100,7 @@ namespace YukkuriMovieMaker.Controls
             this.AnimationValue = Animation.ActiveValues.Skip(index).First();
             this.Animations = animations;
             this.Animation.PropertyChanged += Animation_PropertyChanged;
+            OnKeyFramesChanged();
             if (AnimationValue is not null)
             {
                 this.AnimationValue.PropertyChanged += AnimationValue_PropertyChanged;
