@@ -61,9 +61,9 @@ namespace YukkuriMovieMaker.Controls.AvalonEdit.ToolBarStrategy
                                 return;
                             }
                             // FileMode.Create overwrites an existing file. The text is written
-                            // with StreamWriter's default encoding, UTF-8 without a BOM.
+                            // as UTF-8 with a BOM, so that import decodes it by that mark.
                             using var fs = new FileStream(sfd.FileName, FileMode.Create, FileAccess.Write);
-                            using var sw = new StreamWriter(fs);
+                            using var sw = new StreamWriter(fs, new UTF8Encoding(true));
                             sw.Write(p.Text);
                         }
                     )
