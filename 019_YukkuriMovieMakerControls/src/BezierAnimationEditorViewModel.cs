@@ -484,11 +484,12 @@ namespace YukkuriMovieMaker.Controls
                     bezier.PropertyChanged -= Bezier_PropertyChanged;
                     foreach (var point in Points)
                     {
+                        point.Point.PropertyChanged -= Point_PropertyChanged;
                         point.BeginEdit -= Point_BeginEdit;
                         point.EndEdit -= Point_EndEdit;
                         point.Dispose();
                     }
-                    foreach (var preset in Presets)
+                    foreach (var preset in Presets.Where(x => x != customPreset))
                     {
                         preset.Dispose();
                     }
