@@ -23,11 +23,11 @@ namespace YukkuriMovieMaker.Controls
         public bool ShowThumbnail { get; set; }
         public FileGroupType FileGroup { get; set; } = group;
         /// <summary>
-        /// This initializer reads FileGroup after the primary-constructor value is set, so the
+        /// This initializer reads the primary-constructor group, so the
         /// default type follows the group passed in. An explicit FileType in the attribute usage
         /// overrides it.
         /// </summary>
-        public FileType FileType { get; set; } = SettingsBase<FileSettings>.Default.Groups.GetGroup(FileGroup).FileType;
+        public FileType FileType { get; set; } = SettingsBase<FileSettings>.Default.Groups.GetGroup(group).FileType;
         public string? CustomFilterName { get; set; }
         public string? CustomFilterValue { get; set; }
         public Type? ResourceType { get; set; }
