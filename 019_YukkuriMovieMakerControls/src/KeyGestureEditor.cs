@@ -53,7 +53,7 @@ namespace YukkuriMovieMaker.Controls
             keyComboBox = GetTemplateChild("PART_Key") as ComboBox;
             AddEvent();
             // Syncs the fresh combo boxes with a Value set before the template existed.
-            OnValueChanged(Value);
+            if (Value is KeyGesture value) OnValueChanged(value);
         }
 
         private void RemoveEvent()
