@@ -92,7 +92,7 @@ public class ResponsiveGrid : Grid
             currentColumnHeight = 0.0;
         }
 
-        foreach (var child in Children.OfType<FrameworkElement>())
+        foreach (var child in Children.OfType<FrameworkElement>().Where(c => c.Visibility != Visibility.Collapsed))
         {
             var size = GetSize(child);
 
@@ -170,7 +170,7 @@ public class ResponsiveGrid : Grid
             currentRowHeight = 0;
         }
 
-        foreach (var child in Children.OfType<FrameworkElement>())
+        foreach (var child in Children.OfType<FrameworkElement>().Where(c => c.Visibility != Visibility.Collapsed))
         {
             var size = GetSize(child);
 
