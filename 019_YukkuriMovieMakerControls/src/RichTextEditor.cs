@@ -75,6 +75,7 @@ namespace YukkuriMovieMaker.Controls
         private RichTextBox? richTextBox;
         private ToolBarTray? toolBarTray;
         private ScrollViewer? scrollViewer;
+        private bool appliedIsFontFamilyVisible;
         public static readonly DependencyProperty IsToolBarVisibleProperty = DependencyProperty.Register(nameof(IsToolBarVisible), typeof(bool), typeof(RichTextEditor), new PropertyMetadata(true));
         public bool IsToolBarVisible
         {
@@ -90,6 +91,32 @@ namespace YukkuriMovieMaker.Controls
             this.AllowDrop = true;
             this.PreviewDragOver += RichTextEditor_PreviewDragOver;
             this.Drop += RichTextEditor_Drop;
+            this.Loaded += RichTextEditor_Loaded;
+            this.Unloaded += RichTextEditor_Unloaded;
+        }
+
+        private void RichTextEditor_Loaded(object sender, RoutedEventArgs e)
+        {
+            if (textBox == null || richTextBox == null || toolBarTray == null || scrollViewer == null)
+            {
+                return;
+            }
+            ControlSettings.Default.RichTextEditor.PropertyChanged -= RichTextEditor_PropertyChanged;
+            ControlSettings.Default.TextEditor.PropertyChanged -= TextEditor_PropertyChanged;
+            ControlSettings.Default.RichTextEditor.PropertyChanged += RichTextEditor_PropertyChanged;
+            ControlSettings.Default.TextEditor.PropertyChanged += TextEditor_PropertyChanged;
+            // Setting changes made while unloaded were missed, so they are applied now.
+            if (appliedIsFontFamilyVisible != ControlSettings.Default.RichTextEditor.IsFontFamilyVisible)
+            {
+                UpdateFont();
+            }
+            TextEditor_PropertyChanged(ControlSettings.Default.TextEditor, new(nameof(ControlSettings.Default.TextEditor.IsTextWrapping)));
+        }
+
+        private void RichTextEditor_Unloaded(object sender, RoutedEventArgs e)
+        {
+            ControlSettings.Default.RichTextEditor.PropertyChanged -= RichTextEditor_PropertyChanged;
+            ControlSettings.Default.TextEditor.PropertyChanged -= TextEditor_PropertyChanged;
         }
 
         /// <summary>
@@ -488,7 +515,7 @@ namespace YukkuriMovieMaker.Controls
                 }
             }!;
             // ControlSettings.Default is static, so these handlers keep the control referenced
-            // until RemoveEvent detaches them.
+            // until RemoveEvent or Unloaded detaches them.
             ControlSettings.Default.RichTextEditor.PropertyChanged += RichTextEditor_PropertyChanged;
             ControlSettings.Default.TextEditor.PropertyChanged += TextEditor_PropertyChanged;
         }
@@ -570,6 +597,7 @@ namespace YukkuriMovieMaker.Controls
             {
                 return;
             }
+            appliedIsFontFamilyVisible = ControlSettings.Default.RichTextEditor.IsFontFamilyVisible;
             if (TextFont != null && ControlSettings.Default.RichTextEditor.IsFontFamilyVisible)
             {
                 textBox.FontFamily = TextFont;
