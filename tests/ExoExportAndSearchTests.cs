@@ -71,6 +71,8 @@ public class ExoExportAndSearchTests
     {
         Assert.False(new SearchContext("bgm", false, false).Match("BGM"));
         Assert.True(new SearchContext("", false, false).Match(null));
+        // An empty plain search lists every item; replacing in it leaves the text as it was.
+        Assert.Equal("abc", new SearchContext("", false, false).Replace("abc", "x"));
         Assert.False(new SearchContext("a", false, true).Match(""));
 
         var regex = new SearchContext(@"(\d+)秒", true, false);
