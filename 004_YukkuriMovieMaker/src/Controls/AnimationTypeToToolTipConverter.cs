@@ -173,12 +173,12 @@ namespace YukkuriMovieMaker.Controls
             }
             else
             {
-                // When both strings split into exactly two parts, only the first part of the mode
-                // is kept. For example, ease "A / B" with mode "C / D" yields "A / B / C", not
-                // four parts. Any other split count, including one or three parts on either side,
-                // falls through to plain concatenation of the untrimmed strings.
+                // When both strings split into exactly two parts, both parts of the mode are kept,
+                // as are both parts of the ease. For example, ease "A / B" with mode "C / D" yields
+                // "A / B / C / D". Any other split count, including one or three parts on either
+                // side, falls through to plain concatenation of the untrimmed strings.
                 if (easeList.Length == 2 && modeList.Length == 2)
-                    return $"{easeList[0]} / {easeList[1]} / {modeList[0]}{(isInterpolation ? $" ({Resources.Localization.Texts.EasingKeyFrameModeInterpolation})" : null)}";
+                    return $"{easeList[0]} / {easeList[1]} / {modeList[0]} / {modeList[1]}{(isInterpolation ? $" ({Resources.Localization.Texts.EasingKeyFrameModeInterpolation})" : null)}";
                 else
                     return $"{ease} / {mode}{(isInterpolation ? $" ({Resources.Localization.Texts.EasingKeyFrameModeInterpolation})" : null)}";
             }
