@@ -94,6 +94,7 @@ namespace YukkuriMovieMaker.Controls
             AnimationValue = Animation.ActiveValues.Skip(index).First();
             Animations = animations;
             Animation.PropertyChanged += Animation_PropertyChanged;
+            OnKeyFramesChanged();
             AnimationValue.PropertyChanged += AnimationValue_PropertyChanged;
             DefaultValue = defaultValue;
             DefaultMin = defaultMin;
