@@ -13,12 +13,12 @@ namespace Windows.Win32;
 public static class Media_Speech_ISpEventSource_Extensions
 {
     /// <summary>
-    /// The returned handle closes the native handle when disposed or finalized, because it is
-    /// created with ownsHandle set to true.
+    /// Disposing or finalizing the returned handle does not close it, because it is created with
+    /// ownsHandle set to false; the notify source owns the handle.
     /// </summary>
     public static SafeFileHandle GetNotifyEventHandle_SafeHandle(this ISpEventSource @this)
     {
-        return new SafeFileHandle((nint)@this.GetNotifyEventHandle(), ownsHandle: true);
+        return new SafeFileHandle((nint)@this.GetNotifyEventHandle(), ownsHandle: false);
     }
 
     /// <summary>
