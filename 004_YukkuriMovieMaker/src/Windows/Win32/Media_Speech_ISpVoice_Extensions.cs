@@ -7,7 +7,7 @@ namespace Windows.Win32;
 public static class Media_Speech_ISpVoice_Extensions
 {
 	/// <inheritdoc cref="ISpVoice.GetNotifyEventHandle()"/>
-	public static global::Microsoft.Win32.SafeHandles.SafeFileHandle GetNotifyEventHandle_SafeHandle(this global::Windows.Win32.Media.Speech.ISpVoice @this) => new(((global::Windows.Win32.Foundation.HANDLE)@this.GetNotifyEventHandle()), true);
+	public static global::Microsoft.Win32.SafeHandles.SafeFileHandle GetNotifyEventHandle_SafeHandle(this global::Windows.Win32.Media.Speech.ISpVoice @this) => new(((global::Windows.Win32.Foundation.HANDLE)@this.GetNotifyEventHandle()), false);
 
 	/// <inheritdoc cref="ISpNotifySource.GetEvents(uint, SPEVENT*, uint*)"/>
 	public static unsafe void GetEvents(this global::Windows.Win32.Media.Speech.ISpVoice @this, uint ulCount, ref global::Windows.Win32.Media.Speech.SPEVENT pEventArray, ref uint pulFetched)
