@@ -139,7 +139,7 @@ namespace YukkuriMovieMaker.Controls
         {
             // DisplayText follows every selection, even when Value does not change.
             DisplayText = (combobox?.SelectedItem as EnumComboBoxItemViewModel)?.Display ?? string.Empty;
-            if (combobox?.SelectedValue == Value) return;
+            if (Equals(combobox?.SelectedValue, Value)) return;
             // BeginEdit and EndEdit bracket the write so listeners can treat it as one edit.
             BeginEdit?.Invoke(this, EventArgs.Empty);
             Value = combobox!.SelectedValue;
