@@ -24,6 +24,14 @@ public class SdkTests
     }
 
     [Fact]
+    public void NearestNeighbor_AtTheMidpointAveragesTheTwoSamples()
+    {
+        double[] buffer = [10, 20, 30, 40];
+        Assert.Equal(20, Interpolation.GetValue(new NearestNeighbor(), 1.2, buffer), 6);
+        Assert.Equal(25, Interpolation.GetValue(new NearestNeighbor(), 1.5, buffer), 6);
+    }
+
+    [Fact]
     public void SubtitleFile_SavesAndLoadsSrt()
     {
         var path = Path.Combine(Path.GetTempPath(), $"sdk-{Guid.NewGuid():N}.srt");
