@@ -137,6 +137,15 @@ public class SdkTests
     }
 
     [Fact]
+    public void PluginVersion_RanksTheReleaseAboveItsPreRelease()
+    {
+        Assert.True(YukkuriMovieMaker.Plugin.Update.PluginVersion.TryParse("1.2.0", out var release));
+        Assert.True(YukkuriMovieMaker.Plugin.Update.PluginVersion.TryParse("1.2.0-beta.1", out var beta));
+        Assert.True(release.CompareTo(beta) > 0);
+        Assert.True(beta.CompareTo(release) < 0);
+    }
+
+    [Fact]
     public void CompareText_ComparesNumbersByValueAndIgnoresCase()
     {
         var sorted = new[] { "item10", "Item2", "item1" }.OrderBy(x => x, new CompareText()).ToArray();
