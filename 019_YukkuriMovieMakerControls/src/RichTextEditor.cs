@@ -374,6 +374,8 @@ namespace YukkuriMovieMaker.Controls
                     {
                         if (paragraph is null || decoration.IsLineBreak)
                         {
+                            fixedPageWidth = Math.Max(fixedPageWidth, width);
+                            width = 0;
                             paragraph = new Paragraph();
                             document.Blocks.Add(paragraph);
                         }
