@@ -157,4 +157,24 @@ public class FilePluginTests
             Directory.Delete(dir, true);
         }
     }
+
+    [Fact]
+    public void SequenceSource_StartsAtTheChosenFileWhenLowerNumbersExist()
+    {
+        var type = Assembly.Load("YukkuriMovieMaker.Plugin.FileSource.WIC").GetType("YukkuriMovieMaker.Plugin.FileSource.WIC.WICSequentialImageVideoSource")!;
+        var dir = Directory.CreateTempSubdirectory().FullName;
+        try
+        {
+            foreach (var name in new[] { "shot1.png", "shot2.png", "shot3.png", "shot4.png" })
+                File.WriteAllBytes(Path.Combine(dir, name), []);
+
+            var files = ((IEnumerable<string>)type.GetMethod("GetFrameFiles", Any)!.Invoke(null, [Path.Combine(dir, "shot3.png"), 3])!).Select(Path.GetFileName);
+
+            Assert.Equal(["shot3.png", "shot4.png"], files);
+        }
+        finally
+        {
+            Directory.Delete(dir, true);
+        }
+    }
 }
