@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using Xunit;
 using YukkuriMovieMaker.Plugin.FileSource.FFmpeg;
+using YukkuriMovieMaker.Plugin.FileSource.MediaFoundation.Source2;
 
 namespace YukkuriMovieMaker.Tests;
 
@@ -55,5 +56,31 @@ public class MediaPluginTests
         Assert.Equal(new float[] { 17, 18, 0, 0, 0, 0, 0, 0 }, chunks[2]);
         aligner.Convert(null, b => chunks.Add(b.ToArray()));
         Assert.Equal(3, chunks.Count);
+    }
+
+    [Fact]
+    public void TsRandomAccessIndex_FindsAKeyFramePastTheFirstBufferOf192BytePackets()
+    {
+        // 5000 packets of 192 bytes (4-byte prefix, then the 188-byte TS packet): null packets,
+        // and at packet 4500 a video PES start with the random access flag and a PTS of 1 s.
+        var file = new byte[5000 * 192];
+        for (int i = 0; i < 5000; i++)
+        {
+            var p = i * 192 + 4;
+            file.AsSpan(p, 188).Fill(0xFF);
+            file[p] = 0x47; file[p + 1] = 0x1F; file[p + 2] = 0xFF; file[p + 3] = 0x10;
+        }
+        byte[] key = [0x47, 0x41, 0x00, 0x30, 0x01, 0x40, 0x00, 0x00, 0x01, 0xE0, 0x00, 0x00, 0x80, 0x80, 0x05,
+            0x21, 0x00, 0x05, 0xBF, 0x21];
+        key.CopyTo(file, 4500 * 192 + 4);
+        var path = Path.Combine(Path.GetTempPath(), $"ts-{Guid.NewGuid():N}.m2ts");
+        File.WriteAllBytes(path, file);
+        try
+        {
+            var index = TsRandomAccessIndex.TryCreate(path, TimeSpan.FromSeconds(10))!;
+            Assert.True(index.TryFindKeyFrameAtOrBefore(TimeSpan.FromSeconds(5), out var keyFrame));
+            Assert.Equal(TimeSpan.FromSeconds(1), keyFrame);
+        }
+        finally { File.Delete(path); }
     }
 }
