@@ -31,9 +31,9 @@ namespace YukkuriMovieMaker.Player.Audio.Effects
         protected override int read(float[] destBuffer, int offset, int count)
         {
             var readSize = Input.Read(destBuffer, offset, count);
-            // Clears everything after the input's data up to the end of the buffer, so a short
-            // read leaves silence to mix noise into.
-            for (int i = offset + readSize; i < destBuffer.Length; i++)
+            // Clears everything after the input's data up to the end of the requested range, so a
+            // short read leaves silence to mix noise into.
+            for (int i = offset + readSize; i < offset + count; i++)
             {
                 destBuffer[i] = 0;
             }
