@@ -62,7 +62,7 @@ namespace YukkuriMovieMaker.Player.Audio.Effects.Stream
         {
             int samplesWritten = 0;
 
-            while (samplesWritten < count)
+            while (count - samplesWritten >= 2)
             {
                 if (currentFrameInBlock >= blockFrameCount)
                 {
