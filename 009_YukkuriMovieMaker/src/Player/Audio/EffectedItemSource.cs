@@ -148,6 +148,7 @@ namespace YukkuriMovieMaker.Player.Audio
                 // the item starts; those floats are skipped and counted as read without touching
                 // the chain.
                 nega = (int)Math.Min(count, -Position);
+                Array.Clear(destBuffer, offset, nega);
                 count -= nega;
                 offset += nega;
             }
