@@ -56,6 +56,7 @@ internal class GroupAudioBusSource : AudioStreamBase
         if (Position < 0)
         {
             silentPrefix = (int)Math.Min(count, -Position);
+            Array.Clear(destBuffer, offset, silentPrefix);
             count -= silentPrefix;
             offset += silentPrefix;
         }
