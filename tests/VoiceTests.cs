@@ -196,6 +196,15 @@ public class VoiceRulesTests
     }
 
     /// <summary>
+    /// A number tag with a counter loses its tag syntax and keeps value and counter reading.
+    /// </summary>
+    [Fact]
+    public void AquesTalkNumberTagWithCounterBecomesPlainText()
+    {
+        Assert.Equal("3コ", KanjiToYomi.Etc.ATFormat.RemoveNumberTag("<NUMK VAL=3 COUNTER=コ>"));
+    }
+
+    /// <summary>
     /// The AquesTalk reading as the speakers hand it over: for the v1.7 engine small vowels after
     /// く/ぐ and ゅ after ふ become sounds it knows, then full-width symbols become ASCII.
     /// </summary>
