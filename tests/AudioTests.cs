@@ -155,6 +155,26 @@ public class AudioTests
     }
 
     [Fact]
+    public void AcousticWaveLeavesTheBufferPastTheRequestAlone()
+    {
+        var effect = new Project.Effects.Audio.AcousticWaveEffect().CreateAudioEffect(TimeSpan.FromSeconds(1));
+        effect.Input = new ConstantStream(0.5f, 0.5f, 4);
+        effect.Seek(0);
+        var buffer = Enumerable.Repeat(7f, 16).ToArray();
+        Assert.Equal(8, effect.Read(buffer, 0, 8));
+        Assert.All(buffer[8..], x => Assert.Equal(7f, x));
+    }
+
+    [Fact]
+    public void WhiteNoiseStaysInRange()
+    {
+        using var noise = Player.Audio.Effects.Stream.ColoredNoiseAudioStream.CreateWhiteNoise(48000, true);
+        var buffer = new float[9600];
+        Assert.Equal(buffer.Length, noise.Read(buffer, 0, buffer.Length));
+        Assert.All(buffer, x => Assert.InRange(x, -1f, 1f));
+    }
+
+    [Fact]
     public void TremoloWithZeroDepthLeavesTheSignalUnmodulated()
     {
         var model = new Project.Effects.Audio.TremoloEffect();
