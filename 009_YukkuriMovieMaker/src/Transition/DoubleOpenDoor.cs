@@ -230,7 +230,7 @@ namespace YukkuriMovieMaker.Transition
             var delta = Vector2.Normalize(DoorResources.GetDelta(angle, screenSize));
 
             // Nothing changed since the last frame, so the existing command list stays as Output.
-            if (commandList is not null && this.target == target && this.rate == rate
+            if (commandList is not null && this.target == target && this.rate == (target == TransitionTarget.Before ? rate : 1 - rate)
                 && this.points.SequenceEqual(points) && this.delta == delta)
                 return;
 
