@@ -37,6 +37,28 @@ public class ExoExportAndSearchTests
         }
     }
 
+    // The flash filter (閃光) reads its strength under 強さ; 範囲 is the radial blur's key.
+    [Fact]
+    public void ExoEffect_RadialLightWritesStrengthUnderFlashKey()
+    {
+        var dir = Directory.CreateTempSubdirectory("exo-").FullName;
+        try
+        {
+            var light = new RadialLightEffect();
+            light.Value.Values[0].Value = 40;
+
+            var lines = Assert.Single(light.CreateExoVideoFilters(0, CreateDescription(dir))).ReplaceLineEndings("\n").Split('\n');
+
+            Assert.Equal("_name=閃光", lines[0]);
+            Assert.Contains("強さ=40.0", lines);
+            Assert.DoesNotContain(lines, x => x.StartsWith("範囲="));
+        }
+        finally
+        {
+            Directory.Delete(dir, true);
+        }
+    }
+
     [Fact]
     public void AviUtlDirectories_TakesFolderOfExeOrFolderItself_FindsExedit_AndRefusesMissing()
     {
