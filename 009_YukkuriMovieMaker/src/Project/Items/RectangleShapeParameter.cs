@@ -124,7 +124,7 @@ namespace YukkuriMovieMaker.Project.Items
                     track3={shapeMaskParameters.Blur.ToExoString(keyFrameIndex, "F2", fps)}
                     name=角丸四角形マスク（幅高さ）（描画）@YMM4-2
                     param={$"""
-                    local isInverted={shapeMaskParameters.IsInverted}
+                    local isInverted={(shapeMaskParameters.IsInverted ? "true" : "false")}
 
                     """}
                     """,];
@@ -153,7 +153,7 @@ namespace YukkuriMovieMaker.Project.Items
                     track3={shapeMaskParameters.Blur.ToExoString(keyFrameIndex, "F2", fps)}
                     name=角丸四角形マスク（描画）@YMM4-2
                     param={$"""
-                    local isInverted={shapeMaskParameters.IsInverted}
+                    local isInverted={(shapeMaskParameters.IsInverted ? "true" : "false")}
 
                     """}
                     """,];
