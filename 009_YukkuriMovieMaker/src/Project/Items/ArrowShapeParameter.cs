@@ -222,7 +222,7 @@ namespace YukkuriMovieMaker.Project.Items
                     $"track3={shapeMaskParameters.Blur.ToExoString(keyFrameIndex, "F2", fps)}\r\n" +
                     $"name=矢印マスク（描画）@YMM4-2\r\n" +
                     $"param=" +
-                    $"local isInverted={shapeMaskParameters.IsInverted}\r\n"
+                    $"local isInverted={(shapeMaskParameters.IsInverted ? "true" : "false")}\r\n"
                 }
                 :
                 new string[]
@@ -248,7 +248,7 @@ namespace YukkuriMovieMaker.Project.Items
                     $"track3={shapeMaskParameters.Blur.ToExoString(keyFrameIndex, "F2", fps)}\r\n" +
                     $"name=矢印マスク（描画）@YMM4-2\r\n" +
                     $"param=" +
-                    $"local isInverted={shapeMaskParameters.IsInverted}\r\n"
+                    $"local isInverted={(shapeMaskParameters.IsInverted ? "true" : "false")}\r\n"
                 };
         }
 
