@@ -66,7 +66,7 @@ namespace YukkuriMovieMaker.Project.Items
                     $"track3={shapeMaskParameters.Blur.ToExoString(keyFrameIndex, "F2", fps)}\r\n" +
                     $"name=角丸四角形マスク（幅高さ）（描画）@YMM4-2\r\n" +
                     $"param=" +
-                    $"local isInverted={shapeMaskParameters.IsInverted}\r\n",
+                    $"local isInverted={(shapeMaskParameters.IsInverted ? "true" : "false")}\r\n",
                     ];
             }
 
@@ -88,7 +88,7 @@ namespace YukkuriMovieMaker.Project.Items
                 $"track3={shapeMaskParameters.Blur.ToExoString(keyFrameIndex, "F2", fps)}\r\n" +
                 $"name=角丸四角形マスク（描画）@YMM4-2\r\n" +
                 $"param=" +
-                $"local isInverted={shapeMaskParameters.IsInverted}\r\n",
+                $"local isInverted={(shapeMaskParameters.IsInverted ? "true" : "false")}\r\n",
                 ];
         }
     }
