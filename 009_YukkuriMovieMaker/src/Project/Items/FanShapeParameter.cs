@@ -190,7 +190,7 @@ namespace YukkuriMovieMaker.Project.Items
                     $"param=\r\n";
 
                 // _disable is 0 when the mask is enabled and 1 otherwise. isInverted is written
-                // with bool's default text, True or False.
+                // as the Lua literal true or false.
                 yield return $"_name=アニメーション効果\r\n" +
                     $"_disable={(shapeMaskParameters.IsEnabled ? 0 : 1)}\r\n" +
                     $"track0={shapeMaskParameters.X.ToExoString(keyFrameIndex, "F2", fps)}\r\n" +
@@ -199,7 +199,7 @@ namespace YukkuriMovieMaker.Project.Items
                     $"track3={shapeMaskParameters.Blur.ToExoString(keyFrameIndex, "F2", fps)}\r\n" +
                     $"name=扇形マスク（描画）@YMM4-2\r\n" +
                     $"param=" +
-                    $"local isInverted={shapeMaskParameters.IsInverted}\r\n";
+                    $"local isInverted={(shapeMaskParameters.IsInverted ? "true" : "false")}\r\n";
             }
             else
             {
@@ -225,7 +225,7 @@ namespace YukkuriMovieMaker.Project.Items
                     $"track3={shapeMaskParameters.Blur.ToExoString(keyFrameIndex, "F2", fps)}\r\n" +
                     $"name=扇形マスク（幅高さ）（描画）@YMM4-2\r\n" +
                     $"param=" +
-                    $"local isInverted={shapeMaskParameters.IsInverted}\r\n";
+                    $"local isInverted={(shapeMaskParameters.IsInverted ? "true" : "false")}\r\n";
             }
         }
 
