@@ -177,7 +177,7 @@ namespace YukkuriMovieMaker.Project.Items
                         $"track3={shapeMaskParameters.Blur.ToExoString(keyFrameIndex, "F2", fps)}\r\n" +
                         $"name=楔形マスク（幅高さ）（描画）@YMM4-2\r\n" +
                         $"param=" +
-                            $"local isInverted={shapeMaskParameters.IsInverted}\r\n",
+                            $"local isInverted={(shapeMaskParameters.IsInverted ? "true" : "false")}\r\n",
                 ],
                 _ =>
                 [
@@ -200,7 +200,7 @@ namespace YukkuriMovieMaker.Project.Items
                         $"track3={shapeMaskParameters.Blur.ToExoString(keyFrameIndex, "F2", fps)}\r\n" +
                         $"name=楔形マスク（描画）@YMM4-2\r\n" +
                         $"param=" +
-                            $"local isInverted={shapeMaskParameters.IsInverted}\r\n",
+                            $"local isInverted={(shapeMaskParameters.IsInverted ? "true" : "false")}\r\n",
                 ],
             };
         }
