@@ -145,7 +145,7 @@ namespace YukkuriMovieMaker.Project.Items
                 track3={shapeMaskParameters.Blur.ToExoString(keyFrameIndex, "F2", fps)}
                 name=集中線マスク（描画）@YMM4-2
                 param={$"""
-                local isInverted={shapeMaskParameters.IsInverted}
+                local isInverted={(shapeMaskParameters.IsInverted ? "true" : "false")}
 
                 """}
                 """,
