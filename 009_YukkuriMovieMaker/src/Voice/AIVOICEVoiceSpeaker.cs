@@ -239,7 +239,7 @@ namespace YukkuriMovieMaker.Voice
             var settingNode = doc?.SelectSingleNode("UserSettings")?.SelectSingleNode("SaveWave");
             var filePathSelectionMode = settingNode?.SelectSingleNode("FilePathSelectionMode")?.InnerText ?? "FileSaveDialog";
             var outDir = settingNode?.SelectSingleNode("NamingRule")?.SelectSingleNode("OutDir")?.InnerText;
-            var isSplitVoice = settingNode?.SelectSingleNode("SplitCondition")?.InnerText != "None";
+            var isSplitVoice = (settingNode?.SelectSingleNode("SplitCondition")?.InnerText ?? "None") != "None";
             var formatNode = settingNode?.SelectSingleNode("Format");
             var formatType = formatNode?.Attributes?["xsi:type"]?.InnerText ?? "PcmAudioFormat";
             if (!int.TryParse(formatNode?.SelectSingleNode("BitDepth")?.InnerText ?? "16", out int bitDepth))
