@@ -97,7 +97,7 @@ namespace YukkuriMovieMaker.Voice.VOICEVOX
         private double postPhonemeLength = 0.1;
         [Display(Name = nameof(Texts.VOICEVOXVoiceParameterPostPhonemeLengthName), Description = nameof(Texts.VOICEVOXVoiceParameterPostPhonemeLengthDesc), Order = 1, ResourceType = typeof(Texts))]
         [Range(0, 1.5)]
-        [DefaultValue(100d)]
+        [DefaultValue(0.1d)]
         [TextBoxSlider("F2", nameof(Texts.SecUnit), 0, 1.5, Delay = -1, ResourceType = typeof(Texts))]
         public double PostPhonemeLength
         {
