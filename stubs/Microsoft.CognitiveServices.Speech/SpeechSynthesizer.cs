@@ -28,9 +28,31 @@ namespace Microsoft.CognitiveServices.Speech
         public void SetSpeechSynthesisOutputFormat(SpeechSynthesisOutputFormat format) => OutputFormat = format;
     }
 
+    public enum ResultReason
+    {
+        Canceled = 1,
+        SynthesizingAudioCompleted = 9,
+    }
+
+    public enum CancellationReason
+    {
+        Error = 1,
+        EndOfStream = 2,
+        CancelledByUser = 3,
+    }
+
     public class SpeechSynthesisResult
     {
+        public ResultReason Reason { get; init; }
         public byte[] AudioData { get; init; } = [];
+    }
+
+    public class SpeechSynthesisCancellationDetails
+    {
+        public CancellationReason Reason { get; init; }
+        public string ErrorDetails { get; init; } = "";
+
+        public static SpeechSynthesisCancellationDetails FromResult(SpeechSynthesisResult result) => new() { Reason = CancellationReason.Error };
     }
 
     public sealed class SpeechSynthesizer : IDisposable

@@ -61,8 +61,12 @@ namespace YukkuriMovieMaker.Voice
                 using SpeechSynthesizer? recognizer = new(speechConfig);
 
                 var result = await recognizer.SpeakTextAsync(text);
-                // Create mode overwrites an existing file; the result's AudioData is written
-                // without checking the result's reason.
+                if (result.Reason == ResultReason.Canceled)
+                {
+                    var details = SpeechSynthesisCancellationDetails.FromResult(result);
+                    throw new InvalidOperationException($"{details.Reason}: {details.ErrorDetails}");
+                }
+                // Create mode overwrites an existing file; a canceled synthesis has thrown above.
                 using (var fileStream = new FileStream(filePath, System.IO.FileMode.Create, FileAccess.ReadWrite))
                 {
                     fileStream.Write(result.AudioData.AsSpan());
