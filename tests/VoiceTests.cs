@@ -170,6 +170,29 @@ public class VoiceTests
         var none = Assert.Throws<TargetInvocationException>(() => create.Invoke(null, [new CommandLineVoiceCommand { Path = " " }, "t", file, ""]));
         Assert.IsType<InvalidOperationException>(none.InnerException);
     }
+
+    /// <summary>
+    /// VOICEPEAK: a call returns only when the program has ended, so a program that closes its output
+    /// before it writes the voice file has written the file by then.
+    /// </summary>
+    [Fact]
+    public async Task VOICEPEAKSpeechWaitsForTheProgramToEnd()
+    {
+        var dir = Directory.CreateTempSubdirectory("ymm-voicepeak-").FullName;
+        try
+        {
+            var exe = Path.Combine(dir, "voicepeak");
+            File.WriteAllText(exe, "#!/bin/sh\nexec >&-\nsleep 1\nprintf RIFF > \"$4\"\n");
+            File.SetUnixFileMode(exe, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
+            var file = Path.Combine(dir, "out.wav");
+            await new VOICEPEAKAPI(exe).Speach("こんにちは", file, "Japanese Female 1", "", 100, 0);
+            Assert.Equal("RIFF", File.ReadAllText(file));
+        }
+        finally
+        {
+            Directory.Delete(dir, true);
+        }
+    }
 }
 
 public class VoiceRulesTests
