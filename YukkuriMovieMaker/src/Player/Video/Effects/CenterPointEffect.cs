@@ -11,7 +11,7 @@ namespace YukkuriMovieMaker.Player.Video.Effects;
 /// </summary>
 internal class CenterPointEffect : VideoEffectProcessorBase
 {
-    private readonly YukkuriMovieMaker.Project.Effects.CenterPointEffect chp;
+    private readonly YukkuriMovieMaker.Project.Effects.CenterPointEffect item;
     private AffineTransform2D? transformEffect;
     private bool isFirst;
     private double x, y;
@@ -19,7 +19,7 @@ internal class CenterPointEffect : VideoEffectProcessorBase
     private readonly IGraphicsDevicesAndContext devices;
     public CenterPointEffect(IGraphicsDevicesAndContext devices, YukkuriMovieMaker.Project.Effects.CenterPointEffect item) : base(devices)
     {
-        chp = item;
+        this.item = item;
         isFirst = true;
         this.devices = devices;
     }
@@ -30,35 +30,35 @@ internal class CenterPointEffect : VideoEffectProcessorBase
         int length = effectDescription.ItemDuration.Frame;
         int fps = effectDescription.FPS;
 
-        var horizontal = chp.Horizontal;
-        var vertical = chp.Vertical;
+        var horizontal = item.Horizontal;
+        var vertical = item.Vertical;
 
         // Custom uses the animated value; Left/Right/Center and Top/Bottom/Center are filled in
         // below from the image bounds, so the 0 here is only a placeholder.
-        double x = horizontal is CenterPointHorizontal.Custom ? chp.X.GetValue(frame, length, fps) : 0;
-        double y = vertical is CenterPointVertical.Custom ? chp.Y.GetValue(frame, length, fps) : 0;
-        bool keepPos = chp.IsKeepPosition;
+        double x = horizontal is CenterPointHorizontal.Custom ? item.X.GetValue(frame, length, fps) : 0;
+        double y = vertical is CenterPointVertical.Custom ? item.Y.GetValue(frame, length, fps) : 0;
+        bool keepPos = item.IsKeepPosition;
         var scalinginterpolationMode = InterpolationModeEx.ToTransform2D(effectDescription.DrawDescription.ZoomInterpolationMode);
-        VideoEffectController controller = new(chp, [
+        VideoEffectController controller = new(item, [
             new ControllerPoint(new(0, 0, 0), arg =>
             {
                 // Dragging while both axes use a preset switches both to Custom, so the handle has
                 // values to move. If only one axis is preset, only the custom axis follows the
                 // drag.
-                if (chp.Horizontal != CenterPointHorizontal.Custom && chp.Vertical != CenterPointVertical.Custom)
+                if (item.Horizontal != CenterPointHorizontal.Custom && item.Vertical != CenterPointVertical.Custom)
                 {
-                    chp.Horizontal = CenterPointHorizontal.Custom;
-                    chp.Vertical = CenterPointVertical.Custom;
+                    item.Horizontal = CenterPointHorizontal.Custom;
+                    item.Vertical = CenterPointVertical.Custom;
                 }
-                if (chp.Horizontal is CenterPointHorizontal.Custom)
+                if (item.Horizontal is CenterPointHorizontal.Custom)
                 {
                     // The drag delta is added to every keyframe, so an animated pivot keeps its
                     // shape and shifts as a whole.
-                    chp.X.AddToEachValues(arg.Delta.X);
+                    item.X.AddToEachValues(arg.Delta.X);
                 }
-                if (chp.Vertical is CenterPointVertical.Custom)
+                if (item.Vertical is CenterPointVertical.Custom)
                 {
-                    chp.Y.AddToEachValues(arg.Delta.Y);
+                    item.Y.AddToEachValues(arg.Delta.Y);
                 }
             })
         ]);

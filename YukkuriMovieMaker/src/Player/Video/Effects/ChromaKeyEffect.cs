@@ -15,7 +15,7 @@ namespace YukkuriMovieMaker.Player.Video.Effects;
 [Obsolete]
 public class ChromaKeyEffect : VideoEffectProcessorBase
 {
-    private readonly YukkuriMovieMaker.Project.Effects.ChromaKeyEffect chr;
+    private readonly YukkuriMovieMaker.Project.Effects.ChromaKeyEffect item;
     private bool isFirstUpdate;
     private System.Windows.Media.Color color;
     private double tolerance;
@@ -26,7 +26,7 @@ public class ChromaKeyEffect : VideoEffectProcessorBase
     private ChromaKey? chromaKeyEffect;
     public ChromaKeyEffect(IGraphicsDevicesAndContext devices, YukkuriMovieMaker.Project.Effects.ChromaKeyEffect item) : base(devices)
     {
-        this.chr = item;
+        this.item = item;
         isFirstUpdate = true;
     }
 
@@ -55,37 +55,37 @@ public class ChromaKeyEffect : VideoEffectProcessorBase
         int length = effectDescription.ItemDuration.Frame;
         int fps = effectDescription.FPS;
 
-        double currentTolerance = chr.Tolerance.GetValue(frame, length, fps);
-        bool currentIsInvert = chr.IsInvert;
+        double currentTolerance = item.Tolerance.GetValue(frame, length, fps);
+        bool currentIsInvert = item.IsInvert;
 
         // Each property is pushed only when it differs from the last value sent. isFirstUpdate
         // forces all of them on the first call, before any cache is valid.
-        if (isFirstUpdate || color != chr.Color)
+        if (isFirstUpdate || color != item.Color)
         {
             // The key colour is sent as 0–1 floats, e.g. R = 255 becomes 1.0. Alpha is not used.
-            chromaKeyEffect!.Color = new Vector3((float)chr.Color.R / 255, (float)chr.Color.G / 255, (float)chr.Color.B / 255);
+            chromaKeyEffect!.Color = new Vector3((float)item.Color.R / 255, (float)item.Color.G / 255, (float)item.Color.B / 255);
         }
         if (isFirstUpdate || tolerance != currentTolerance)
         {
             // Tolerance is kept as a percentage, e.g. 25 becomes 0.25.
             chromaKeyEffect!.Tolerance = (float)(currentTolerance / 100d);
         }
-        if (isFirstUpdate || isInvert != chr.IsInvert)
+        if (isFirstUpdate || isInvert != item.IsInvert)
         {
             chromaKeyEffect!.InvertAlpha = currentIsInvert;
         }
-        if (isFirstUpdate || feather != chr.Feather)
+        if (isFirstUpdate || feather != item.Feather)
         {
-            chromaKeyEffect!.Feather = chr.Feather;
+            chromaKeyEffect!.Feather = item.Feather;
         }
 
         isFirstUpdate = false;
         // The cache is updated only after the writes, so the comparisons above always use the
         // previous frame.
-        color = chr.Color;
+        color = item.Color;
         tolerance = currentTolerance;
         isInvert = currentIsInvert;
-        feather = chr.Feather;
+        feather = item.Feather;
 
         return effectDescription.DrawDescription;
     }

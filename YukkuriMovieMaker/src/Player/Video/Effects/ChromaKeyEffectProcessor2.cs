@@ -13,7 +13,7 @@ namespace YukkuriMovieMaker.Player.Video.Effects;
 /// </summary>
 public class ChromaKeyEffectProcessor2 : VideoEffectProcessorBase
 {
-    private readonly YukkuriMovieMaker.Project.Effects.ChromaKeyEffect2 chs;
+    private readonly YukkuriMovieMaker.Project.Effects.ChromaKeyEffect2 item;
     private bool isFirst;
 
     //前回のパラメータ
@@ -27,7 +27,7 @@ public class ChromaKeyEffectProcessor2 : VideoEffectProcessorBase
     private ChromaKeyCustomEffect2? effect;
     public ChromaKeyEffectProcessor2(IGraphicsDevicesAndContext devices, YukkuriMovieMaker.Project.Effects.ChromaKeyEffect2 item) : base(devices)
     {
-        this.chs = item;
+        this.item = item;
         isFirst = true;
     }
 
@@ -43,15 +43,15 @@ public class ChromaKeyEffectProcessor2 : VideoEffectProcessorBase
         int length = effectDescription.ItemDuration.Frame;
         int fps = effectDescription.FPS;
 
-        Color newKeyColor = chs.KeyColor;
+        Color newKeyColor = item.KeyColor;
         // Percent values become 0–1 fractions, e.g. Threshold2 = 40 gives 0.4.
-        double newThreshold = chs.Threshold2.GetValue(frame, length, fps) / 100;
-        double newSmoothness = chs.Smoothness.GetValue(frame, length, fps) / 100;
-        double newDespill = chs.Despill.GetValue(frame, length, fps) / 100;
-        bool newIsInvert = chs.IsInvert;
+        double newThreshold = item.Threshold2.GetValue(frame, length, fps) / 100;
+        double newSmoothness = item.Smoothness.GetValue(frame, length, fps) / 100;
+        double newDespill = item.Despill.GetValue(frame, length, fps) / 100;
+        bool newIsInvert = item.IsInvert;
         // The enum is sent to the shader as its integer value, so reordering DistanceMode changes
         // which mode the shader runs.
-        int newDistanceMode = (int)chs.DistanceMode;
+        int newDistanceMode = (int)item.DistanceMode;
 
         // Parameters go to the effect only when changed. isFirst forces the first full upload.
         if (isFirst || keyColor != newKeyColor)

@@ -12,7 +12,7 @@ namespace YukkuriMovieMaker.Player.Video.Effects;
 /// </summary>
 internal class CopyAndReverseEffect : VideoEffectProcessorBase
 {
-    private readonly YukkuriMovieMaker.Project.Effects.CopyAndReverseEffect cht;
+    private readonly YukkuriMovieMaker.Project.Effects.CopyAndReverseEffect item;
     private readonly IGraphicsDevicesAndContext devices;
     private Crop? inputCropEffect;
     private Crop? cloneCropEffect;
@@ -29,7 +29,7 @@ internal class CopyAndReverseEffect : VideoEffectProcessorBase
     private AffineTransform2DInterpolationMode interpolationMode;
     public CopyAndReverseEffect(IGraphicsDevicesAndContext devices, YukkuriMovieMaker.Project.Effects.CopyAndReverseEffect item) : base(devices)
     {
-        cht = item;
+        this.item = item;
         this.devices = devices;
         isFirst = true;
     }
@@ -42,16 +42,16 @@ internal class CopyAndReverseEffect : VideoEffectProcessorBase
         int frame = effectDescription.ItemPosition.Frame;
         int length = effectDescription.ItemDuration.Frame;
 
-        float distance = (float)cht.Distance.GetValue(frame, length, fps);
+        float distance = (float)item.Distance.GetValue(frame, length, fps);
 
         var imageBounds = d2dDevice.GetImageLocalBounds(input);
         float width = imageBounds.Right - imageBounds.Left;
         float height = imageBounds.Bottom - imageBounds.Top;
 
-        var pos = cht.Position;
-        bool _isLeftRightReversed = cht.IsLeftRightReversed;
-        bool _isTopBottomReversed = cht.IsTopBottomReversed;
-        bool _isCentering = cht.IsCentering;
+        var pos = item.Position;
+        bool _isLeftRightReversed = item.IsLeftRightReversed;
+        bool _isTopBottomReversed = item.IsTopBottomReversed;
+        bool _isCentering = item.IsCentering;
         var _interpolationMode = InterpolationModeEx.ToTransform2D(effectDescription.DrawDescription.ZoomInterpolationMode);
 
         // x and y are the copy's offset: one image size plus the gap, e.g. width 200 and distance

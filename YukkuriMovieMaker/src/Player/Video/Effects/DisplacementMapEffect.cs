@@ -12,7 +12,7 @@ namespace YukkuriMovieMaker.Player.Video.Effects
     internal class DisplacementMapEffect(IGraphicsDevicesAndContext devices, YukkuriMovieMaker.Project.Effects.DisplacementMapEffect item)
         : VideoEffectProcessorBase(devices)
     {
-        YukkuriMovieMaker.Project.Effects.DisplacementMapEffect chx = item;
+        YukkuriMovieMaker.Project.Effects.DisplacementMapEffect item = item;
         bool isFirst = true;
         float xScale;
         float yScale;
@@ -42,12 +42,12 @@ namespace YukkuriMovieMaker.Player.Video.Effects
             var length = effectDescription.ItemDuration.Frame;
             var fps = effectDescription.FPS;
 
-            var mode = (int)chx.Mode;
+            var mode = (int)item.Mode;
 
-            chx.Transform.GetParameterValue(effectDescription, out var xScale, out var yScale, out var centerX, out var centerY);
-            var blur = chx.Blur.GetValue(frame, length, fps);
+            item.Transform.GetParameterValue(effectDescription, out var xScale, out var yScale, out var centerX, out var centerY);
+            var blur = item.Blur.GetValue(frame, length, fps);
 
-            var isPatternMapPreviewEnabled = chx.IsPatternMapPreviewEnabled;
+            var isPatternMapPreviewEnabled = item.IsPatternMapPreviewEnabled;
 
             var bounds = dc6.GetImageLocalBounds(input);
 
@@ -62,7 +62,7 @@ namespace YukkuriMovieMaker.Player.Video.Effects
 
             if (isFirst)
             {
-                brushSource = chx.Brush.CreateBrush(devices);
+                brushSource = item.Brush.CreateBrush(devices);
                 disposer.Collect(brushSource);
             }
 

@@ -10,7 +10,7 @@ namespace YukkuriMovieMaker.Player.Video.Effects
     /// </summary>
     public class GammaCorrectionEffect : VideoEffectProcessorBase
     {
-        Project.Effects.GammaCorrectionEffect cic;
+        Project.Effects.GammaCorrectionEffect item;
         bool isFirst;
         double red;
         double green;
@@ -19,7 +19,7 @@ namespace YukkuriMovieMaker.Player.Video.Effects
 
         public GammaCorrectionEffect(IGraphicsDevicesAndContext devices, Project.Effects.GammaCorrectionEffect item) : base(devices)
         {
-            this.cic = item;
+            this.item = item;
             isFirst = true;
         }
 
@@ -49,12 +49,12 @@ namespace YukkuriMovieMaker.Player.Video.Effects
             var frame = effectDescription.ItemPosition.Frame;
             var length = effectDescription.ItemDuration.Frame;
             var fps = effectDescription.FPS;
-            var gamma = cic.Gamma.GetValue(frame, length, fps);
+            var gamma = item.Gamma.GetValue(frame, length, fps);
             // With gamma 2 and a red of 1.5 the red exponent becomes 1 / 3; a product of zero
             // gives an infinite exponent.
-            var red = cic.Red.GetValue(frame, length, fps) * gamma;
-            var green = cic.Green.GetValue(frame, length, fps) * gamma;
-            var blue = cic.Blue.GetValue(frame, length, fps) * gamma;
+            var red = item.Red.GetValue(frame, length, fps) * gamma;
+            var green = item.Green.GetValue(frame, length, fps) * gamma;
+            var blue = item.Blue.GetValue(frame, length, fps) * gamma;
             // Alpha takes only the overall gamma, yet a gamma change always changes at least one
             // channel product unless every channel is zero, so it is caught by these checks.
             if (isFirst || this.red != red || this.green != green || this.blue != blue)

@@ -10,7 +10,7 @@ namespace YukkuriMovieMaker.Player.Video.Effects
     /// </summary>
     public class GaussianBlurEffect : VideoEffectProcessorBase
     {
-        Project.Effects.GaussianBlurEffect cid;
+        Project.Effects.GaussianBlurEffect item;
         bool isFirstUpdate;
         double blur;
         bool isHardBorderMode;
@@ -19,7 +19,7 @@ namespace YukkuriMovieMaker.Player.Video.Effects
         public GaussianBlurEffect(IGraphicsDevicesAndContext devices, Project.Effects.GaussianBlurEffect item)
             : base(devices)
         {
-            cid = item;
+            this.item = item;
             isFirstUpdate = true;
         }
 
@@ -49,7 +49,7 @@ namespace YukkuriMovieMaker.Player.Video.Effects
             var frame = effectDescription.ItemPosition.Frame;
             var length = effectDescription.ItemDuration.Frame;
             var fps = effectDescription.FPS;
-            var blur = cid.Blur.GetValue(frame, length, fps);
+            var blur = item.Blur.GetValue(frame, length, fps);
 
             if (isFirstUpdate || this.blur != blur)
             {
@@ -66,15 +66,15 @@ namespace YukkuriMovieMaker.Player.Video.Effects
 
             // Hard border mode keeps the blur from spreading transparent edges past the image
             // bounds; Soft lets it spread outward.
-            if (isFirstUpdate || isHardBorderMode != cid.IsHardBorderMode)
+            if (isFirstUpdate || isHardBorderMode != item.IsHardBorderMode)
             {
-                gaussianBlurEffect.BorderMode = cid.IsHardBorderMode ? BorderMode.Hard : BorderMode.Soft;
+                gaussianBlurEffect.BorderMode = item.IsHardBorderMode ? BorderMode.Hard : BorderMode.Soft;
             }
 
             isFirstUpdate = false;
 
             this.blur = blur;
-            this.isHardBorderMode = cid.IsHardBorderMode;
+            this.isHardBorderMode = item.IsHardBorderMode;
 
             return effectDescription.DrawDescription;
         }

@@ -19,7 +19,7 @@ namespace YukkuriMovieMaker.Player.Video.Effects
     /// </summary>
     class GradientEffect : VideoEffectProcessorBase
     {
-        private YukkuriMovieMaker.Project.Effects.GradientEffect cie;
+        private YukkuriMovieMaker.Project.Effects.GradientEffect item;
         private readonly ID2D1DeviceContext6 deviceContext;
         private readonly GradientStopComparer gradientStopComparer;
         private ID2D1CommandList? gradientCommandList;
@@ -42,7 +42,7 @@ namespace YukkuriMovieMaker.Player.Video.Effects
 
         public GradientEffect(Commons.IGraphicsDevicesAndContext devices, YukkuriMovieMaker.Project.Effects.GradientEffect item) : base(devices)
         {
-            cie = item;
+            this.item = item;
             deviceContext = devices.DeviceContext;
             gradientStopComparer = new GradientStopComparer();
             isFirst = true;
@@ -72,19 +72,19 @@ namespace YukkuriMovieMaker.Player.Video.Effects
             var length = effectDescription.ItemDuration.Frame;
             var fps = effectDescription.FPS;
 
-            var currentStopsArray = cie.Stops;
+            var currentStopsArray = item.Stops;
 
-            var currentGradientType = cie.GradientType;
+            var currentGradientType = item.GradientType;
 
-            var currentX = cie.X.GetValue(frame, length, fps);
-            var currentY = cie.Y.GetValue(frame, length, fps);
-            var currentOpacity = cie.Opacity.GetValue(frame, length, fps);
-            var currentSize = cie.Size.GetValue(frame, length, fps);
-            var currentRotation = cie.Rotation.GetValue(frame, length, fps);
-            var currentBlend = cie.Blend;
+            var currentX = item.X.GetValue(frame, length, fps);
+            var currentY = item.Y.GetValue(frame, length, fps);
+            var currentOpacity = item.Opacity.GetValue(frame, length, fps);
+            var currentSize = item.Size.GetValue(frame, length, fps);
+            var currentRotation = item.Rotation.GetValue(frame, length, fps);
+            var currentBlend = item.Blend;
 
             var currentInputRect = deviceContext.GetImageWorldBounds(input);
-            var currentExtendMode = cie.ExtendMode;
+            var currentExtendMode = item.ExtendMode;
             var currentInterpolationMode = Player.Video.InterpolationModeEx.ToTransform2D(effectDescription.DrawDescription.ZoomInterpolationMode);
 
             // The input is copied into a bitmap the size of its world bounds, so the bitmap is

@@ -14,7 +14,7 @@ namespace YukkuriMovieMaker.Player.Video.Effects
     /// </summary>
     class HalfToneBorderBlurEffect : VideoEffectProcessorBase
     {
-        readonly Project.Effects.HalfToneBorderBlurEffect cig;
+        readonly Project.Effects.HalfToneBorderBlurEffect item;
         BorderBlur? borderBlurEffect;
         Monocolorization? monocolorizationEffect;
         HalfTone? halfToneEffect;
@@ -34,7 +34,7 @@ namespace YukkuriMovieMaker.Player.Video.Effects
         public HalfToneBorderBlurEffect(IGraphicsDevicesAndContext devices, Project.Effects.HalfToneBorderBlurEffect item) : base(devices)
         {
             
-            cig = item;
+            this.item = item;
             isFirstUpdate = true;
             this.devices = devices;
         }
@@ -60,12 +60,12 @@ namespace YukkuriMovieMaker.Player.Video.Effects
             // never gets a blur above 1080.
             var minEdge = (float)Math.Min(imageSize.Right - imageSize.Left, imageSize.Bottom - imageSize.Top);
 
-            var newBlur = (double)Math.Min(cig.Blur.GetValue(frame, length, fps), minEdge);
-            var newDistance = cig.Distance.GetValue(frame, length, fps);
+            var newBlur = (double)Math.Min(item.Blur.GetValue(frame, length, fps), minEdge);
+            var newDistance = item.Distance.GetValue(frame, length, fps);
             // Size and strength are percentages, so 50 becomes 0.5.
-            var newSize = cig.Size.GetValue(frame, length, fps) / 100;
-            var newStrength = cig.Strength.GetValue(frame, length, fps) / 100;
-            var newLayout = cig.Layout;
+            var newSize = item.Size.GetValue(frame, length, fps) / 100;
+            var newStrength = item.Strength.GetValue(frame, length, fps) / 100;
+            var newLayout = item.Layout;
 
             if (isFirstUpdate || blur != newBlur)
             {

@@ -9,7 +9,7 @@ namespace YukkuriMovieMaker.Player.Video.Effects
     /// </summary>
     public class HalfToneEffect : VideoEffectProcessorBase
     {
-        readonly Project.Effects.HalfToneEffect cih;
+        readonly Project.Effects.HalfToneEffect item;
         bool isFirstUpdate;
         double size;
         double distance;
@@ -21,7 +21,7 @@ namespace YukkuriMovieMaker.Player.Video.Effects
 
         public HalfToneEffect(IGraphicsDevicesAndContext devices, Project.Effects.HalfToneEffect item) : base(devices)
         {
-            cih = item;
+            this.item = item;
             isFirstUpdate = true;
         }
 
@@ -64,11 +64,11 @@ namespace YukkuriMovieMaker.Player.Video.Effects
             var length = effectDescription.ItemDuration.Frame;
             var fps = effectDescription.FPS;
 
-            var newColor = cih.Color;
-            var newDistance = cih.Distance.GetValue(frame, length, fps);
-            var newSize = cih.Size.GetValue(frame, length, fps);
-            var newStrength = cih.Strength.GetValue(frame, length, fps);
-            var newLayout = cih.Layout;
+            var newColor = item.Color;
+            var newDistance = item.Distance.GetValue(frame, length, fps);
+            var newSize = item.Size.GetValue(frame, length, fps);
+            var newStrength = item.Strength.GetValue(frame, length, fps);
+            var newLayout = item.Layout;
 
             // All properties are rewritten together when any one changes, including on the first
             // update.

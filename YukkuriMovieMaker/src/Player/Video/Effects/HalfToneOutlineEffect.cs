@@ -14,7 +14,7 @@ namespace YukkuriMovieMaker.Player.Video.Effects
     /// </summary>
     public class HalfToneOutlineEffect : VideoEffectProcessorBase
     {
-        readonly Project.Effects.HalfToneOutlineEffect cii;
+        readonly Project.Effects.HalfToneOutlineEffect item;
 
         bool isFirstUpdate;
 
@@ -39,7 +39,7 @@ namespace YukkuriMovieMaker.Player.Video.Effects
 
         public HalfToneOutlineEffect(IGraphicsDevicesAndContext devices, Project.Effects.HalfToneOutlineEffect item) : base(devices)
         {
-            cii = item;
+            this.item = item;
             isFirstUpdate = true;
         }
 
@@ -144,15 +144,15 @@ namespace YukkuriMovieMaker.Player.Video.Effects
             var length = effectDescription.ItemDuration.Frame;
             var fps = effectDescription.FPS;
 
-            var newColor = cii.Color;
-            var newThickness = cii.StrokeThickness.GetValue(frame, length, fps);
-            var newBlur = cii.Blur.GetValue(frame, length, fps);
-            var newOpacity = cii.Opacity.GetValue(frame, length, fps);
-            var newDistance = cii.Distance.GetValue(frame, length, fps);
-            var newSize = cii.Size.GetValue(frame, length, fps);
-            var newStrength = cii.Strength.GetValue(frame, length, fps);
-            var newLayout = cii.Layout;
-            var newIsOutlineOnly = cii.IsOutlineOnly;
+            var newColor = item.Color;
+            var newThickness = item.StrokeThickness.GetValue(frame, length, fps);
+            var newBlur = item.Blur.GetValue(frame, length, fps);
+            var newOpacity = item.Opacity.GetValue(frame, length, fps);
+            var newDistance = item.Distance.GetValue(frame, length, fps);
+            var newSize = item.Size.GetValue(frame, length, fps);
+            var newStrength = item.Strength.GetValue(frame, length, fps);
+            var newLayout = item.Layout;
+            var newIsOutlineOnly = item.IsOutlineOnly;
 
             if (isFirstUpdate || thickness != newThickness) outlineEffect!.Thickness = (float)newThickness;
             if (isFirstUpdate || blur != newBlur) blurEffect!.StandardDeviation = (float)newBlur;

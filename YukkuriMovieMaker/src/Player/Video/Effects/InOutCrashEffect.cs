@@ -15,7 +15,7 @@ namespace YukkuriMovieMaker.Player.Video.Effects;
 /// </summary>
 internal class InOutCrashEffect : VideoEffectProcessorBase
 {
-    private readonly YukkuriMovieMaker.Project.Effects.InOutCrashEffect cim;
+    private readonly YukkuriMovieMaker.Project.Effects.InOutCrashEffect item;
     private AffineTransform2D? inputCache;
     private YukkuriMovieMaker.Player.Video.Effects.CustomEffects.Piece? piece;
     private Transform3D? pieceTransform;
@@ -28,7 +28,7 @@ internal class InOutCrashEffect : VideoEffectProcessorBase
 
     public InOutCrashEffect(YukkuriMovieMaker.Commons.IGraphicsDevicesAndContext devices, YukkuriMovieMaker.Project.Effects.InOutCrashEffect item) : base(devices)
     {
-        this.cim = item;
+        this.item = item;
         this.isFirst = true;
         this.devices = devices;
     }
@@ -48,27 +48,27 @@ internal class InOutCrashEffect : VideoEffectProcessorBase
         var length = effectDescription.ItemDuration.Frame;
         var fps = effectDescription.FPS;
 
-        var is_in = cim.IsInEffect;
-        var is_out = cim.IsOutEffect;
+        var is_in = item.IsInEffect;
+        var is_out = item.IsOutEffect;
         // The size is at least 10 so the grid stays small; the point counts are also capped at 256
         // below.
-        var size = double.Max(10, cim.Size);
-        var flySpeed = cim.FlySpeed / 100.0;
-        var fallSpeed = cim.FallSpeed / 100.0;
-        var delay = cim.Delay / 100.0;
-        var impact = cim.Impact / 100.0;
-        var rndRot = cim.RandomRotate / 100.0;
-        var rndVec = cim.RandomVector / 100.0;
-        var rate = cim.PlaybackRate / 100.0;
+        var size = double.Max(10, item.Size);
+        var flySpeed = item.FlySpeed / 100.0;
+        var fallSpeed = item.FallSpeed / 100.0;
+        var delay = item.Delay / 100.0;
+        var impact = item.Impact / 100.0;
+        var rndRot = item.RandomRotate / 100.0;
+        var rndVec = item.RandomVector / 100.0;
+        var rate = item.PlaybackRate / 100.0;
 
         var vector = new Vector3(
-            (float)cim.X.GetValue(frame, length, fps),
-            (float)cim.Y.GetValue(frame, length, fps),
-            (float)cim.Z.GetValue(frame, length, fps));
+            (float)item.X.GetValue(frame, length, fps),
+            (float)item.Y.GetValue(frame, length, fps),
+            (float)item.Z.GetValue(frame, length, fps));
 
         var frame_diff_time_in = effectDescription.ItemPosition.Time;
         var frame_diff_time_out = effectDescription.ItemDuration.Time;
-        var time_in = TimeSpan.FromSeconds(cim.EffectTimeSeconds);
+        var time_in = TimeSpan.FromSeconds(item.EffectTimeSeconds);
 
         // For the intro this is the time left in the window: a 1 s window at 0.3 s gives 0.7 s.
         // For the outro it is the time since the window began: a 5 s clip at 4.6 s gives 0.6 s.
@@ -117,7 +117,7 @@ internal class InOutCrashEffect : VideoEffectProcessorBase
         // The seed is fixed and the grid takes its draws from rnd before the fragments do. The
         // layout therefore repeats across frames while the hash holds, and reordering the draws
         // changes it.
-        var rnd = new Random(cim.GetHashCode());
+        var rnd = new Random(item.GetHashCode());
 
         var rects = new PointF[countX, countY];
 

@@ -16,7 +16,7 @@ namespace YukkuriMovieMaker.Player.Video.Effects
     /// </summary>
     public class InnerHalfToneShadowEffect : VideoEffectProcessorBase
     {
-        readonly YukkuriMovieMaker.Project.Effects.InnerHalfToneShadowEffect cil;
+        readonly YukkuriMovieMaker.Project.Effects.InnerHalfToneShadowEffect item;
         bool isFirst;
         double x;
         double y;
@@ -42,7 +42,7 @@ namespace YukkuriMovieMaker.Player.Video.Effects
         readonly IGraphicsDevicesAndContext devices;
         public InnerHalfToneShadowEffect(IGraphicsDevicesAndContext devices, YukkuriMovieMaker.Project.Effects.InnerHalfToneShadowEffect item) : base(devices)
         {
-            cil = item;
+            this.item = item;
             isFirst = true;
             this.devices = devices;
         }
@@ -54,16 +54,16 @@ namespace YukkuriMovieMaker.Player.Video.Effects
             var frame = effectDescription.ItemPosition.Frame;
             var length = effectDescription.ItemDuration.Frame;
             var fps = effectDescription.FPS;
-            var x = cil.X.GetValue(frame, length, fps);
-            var y = cil.Y.GetValue(frame, length, fps);
-            var blur = cil.Blur.GetValue(frame, length, fps);
-            var opacity = cil.Opacity.GetValue(frame, length, fps);
-            var color = cil.Color;
-            var blend = cil.BlendMode;
-            var distance = cil.Distance.GetValue(frame, length, fps);
-            var size = cil.Size.GetValue(frame, length, fps);
-            var strength = cil.Strength.GetValue(frame, length, fps);
-            var layout = cil.Layout;
+            var x = item.X.GetValue(frame, length, fps);
+            var y = item.Y.GetValue(frame, length, fps);
+            var blur = item.Blur.GetValue(frame, length, fps);
+            var opacity = item.Opacity.GetValue(frame, length, fps);
+            var color = item.Color;
+            var blend = item.BlendMode;
+            var distance = item.Distance.GetValue(frame, length, fps);
+            var size = item.Size.GetValue(frame, length, fps);
+            var strength = item.Strength.GetValue(frame, length, fps);
+            var layout = item.Layout;
             var interpolationMode = effectDescription.DrawDescription.ZoomInterpolationMode.ToTransform2D();
 
             // Each setting is pushed to its effect only on the first frame or when it differs from

@@ -13,7 +13,7 @@ namespace YukkuriMovieMaker.Player.Video.Effects
     /// </summary>
     class RandomLineEffect : VideoEffectProcessorBase
     {
-        YukkuriMovieMaker.Project.Effects.RandomLineEffect dae;
+        YukkuriMovieMaker.Project.Effects.RandomLineEffect item;
         readonly ID2D1DeviceContext deviceContext;
         RandomLineCustomEffect? effect;
         /// <summary>
@@ -30,7 +30,7 @@ namespace YukkuriMovieMaker.Player.Video.Effects
 
         public RandomLineEffect(IGraphicsDevicesAndContext devices, YukkuriMovieMaker.Project.Effects.RandomLineEffect item) : base(devices)
         {
-            this.dae = item;
+            this.item = item;
             deviceContext = devices.DeviceContext;
             isFirst = true;
         }
@@ -73,18 +73,18 @@ namespace YukkuriMovieMaker.Player.Video.Effects
             var fps = effectDescription.FPS;
             // Progress is animated in percent and scaled to 0..1; a NaN value falls back to 50,
             // giving 0.5.
-            var progress = GetValue(dae.Progress, frame, length, fps, 50) / 100;
+            var progress = GetValue(item.Progress, frame, length, fps, 50) / 100;
             // Line count is rounded half away from zero and kept at least 1, so an animated 0.4
             // still yields one line.
-            var lines = MathF.Max(1, MathF.Round(GetValue(dae.Lines, frame, length, fps, 4000), MidpointRounding.AwayFromZero));
-            var randomness = GetValue(dae.Randomness, frame, length, fps, 100) / 100;
-            var isVertical = dae.Direction == Transition.RandomLineDirection.Vertical;
+            var lines = MathF.Max(1, MathF.Round(GetValue(item.Lines, frame, length, fps, 4000), MidpointRounding.AwayFromZero));
+            var randomness = GetValue(item.Randomness, frame, length, fps, 100) / 100;
+            var isVertical = item.Direction == Transition.RandomLineDirection.Vertical;
 
             if (isFirst)
             {
                 // The seed is set once from the item's hash: the low 16 bits divided by 65536 give
                 // a value in [0, 1), e.g. 0x8000 gives 0.5.
-                effect.Seed = (dae.GetHashCode() & 0xffff) / 65536f;
+                effect.Seed = (item.GetHashCode() & 0xffff) / 65536f;
             }
             if (isFirst || this.progress != progress)
             {
