@@ -1215,12 +1215,12 @@ namespace YukkuriMovieMaker.Player
                             // every item not being dragged, plus the frame centre (0), both frame
                             // edges and the drag's own starting draw point. The X and Y candidates
                             // are built the same way.
-                            var otherXCenteres = otherRects.Select(x => x.drawDescription.DrawPoint.X)
+                            var otherXCenters = otherRects.Select(x => x.drawDescription.DrawPoint.X)
                                 .Concat(otherRects.Select(x => (x.rect.Left + x.rect.Right) / 2))
                                 .Concat(otherRects.Select(x => x.rect.Left))
                                 .Concat(otherRects.Select(x => x.rect.Right))
                                 .Concat([0, -timeline.VideoInfo.Width / 2f, timeline.VideoInfo.Width / 2, editStartDrawPosition.X]);
-                            var otherYCenteres = otherRects.Select(x => x.drawDescription.DrawPoint.Y)
+                            var otherYCenters = otherRects.Select(x => x.drawDescription.DrawPoint.Y)
                                 .Concat(otherRects.Select(x => (x.rect.Top + x.rect.Bottom) / 2))
                                 .Concat(otherRects.Select(x => x.rect.Top))
                                 .Concat(otherRects.Select(x => x.rect.Bottom))
@@ -1246,12 +1246,12 @@ namespace YukkuriMovieMaker.Player
                             // PreviewAreaZoom and the UI scale so it stays 4 screen pixels at any
                             // zoom. At zoom 0.5 and 100% scale it is 8 video pixels.
                             var collectionX = currentXs
-                                .SelectMany(cx => otherXCenteres
+                                .SelectMany(cx => otherXCenters
                                     .Select(ox => (ox, oxdi: ox - cx, oxd: Math.Abs(ox - cx))))
                                 .Where(x => x.oxd < (4 / PreviewAreaZoom) / uiScale)
                                 .OrderBy(x => x.oxd);
                             var collectionY = currentYs
-                                .SelectMany(cy => otherYCenteres
+                                .SelectMany(cy => otherYCenters
                                     .Select(oy => (oy, oydi: oy - cy, oyd: Math.Abs(oy - cy))))
                                 .Where(x => x.oyd < (4 / PreviewAreaZoom) / uiScale)
                                 .OrderBy(x => x.oyd);

@@ -61,7 +61,7 @@ namespace YukkuriMovieMaker.Player.Video
             var timelineFrame = Commons.FrameTime.TimeToFrame(time, scene.Timeline.VideoInfo.FPS);
 
             //入力情報を作る
-            var timelineSourceDescriotion = new TimelineSourceDescription(new System.Drawing.Size(scene.Timeline.VideoInfo.Width, scene.Timeline.VideoInfo.Height), new(timelineFrame, scene.Timeline.VideoInfo.FPS), new(scene.Timeline.Length, scene.Timeline.VideoInfo.FPS), scene.Timeline.VideoInfo.FPS, usage, scene.ID, scene.AllScenesWithParentScenesInfo);
+            var timelineSourceDescription = new TimelineSourceDescription(new System.Drawing.Size(scene.Timeline.VideoInfo.Width, scene.Timeline.VideoInfo.Height), new(timelineFrame, scene.Timeline.VideoInfo.FPS), new(scene.Timeline.Length, scene.Timeline.VideoInfo.FPS), scene.Timeline.VideoInfo.FPS, usage, scene.ID, scene.AllScenesWithParentScenesInfo);
 
             //IFrameBufferSourceの更新前にFrameBufferを更新しておく
             Parallel.ForEach(timelineResources.Where(x => x.Value.Source is not IFrameBufferSource), x =>
@@ -76,7 +76,7 @@ namespace YukkuriMovieMaker.Player.Video
                 var itemFrame = Math.Max(0, timelineFrame - item.Frame);
                 var itemLength = Math.Max(1, item.Length);
                 var layer = item.Layer;
-                source.Update(new TimelineItemSourceDescription(timelineSourceDescriotion, itemFrame, itemLength, layer));
+                source.Update(new TimelineItemSourceDescription(timelineSourceDescription, itemFrame, itemLength, layer));
             });
 
             // The previous frame's command list is released before a new one is recorded.
@@ -126,7 +126,7 @@ namespace YukkuriMovieMaker.Player.Video
                     var itemLength = item.Length;
                     var layer = item.Layer;
                     // Unlike the parallel pass, frame and length are not clamped here.
-                    source.Update(new TimelineItemSourceDescription(timelineSourceDescriotion, itemFrame, itemLength, layer));
+                    source.Update(new TimelineItemSourceDescription(timelineSourceDescription, itemFrame, itemLength, layer));
 
                     commandList = devices.DeviceContext.CreateCommandList();
                     disposer.Collect(commandList);

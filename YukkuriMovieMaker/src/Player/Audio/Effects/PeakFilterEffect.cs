@@ -27,12 +27,12 @@ namespace YukkuriMovieMaker.Player.Audio.Effects
         protected override void UpdateFilter(NWaves.Filters.BiQuad.PeakFilter left, NWaves.Filters.BiQuad.PeakFilter right, long position)
         {
             // Frame index derived from the interleaved position by the channel count.
-            var fraemPosition = position / Channel;
+            var framePosition = position / Channel;
             var frameDuration = (int)(Input.Hz * duration.TotalSeconds);
             // Frequency divided by the sample rate to give the normalized value the biquad takes.
-            var f = item.Frequency.GetValue(fraemPosition, frameDuration, Input.Hz) / Input.Hz;
-            var q = item.Q.GetValue(fraemPosition, frameDuration, Input.Hz);
-            var gain = item.Gain.GetValue(fraemPosition, frameDuration, Input.Hz);
+            var f = item.Frequency.GetValue(framePosition, frameDuration, Input.Hz) / Input.Hz;
+            var q = item.Q.GetValue(framePosition, frameDuration, Input.Hz);
+            var gain = item.Gain.GetValue(framePosition, frameDuration, Input.Hz);
             // Coefficients are rebuilt only when something changed or on the first frame.
             if (isFirst || freq != f || this.q != q || this.gain != gain)
             {

@@ -36,12 +36,12 @@ namespace YukkuriMovieMaker.Player.Audio.Effects
             // The base update runs first, so its own per-frame settings apply before the phaser
             // parameters are set.
             base.UpdateFilter(left, right, position);
-            var fraemPosition = position / Channel;
+            var framePosition = position / Channel;
             var frameDuration = (int)(Input.Hz * duration.TotalSeconds);
-            var lfo = (float)item.LfoFrequency.GetValue(fraemPosition, frameDuration, Input.Hz);
-            var min = (float)item.MinFrequency.GetValue(fraemPosition, frameDuration, Input.Hz);
-            var max = (float)item.MaxFrequency.GetValue(fraemPosition, frameDuration, Input.Hz);
-            var q = (float)item.Q.GetValue(fraemPosition, frameDuration, Input.Hz);
+            var lfo = (float)item.LfoFrequency.GetValue(framePosition, frameDuration, Input.Hz);
+            var min = (float)item.MinFrequency.GetValue(framePosition, frameDuration, Input.Hz);
+            var max = (float)item.MaxFrequency.GetValue(framePosition, frameDuration, Input.Hz);
+            var q = (float)item.Q.GetValue(framePosition, frameDuration, Input.Hz);
             // Properties are set only on the first frame or when any animated value changes.
             if (isFirst || this.lfo != lfo || this.min != min || this.max != max || this.q != q)
             {

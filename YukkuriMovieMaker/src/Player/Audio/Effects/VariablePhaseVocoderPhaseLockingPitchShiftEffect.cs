@@ -11,13 +11,13 @@ namespace YukkuriMovieMaker.Player.Audio.Effects
     /// </summary>
     class VariablePhaseVocoderPhaseLockingPitchShiftEffect : NWaveFilterEffectBase<PitchShiftEffect>
     {
-        IPichValue pichValue;
+        IPichValue pitchValue;
         TimeSpan itemDuration;
 
         public VariablePhaseVocoderPhaseLockingPitchShiftEffect(IPichValue pitchValue, TimeSpan itemDuration)
             : base(new PitchShiftEffect(1, 1024, 32, NWaves.Operations.Tsm.TsmAlgorithm.PhaseVocoderPhaseLocking))
         {
-            this.pichValue = pitchValue;
+            this.pitchValue = pitchValue;
             this.itemDuration = itemDuration;
         }
 
@@ -29,7 +29,7 @@ namespace YukkuriMovieMaker.Player.Audio.Effects
             // clamped to the item length so the rate lookup stays in range.
             var position2 = Math.Clamp(blockCenterPosition / 2, 0L, Math.Max(0L, totalSamples));
 
-            filter.Shift = PitchEffect.NormalizeRate(pichValue.GetRate(position2, totalSamples, Input.Hz));
+            filter.Shift = PitchEffect.NormalizeRate(pitchValue.GetRate(position2, totalSamples, Input.Hz));
         }
     }
 }

@@ -5,7 +5,7 @@ namespace YukkuriMovieMaker.Player.Audio.Effects
 {
     class VariableSolaPitchShiftEffect : SolaEffectBase
     {
-        private IPichValue pichValue;
+        private IPichValue pitchValue;
         private TimeSpan itemDuration;
         private readonly SoundTouchProcessor processor = new();
 
@@ -17,7 +17,7 @@ namespace YukkuriMovieMaker.Player.Audio.Effects
 
         public VariableSolaPitchShiftEffect(IPichValue pitchValue, TimeSpan itemDuration)
         {
-            this.pichValue = pitchValue;
+            this.pitchValue = pitchValue;
             this.itemDuration = itemDuration;
         }
 
@@ -55,7 +55,7 @@ namespace YukkuriMovieMaker.Player.Audio.Effects
                 // The pitch is sampled at the block centre in frames: the frame position plus half
                 // the block's frames, clamped to the item.
                 var position2 = Math.Clamp(inputPosition / 2 + read / 4, 0, totalSamples);
-                processor.Pitch = PitchEffect.NormalizeRate(pichValue.GetRate(position2, totalSamples, Source.Hz));
+                processor.Pitch = PitchEffect.NormalizeRate(pitchValue.GetRate(position2, totalSamples, Source.Hz));
                 processor.PutSamples(inputBuffer.AsSpan(0, read), read / 2);
                 inputPosition += read;
             }

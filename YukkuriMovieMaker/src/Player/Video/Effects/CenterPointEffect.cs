@@ -38,7 +38,7 @@ internal class CenterPointEffect : VideoEffectProcessorBase
         double x = horizontal is CenterPointHorizontal.Custom ? item.X.GetValue(frame, length, fps) : 0;
         double y = vertical is CenterPointVertical.Custom ? item.Y.GetValue(frame, length, fps) : 0;
         bool keepPos = item.IsKeepPosition;
-        var scalinginterpolationMode = InterpolationModeEx.ToTransform2D(effectDescription.DrawDescription.ZoomInterpolationMode);
+        var scalingInterpolationMode = InterpolationModeEx.ToTransform2D(effectDescription.DrawDescription.ZoomInterpolationMode);
         VideoEffectController controller = new(item, [
             new ControllerPoint(new(0, 0, 0), arg =>
             {
@@ -104,14 +104,14 @@ internal class CenterPointEffect : VideoEffectProcessorBase
             // and rotation act.
             transformEffect!.TransformMatrix = System.Numerics.Matrix3x2.CreateTranslation((float)-x, (float)-y);
         }
-        if (isFirst || this.interpolationMode != scalinginterpolationMode)
+        if (isFirst || this.interpolationMode != scalingInterpolationMode)
         {
-            transformEffect!.InterPolationMode = scalinginterpolationMode;
+            transformEffect!.InterPolationMode = scalingInterpolationMode;
         }
         isFirst = false;
         this.x = x;
         this.y = y;
-        this.interpolationMode = scalinginterpolationMode;
+        this.interpolationMode = scalingInterpolationMode;
         var result = effectDescription.DrawDescription;
         if (keepPos == false)
         {

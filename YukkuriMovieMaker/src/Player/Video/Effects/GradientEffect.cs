@@ -243,7 +243,7 @@ namespace YukkuriMovieMaker.Player.Video.Effects
 
         private ID2D1CommandList CreateRadialGradientImage(ImmutableList<YukkuriMovieMaker.Brush.GradientStop> stops, ExtendMode extendMode, double currentX, double currentY, double currentOpacity, double currentSize, ref RawRectF currentInputRect)
         {
-            var radialGradientProperies = new RadialGradientBrushProperties()
+            var radialGradientProperties = new RadialGradientBrushProperties()
             {
                 Center = new Vector2(0, 0),
                 RadiusX = (float)(currentSize / 2d),
@@ -258,14 +258,14 @@ namespace YukkuriMovieMaker.Player.Video.Effects
 
             using var gradientStopCollection = deviceContext.CreateGradientStopCollection(CreateGradientStops(stops), extendMode.ToD2DExtendMode());
 
-            using var gradientBrush = deviceContext.CreateRadialGradientBrush(radialGradientProperies, brushProperties, gradientStopCollection);
+            using var gradientBrush = deviceContext.CreateRadialGradientBrush(radialGradientProperties, brushProperties, gradientStopCollection);
 
             return CreateGradientCommandList(ref currentInputRect, gradientBrush);
         }
 
         private ID2D1CommandList CreateLinearGradientImage(ImmutableList<YukkuriMovieMaker.Brush.GradientStop> stops, ExtendMode extendMode, double currentX, double currentY, double currentOpacity, double currentSize, double currentRotation, ref RawRectF currentInputRect)
         {
-            var linearGradientProperies = new LinearGradientBrushProperties()
+            var linearGradientProperties = new LinearGradientBrushProperties()
             {
                 StartPoint = new Vector2(0, -Math.Max((float)(currentSize / 2d), 0.01f)),
                 EndPoint = new Vector2(0, Math.Max((float)(currentSize / 2d), 0.01f)),
@@ -279,7 +279,7 @@ namespace YukkuriMovieMaker.Player.Video.Effects
 
             using var gradientStopCollection = deviceContext.CreateGradientStopCollection(CreateGradientStops(stops), extendMode.ToD2DExtendMode());
 
-            using var gradientBrush = deviceContext.CreateLinearGradientBrush(linearGradientProperies, brushProperties, gradientStopCollection);
+            using var gradientBrush = deviceContext.CreateLinearGradientBrush(linearGradientProperties, brushProperties, gradientStopCollection);
 
             return CreateGradientCommandList(ref currentInputRect, gradientBrush);
         }
@@ -293,7 +293,7 @@ namespace YukkuriMovieMaker.Player.Video.Effects
             var finalStops = new[] { CreateGradientStops(stops).Select(x => new GradientStop(x.Position / 2, x.Color)), CreateGradientStops(stops).Reverse().Select(x => new GradientStop(1 - (x.Position / 2), x.Color)) }
                                 .SelectMany(x => x).ToArray();
 
-            var linearGradientProperies = new LinearGradientBrushProperties()
+            var linearGradientProperties = new LinearGradientBrushProperties()
             {
                 StartPoint = new Vector2(0, -Math.Max((float)(currentSize / 2d), 0.01f)),
                 EndPoint = new Vector2(0, Math.Max((float)(currentSize / 2d), 0.01f)),
@@ -307,7 +307,7 @@ namespace YukkuriMovieMaker.Player.Video.Effects
 
             using var gradientStopCollection = deviceContext.CreateGradientStopCollection(finalStops, extendMode.ToD2DExtendMode());
 
-            using var gradientBrush = deviceContext.CreateLinearGradientBrush(linearGradientProperies, brushProperties, gradientStopCollection);
+            using var gradientBrush = deviceContext.CreateLinearGradientBrush(linearGradientProperties, brushProperties, gradientStopCollection);
 
             return CreateGradientCommandList(ref currentInputRect, gradientBrush);
         }

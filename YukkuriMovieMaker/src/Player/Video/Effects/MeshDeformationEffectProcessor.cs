@@ -50,18 +50,18 @@ namespace YukkuriMovieMaker.Player.Video.Effects
             // A point list that does not match the grid size is treated as mid-resize: the grid
             // and deltas are not pushed to the effect and no controllers are built until both
             // agree again.
-            var isCounChanged = deltas.Count() != horizontalCount * verticalCount;
+            var isCountChanged = deltas.Count() != horizontalCount * verticalCount;
             // On the first update every value is pushed regardless, so the effect never runs with
             // its defaults.
-            if (isFirst || this.horizontalCount != horizontalCount && !isCounChanged)
+            if (isFirst || this.horizontalCount != horizontalCount && !isCountChanged)
             {
                 effect!.Horizontal = horizontalCount;
             }
-            if (isFirst || this.verticalCount != verticalCount && !isCounChanged)
+            if (isFirst || this.verticalCount != verticalCount && !isCountChanged)
             {
                 effect!.Vertical = verticalCount;
             }
-            if (isFirst || !this.deltas.SequenceEqual(deltas) && !isCounChanged)
+            if (isFirst || !this.deltas.SequenceEqual(deltas) && !isCountChanged)
             {
                 effect!.Deltas = deltas;
             }
@@ -251,7 +251,7 @@ namespace YukkuriMovieMaker.Player.Video.Effects
             isFirst = false;
             // The cached grid and deltas are only updated when they were pushed, so the change is
             // detected again once the count matches.
-            if (!isCounChanged)
+            if (!isCountChanged)
             {
                 this.horizontalCount = horizontalCount;
                 this.verticalCount = verticalCount;

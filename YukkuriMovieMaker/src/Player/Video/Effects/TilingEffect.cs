@@ -17,7 +17,7 @@ namespace YukkuriMovieMaker.Player.Video.Effects
 		Crop? outputCropEffect;
 		AffineTransform2D? centeringEffect;
 		bool isFirst = true;
-		RawRectF inputBouds;
+		RawRectF inputBounds;
 		double x = 0; double y = 0;
 		AffineTransform2DInterpolationMode interpolationMode;
 
@@ -36,28 +36,28 @@ namespace YukkuriMovieMaker.Player.Video.Effects
 			var yy = (int)item.Y.GetValue(frame, length, fps);
 			var interpolationMode = effectDescription.DrawDescription.ZoomInterpolationMode.ToTransform2D();
 
-			var inputBouds = devices.DeviceContext.GetImageLocalBounds(input);
+			var inputBounds = devices.DeviceContext.GetImageLocalBounds(input);
 			// Bounds are truncated to whole pixels so the tile step is integral and sub-pixel
 			// jitter in the input does not trigger a rebuild.
-			inputBouds = new RawRectF((int)inputBouds.Left, (int)inputBouds.Top, (int)inputBouds.Right, (int)inputBouds.Bottom);
+			inputBounds = new RawRectF((int)inputBounds.Left, (int)inputBounds.Top, (int)inputBounds.Right, (int)inputBounds.Bottom);
 
 			// The chain is reconfigured only on the first frame or when a tile count or the
 			// truncated input bounds change.
 			if (isFirst || this.x != xx || this.y != yy ||
-				this.inputBouds.Left != inputBouds.Left ||
-				this.inputBouds.Top != inputBouds.Top ||
-				this.inputBouds.Right != inputBouds.Right ||
-				this.inputBouds.Bottom != inputBouds.Bottom)
+				this.inputBounds.Left != inputBounds.Left ||
+				this.inputBounds.Top != inputBounds.Top ||
+				this.inputBounds.Right != inputBounds.Right ||
+				this.inputBounds.Bottom != inputBounds.Bottom)
 			{
-				inputCropEffect!.Rectangle = new System.Numerics.Vector4(inputBouds.Left, inputBouds.Top, inputBouds.Right, inputBouds.Bottom);
-				tileEffect!.Rectangle = new(inputBouds.Left, inputBouds.Top, inputBouds.Right, inputBouds.Bottom);
+				inputCropEffect!.Rectangle = new System.Numerics.Vector4(inputBounds.Left, inputBounds.Top, inputBounds.Right, inputBounds.Bottom);
+				tileEffect!.Rectangle = new(inputBounds.Left, inputBounds.Top, inputBounds.Right, inputBounds.Bottom);
 				// The output crop keeps exactly xx by yy tiles. For example, bounds 0..100 with xx
 				// = 3 give 0..300. A count of 0 leaves an empty area.
-				outputCropEffect!.Rectangle = new(inputBouds.Left, inputBouds.Top, inputBouds.Left + (inputBouds.Right - inputBouds.Left) * xx, inputBouds.Top + (inputBouds.Bottom - inputBouds.Top) * yy);
+				outputCropEffect!.Rectangle = new(inputBounds.Left, inputBounds.Top, inputBounds.Left + (inputBounds.Right - inputBounds.Left) * xx, inputBounds.Top + (inputBounds.Bottom - inputBounds.Top) * yy);
 				// This shifts the grid so it stays centred when the input is centred on the
 				// origin. For example, bounds -50..50 with xx = 3 crop to -50..250, and a shift of
 				// -50·2 = -100 moves that to -150..150.
-				centeringEffect!.TransformMatrix = System.Numerics.Matrix3x2.CreateTranslation(inputBouds.Left * (xx - 1), inputBouds.Top * (yy - 1));
+				centeringEffect!.TransformMatrix = System.Numerics.Matrix3x2.CreateTranslation(inputBounds.Left * (xx - 1), inputBounds.Top * (yy - 1));
 			}
 			if (isFirst || this.interpolationMode != interpolationMode)
 			{
@@ -66,7 +66,7 @@ namespace YukkuriMovieMaker.Player.Video.Effects
 			isFirst = false;
 			x = xx;
 			y = yy;
-			this.inputBouds = inputBouds;
+			this.inputBounds = inputBounds;
 			this.interpolationMode = interpolationMode;
 			return effectDescription.DrawDescription;
 		}

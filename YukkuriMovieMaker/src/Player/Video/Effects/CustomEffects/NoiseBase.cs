@@ -28,9 +28,9 @@ namespace YukkuriMovieMaker.Player.Video.Effects.CustomEffects
         {
             // Only the local handle to the output is released; the effect graph keeps its own
             // reference to the input once it is set.
-            using (var whiteOutpur = whiteEffect.Output)
+            using (var whiteOutput = whiteEffect.Output)
             {
-                SetInput(0, whiteOutpur);
+                SetInput(0, whiteOutput);
             }
         }
 

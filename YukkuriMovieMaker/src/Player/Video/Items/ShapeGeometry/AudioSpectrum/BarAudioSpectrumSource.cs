@@ -122,8 +122,8 @@ namespace YukkuriMovieMaker.Player.Video.Items.ShapeGeometry.AudioSpectrum
                 //線の太さ
                 var drawLength = Math.Min(thickness, sideLength);
 
-                var polyGon = RegularPolygon.FromSideLength(spectrum.Length, drawLength);
-                var sideToCenter = polyGon.GetSideToCenter();
+                var polygon = RegularPolygon.FromSideLength(spectrum.Length, drawLength);
+                var sideToCenter = polygon.GetSideToCenter();
 
                 for (int i = 0; i < spectrum.Length; i++)
                 {
