@@ -7,20 +7,20 @@ internal class TransitionItemPicker : IItemPicker
 {
     public TransitionItemPicker(TransitionItem transitionItem, bool isBefore)
     {
-        transitionItemnya = transitionItem;
-        isBeforenya = isBefore;
+        this.transitionItem = transitionItem;
+        this.isBefore = isBefore;
     }
 
-    TransitionItem transitionItemnya;
-    bool isBeforenya;
+    TransitionItem transitionItem;
+    bool isBefore;
 
     public IEnumerable<IItem> PickItems(Timeline timeline, int frame)
     {
         // For the "before" side the frame argument is ignored and the frame just before the
         // transition starts is sampled instead.
-        if (isBeforenya)
+        if (isBefore)
         {
-            frame = transitionItemnya.Frame - 1;
+            frame = transitionItem.Frame - 1;
         }
 
         // The nearest compressed group below the transition that contains it; when one exists,
@@ -30,9 +30,9 @@ internal class TransitionItemPicker : IItemPicker
             .Where(x => x.Contains(frame)
                 && !x.IsHidden
                 && timeline.LayerSettings.IsVisibles[x.Layer])
-            .Where(x => x.Layer < transitionItemnya.Layer)
+            .Where(x => x.Layer < transitionItem.Layer)
             .Where(x => x.IsCompressFrame)
-            .Where(x => IsCompositeChild(x, transitionItemnya))
+            .Where(x => IsCompositeChild(x, transitionItem))
             .OrderByDescending(x => x.Layer)
             .FirstOrDefault();
 
@@ -40,7 +40,7 @@ internal class TransitionItemPicker : IItemPicker
             .Where(x => x.Contains(frame)
                 && !x.IsHidden
                 && timeline.LayerSettings.IsVisibles[x.Layer])
-            .Where(x => x.Layer < transitionItemnya.Layer)
+            .Where(x => x.Layer < transitionItem.Layer)
             .Where(x => parentCompositeItem == null || IsCompositeChild(parentCompositeItem, x))
             .ToList();
 
@@ -74,9 +74,9 @@ internal class TransitionItemPicker : IItemPicker
 
     public IEnumerable<IFaceItem> PickFaceItems(Timeline timeline, int frame)
     {
-        if (isBeforenya)
+        if (isBefore)
         {
-            frame = transitionItemnya.Frame - 1;
+            frame = transitionItem.Frame - 1;
         }
         // Face items skip the layer and group filtering applied to PickItems.
         return timeline.Items
