@@ -30,8 +30,8 @@ namespace YukkuriMovieMaker.Player.Audio.Effects
         /// </summary>
         public static double NormalizeRate(double rate) => Math.Clamp(rate, 0, 16);
 
-        public override int Hz => ((IAudioStream)effect).Hz;
-        public override long Duration => ((IAudioStream)effect).Duration;
+        public override int Hz => effect.Hz;
+        public override long Duration => effect.Duration;
         /// <summary>
         /// Input belongs to the inner processor, so this effect only passes it on.
         /// </summary>
@@ -46,12 +46,12 @@ namespace YukkuriMovieMaker.Player.Audio.Effects
 
         protected override int read(float[] destBuffer, int offset, int count)
         {
-            return ((IAudioStream)effect).Read(destBuffer, offset, count);
+            return effect.Read(destBuffer, offset, count);
         }
 
         protected override void seek(long position)
         {
-            ((IAudioStream)effect).Seek(position);
+            effect.Seek(position);
         }
 
         /// <summary>
@@ -59,7 +59,7 @@ namespace YukkuriMovieMaker.Player.Audio.Effects
         /// </summary>
         protected override void Dispose(bool disposing)
         {
-            ((IDisposable)effect).Dispose();
+            effect.Dispose();
             base.Dispose(disposing);
         }
     }

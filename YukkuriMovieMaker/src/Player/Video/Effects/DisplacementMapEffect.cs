@@ -144,12 +144,12 @@ namespace YukkuriMovieMaker.Player.Video.Effects
             // Cached values are stored after all comparisons so the next frame compares against
             // what was actually applied.
             isFirst = false;
-            this.xScale = (float)xScale;
-            this.yScale = (float)yScale;
+            this.xScale = xScale;
+            this.yScale = yScale;
             this.blur = (float)blur;
             this.bounds = bounds;
-            this.centerX = (float)centerX;
-            this.centerY = (float)centerY;
+            this.centerX = centerX;
+            this.centerY = centerY;
             this.mode = mode;
             this.isPatternMapPreviewEnabled = isPatternMapPreviewEnabled;
 

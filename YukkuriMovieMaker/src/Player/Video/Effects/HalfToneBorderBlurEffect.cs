@@ -58,9 +58,9 @@ namespace YukkuriMovieMaker.Player.Video.Effects
             var fps = effectDescription.FPS;
             // Shorter side of the input bounds; the blur is capped to it, so a 1920x1080 image
             // never gets a blur above 1080.
-            var minEdge = (float)Math.Min(imageSize.Right - imageSize.Left, imageSize.Bottom - imageSize.Top);
+            var minEdge = Math.Min(imageSize.Right - imageSize.Left, imageSize.Bottom - imageSize.Top);
 
-            var newBlur = (double)Math.Min(item.Blur.GetValue(frame, length, fps), minEdge);
+            var newBlur = Math.Min(item.Blur.GetValue(frame, length, fps), minEdge);
             var newDistance = item.Distance.GetValue(frame, length, fps);
             // Size and strength are percentages, so 50 becomes 0.5.
             var newSize = item.Size.GetValue(frame, length, fps) / 100;

@@ -98,7 +98,7 @@ namespace YukkuriMovieMaker.Player.Video.Items.ShapeGeometry
                 var theta = MathF.Acos(Vector2.Dot(a, b) / (a.Length() * b.Length()));
                 // Tangent distance from the vertex for a given radius: cornerRadius /
                 // tan(theta/2). Example: a 90-degree corner with radius 10 gives 10.
-                clampedCornerR[i] = (float)(cornerRadius / MathF.Tan(theta / 2));
+                clampedCornerR[i] = cornerRadius / MathF.Tan(theta / 2);
             }
             var polygon_geometries = devices.Factory.CreatePathGeometry();
             using (var sink = polygon_geometries.Open())

@@ -40,8 +40,8 @@ namespace YukkuriMovieMaker.Player.Video.Items.ShapeGeometry
         {
             bool update = false;
 
-            int frame = (int)desc.ItemPosition.Frame;
-            int length = (int)desc.ItemDuration.Frame;
+            int frame = desc.ItemPosition.Frame;
+            int length = desc.ItemDuration.Frame;
             TimeSpan time = desc.ItemPosition.Time;
             TimeSpan duration = desc.ItemDuration.Time;
             int fps = desc.FPS;
