@@ -41,9 +41,6 @@ namespace YukkuriMovieMaker.Player.Video.Effects
 
         public override DrawDescription Update(EffectDescription effectDescription)
         {
-            var frame = effectDescription.ItemPosition.Frame;
-            var length = effectDescription.ItemDuration.Frame;
-            var fps = effectDescription.FPS;
             var rate = GetEasingValue(effectDescription, 1, 0);
             var matrix = SkewMatrixHelper.Create(rate * item.AngleX, rate * item.AngleY, item.CenterPoint, item.CenterX, item.CenterY, devices.DeviceContext, input);
             if (isFirst || this.matrix != matrix)
