@@ -599,40 +599,35 @@ namespace YukkuriMovieMaker.Player
             // Scales with the preview so it stays about 12 screen pixels. It is capped at a third
             // of the rectangle's width and height, so markers on small items do not cover each
             // other.
-            var size = MathF.Floor(Math.Min(Math.Min(12 / PreviewAreaZoom, width / 3), height / 3));
-            return size;
+            return MathF.Floor(Math.Min(Math.Min(12 / PreviewAreaZoom, width / 3), height / 3));
         }
         /// <summary>
         /// 頂点マーカーのサイズを取得する
         /// </summary>
         private static float GetPointMarkerSize(float previewAreaZoom)
         {
-            var size = MathF.Floor(6 / previewAreaZoom);
-            return size;
+            return MathF.Floor(6 / previewAreaZoom);
         }
         /// <summary>
         /// 小さいコントローラマーカーのサイズを取得する
         /// </summary>
         private static float GetSmallMarkerSize(float previewAreaZoom)
         {
-            var size = MathF.Floor(12 / previewAreaZoom);
-            return size;
+            return MathF.Floor(12 / previewAreaZoom);
         }
         /// <summary>
         /// コントローラマーカーのサイズを取得する
         /// </summary>
         private static float GetMediumMarkerSize(float previewAreaZoom)
         {
-            var size = MathF.Floor(24 / previewAreaZoom);
-            return size;
+            return MathF.Floor(24 / previewAreaZoom);
         }
         /// <summary>
         /// キーフレームマーカーのサイズを取得する
         /// </summary>
         private static float GetLargeMarkerSize(float previewAreaZoom)
         {
-            var size = MathF.Floor(36 / previewAreaZoom);
-            return size;
+            return MathF.Floor(36 / previewAreaZoom);
         }
         /// <summary>
         /// マーカーの線幅を取得する
@@ -641,8 +636,7 @@ namespace YukkuriMovieMaker.Player
         {
             // The stroke is at least 1 video pixel. When zoomed out below 1 it grows to stay about
             // one screen pixel, and the floor keeps it whole.
-            var thickness = Math.Max(1, (float)Math.Floor(1 / previewAreaZoom));
-            return thickness;
+            return Math.Max(1, (float)Math.Floor(1 / previewAreaZoom));
         }
         /// <summary>
         /// マウスカーソルが回転マーカーに乗っているか
