@@ -592,14 +592,14 @@ namespace YukkuriMovieMaker.Player
         /// <summary>
         /// サイズ変更マーカーのサイズを取得する
         /// </summary>
-        private static float GetSmallMarkerSize(RawRectF rect, float PreviewAreaZoom)
+        private static float GetSmallMarkerSize(RawRectF rect, float previewAreaZoom)
         {
             var width = rect.Right - rect.Left;
             var height = rect.Bottom - rect.Top;
             // Scales with the preview so it stays about 12 screen pixels. It is capped at a third
             // of the rectangle's width and height, so markers on small items do not cover each
             // other.
-            return MathF.Floor(Math.Min(Math.Min(12 / PreviewAreaZoom, width / 3), height / 3));
+            return MathF.Floor(Math.Min(Math.Min(12 / previewAreaZoom, width / 3), height / 3));
         }
         /// <summary>
         /// 頂点マーカーのサイズを取得する
