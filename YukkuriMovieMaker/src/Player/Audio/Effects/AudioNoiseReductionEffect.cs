@@ -140,7 +140,7 @@ internal class AudioNoiseReductionEffect : EffectBase
         EnsureInitialized();
 
         // Positions are interleaved stereo floats, so the sample index is half of them.
-        var sample = position / 2;
+        var sample = position / Channel;
         var warmupLength = (long)(PreRollSeconds * Input.Hz);
         // Learned statistics are discarded so the result after a seek doesn't depend on what was
         // played before.

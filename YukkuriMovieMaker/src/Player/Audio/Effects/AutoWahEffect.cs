@@ -20,7 +20,7 @@ class AutoWahEffect(YukkuriMovieMaker.Project.Effects.Audio.AutoWahEffect item, 
     {
         base.UpdateFilter(left, right, position);
         // Interleaved stereo position halved to a frame index for parameter lookup.
-        var current = position / 2;
+        var current = position / Channel;
         var durationCount = (int)(Input.Hz * duration.TotalSeconds);
         var min = (float)item.MinFrequency.GetValue(current, durationCount, Input.Hz);
         var max = (float)item.MaxFrequency.GetValue(current, durationCount, Input.Hz);

@@ -15,7 +15,7 @@ class BandPassFilterEffect(YukkuriMovieMaker.Project.Effects.Audio.BandPassFilte
 
     protected override void UpdateFilter(BandPassFilter left, BandPassFilter right, long position)
     {
-        var current = position / 2;
+        var current = position / Channel;
         var durationCount = (int)(Input.Hz * duration.TotalSeconds);
         // Frequency is normalized to the sample rate, the form the biquad expects; 1000 Hz at
         // 48000 Hz gives about 0.0208.

@@ -23,7 +23,7 @@ class CompressorEffect(ICompressorEffect item, TimeSpan duration, DynamicsMode m
     {
         // Positions are interleaved stereo samples, so halving gives the frame index used by the
         // animated values.
-        var current = position / 2;
+        var current = position / Channel;
         var durationCount = (int)(Input.Hz * duration.TotalSeconds);
         var threshold = (float)item.Threshold.GetValue(current, durationCount, Input.Hz);
         var ratio = (float)item.Ratio.GetValue(current, durationCount, Input.Hz);

@@ -18,7 +18,7 @@ class DelayEffect(YukkuriMovieMaker.Project.Effects.Audio.DelayEffect item, Time
     {
         base.UpdateFilter(left, right, position);
 
-        var current = position / 2;
+        var current = position / Channel;
         var durationCount = (int)(Input.Hz * duration.TotalSeconds);
         // Delay is entered in milliseconds and passed on in seconds; 250 becomes 0.25.
         var delay = (float)(item.Delay.GetValue(current, durationCount, Input.Hz) / 1000);

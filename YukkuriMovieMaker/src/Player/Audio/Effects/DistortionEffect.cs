@@ -17,7 +17,7 @@ class DistortionEffect(YukkuriMovieMaker.Project.Effects.Audio.DistortionEffect 
     {
         base.UpdateFilter(left, right, position);
 
-        var current = position / 2;
+        var current = position / Channel;
         var durationCount = (int)(Input.Hz * duration.TotalSeconds);
         var inputGain = (float)item.InputGain.GetValue(current, durationCount, Input.Hz);
         var outputGain = (float)item.OutputGain.GetValue(current, durationCount, Input.Hz);

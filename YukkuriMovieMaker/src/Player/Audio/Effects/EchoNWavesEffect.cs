@@ -18,7 +18,7 @@ class EchoNWavesEffect(YukkuriMovieMaker.Project.Effects.Audio.EchoEffect item, 
     {
         base.UpdateFilter(left, right, position);
 
-        var current = position / 2;
+        var current = position / Channel;
         var durationCount = (int)(Input.Hz * duration.TotalSeconds);
         var delay = (float)(item.Delay.GetValue(current, durationCount, Input.Hz) / 1000);
         var feedback = (float)(item.Feedback.GetValue(current, durationCount, Input.Hz) / 100);

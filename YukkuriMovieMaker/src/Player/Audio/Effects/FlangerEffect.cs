@@ -20,7 +20,7 @@ class FlangerEffect(YukkuriMovieMaker.Project.Effects.Audio.FlangerEffect item, 
     protected override void UpdateFilter(NWaves.Effects.FlangerEffect left, NWaves.Effects.FlangerEffect right, long position)
     {
         base.UpdateFilter(left, right, position);
-        var current = position / 2;
+        var current = position / Channel;
         var durationCount = (int)(Input.Hz * duration.TotalSeconds);
         var freq = (float)item.LfoFrequency.GetValue(current, durationCount, Input.Hz);
         // Width is entered in milliseconds and passed on in seconds.

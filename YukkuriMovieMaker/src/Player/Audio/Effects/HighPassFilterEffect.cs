@@ -15,7 +15,7 @@ class HighPassFilterEffect(YukkuriMovieMaker.Project.Effects.Audio.HighPassFilte
 
     protected override void UpdateFilter(HighPassFilter left, HighPassFilter right, long position)
     {
-        var current = position / 2;
+        var current = position / Channel;
         var durationCount = (int)(Input.Hz * duration.TotalSeconds);
         // Cutoff is normalized by the sample rate as the biquad requires.
         var freq = item.Frequency.GetValue(current, durationCount, Input.Hz) / Input.Hz;

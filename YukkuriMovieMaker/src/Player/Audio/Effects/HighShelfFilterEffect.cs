@@ -16,7 +16,7 @@ class HighShelfFilterEffect(YukkuriMovieMaker.Project.Effects.Audio.HighShelfFil
 
     protected override void UpdateFilter(HighShelfFilter left, HighShelfFilter right, long position)
     {
-        var current = position / 2;
+        var current = position / Channel;
         var durationCount = (int)(Input.Hz * duration.TotalSeconds);
         // Frequency is normalized by the sample rate; gain is passed to the shelf unchanged.
         var freq = item.Frequency.GetValue(current, durationCount, Input.Hz) / Input.Hz;

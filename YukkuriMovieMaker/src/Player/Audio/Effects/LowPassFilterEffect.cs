@@ -15,7 +15,7 @@ class LowPassFilterEffect(YukkuriMovieMaker.Project.Effects.Audio.LowPassFilterE
 
     protected override void UpdateFilter(LowPassFilter left, LowPassFilter right, long position)
     {
-        var current = position / 2;
+        var current = position / Channel;
         var durationCount = (int)(Input.Hz * duration.TotalSeconds);
         var freq = item.Frequency.GetValue(current, durationCount, Input.Hz) / Input.Hz;
         var q = item.Q.GetValue(current, durationCount, Input.Hz);

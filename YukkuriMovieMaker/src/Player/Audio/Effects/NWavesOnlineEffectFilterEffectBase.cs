@@ -72,15 +72,15 @@ namespace YukkuriMovieMaker.Player.Audio.Effects
         {
             // The frame length and frame position both assume two channels.
             var frameLength = Input.Duration / 2;
-            var sec = secAnimation.GetValue(position / 2, frameLength, Input.Hz);
+            var sec = secAnimation.GetValue(position / Channel, frameLength, Input.Hz);
             SeekWithPreRead(position, sec);
         }
 
         protected void SeekWithPreRead(long position, Animation attack, Animation release)
         {
             var frameLength = Input.Duration / 2;
-            var attackF = attack.GetValue(position / 2, frameLength, Input.Hz);
-            var releaseF = release.GetValue(position / 2, frameLength, Input.Hz);
+            var attackF = attack.GetValue(position / Channel, frameLength, Input.Hz);
+            var releaseF = release.GetValue(position / Channel, frameLength, Input.Hz);
             var sec = attackF + releaseF;
             SeekWithPreRead(position, sec);
         }

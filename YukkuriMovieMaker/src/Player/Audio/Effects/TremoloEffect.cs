@@ -25,7 +25,7 @@ namespace YukkuriMovieMaker.Player.Audio.Effects
         protected override void UpdateFilter(global::NWaves.Effects.TremoloEffect left, global::NWaves.Effects.TremoloEffect right, long position)
         {
             base.UpdateFilter(left, right, position);
-            var s = position / 2;
+            var s = position / Channel;
             var len = (int)(Input.Hz * duration.TotalSeconds);
             // Depth is a percentage that becomes 0–1. Samples are counted as frames, so the
             // position is halved.

@@ -31,7 +31,7 @@ namespace YukkuriMovieMaker.Player.Audio.Effects
             base.UpdateFilter(left, right, position);
             // The position counts interleaved floats, so dividing by 2 gives the frame index used
             // for the animation lookup.
-            var s = position / 2;
+            var s = position / Channel;
             var len = (int)(Input.Hz * duration.TotalSeconds);
             var ig = (float)(item.InputGain.GetValue(s, len, Input.Hz));
             var og = (float)(item.OutputGain.GetValue(s, len, Input.Hz));

@@ -202,7 +202,7 @@ namespace YukkuriMovieMaker.Player.Audio.Effects
             if (windowFrameCount == 0 || frame < windowStartFrame)
                 return -1;
 
-            var inputFrame = Input.Position / 2;
+            var inputFrame = Input.Position / Channel;
             var oldEnd = windowStartFrame + windowFrameCount;
             if (newStart < windowStartFrame)
                 return -1;

@@ -25,7 +25,7 @@ namespace YukkuriMovieMaker.Player.Audio.Effects
         protected override void UpdateFilter(global::NWaves.Effects.VibratoEffect left, global::NWaves.Effects.VibratoEffect right, long position)
         {
             base.UpdateFilter(left, right, position);
-            var s = position / 2;
+            var s = position / Channel;
             var len = (int)(Input.Hz * duration.TotalSeconds);
             var f = (float)(item.LfoFrequency.GetValue(s, len, Input.Hz));
             // Width is entered in milliseconds and converted to seconds here, so 3 becomes 0.003.
