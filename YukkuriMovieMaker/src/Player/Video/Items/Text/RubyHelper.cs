@@ -54,7 +54,6 @@ namespace YukkuriMovieMaker.Player.Video.Items.Text
             // far are released before the exception is rethrown.
             List<RubyDrawTask> tasks = new();
 
-            var textLayout0 = textLayout;
             int[] cleanToDisplayIndexMap = TextDisplayUnits.BuildCleanToDisplayIndexMap(cleanText ?? string.Empty);
             int[] displayIndexToCleanMap = TextDisplayUnits.BuildDisplayIndexToCleanMap(cleanText ?? string.Empty);
             // Clamping keeps out-of-range positions on the first or last unit instead of throwing;
@@ -68,7 +67,7 @@ namespace YukkuriMovieMaker.Player.Video.Items.Text
                 : -1;
 
             // テキスト行メトリクスからベースラインを取得
-            textLayout0.GetLineMetrics(null, out int lineCount);
+            textLayout.GetLineMetrics(null, out int lineCount);
             LineMetrics[] lineMetrics = new LineMetrics[lineCount];
             if (lineCount > 0)
             {
@@ -121,12 +120,12 @@ namespace YukkuriMovieMaker.Player.Video.Items.Text
                 int parentPos = ruby.Start + cleanLineBreaks.Count(p => p < ruby.Start);
                 try
                 {
-                    textLayout0.GetFontSize(parentPos, out float parentFontSizeFromLayout, out _);
+                    textLayout.GetFontSize(parentPos, out float parentFontSizeFromLayout, out _);
                     if (parentFontSizeFromLayout > 0) rubyFontSize = parentFontSizeFromLayout;
-                    if (ruby.Bold == null) textLayout0.GetFontWeight(parentPos, out rubyWeight, out _);
-                    if (ruby.Italic == null) textLayout0.GetFontStyle(parentPos, out rubyFontStyle, out _);
+                    if (ruby.Bold == null) textLayout.GetFontWeight(parentPos, out rubyWeight, out _);
+                    if (ruby.Italic == null) textLayout.GetFontStyle(parentPos, out rubyFontStyle, out _);
 
-                    textLayout0.GetFontFamilyNameLength(parentPos, out int rubyFontFamilyNameLength, out _);
+                    textLayout.GetFontFamilyNameLength(parentPos, out int rubyFontFamilyNameLength, out _);
                     if (rubyFontFamilyNameLength > 0)
                     {
                         // DirectWrite writes UTF-16 with a terminating null, so the buffer holds
@@ -135,7 +134,7 @@ namespace YukkuriMovieMaker.Player.Video.Items.Text
                         nint ptr = System.Runtime.InteropServices.Marshal.AllocHGlobal((rubyFontFamilyNameLength + 1) * 2);
                         try
                         {
-                            textLayout0.GetFontFamilyName(parentPos, ptr, rubyFontFamilyNameLength + 1);
+                            textLayout.GetFontFamilyName(parentPos, ptr, rubyFontFamilyNameLength + 1);
                             string? actualFontName = System.Runtime.InteropServices.Marshal.PtrToStringUni(ptr);
                             // An explicit ruby font always wins; the parent's actual font only
                             // replaces the fallback taken from the text format.
