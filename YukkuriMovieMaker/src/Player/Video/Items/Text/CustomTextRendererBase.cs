@@ -1133,7 +1133,7 @@ namespace YukkuriMovieMaker.Player.Video.Items.Text
 
                     var translate = Vector2.Transform(new Vector2(currentAdv * dir, 0), styleMatrix);
 
-                    var (posOffX, posOffY, negAbsX, negAbsY, fwdAbsX, fwdAbsY, posGroupStart, absValA2) = GetPositionOffset(glyphPosition);
+                    var (posOffX, posOffY, negAbsX, negAbsY, fwdAbsX, fwdAbsY, posGroupStart, positionGroupId) = GetPositionOffset(glyphPosition);
 
                     // Absolute offsets are resolved once per range and cached by range start. A
                     // later range with the same value and group reuses the last result, so grouped
@@ -1145,7 +1145,7 @@ namespace YukkuriMovieMaker.Player.Video.Items.Text
                         {
                             posOffX = cachedX0;
                         }
-                        else if (hasLastAbsoluteCacheX && absoluteX == lastAbsoluteValueX && absValA2 == lastPositionGroupId)
+                        else if (hasLastAbsoluteCacheX && absoluteX == lastAbsoluteValueX && positionGroupId == lastPositionGroupId)
                         {
                             posOffX = lastAbsoluteCachedX;
                             absoluteOffsetCacheX[posGroupStart] = posOffX;
@@ -1157,7 +1157,7 @@ namespace YukkuriMovieMaker.Player.Video.Items.Text
                         lastAbsoluteValueX = absoluteX;
                         lastAbsoluteCachedX = posOffX;
                         hasLastAbsoluteCacheX = true;
-                        lastPositionGroupId = absValA2;
+                        lastPositionGroupId = positionGroupId;
                     }
                     else if (fwdAbsX && hasLastAbsoluteCacheX)
                     {
@@ -1170,7 +1170,7 @@ namespace YukkuriMovieMaker.Player.Video.Items.Text
                         {
                             posOffY = cachedY0;
                         }
-                        else if (hasLastAbsoluteCacheY && absoluteY == lastAbsoluteValueY && absValA2 == lastPositionGroupId)
+                        else if (hasLastAbsoluteCacheY && absoluteY == lastAbsoluteValueY && positionGroupId == lastPositionGroupId)
                         {
                             posOffY = lastAbsoluteCachedY;
                             absoluteOffsetCacheY[posGroupStart] = posOffY;
@@ -1182,7 +1182,7 @@ namespace YukkuriMovieMaker.Player.Video.Items.Text
                         lastAbsoluteValueY = absoluteY;
                         lastAbsoluteCachedY = posOffY;
                         hasLastAbsoluteCacheY = true;
-                        lastPositionGroupId = absValA2;
+                        lastPositionGroupId = positionGroupId;
                     }
                     else if (fwdAbsY && hasLastAbsoluteCacheY)
                     {
@@ -1340,30 +1340,30 @@ namespace YukkuriMovieMaker.Player.Video.Items.Text
                                 // records their screen offset after applying the rotation.
                                 if (!hasRotation)
                                 {
-                                    var (offX, offY, negX, negY, fwdX, fwdYOff, oPs, vA2) = GetPositionOffset(globalIdx);
+                                    var (offX, offY, negX, negY, fwdX, fwdYOff, posGroupStart, positionGroupId) = GetPositionOffset(globalIdx);
                                     if (negX)
                                     {
                                         double absoluteX = offX;
-                                        if (absoluteOffsetCacheX.TryGetValue(oPs, out var cachedX0))
+                                        if (absoluteOffsetCacheX.TryGetValue(posGroupStart, out var cachedX0))
                                         {
                                             offX = cachedX0;
                                         }
-                                        else if (hasLastAbsoluteCacheX && absoluteX == lastAbsoluteValueX && vA2 == lastPositionGroupId)
+                                        else if (hasLastAbsoluteCacheX && absoluteX == lastAbsoluteValueX && positionGroupId == lastPositionGroupId)
                                         {
                                             offX = lastAbsoluteCachedX;
-                                            absoluteOffsetCacheX[oPs] = offX;
+                                            absoluteOffsetCacheX[posGroupStart] = offX;
                                         }
                                         else
                                         {
                                             float beforeAdv = 0;
                                             for (int bi = 0; bi < i; bi++)
                                                 beforeAdv += rubyAdvances[bi];
-                                            offX = ResolveAbsoluteOffsetX(offX, oPs, baselineOriginX, beforeAdv);
+                                            offX = ResolveAbsoluteOffsetX(offX, posGroupStart, baselineOriginX, beforeAdv);
                                         }
                                         lastAbsoluteValueX = absoluteX;
                                         lastAbsoluteCachedX = offX;
                                         hasLastAbsoluteCacheX = true;
-                                        lastPositionGroupId = vA2;
+                                        lastPositionGroupId = positionGroupId;
                                     }
                                     else if (fwdX && hasLastAbsoluteCacheX)
                                     {
@@ -1372,23 +1372,23 @@ namespace YukkuriMovieMaker.Player.Video.Items.Text
                                     if (negY)
                                     {
                                         double absoluteY = offY;
-                                        if (absoluteOffsetCacheY.TryGetValue(oPs, out var cachedY0))
+                                        if (absoluteOffsetCacheY.TryGetValue(posGroupStart, out var cachedY0))
                                         {
                                             offY = cachedY0;
                                         }
-                                        else if (hasLastAbsoluteCacheY && absoluteY == lastAbsoluteValueY && vA2 == lastPositionGroupId)
+                                        else if (hasLastAbsoluteCacheY && absoluteY == lastAbsoluteValueY && positionGroupId == lastPositionGroupId)
                                         {
                                             offY = lastAbsoluteCachedY;
-                                            absoluteOffsetCacheY[oPs] = offY;
+                                            absoluteOffsetCacheY[posGroupStart] = offY;
                                         }
                                         else
                                         {
-                                            offY = ResolveAbsoluteOffsetY(offY, oPs, baselineOriginY);
+                                            offY = ResolveAbsoluteOffsetY(offY, posGroupStart, baselineOriginY);
                                         }
                                         lastAbsoluteValueY = absoluteY;
                                         lastAbsoluteCachedY = offY;
                                         hasLastAbsoluteCacheY = true;
-                                        lastPositionGroupId = vA2;
+                                        lastPositionGroupId = positionGroupId;
                                     }
                                     else if (fwdYOff && hasLastAbsoluteCacheY)
                                     {
@@ -1538,78 +1538,78 @@ namespace YukkuriMovieMaker.Player.Video.Items.Text
             {
                 var globalIdx = GetGlyphCleanPosition(i);
 
-                var (sX, fX, absoluteX, absoluteY, fwdX, fwdY, posGroupStart, absValA) = GetPositionOffset(globalIdx);
+                var (posOffX, posOffY, absoluteX, absoluteY, fwdX, fwdY, posGroupStart, positionGroupId) = GetPositionOffset(globalIdx);
 
                 if (absoluteX)
                 {
-                    double absX = sX;
+                    double absX = posOffX;
                     if (absoluteOffsetCacheX.TryGetValue(posGroupStart, out var cachedX0))
                     {
-                        sX = cachedX0;
+                        posOffX = cachedX0;
                     }
-                    else if (hasLastAbsoluteCacheX && absX == lastAbsoluteValueX && absValA == lastPositionGroupId)
+                    else if (hasLastAbsoluteCacheX && absX == lastAbsoluteValueX && positionGroupId == lastPositionGroupId)
                     {
-                        sX = lastAbsoluteCachedX;
-                        absoluteOffsetCacheX[posGroupStart] = sX;
+                        posOffX = lastAbsoluteCachedX;
+                        absoluteOffsetCacheX[posGroupStart] = posOffX;
                     }
                     else
                     {
                         float beforeAdv = 0;
                         for (int bi = 0; bi < i; bi++)
                             beforeAdv += glyphRun.Advances[bi];
-                        sX = ResolveAbsoluteOffsetX(sX, posGroupStart, baselineOriginX, beforeAdv);
+                        posOffX = ResolveAbsoluteOffsetX(posOffX, posGroupStart, baselineOriginX, beforeAdv);
                     }
                     lastAbsoluteValueX = absX;
-                    lastAbsoluteCachedX = sX;
+                    lastAbsoluteCachedX = posOffX;
                     hasLastAbsoluteCacheX = true;
-                    lastPositionGroupId = absValA;
+                    lastPositionGroupId = positionGroupId;
                 }
                 else if (fwdX && hasLastAbsoluteCacheX)
                 {
-                    sX = lastAbsoluteCachedX + sX;
+                    posOffX = lastAbsoluteCachedX + posOffX;
                 }
                 if (absoluteY)
                 {
-                    double absY = fX;
+                    double absY = posOffY;
                     if (absoluteOffsetCacheY.TryGetValue(posGroupStart, out var cachedY0))
                     {
-                        fX = cachedY0;
+                        posOffY = cachedY0;
                     }
-                    else if (hasLastAbsoluteCacheY && absY == lastAbsoluteValueY && absValA == lastPositionGroupId)
+                    else if (hasLastAbsoluteCacheY && absY == lastAbsoluteValueY && positionGroupId == lastPositionGroupId)
                     {
-                        fX = lastAbsoluteCachedY;
-                        absoluteOffsetCacheY[posGroupStart] = fX;
+                        posOffY = lastAbsoluteCachedY;
+                        absoluteOffsetCacheY[posGroupStart] = posOffY;
                     }
                     else
                     {
                         // The Y offset resolves against the text origin rather than the run
                         // baseline, unlike the divided and ruby paths.
-                        fX = ResolveAbsoluteOffsetY(fX, posGroupStart, textOriginY);
+                        posOffY = ResolveAbsoluteOffsetY(posOffY, posGroupStart, textOriginY);
                     }
                     lastAbsoluteValueY = absY;
-                    lastAbsoluteCachedY = fX;
+                    lastAbsoluteCachedY = posOffY;
                     hasLastAbsoluteCacheY = true;
-                    lastPositionGroupId = absValA;
+                    lastPositionGroupId = positionGroupId;
                 }
                 else if (fwdY && hasLastAbsoluteCacheY)
                 {
-                    fX = lastAbsoluteCachedY + fX;
+                    posOffY = lastAbsoluteCachedY + posOffY;
                 }
 
-                if (sX != 0 || fX != 0)
+                if (posOffX != 0 || posOffY != 0)
                 {
                     float adjX, adjY;
                     // In vertical text the glyph axes are swapped relative to the screen, so the X
                     // and Y offsets are exchanged and Y changes sign.
                     if (TextFormat!.ReadingDirection == ReadingDirection.TopToBottom)
                     {
-                        adjX = (float)-fX;
-                        adjY = (float)sX;
+                        adjX = (float)-posOffY;
+                        adjY = (float)posOffX;
                     }
                     else
                     {
-                        adjX = (float)sX;
-                        adjY = (float)fX;
+                        adjX = (float)posOffX;
+                        adjY = (float)posOffY;
                     }
                     glyphRun.Offsets[i].AdvanceOffset += adjX;
                     glyphRun.Offsets[i].AscenderOffset += adjY;
