@@ -36,7 +36,7 @@ internal class CopyAndReverseEffect : VideoEffectProcessorBase
 
     public override DrawDescription Update(EffectDescription effectDescription)
     {
-        var d2dDevice = devices.DeviceContext;
+        var dc = devices.DeviceContext;
 
         int fps = effectDescription.FPS;
         int frame = effectDescription.ItemPosition.Frame;
@@ -44,7 +44,7 @@ internal class CopyAndReverseEffect : VideoEffectProcessorBase
 
         float distance = (float)item.Distance.GetValue(frame, length, fps);
 
-        var imageBounds = d2dDevice.GetImageLocalBounds(input);
+        var imageBounds = dc.GetImageLocalBounds(input);
         float width = imageBounds.Right - imageBounds.Left;
         float height = imageBounds.Bottom - imageBounds.Top;
 
