@@ -182,10 +182,10 @@ namespace YukkuriMovieMaker.Brush
             var length = itemDesc.ItemDuration.Frame;
             var fps = itemDesc.FPS;
             var bounds = desc.Bounds;
-            var inversetemp = item.CreateBrushMatrix(itemDesc);
+            var brushMatrix = item.CreateBrushMatrix(itemDesc);
             // A singular or non-finite transform can't map pixels back to spot space, so it
             // disables drawing instead of passing NaNs to the shader.
-            var canInvert = Matrix3x2.Invert(GradientMeshCoordinateHelper.CreateTransform(bounds, inversetemp), out var newInverseTransform) && IsFinite(newInverseTransform);
+            var canInvert = Matrix3x2.Invert(GradientMeshCoordinateHelper.CreateTransform(bounds, brushMatrix), out var newInverseTransform) && IsFinite(newInverseTransform);
             var newSnapshots = item.GetLocalSpotSnapshots(frame, length, fps, bounds);
             var newExponent = (float)Math.Clamp(item.Sharpness.GetValue(frame, length, fps), ColorSpotGradientBrushParameter.MinimumSharpness, ColorSpotGradientBrushParameter.MaximumSharpness);
             var newReferenceLength = ColorSpotGradientMath.GetReferenceLength(bounds);
