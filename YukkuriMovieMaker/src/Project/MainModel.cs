@@ -1348,13 +1348,13 @@ namespace YukkuriMovieMaker.Project
                          var endFrame = Timeline.VideoInfo.GetFrameFrom(subtitleItem.End);
                          var length = endFrame - startFrame;
 
-                         var vssource = subtitleItem.Text;
+                         var subtitleText = subtitleItem.Text;
                          // Character names are escaped and alternated, and Singleline lets the
                          // serif span lines. A line like ">> Name: text" picks that character, and
                          // any other line uses the current character.
                          Regex regex = new("^>> ?(" + string.Join('|', CharacterSettings.Default.Characters.Select(x => x.Name).Select(Regex.Escape)) + ") ?: ?(.*)", RegexOptions.Singleline);
 
-                         var match = regex.Match(vssource);
+                         var match = regex.Match(subtitleText);
 
                          string characterName;
                          Character? character;
@@ -1369,7 +1369,7 @@ namespace YukkuriMovieMaker.Project
                          {
                              characterName = CharacterSettings.Default.CurrentCharacter!.Name;
                              character = CharacterSettings.Default.CurrentCharacter;
-                             serif = vssource;
+                             serif = subtitleText;
                          }
 
                          VoiceItem item;
