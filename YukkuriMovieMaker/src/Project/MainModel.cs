@@ -618,7 +618,7 @@ namespace YukkuriMovieMaker.Project
         }
         public void GroupItems()
         {
-            timeline.GroupSlectedAndGroupedItems();
+            timeline.GroupSelectedAndGroupedItems();
             UndoRedoManager.Record();
         }
 

@@ -1791,7 +1791,7 @@ namespace YukkuriMovieMaker.Project
         /// <summary>
         /// 選択中のアイテムをグループ化する。
         /// </summary>
-        internal void GroupSlectedAndGroupedItems()
+        internal void GroupSelectedAndGroupedItems()
         {
             int id = GetNewGroupID();
 
