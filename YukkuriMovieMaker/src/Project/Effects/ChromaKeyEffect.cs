@@ -78,7 +78,7 @@ _disable={{(IsEnabled ? 0 : 1)}}
 境界補正={{(Feather ? 2 : 0)}}
 色彩補正=0
 透過補正=0
-color_yc={{cet(colorYHex4)}}{{cet(colorUHex4)}}{{cet(colorVHex4)}}
+color_yc={{SwapHexBytes(colorYHex4)}}{{SwapHexBytes(colorUHex4)}}{{SwapHexBytes(colorVHex4)}}
 status=1
 
 """;
@@ -88,6 +88,6 @@ status=1
         /// Swaps the two bytes of a four-digit hex string, for example "f800" becomes "00f8"; the
         /// input must be at least four characters long.
         /// </summary>
-        internal static string cet(string hex4) => hex4.Substring(2, 2) + hex4.Substring(0, 2);
+        internal static string SwapHexBytes(string hex4) => hex4.Substring(2, 2) + hex4.Substring(0, 2);
     }
 }
