@@ -19,10 +19,10 @@ namespace YukkuriMovieMaker.Transition
         /// <summary>
         /// Left unassigned, so it starts at the enum's default value until the user picks a target.
         /// </summary>
-        TransitionTarget overlayTarge;
+        TransitionTarget overlayTarget;
         [Display(Name = nameof(Texts.NoneTransitionParameterOverlayTargetName), Description = nameof(Texts.NoneTransitionParameterOverlayTargetDesc), ResourceType = typeof(Texts))]
         [EnumComboBox]
-        public TransitionTarget OverlayTarget { get => overlayTarge; set => Set(ref overlayTarge, value); }
+        public TransitionTarget OverlayTarget { get => overlayTarget; set => Set(ref overlayTarget, value); }
 
 
         /// <summary>
