@@ -13,12 +13,12 @@ namespace YukkuriMovieMaker.Project.Effects
     /// </summary>
     class GroupedDrawingEffect : VideoEffectBase
     {
-        GroupItem cfg;
+        GroupItem groupItem;
         public GroupedDrawingEffect(GroupItem item)
         {
             // The group item is kept so that each processor created later draws from the same
             // group.
-            cfg = item;
+            groupItem = item;
         }
 
         public override string Label => "";
@@ -31,7 +31,7 @@ namespace YukkuriMovieMaker.Project.Effects
 
         public override IVideoEffectProcessor CreateVideoEffect(IGraphicsDevicesAndContext devices)
         {
-            return new YukkuriMovieMaker.Player.Video.Effects.GroupedDrawingEffect(devices, cfg);
+            return new YukkuriMovieMaker.Player.Video.Effects.GroupedDrawingEffect(devices, groupItem);
         }
 
         protected override IEnumerable<IAnimatable> GetAnimatables() => [];
