@@ -229,16 +229,16 @@ namespace YukkuriMovieMaker.Project.Items
             }
             foreach (IFileItem item in BeforeVideoEffects.OfType<IFileItem>())
             {
-                foreach (string item2 in item.GetFiles())
+                foreach (string file in item.GetFiles())
                 {
-                    yield return item2;
+                    yield return file;
                 }
             }
-            foreach (IFileItem item3 in AfterVideoEffects.OfType<IFileItem>())
+            foreach (IFileItem item in AfterVideoEffects.OfType<IFileItem>())
             {
-                foreach (string item4 in item3.GetFiles())
+                foreach (string file in item.GetFiles())
                 {
-                    yield return item4;
+                    yield return file;
                 }
             }
         }
