@@ -57,7 +57,7 @@ static class YMM3ProjectLoader
         };
 
         // キャラクター毎のアイテムテンプレート
-        var items1 = element.Element("UsedCharacters")
+        var foregroundTemplates = element.Element("UsedCharacters")
             ?.Elements("CharacterSetting")
             .Select(x =>
             {
@@ -76,7 +76,7 @@ static class YMM3ProjectLoader
             .Where(x => x.Items.Any());
 
         // キャラクター毎のアイテムテンプレート
-        var items2 = element.Element("UsedCharacters")
+        var backgroundTemplates = element.Element("UsedCharacters")
             ?.Elements("CharacterSetting")
             ?.Select(x =>
             {
@@ -96,7 +96,7 @@ static class YMM3ProjectLoader
 
         // Both sequences are lazy. Items are parsed, and an unsupported item type throws, only
         // when the caller enumerates, not inside this method. Each enumeration parses again.
-        var itemTemplates = new[] { items1, items2 }.SelectMany(x => x);
+        var itemTemplates = new[] { foregroundTemplates, backgroundTemplates }.SelectMany(x => x);
 
         var characters = element.Element("UsedCharacters")
         ?.Elements("CharacterSetting")
