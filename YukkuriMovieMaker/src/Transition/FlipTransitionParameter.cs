@@ -52,7 +52,7 @@ namespace YukkuriMovieMaker.Transition
 
         [Display(Name = nameof(Texts.FlipTransitionParameterFovName), Description = nameof(Texts.FlipTransitionParameterFovDesc), ResourceType = typeof(Texts))]
         [AnimationSlider("F1", "°", 0, 179)]
-        public Animation Fov { get; } = new Animation(56.7380926, 0, 179.9);
+        public Animation Fov { get; } = new Animation(DefaultFov, 0, 179.9);
 
         [Display(Name = nameof(Texts.FlipTransitionParameterFitName), Description = nameof(Texts.FlipTransitionParameterFitDesc), ResourceType = typeof(Texts))]
         [AnimationSlider("F1", "%", 0, 100)]
