@@ -757,9 +757,9 @@ namespace YukkuriMovieMaker.Project
 
                 var v = time.TotalSeconds / voiceItem.PlaybackRate * 100;
 
-                var st = voiceItem.EchoIsEnabled ? (new EchoEffect(TimeSpan.FromSeconds(voiceItem.EchoInterval), voiceItem.EchoAttenuation / 100)).AdditionalDuration : TimeSpan.Zero;
+                var echoTail = voiceItem.EchoIsEnabled ? (new EchoEffect(TimeSpan.FromSeconds(voiceItem.EchoInterval), voiceItem.EchoAttenuation / 100)).AdditionalDuration : TimeSpan.Zero;
 
-                additionalTime = v - st.TotalSeconds;
+                additionalTime = v - echoTail.TotalSeconds;
 
             }
 
