@@ -1759,9 +1759,9 @@ namespace YukkuriMovieMaker.Project
             using var locker = AsyncAwaitStatus.Lock();
 
             // An untyped path is tried as custom voice text before its extension is looked up.
-            if (type is FileType.None && CharacterSettings.Default.IsCustomVoice(file, out var characterF))
+            if (type is FileType.None && CharacterSettings.Default.IsCustomVoice(file, out var customVoiceCharacter))
             {
-                return (await AddVoiceItemAsync(frame, layer, characterF!, file, []), true);
+                return (await AddVoiceItemAsync(frame, layer, customVoiceCharacter!, file, []), true);
             }
             else if (type is FileType.None)
             {
