@@ -228,7 +228,7 @@ namespace YukkuriMovieMaker.Project.Items
         {
             // Each keyframe section gets the source parameters as CRLF-separated key=value lines,
             // followed by the audio filter sections for that keyframe.
-            var xp = ItemEx.CreateExoItems(this, keyFrameIndex => [
+            var exoItems = ItemEx.CreateExoItems(this, keyFrameIndex => [
                 $"_name=音声ファイル\r\n" +
                 $"再生位置={ContentOffset.TotalSeconds:F2}\r\n" +
                 $"再生速度={PlaybackRate:F1}\r\n" +
@@ -237,7 +237,7 @@ namespace YukkuriMovieMaker.Project.Items
                 $"file={FilePath}\r\n",
                 .. ItemEx.GetAudioExoFilters(this, keyFrameIndex, outputDescription),
                 ], false);
-            foreach (var exoItem in xp)
+            foreach (var exoItem in exoItems)
             {
                 yield return exoItem;
             }
