@@ -26,11 +26,11 @@ namespace YukkuriMovieMaker.Project.Effects
             {
                 var reverse = (IsTopBottomReversed || IsLeftRightReversed ? Texts.CopyAndReverseEffectLabelAnd : string.Empty);
                 // Picks "both", "top-bottom", "left-right", or empty when neither flip is set.
-                var when = IsTopBottomReversed && IsLeftRightReversed ? Texts.CopyAndReverseEffectLabelBoth : IsTopBottomReversed ? Texts.CopyAndReverseEffectLabelTopBotton : IsLeftRightReversed ? Texts.CopyAndReverseEffectLabelLeftRight : string.Empty;
+                var reversedSides = IsTopBottomReversed && IsLeftRightReversed ? Texts.CopyAndReverseEffectLabelBoth : IsTopBottomReversed ? Texts.CopyAndReverseEffectLabelTopBotton : IsLeftRightReversed ? Texts.CopyAndReverseEffectLabelLeftRight : string.Empty;
 
                 // If Position has no Display attribute the name part is empty; the distance is
                 // sampled at frame 0 with fps 30, for example " Bottom, 0.0px".
-                return string.Format(Texts.CopyAndReverseEffectLabel, Texts.CopyAndReverseEffectLabelDuplicate, reverse, when) + $" {(typeof(TopBottomLeftRight).GetField(position.ToString())?.GetCustomAttributes(typeof(DisplayAttribute), false)?.FirstOrDefault() is DisplayAttribute display ? display.GetName() : "")}, {Distance.GetValue(0, 1, 30):F1}px";
+                return string.Format(Texts.CopyAndReverseEffectLabel, Texts.CopyAndReverseEffectLabelDuplicate, reverse, reversedSides) + $" {(typeof(TopBottomLeftRight).GetField(position.ToString())?.GetCustomAttributes(typeof(DisplayAttribute), false)?.FirstOrDefault() is DisplayAttribute display ? display.GetName() : "")}, {Distance.GetValue(0, 1, 30):F1}px";
             }
         }
 
