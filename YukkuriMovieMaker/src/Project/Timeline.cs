@@ -841,9 +841,9 @@ namespace YukkuriMovieMaker.Project
                     builder.AddRange(right2);
                     selection.RemoveRange(left2);
                     selection.AddRange(right2);
-                    var a = selection.Where(x => lastFrame <= x.Frame && !(x.Frame + x.Length > other.Frame)).ToArray();
-                    builder.RemoveRange(a);
-                    selection.RemoveRange(a);
+                    var isolatedItems = selection.Where(x => lastFrame <= x.Frame && !(x.Frame + x.Length > other.Frame)).ToArray();
+                    builder.RemoveRange(isolatedItems);
+                    selection.RemoveRange(isolatedItems);
                 }
                 lastFrame = Math.Max(lastFrame, other.Frame + other.Length);
             }
@@ -861,9 +861,9 @@ namespace YukkuriMovieMaker.Project
                 builder.AddRange(right2);
                 selection.RemoveRange(left2);
                 selection.AddRange(right2);
-                var a = selection.Where(x => lastFrame <= x.Frame && !(x.Frame + x.Length > maxFrame)).ToArray();
-                builder.RemoveRange(a);
-                selection.RemoveRange(a);
+                var isolatedItems = selection.Where(x => lastFrame <= x.Frame && !(x.Frame + x.Length > maxFrame)).ToArray();
+                builder.RemoveRange(isolatedItems);
+                selection.RemoveRange(isolatedItems);
             }
 
             // 隙間を詰める
