@@ -2357,8 +2357,8 @@ namespace YukkuriMovieMaker.Project
             // A move is refused if any item would land before frame 0, or outside layers 0 to
             // LayerLimit.
             bool isMinusPosition = items.Any(item => item.Frame + deltaFrame < 0 || item.Layer + deltaLayer < 0 || LayerLimit < item.Layer + deltaLayer);
-            bool has = items.SelectMany(item => others, (item, other) => new { item, other }).Where(a => a.item.Layer + deltaLayer == a.other.Layer && a.other.IntersectsWith(a.item.Frame + deltaFrame, a.item.Length)).Select(a => a.item).Any();
-            return !isMinusPosition && !has;
+            bool hasCollision = items.SelectMany(item => others, (item, other) => new { item, other }).Where(a => a.item.Layer + deltaLayer == a.other.Layer && a.other.IntersectsWith(a.item.Frame + deltaFrame, a.item.Length)).Select(a => a.item).Any();
+            return !isMinusPosition && !hasCollision;
         }
 
         /// <summary>
