@@ -97,13 +97,13 @@ namespace YukkuriMovieMaker.Project
         /// </summary>
         public void Insert(LayerSetting layerSetting)
         {
-            var a = Items.Where(x => x.Layer < layerSetting.Layer);
-            var b = Items.Where(x => layerSetting.Layer <= x.Layer).Select(x => x with { Layer = x.Layer + 1 });
-            var c = new List<LayerSetting>();
-            c.AddRange(a);
-            c.AddRange(b);
-            c.Add(layerSetting);
-            Items = ImmutableList.Create(c.ToArray());
+            var lower = Items.Where(x => x.Layer < layerSetting.Layer);
+            var shifted = Items.Where(x => layerSetting.Layer <= x.Layer).Select(x => x with { Layer = x.Layer + 1 });
+            var settings = new List<LayerSetting>();
+            settings.AddRange(lower);
+            settings.AddRange(shifted);
+            settings.Add(layerSetting);
+            Items = ImmutableList.Create(settings.ToArray());
         }
 
         /// <summary>
@@ -111,12 +111,12 @@ namespace YukkuriMovieMaker.Project
         /// </summary>
         public void DeleteAt(int layer)
         {
-            var a = Items.Where(x => x.Layer < layer);
-            var b = Items.Where(x => layer < x.Layer).Select(x => x with { Layer = x.Layer - 1 });
-            var c = new List<LayerSetting>();
-            c.AddRange(a);
-            c.AddRange(b);
-            Items = ImmutableList.Create(c.ToArray());
+            var lower = Items.Where(x => x.Layer < layer);
+            var shifted = Items.Where(x => layer < x.Layer).Select(x => x with { Layer = x.Layer - 1 });
+            var settings = new List<LayerSetting>();
+            settings.AddRange(lower);
+            settings.AddRange(shifted);
+            Items = ImmutableList.Create(settings.ToArray());
         }
 
         private void SetLayerSetting(LayerSetting layerSetting)
