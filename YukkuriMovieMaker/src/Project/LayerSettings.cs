@@ -124,7 +124,7 @@ namespace YukkuriMovieMaker.Project
             var item = items.FirstOrDefault(x => x.Layer == layerSetting.Layer);
             // A blank label or one equal to the generated default is stored as null, so the label
             // keeps following renumbering.
-            var a = layerSetting with { Label = string.IsNullOrWhiteSpace(layerSetting.Label) || layerSetting.Label == $"{Texts.LayerLabelName} {layerSetting.Layer:D2}" ? null : layerSetting.Label };
+            var normalized = layerSetting with { Label = string.IsNullOrWhiteSpace(layerSetting.Label) || layerSetting.Label == $"{Texts.LayerLabelName} {layerSetting.Layer:D2}" ? null : layerSetting.Label };
             var changed = false;
             var builder = items.ToBuilder();
             if (item is not null)
@@ -134,10 +134,10 @@ namespace YukkuriMovieMaker.Project
             }
             // A setting that is entirely default is not re-added, which keeps the list limited to
             // customised layers.
-            if (!a.IsEmpty())
+            if (!normalized.IsEmpty())
             {
                 changed = true;
-                builder.Add(a);
+                builder.Add(normalized);
             }
             if (changed)
             {
