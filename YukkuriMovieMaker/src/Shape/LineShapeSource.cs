@@ -789,16 +789,16 @@ namespace YukkuriMovieMaker.Shape
             float remain = length * lineLengthRate;
             var space = length + MathF.Max(0, length - remain);
 
-            int i2 = 0;
+            int passCount = 0;
             int i = 0;
             // A pattern whose entries do not sum above zero never uses up the budget, so its first
             // gap ends the pattern.
             var noProgress = elements.Sum() <= 0;
-            // i2 forces at least two passes, so a zero budget still yields dash and gap pairs,
+            // passCount forces at least two passes, so a zero budget still yields dash and gap pairs,
             // such as [0, space, 0, space], rather than an empty array.
-            while (remain > 0 || i2 < 2)
+            while (remain > 0 || passCount < 2)
             {
-                i2++;
+                passCount++;
                 for (; i < elements.Length; i++)
                 {
                     var currentValue = elements[i];
