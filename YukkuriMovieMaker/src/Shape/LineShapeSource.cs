@@ -222,10 +222,10 @@ namespace YukkuriMovieMaker.Shape
                                 var cp = new CubicBezierLineShapePointCache(p, frame, length, fps);
                                 var vector = cp.ControlPoint1 - cp.Point;
                                 var vector2 = vector + new Vector2(arg.Delta.X, arg.Delta.Y);
-                                var sub = (MathF.Atan2(vector2.Y, vector2.X) - MathF.Atan2(vector.Y, vector.X)) / MathF.PI * 180;
-                                var add = vector2.Length() - vector.Length();
-                                p.Angle.AddToEachValues(sub);
-                                p.Length1.AddToEachValues(add);
+                                var angleDelta = (MathF.Atan2(vector2.Y, vector2.X) - MathF.Atan2(vector.Y, vector.X)) / MathF.PI * 180;
+                                var lengthDelta = vector2.Length() - vector.Length();
+                                p.Angle.AddToEachValues(angleDelta);
+                                p.Length1.AddToEachValues(lengthDelta);
                             })
                             {
                                 Shape = VideoControllerPointShape.Diamond,
@@ -240,10 +240,10 @@ namespace YukkuriMovieMaker.Shape
                                 var cp = new CubicBezierLineShapePointCache(p, frame, length, fps);
                                 var vector = cp.ControlPoint2 - cp.Point;
                                 var vector2 = vector + new Vector2(arg.Delta.X, arg.Delta.Y);
-                                var sub = (MathF.Atan2(vector2.Y, vector2.X) - MathF.Atan2(vector.Y, vector.X)) / MathF.PI * 180;
-                                var add = vector2.Length() - vector.Length();
-                                p.Angle.AddToEachValues(sub);
-                                p.Length2.AddToEachValues(add);
+                                var angleDelta = (MathF.Atan2(vector2.Y, vector2.X) - MathF.Atan2(vector.Y, vector.X)) / MathF.PI * 180;
+                                var lengthDelta = vector2.Length() - vector.Length();
+                                p.Angle.AddToEachValues(angleDelta);
+                                p.Length2.AddToEachValues(lengthDelta);
                             })
                             {
                                 Shape = VideoControllerPointShape.Diamond,
