@@ -30,9 +30,9 @@ namespace YukkuriMovieMaker.Transition
 
             // The crop output handle is released after wiring; the transform keeps its own
             // reference.
-            using (var tmp = cropEffect.Output)
+            using (var cropOutput = cropEffect.Output)
             {
-                transformEffect.SetInput(0, tmp, true);
+                transformEffect.SetInput(0, cropOutput, true);
             }
             Output = transformEffect.Output;
             disposer.Collect(Output);
