@@ -123,23 +123,23 @@ internal static partial class VOICEVOXAPI
         var content = new StringContent(Json.Json.GetJsonText(audioQuery, audioQuerySerializerSettings), Encoding.UTF8, "application/json");
         // These requests bypass the shared helpers, so a transport failure surfaces as
         // HttpRequestException, not VOICEVOXConnectionException.
-        using var responce = await client.PostAsync(url + "synthesis?speaker=" + speaker, content);
+        using var response = await client.PostAsync(url + "synthesis?speaker=" + speaker, content);
 
         //失敗したこと
-        if (responce.StatusCode == HttpStatusCode.UnprocessableEntity)
+        if (response.StatusCode == HttpStatusCode.UnprocessableEntity)
         {
-            var json = await responce.Content.ReadAsStringAsync();
+            var json = await response.Content.ReadAsStringAsync();
             var jObject = JObject.Parse(json);
             Log.Default.Write("VOICEVOX / " + Texts.CreateVoiceFailedMessage + "\r\n" + json);
 
             throw new Exception($"{Texts.CreateVoiceFailedMessage}\r\n{jObject["detail"]?.FirstOrDefault()?["msg"]}");
         }
 
-        responce.EnsureSuccessStatusCode();
+        response.EnsureSuccessStatusCode();
         // The file is opened only after the status checks, so a failed request never creates or
         // truncates it. An existing file is overwritten.
         using var dst = new FileStream(filePath, FileMode.Create, FileAccess.Write);
-        using var src = await responce.Content.ReadAsStreamAsync();
+        using var src = await response.Content.ReadAsStreamAsync();
         await src.CopyToAsync(dst);
     }
 
@@ -156,25 +156,25 @@ internal static partial class VOICEVOXAPI
         var content = new StringContent(Json.Json.GetJsonText(audioQuery, audioQuerySerializerSettings), Encoding.UTF8, "application/json");
         // morphRate is inserted as given, so it must already be formatted the way the engine
         // parses numbers.
-        using var responce = await client.PostAsync(url
+        using var response = await client.PostAsync(url
             + "synthesis_morphing"
             + "?base_speaker=" + baseSpeaker
             + "&target_speaker=" + targetSpeaker
             + "&morph_rate=" + morphRate, content);
 
         //失敗したこと
-        if (responce.StatusCode == HttpStatusCode.UnprocessableEntity)
+        if (response.StatusCode == HttpStatusCode.UnprocessableEntity)
         {
-            var json = await responce.Content.ReadAsStringAsync();
+            var json = await response.Content.ReadAsStringAsync();
             var jObject = JObject.Parse(json);
             Log.Default.Write("VOICEVOX / " + Texts.CreateVoiceFailedMessage + "\r\n" + json);
 
             throw new Exception($"{Texts.CreateVoiceFailedMessage}\r\n{jObject["detail"]?.FirstOrDefault()?["msg"]}");
         }
 
-        responce.EnsureSuccessStatusCode();
+        response.EnsureSuccessStatusCode();
         using var dst = new FileStream(filePath, FileMode.Create, FileAccess.Write);
-        using var src = await responce.Content.ReadAsStreamAsync();
+        using var src = await response.Content.ReadAsStreamAsync();
         await src.CopyToAsync(dst);
     }
 

@@ -127,9 +127,9 @@ namespace YukkuriMovieMaker.Voice
         private static async Task<(string, JToken)> GetTargetReleaseAsync(string targetVersion, string targetPrereleaseVersion)
         {
             var client = HttpClientFactory.Client;
-            using var requset = new HttpRequestMessage(HttpMethod.Get, "https://api.github.com/repos/voicevox/voicevox_engine/releases");
-            requset.Headers.Add("user-agent", $"YukkuriMovieMaker v{AppVersion.Current}");
-            using var response = await client.SendAsync(requset, HttpCompletionOption.ResponseHeadersRead);
+            using var request = new HttpRequestMessage(HttpMethod.Get, "https://api.github.com/repos/voicevox/voicevox_engine/releases");
+            request.Headers.Add("user-agent", $"YukkuriMovieMaker v{AppVersion.Current}");
+            using var response = await client.SendAsync(request, HttpCompletionOption.ResponseHeadersRead);
             response.EnsureSuccessStatusCode();
             // Drafts are skipped; a missing or unparsable draft flag counts as not a draft.
             // Prereleases are skipped unless their tag equals the prerelease target.
@@ -151,9 +151,9 @@ namespace YukkuriMovieMaker.Voice
                 return name.StartsWith("voicevox_engine-windows-directml") && name.EndsWith(".7z.txt");
             }) ?? throw new Exception(Texts.VOICEVOXWindowsCpuTxtNotFound))["browser_download_url"]!;
 
-            using var requset = new HttpRequestMessage(HttpMethod.Get, url);
-            requset.Headers.Add("user-agent", $"YukkuriMovieMaker v{AppVersion.Current}");
-            var response = await HttpClientFactory.Client.SendAsync(requset, HttpCompletionOption.ResponseHeadersRead);
+            using var request = new HttpRequestMessage(HttpMethod.Get, url);
+            request.Headers.Add("user-agent", $"YukkuriMovieMaker v{AppVersion.Current}");
+            var response = await HttpClientFactory.Client.SendAsync(request, HttpCompletionOption.ResponseHeadersRead);
             response.EnsureSuccessStatusCode();
 
             var content = await response.Content.ReadAsStringAsync();
@@ -190,9 +190,9 @@ namespace YukkuriMovieMaker.Voice
             var client = HttpClientFactory.Client;
             try
             {
-                using var requset = new HttpRequestMessage(HttpMethod.Get, "https://raw.githubusercontent.com/VOICEVOX/voicevox_blog/refs/heads/master/src/pages/term.md");
-                requset.Headers.Add("user-agent", $"YukkuriMovieMaker v{AppVersion.Current}");
-                var response = await (client.SendAsync(requset, HttpCompletionOption.ResponseHeadersRead));
+                using var request = new HttpRequestMessage(HttpMethod.Get, "https://raw.githubusercontent.com/VOICEVOX/voicevox_blog/refs/heads/master/src/pages/term.md");
+                request.Headers.Add("user-agent", $"YukkuriMovieMaker v{AppVersion.Current}");
+                var response = await (client.SendAsync(request, HttpCompletionOption.ResponseHeadersRead));
                 response.EnsureSuccessStatusCode();
                 var content = await response.Content.ReadAsStringAsync();
                 // Without Multiline, ^ matches only the start of the text, so only a leading
@@ -314,9 +314,9 @@ namespace YukkuriMovieMaker.Voice
             var url = (string)asset["browser_download_url"]!;
             var fileName = (string)asset["name"]!;
             var client = HttpClientFactory.Client;
-            using var requset = new HttpRequestMessage(HttpMethod.Get, url);
-            requset.Headers.Add("user-agent", $"YukkuriMovieMaker v{AppVersion.Current}");
-            using var response = await client.SendAsync(requset, HttpCompletionOption.ResponseHeadersRead);
+            using var request = new HttpRequestMessage(HttpMethod.Get, url);
+            request.Headers.Add("user-agent", $"YukkuriMovieMaker v{AppVersion.Current}");
+            using var response = await client.SendAsync(request, HttpCompletionOption.ResponseHeadersRead);
             response.EnsureSuccessStatusCode();
 
             if (!Directory.Exists(dir))
