@@ -403,11 +403,11 @@ namespace YukkuriMovieMaker.ViewModels
 
             // True between the start and end of a range drag. The middle-drag end handler checks
             // it so it does not restore the scroll mode while a range selection is still active.
-            var isRectSelectiong = false;
+            var isRectSelecting = false;
             BeginSelectRangeCommand.Subscribe(arg =>
             {
                 // 範囲選択開始
-                isRectSelectiong = true;
+                isRectSelecting = true;
                 // Both-axis auto-scroll is enabled so dragging past an edge can extend the
                 // selection in either direction.
                 DragAndScrollBehaviorMode.Value = Views.Behaviors.DragAndScrollBehaviorMode.Both;
@@ -429,7 +429,7 @@ namespace YukkuriMovieMaker.ViewModels
             {
                 if (!arg.IsDragged) return;
                 // 範囲選択終了
-                isRectSelectiong = false;
+                isRectSelecting = false;
                 // Converts pixel bounds to frames and layers with truncation, then orders each
                 // pair because the drag may have gone up or left. Example: zoom 200, x from 300 to
                 // 100 gives frames 150 and 50, so the call gets 50 to 150.
@@ -466,7 +466,7 @@ namespace YukkuriMovieMaker.ViewModels
             }).AddTo(disposer);
             DragMiddleEndCommand.Subscribe(arg =>
             {
-                if (!isRectSelectiong)
+                if (!isRectSelecting)
                 {
                     DragAndScrollBehaviorMode.Value = Views.Behaviors.DragAndScrollBehaviorMode.Both;
                 }
@@ -731,22 +731,22 @@ namespace YukkuriMovieMaker.ViewModels
                 .Pairwise()
                 .Subscribe(x =>
                 {
-                    var currentCurrentPositionX = timeline.CurrentFrame * x.OldItem / 100;
+                    var currentFramePositionX = timeline.CurrentFrame * x.OldItem / 100;
                     double offsetX;
                     int frameFrom;
-                    var isPoineterInViewport = false;
+                    var isPointerInViewport = false;
                     // Only the x coordinate matters here; Y is passed as the viewport's own top so
                     // the vertical test always passes.
-                    if (Viewport.Value.Contains(currentCurrentPositionX, Viewport.Value.Y))
+                    if (Viewport.Value.Contains(currentFramePositionX, Viewport.Value.Y))
                     {
-                        offsetX = currentCurrentPositionX - Viewport.Value.Left;
+                        offsetX = currentFramePositionX - Viewport.Value.Left;
                         frameFrom = timeline.CurrentFrame;
                     }
                     else if (Viewport.Value.Contains(TimelineCursorPosition.Value))
                     {
                         offsetX = TimelineCursorPosition.Value.X - Viewport.Value.Left;
                         frameFrom = (int)(TimelineCursorPosition.Value.X / x.OldItem * 100);
-                        isPoineterInViewport = true;
+                        isPointerInViewport = true;
                     }
                     else
                     {
@@ -756,7 +756,7 @@ namespace YukkuriMovieMaker.ViewModels
                     var offsetFrameX = frameFrom * x.NewItem / 100d;
                     var scrollX = offsetFrameX - offsetX;
                     TimelineHorizontalScroll(scrollX);
-                    if (isPoineterInViewport)
+                    if (isPointerInViewport)
                     {
                         // Moves the stored pointer along with the content, so the next zoom step
                         // anchors on the same frame.
