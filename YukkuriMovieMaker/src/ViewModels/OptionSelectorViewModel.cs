@@ -25,9 +25,9 @@ namespace YukkuriMovieMaker.ViewModels
 
         public WindowCloseControlViewModel WindowCloseControlViewModel { get; } = new WindowCloseControlViewModel();
 
-        public OptionSelectorViewModel(string caoption, string message, int defaultOption = 0, params string[] options)
+        public OptionSelectorViewModel(string caption, string message, int defaultOption = 0, params string[] options)
         {
-            Caption = caoption;
+            Caption = caption;
             Message = message;
             // Closing is cancelled until the submit command runs, so the window cannot be
             // dismissed without choosing.

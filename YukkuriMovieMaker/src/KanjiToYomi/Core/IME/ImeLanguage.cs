@@ -433,16 +433,16 @@ namespace YukkuriMovieMaker.KanjiToYomi.Core.IME
         /// Each piece keeps its separator at the end, and the remainder is always returned, even if
         /// it is empty.
         /// </summary>
-        static IEnumerable<string> SubstringByArray(this string text, IEnumerable<int> separaters)
+        static IEnumerable<string> SubstringByArray(this string text, IEnumerable<int> separators)
         {
-            var separaterArray = separaters.ToArray();
+            var separatorArray = separators.ToArray();
 
             var start = 0;
 
-            for (var i = 0; i < separaterArray.Length; i++)
+            for (var i = 0; i < separatorArray.Length; i++)
             {
-                yield return text[start..(separaterArray[i] + 1)];
-                start = separaterArray[i] + 1;
+                yield return text[start..(separatorArray[i] + 1)];
+                start = separatorArray[i] + 1;
             }
             yield return text[start..];
         }
