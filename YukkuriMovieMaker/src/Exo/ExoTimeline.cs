@@ -404,7 +404,7 @@ namespace YukkuriMovieMaker.Exo
                     TachieSourceFactory.CreateScriptFile(type, scriptDir);
                 }
             }
-            CreateEasingAnimaitonScript(scriptDir);
+            CreateEasingAnimationScript(scriptDir);
             CreateYMM4AnimationScript(scriptDir);
         }
 
@@ -415,7 +415,7 @@ namespace YukkuriMovieMaker.Exo
             CopyResource("ymm4native.dll", IOPath.Combine(scriptDir, "ymm4native.dll"));
         }
 
-        private static void CreateEasingAnimaitonScript(string scriptDir)
+        private static void CreateEasingAnimationScript(string scriptDir)
         {
             var easeDir = IOPath.Combine(scriptDir, "YMM4");
             if (!Directory.Exists(easeDir))

@@ -221,9 +221,9 @@ namespace YukkuriMovieMaker.KanjiToYomi.Core.IME
                                     // Number tags get no "/" or "+".
                                     var headText = segm;
                                     var tailNumber = "";
-                                    if (EndNumersRegex().IsMatch(segm))
+                                    if (EndNumbersRegex().IsMatch(segm))
                                     {
-                                        tailNumber = EndNumersRegex().Match(segm).Value;
+                                        tailNumber = EndNumbersRegex().Match(segm).Value;
                                         headText = Regex.Replace(segm, $"{tailNumber}$", "");
                                     }
                                     // Parts of the head that aren't digits followed by kana stay
@@ -287,7 +287,7 @@ namespace YukkuriMovieMaker.KanjiToYomi.Core.IME
         }
 
         [GeneratedRegex(@"\d+$")]
-        private static partial Regex EndNumersRegex();
+        private static partial Regex EndNumbersRegex();
         [GeneratedRegex(@"^[0-9]")]
         private static partial Regex StartsWithNumberRegex();
         [GeneratedRegex(@"(?<=[0-9]),(?=[0-9])")]

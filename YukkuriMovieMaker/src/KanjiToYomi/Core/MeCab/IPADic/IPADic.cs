@@ -190,7 +190,7 @@ namespace YukkuriMovieMaker.KanjiToYomi.Core.MeCab.IPADic
 
                 // A node without a reading keeps its surface and gets no "/" so it runs on from
                 // the previous word.
-                if (!node.HasPorn())
+                if (!node.HasPron())
                     //品詞情報にふりがながないなら
                     result += node.Surface;
                 else

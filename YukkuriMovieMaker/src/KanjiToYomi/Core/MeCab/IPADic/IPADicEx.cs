@@ -24,7 +24,7 @@ namespace YukkuriMovieMaker.KanjiToYomi.Core.MeCab.IPADic
         {
             return node.GetFeatureItem(8) ?? node.Surface;
         }
-        public static bool HasPorn(this MeCabNode node)
+        public static bool HasPron(this MeCabNode node)
         {
             return node.GetFeatureItem(8) != null;
         }
