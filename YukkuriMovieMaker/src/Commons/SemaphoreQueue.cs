@@ -48,12 +48,12 @@ namespace YukkuriMovieMaker.Commons
 
         public class SemaphoreReleaser : IDisposable
         {
-            private SemaphoreSlim nal;
+            private SemaphoreSlim semaphore;
             private bool disposedValue;
 
             public SemaphoreReleaser(SemaphoreSlim semaphore)
             {
-                nal = semaphore;
+                this.semaphore = semaphore;
             }
 
             protected virtual void Dispose(bool disposing)
@@ -62,7 +62,7 @@ namespace YukkuriMovieMaker.Commons
                 {
                     if (disposing)
                     {
-                        nal.Release();
+                        semaphore.Release();
                     }
                     disposedValue = true;
                 }
