@@ -154,11 +154,11 @@ namespace YukkuriMovieMaker.ViewModels
             var newName = context.Replace(HitText, to);
             // Names are compared exactly and by ordinal rules; if two characters share a name, the
             // first one in the settings list is chosen.
-            var scs = SettingsBase<Settings.CharacterSettings>.Default.Characters.FirstOrDefault(x => x.Name == newName);
+            var character = SettingsBase<Settings.CharacterSettings>.Default.Characters.FirstOrDefault(x => x.Name == newName);
             // If no character has that name, the item is left unchanged and no error is reported.
-            if (scs is null)
+            if (character is null)
                 return;
-            item.Character = scs;
+            item.Character = character;
         }
     }
 
@@ -192,10 +192,10 @@ namespace YukkuriMovieMaker.ViewModels
         public void Replace(string? to)
         {
             var newName = context.Replace(HitText, to);
-            var scs = SettingsBase<Settings.CharacterSettings>.Default.Characters.FirstOrDefault(x => x.Name == newName);
-            if (scs is null)
+            var character = SettingsBase<Settings.CharacterSettings>.Default.Characters.FirstOrDefault(x => x.Name == newName);
+            if (character is null)
                 return;
-            item.Character = scs;
+            item.Character = character;
         }
     }
 
@@ -229,10 +229,10 @@ namespace YukkuriMovieMaker.ViewModels
         public void Replace(string? to)
         {
             var newName = context.Replace(HitText, to);
-            var scs = SettingsBase<Settings.CharacterSettings>.Default.Characters.FirstOrDefault(x => x.Name == newName);
-            if (scs is null)
+            var character = SettingsBase<Settings.CharacterSettings>.Default.Characters.FirstOrDefault(x => x.Name == newName);
+            if (character is null)
                 return;
-            item.Character = scs;
+            item.Character = character;
         }
     }
 
