@@ -40,8 +40,8 @@ namespace YukkuriMovieMaker.Voice
                 // The engine counts as present if the configured default engine file exists or any
                 // default exe path exists.
                 var context = new VOICEVOXEngineContext();
-                var default1 = VOICEVOXSettings.Default.Engines.FirstOrDefault(x => x.Name == context.DefaultName);
-                if (default1 is not null && !string.IsNullOrWhiteSpace(default1.Path) && File.Exists(default1.Path))
+                var defaultEngine = VOICEVOXSettings.Default.Engines.FirstOrDefault(x => x.Name == context.DefaultName);
+                if (defaultEngine is not null && !string.IsNullOrWhiteSpace(defaultEngine.Path) && File.Exists(defaultEngine.Path))
                 {
                     return true;
                 }
@@ -60,11 +60,11 @@ namespace YukkuriMovieMaker.Voice
             try
             {
                 var context = new VOICEVOXEngineContext();
-                var default1 = VOICEVOXSettings.Default.Engines.FirstOrDefault(x => x.Name == context.DefaultName);
+                var defaultEngine = VOICEVOXSettings.Default.Engines.FirstOrDefault(x => x.Name == context.DefaultName);
                 // No update is offered when the configured default engine exists, or when an
                 // engine exe exists outside the user directory, since only copies under the user
                 // directory are managed here.
-                if ((default1 is not null && !string.IsNullOrWhiteSpace(default1.Path) && File.Exists(default1.Path))
+                if ((defaultEngine is not null && !string.IsNullOrWhiteSpace(defaultEngine.Path) && File.Exists(defaultEngine.Path))
                      ||
                     (context.DefaultExePaths.Where(x => !x.StartsWith(AppDirectories.UserDirectory)).Where(x => File.Exists(x)).Any()))
                 {
