@@ -15,7 +15,7 @@ namespace YukkuriMovieMaker.Voice
         private int spd = 100;
         private int pit = 100;
         private int acc = 100;
-        private int lmb = 100;
+        private int lmd = 100;
         private int fsc = 100;
 
         /// <summary>
@@ -64,10 +64,8 @@ namespace YukkuriMovieMaker.Voice
         [System.ComponentModel.DefaultValue(100d)]
         public int Lmd
         {
-            // The backing field is named lmb while the property is Lmd. Any renaming has to keep
-            // the pair consistent.
-            get => lmb;
-            set => Set(ref lmb, value);
+            get => lmd;
+            set => Set(ref lmd, value);
         }
 
         /// <summary>
