@@ -24,7 +24,7 @@ namespace YukkuriMovieMaker.ViewModels
         {
             return Task.Run(() =>
             {
-                var empty = (false, (BitmapSource)BitmapSource.Create(1, 1, 96, 96, PixelFormats.Bgra32, null, new byte[4], 4));
+                var empty = (false, BitmapSource.Create(1, 1, 96, 96, PixelFormats.Bgra32, null, new byte[4], 4));
                 if (width <= 0 || height <= 0 || columns.to < columns.from)
                     return empty;
                 peaks ??= ReadPeaks(token);
@@ -51,7 +51,7 @@ namespace YukkuriMovieMaker.ViewModels
                 }
                 var bitmap = BitmapSource.Create(w, height, 96, 96, PixelFormats.Bgra32, null, pixels, w * 4);
                 bitmap.Freeze();
-                return (true, (BitmapSource)bitmap);
+                return (true, bitmap);
             }, token);
         }
 

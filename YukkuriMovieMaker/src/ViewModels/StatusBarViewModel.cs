@@ -87,7 +87,7 @@ namespace YukkuriMovieMaker.ViewModels
                 // The cast assumes a string argument or null; TryParse returns false for null.
                 if (TimeSpan.TryParse((string)arg, out TimeSpan time))
                 {
-                    ((RoutedCommand)CommandSettings.Default[CommandType.Seek]).Execute(time, null);
+                    CommandSettings.Default[CommandType.Seek].Execute(time, null);
                 }
             });
             // The frame variant sends an int instead of a TimeSpan to the same Seek command, so
@@ -96,7 +96,7 @@ namespace YukkuriMovieMaker.ViewModels
             {
                 if (int.TryParse((string)arg, out int frame))
                 {
-                    ((RoutedCommand)CommandSettings.Default[CommandType.Seek]).Execute(frame, null);
+                    CommandSettings.Default[CommandType.Seek].Execute(frame, null);
                 }
             });
 

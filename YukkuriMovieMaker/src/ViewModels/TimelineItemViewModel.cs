@@ -560,7 +560,7 @@ namespace YukkuriMovieMaker.ViewModels
             waveform = new(
                 scenes,
                 audio,
-                TimeSpan.FromSeconds(((IItem)audio).Length / (double)timeline.VideoInfo.FPS),
+                TimeSpan.FromSeconds(audio.Length / (double)timeline.VideoInfo.FPS),
                 (int)Width,
                 (int)Height - 4,
                 timeline.VideoInfo.FPS);

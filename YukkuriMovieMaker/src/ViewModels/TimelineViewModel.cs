@@ -654,7 +654,7 @@ namespace YukkuriMovieMaker.ViewModels
             // this marker until PlayFrom is set again.
             PlayFromX = PlayFrom.WithLatestFrom(
                     SettingsBase<Settings.YMMSettings>.Default.ObserveProperty(x => x.TimelineZoom, true),
-                    (timespan, zoom) => (double)(timeline.VideoInfo.GetFrameFrom(timespan)) * zoom / 100d)
+                    (timespan, zoom) => timeline.VideoInfo.GetFrameFrom(timespan) * zoom / 100d)
                 .ToReadOnlyReactivePropertySlim()
                 .AddTo(disposer);
 

@@ -120,7 +120,7 @@ namespace YukkuriMovieMaker.Voice
         private static LipSyncFrame[]? CreateLipSyncFrames(PhonemeDataArray2 phonemes)
         {
             var labFrames = new List<LabFrame>();
-            var num = (int)phonemes.Length;
+            var num = phonemes.Length;
             for (var i = 0; i < num; i++)
             {
                 var phoneme = phonemes.At(i);

@@ -162,7 +162,7 @@ namespace YukkuriMovieMaker.KanjiToYomi.Core.IME
                         // WDD positions index into this output string, not into the input.
                         var s = Marshal.PtrToStringUni(
                             (IntPtr)morrslt->pwchOutput.Value,
-                            (int)morrslt->cchOutput);
+                            morrslt->cchOutput);
 
                         const string SYL = "/";
                         string OTHER = SettingsBase<KanjiToYomiCoreSettings>.Default.IsLessSeparation ? "" : "+";
@@ -174,7 +174,7 @@ namespace YukkuriMovieMaker.KanjiToYomi.Core.IME
                             string segm = "";
                             // A word outside the output bounds becomes "" instead of throwing.
                             if (wdd.wDispPos + wdd.cchDisp <= s?.Length)
-                                segm = s.Substring((int)wdd.wDispPos, (int)wdd.cchDisp);
+                                segm = s.Substring(wdd.wDispPos, wdd.cchDisp);
 
                             // Line breaks pass through with no marker.
                             if (segm is "\r" or "\n")
@@ -206,7 +206,7 @@ namespace YukkuriMovieMaker.KanjiToYomi.Core.IME
                                     if (i + 1 < morrslt->cWDD && morrslt->pWDD[i + 1].nPos is >= 827 and <= 830)
                                     {
                                         WDD wddNext = morrslt->pWDD[i + 1];
-                                        string segmNext = s!.Substring((int)wddNext.wDispPos, (int)wddNext.cchDisp);
+                                        string segmNext = s!.Substring(wddNext.wDispPos, wddNext.cchDisp);
 
                                         result += $"<NUMK VAL={segm} COUNTER={segmNext}>";
                                         i++;
