@@ -177,16 +177,16 @@ public class PopupButton : Control, IPropertyEditorControl
         // during a drag. For the left and top edges the grid moves along with the popup, so each
         // step measures only the latest movement.
         Point currentPoint = e.GetPosition(grid);
-        var deta = currentPoint.X - dragStartPoint.X;
+        var delta = currentPoint.X - dragStartPoint.X;
         // Dragging the left edge moves the popup's left side, so width shrinks by the delta while
         // the offset moves by the same amount, keeping the right edge fixed. For example, width
         // 600 and a drag of +20 gives width 580 with the offset going from -10 to 10. Moves that
         // would leave the range (minWidth, maxWidth) are dropped whole rather than clamped, and
         // both bounds are exclusive.
-        if (minWidth < PopupWidth - deta && PopupWidth - deta < maxWidth)
+        if (minWidth < PopupWidth - delta && PopupWidth - delta < maxWidth)
         {
-            PopupWidth -= deta;
-            popup.HorizontalOffset += deta;
+            PopupWidth -= delta;
+            popup.HorizontalOffset += delta;
         }
     }
     private void ResizeTop_PreviewMouseMove(object sender, MouseEventArgs e)
@@ -197,13 +197,13 @@ public class PopupButton : Control, IPropertyEditorControl
         }
 
         Point currentPoint = e.GetPosition(grid);
-        var deta = currentPoint.Y - dragStartPoint.Y;
+        var delta = currentPoint.Y - dragStartPoint.Y;
         // Same as the left edge but vertical: height shrinks by the delta and the vertical offset
         // grows by it, so the bottom edge stays put.
-        if (minHeight < PopupHeight - deta && PopupHeight - deta < maxHeight)
+        if (minHeight < PopupHeight - delta && PopupHeight - delta < maxHeight)
         {
-            PopupHeight -= deta;
-            popup.VerticalOffset += deta;
+            PopupHeight -= delta;
+            popup.VerticalOffset += delta;
         }
     }
     private void ResizeRight_PreviewMouseMove(object sender, MouseEventArgs e)
@@ -217,10 +217,10 @@ public class PopupButton : Control, IPropertyEditorControl
         // point that travels with the edge; the offset stays the same because the left side
         // doesn't move.
         Point currentPoint = e.GetPosition(grid);
-        var deta = currentPoint.X - dragStartPoint.X;
-        if (minWidth < PopupWidth + deta && PopupWidth + deta < maxWidth)
+        var delta = currentPoint.X - dragStartPoint.X;
+        if (minWidth < PopupWidth + delta && PopupWidth + delta < maxWidth)
         {
-            PopupWidth += deta;
+            PopupWidth += delta;
         }
     }
     private void ResizeBottom_PreviewMouseMove(object sender, MouseEventArgs e)
@@ -231,10 +231,10 @@ public class PopupButton : Control, IPropertyEditorControl
         }
 
         Point currentPoint = e.GetPosition(grid);
-        var deta = currentPoint.Y - dragStartPoint.Y;
-        if (minHeight < PopupHeight + deta && PopupHeight + deta < maxHeight)
+        var delta = currentPoint.Y - dragStartPoint.Y;
+        if (minHeight < PopupHeight + delta && PopupHeight + delta < maxHeight)
         {
-            PopupHeight += deta;
+            PopupHeight += delta;
         }
     }
 
@@ -249,19 +249,19 @@ public class PopupButton : Control, IPropertyEditorControl
         {
             // Each axis is checked on its own, so a corner drag can still resize along one axis
             // after the other axis has hit its limit.
-            var deta = currentPoint.X - dragStartPoint.X;
-            if (minWidth < PopupWidth - deta && PopupWidth - deta < maxWidth)
+            var delta = currentPoint.X - dragStartPoint.X;
+            if (minWidth < PopupWidth - delta && PopupWidth - delta < maxWidth)
             {
-                PopupWidth -= deta;
-                popup.HorizontalOffset += deta;
+                PopupWidth -= delta;
+                popup.HorizontalOffset += delta;
             }
         }
         {
-            var deta = currentPoint.Y - dragStartPoint.Y;
-            if (minHeight < PopupHeight - deta && PopupHeight - deta < maxHeight)
+            var delta = currentPoint.Y - dragStartPoint.Y;
+            if (minHeight < PopupHeight - delta && PopupHeight - delta < maxHeight)
             {
-                PopupHeight -= deta;
-                popup.VerticalOffset += deta;
+                PopupHeight -= delta;
+                popup.VerticalOffset += delta;
             }
         }
 
@@ -275,18 +275,18 @@ public class PopupButton : Control, IPropertyEditorControl
 
         Point currentPoint = e.GetPosition(grid);
         {
-            var deta = currentPoint.X - dragStartPoint.X;
-            if (minWidth < PopupWidth - deta && PopupWidth - deta < maxWidth)
+            var delta = currentPoint.X - dragStartPoint.X;
+            if (minWidth < PopupWidth - delta && PopupWidth - delta < maxWidth)
             {
-                PopupWidth -= deta;
-                popup.HorizontalOffset += deta;
+                PopupWidth -= delta;
+                popup.HorizontalOffset += delta;
             }
         }
         {
-            var deta = currentPoint.Y - dragStartPoint.Y;
-            if (minHeight < PopupHeight + deta && PopupHeight + deta < maxHeight)
+            var delta = currentPoint.Y - dragStartPoint.Y;
+            if (minHeight < PopupHeight + delta && PopupHeight + delta < maxHeight)
             {
-                PopupHeight += deta;
+                PopupHeight += delta;
             }
         }
     }
@@ -299,18 +299,18 @@ public class PopupButton : Control, IPropertyEditorControl
 
         Point currentPoint = e.GetPosition(grid);
         {
-            var deta = currentPoint.X - dragStartPoint.X;
-            if (minWidth < PopupWidth + deta && PopupWidth + deta < maxWidth)
+            var delta = currentPoint.X - dragStartPoint.X;
+            if (minWidth < PopupWidth + delta && PopupWidth + delta < maxWidth)
             {
-                PopupWidth += deta;
+                PopupWidth += delta;
             }
         }
         {
-            var deta = currentPoint.Y - dragStartPoint.Y;
-            if (minHeight < PopupHeight - deta && PopupHeight - deta < maxHeight)
+            var delta = currentPoint.Y - dragStartPoint.Y;
+            if (minHeight < PopupHeight - delta && PopupHeight - delta < maxHeight)
             {
-                PopupHeight -= deta;
-                popup.VerticalOffset += deta;
+                PopupHeight -= delta;
+                popup.VerticalOffset += delta;
             }
         }
     }
@@ -323,17 +323,17 @@ public class PopupButton : Control, IPropertyEditorControl
 
         Point currentPoint = e.GetPosition(grid);
         {
-            var deta = currentPoint.X - dragStartPoint.X;
-            if (minWidth < PopupWidth + deta && PopupWidth + deta < maxWidth)
+            var delta = currentPoint.X - dragStartPoint.X;
+            if (minWidth < PopupWidth + delta && PopupWidth + delta < maxWidth)
             {
-                PopupWidth += deta;
+                PopupWidth += delta;
             }
         }
         {
-            var deta = currentPoint.Y - dragStartPoint.Y;
-            if (minHeight < PopupHeight + deta && PopupHeight + deta < maxHeight)
+            var delta = currentPoint.Y - dragStartPoint.Y;
+            if (minHeight < PopupHeight + delta && PopupHeight + delta < maxHeight)
             {
-                PopupHeight += deta;
+                PopupHeight += delta;
             }
         }
 
