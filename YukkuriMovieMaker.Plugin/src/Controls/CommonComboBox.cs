@@ -272,15 +272,15 @@ namespace YukkuriMovieMaker.Controls
             gridFactory.SetValue(HorizontalAlignmentProperty, HorizontalAlignment.Stretch);
             gridFactory.SetValue(HeightProperty, 20.0);
 
-            var colomn0Factory = new FrameworkElementFactory(typeof(ColumnDefinition));
-            colomn0Factory.SetValue(ColumnDefinition.WidthProperty, GridLength.Auto);
-            gridFactory.AppendChild(colomn0Factory);
-            var colomn1Factory = new FrameworkElementFactory(typeof(ColumnDefinition));
-            colomn1Factory.SetValue(ColumnDefinition.WidthProperty, new GridLength(1, GridUnitType.Star));
-            gridFactory.AppendChild(colomn1Factory);
-            var colomn2Factory = new FrameworkElementFactory(typeof(ColumnDefinition));
-            colomn2Factory.SetValue(ColumnDefinition.WidthProperty, GridLength.Auto);
-            gridFactory.AppendChild(colomn2Factory);
+            var column0Factory = new FrameworkElementFactory(typeof(ColumnDefinition));
+            column0Factory.SetValue(ColumnDefinition.WidthProperty, GridLength.Auto);
+            gridFactory.AppendChild(column0Factory);
+            var column1Factory = new FrameworkElementFactory(typeof(ColumnDefinition));
+            column1Factory.SetValue(ColumnDefinition.WidthProperty, new GridLength(1, GridUnitType.Star));
+            gridFactory.AppendChild(column1Factory);
+            var column2Factory = new FrameworkElementFactory(typeof(ColumnDefinition));
+            column2Factory.SetValue(ColumnDefinition.WidthProperty, GridLength.Auto);
+            gridFactory.AppendChild(column2Factory);
 
             var hasFavorite = false;
             if (!string.IsNullOrEmpty(IsFavoriteMemberPath))
