@@ -652,7 +652,7 @@ namespace YukkuriMovieMaker.Controls
 			if (BindingOperations.GetBindingBase(textbox, TextBox.TextProperty) is Binding existing
 				&& existing.Source == slider
 				&& existing.Path?.Path == nameof(Value)
-				&& ((BindingBase)existing).StringFormat == format
+				&& existing.StringFormat == format
 				&& existing.Mode == BindingMode.Default
 				&& existing.UpdateSourceTrigger == UpdateSourceTrigger.Explicit
 				&& existing.Converter == CaluculationConverterInstance
@@ -681,7 +681,7 @@ namespace YukkuriMovieMaker.Controls
 			if (BindingOperations.GetBindingBase(slider, Slider.ValueProperty) is Binding existing
 				&& existing.Source == this
 				&& existing.Path?.Path == nameof(Value)
-				&& ((BindingBase)existing).Delay == Delay
+				&& existing.Delay == Delay
 				&& existing.Mode == BindingMode.Default
 				&& existing.UpdateSourceTrigger == updateSourceTrigger)
 			{
