@@ -28,7 +28,7 @@ namespace YukkuriMovieMaker.Controls
 
         public object Target
         {
-            get { return (object)GetValue(TargetProperty); }
+            get { return GetValue(TargetProperty); }
             set { SetValue(TargetProperty, value); }
         }
         public static readonly DependencyProperty TargetProperty =
