@@ -23,7 +23,7 @@ namespace YukkuriMovieMaker.Project
             int i = (int)Math.Floor(videoInfo.GetTimeFrom(enumerateFrom - startFrame) * bpm / TimeSpan.FromMinutes(1));
             while (true)
             {
-                yield return (i, videoInfo.GetFrameFrom((double)i * TimeSpan.FromMinutes(1) / bpm) + startFrame);
+                yield return (i, videoInfo.GetFrameFrom(i * TimeSpan.FromMinutes(1) / bpm) + startFrame);
                 i++;
             }
         }
