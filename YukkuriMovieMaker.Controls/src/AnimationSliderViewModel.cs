@@ -262,9 +262,9 @@ namespace YukkuriMovieMaker.Controls
                     defaultMin = -defaultAbsMax;
                     defaultMax = defaultAbsMax;
 
-                    var a = Math.Max(Math.Abs(minValue), Math.Abs(maxValue));
-                    minValue = -a;
-                    maxValue = a;
+                    var absMax = Math.Max(Math.Abs(minValue), Math.Abs(maxValue));
+                    minValue = -absMax;
+                    maxValue = absMax;
                 }
                 var vm = new AnimationValueSliderViewModel(
                     animations, index, defaultValue, defaultMin, defaultMax,

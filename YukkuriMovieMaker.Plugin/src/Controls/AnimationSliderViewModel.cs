@@ -372,14 +372,14 @@ namespace YukkuriMovieMaker.Controls
                 // with a default of 0.
                 if (i == 1 && this.animation.AnimationType == AnimationType.移動量指定)
                 {
-                    var m = Math.Max(Math.Abs(this.defaultMin), Math.Abs(this.defaultMax));
+                    var defaultAbsMax = Math.Max(Math.Abs(this.defaultMin), Math.Abs(this.defaultMax));
                     defaultValue = 0;
-                    defaultMin = -m;
-                    defaultMax = m;
+                    defaultMin = -defaultAbsMax;
+                    defaultMax = defaultAbsMax;
 
-                    var m2 = Math.Max(Math.Abs(minValue), Math.Abs(maxValue));
-                    minValue = -m2;
-                    maxValue = m2;
+                    var absMax = Math.Max(Math.Abs(minValue), Math.Abs(maxValue));
+                    minValue = -absMax;
+                    maxValue = absMax;
                 }
 
                 var vm = new AnimationValueSliderViewModel(animations, j, defaultValue, defaultMin, defaultMax, minValue, maxValue, delay, unit, stringFormat, delta);
