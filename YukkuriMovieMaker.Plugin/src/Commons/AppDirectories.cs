@@ -61,9 +61,9 @@ namespace YukkuriMovieMaker.Commons
                 {
                     // Relative path below the per-user folder; the leading separator is trimmed so
                     // Path.Combine does not treat it as rooted.
-                    var userDirectoryf = f[installedUserDirectory.Length..].TrimStart('\\');
-                    var inf = Path.Combine(installedUserDirectory, userDirectoryf);
-                    var outf = Path.Combine(portableUserDirectory, userDirectoryf);
+                    var relativePath = f[installedUserDirectory.Length..].TrimStart('\\');
+                    var inf = Path.Combine(installedUserDirectory, relativePath);
+                    var outf = Path.Combine(portableUserDirectory, relativePath);
 
                     var outDirectory = Path.GetDirectoryName(outf);
                     if (!string.IsNullOrEmpty(outDirectory) && !Directory.Exists(outDirectory))
