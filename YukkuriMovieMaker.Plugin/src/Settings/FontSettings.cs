@@ -75,15 +75,15 @@ namespace YukkuriMovieMaker.Settings
             var removedUserFonts = SystemFonts.Where(x => !x.IsExist).ToList();
             // Builders apply all the moves at once and then publish each list through a single
             // Set. Listeners get one change per list instead of one per font.
-            var u1 = SystemFonts.ToBuilder();
-            var u2 = MissingFonts.ToBuilder();
+            var systemFontsBuilder = SystemFonts.ToBuilder();
+            var missingFontsBuilder = MissingFonts.ToBuilder();
             foreach (var f in removedUserFonts)
             {
-                u1.Remove(f);
-                u2.Add(f);
+                systemFontsBuilder.Remove(f);
+                missingFontsBuilder.Add(f);
             }
-            SystemFonts = u1.ToImmutable();
-            MissingFonts = u2.ToImmutable();
+            SystemFonts = systemFontsBuilder.ToImmutable();
+            MissingFonts = missingFontsBuilder.ToImmutable();
         }
 
         /// <summary>
