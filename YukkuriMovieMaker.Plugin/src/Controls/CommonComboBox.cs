@@ -363,14 +363,14 @@ namespace YukkuriMovieMaker.Controls
             textFactory1.SetValue(HorizontalAlignmentProperty, HorizontalAlignment.Center);
             textFactory1.SetValue(VerticalAlignmentProperty, VerticalAlignment.Center);
             textFactory1.SetValue(TextBlock.FontFamilyProperty, new System.Windows.Media.FontFamily("Yu Gothic UI"));
-            var effectFactory1 = new System.Windows.Media.Effects.DropShadowEffect()
+            var glowEffect = new System.Windows.Media.Effects.DropShadowEffect()
             {
                 Color = System.Windows.Media.Colors.White,
                 Direction = 0,
                 ShadowDepth = 0,
                 BlurRadius = 2,
             };
-            textFactory1.SetValue(EffectProperty, effectFactory1);
+            textFactory1.SetValue(EffectProperty, glowEffect);
             gridFactory.AppendChild(textFactory1);
 
             var textFactory2 = new FrameworkElementFactory(typeof(TextBlock));
