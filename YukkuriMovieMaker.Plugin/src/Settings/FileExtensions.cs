@@ -30,13 +30,13 @@ namespace YukkuriMovieMaker.Settings
         /// </summary>
         public void LoadDefaultExtensions()
         {
-            foreach (var item in GetDefaultExtentions().Where(x => !this.Any(fe => fe.Extention == x.Extention)).ToList())
+            foreach (var item in GetDefaultExtensions().Where(x => !this.Any(fe => fe.Extention == x.Extention)).ToList())
             {
                 Add(item);
             }
         }
 
-        static IEnumerable<FileExtension> GetDefaultExtentions()
+        static IEnumerable<FileExtension> GetDefaultExtensions()
         {
             string[] videoAndAudios =
             [
