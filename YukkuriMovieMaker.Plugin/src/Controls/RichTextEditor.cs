@@ -487,7 +487,7 @@ namespace YukkuriMovieMaker.Controls
                 // already do it, and focus and selection move across as character offsets.
                 if (hasDecoration && richTextBox.Visibility != Visibility.Visible)
                 {
-                    var r = textBox.IsFocused;
+                    var wasFocused = textBox.IsFocused;
                     var textBoxSelectionStart = textBox.SelectionStart;
                     var textBoxSelectionLength = textBox.SelectionLength;
 
@@ -502,7 +502,7 @@ namespace YukkuriMovieMaker.Controls
                         valueChangedFrom = backup;
                     }
 
-                    if (r)
+                    if (wasFocused)
                     {
                         try
                         {
@@ -522,7 +522,7 @@ namespace YukkuriMovieMaker.Controls
                 }
                 else if (!hasDecoration && textBox.Visibility != Visibility.Visible)
                 {
-                    var r = richTextBox.IsFocused;
+                    var wasFocused = richTextBox.IsFocused;
                     // TextRange.Text inserts "\r\n" between paragraphs, so these lengths are
                     // offsets into Text.
                     var start = new TextRange(richTextBox.Document.ContentStart, richTextBox.Selection.Start).Text.Length;
@@ -538,7 +538,7 @@ namespace YukkuriMovieMaker.Controls
                         textBox.Text = Text;
                         valueChangedFrom = backup;
                     }
-                    if (r)
+                    if (wasFocused)
                     {
                         try
                         {
