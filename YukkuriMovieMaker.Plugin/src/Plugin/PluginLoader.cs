@@ -315,12 +315,12 @@ public class PluginLoader
     public static T GetPrimaryPlugin<T>()
         where T : class, IPlugin
     {
-        var t = Plugins
+        var plugin = Plugins
             .OfType<T>()
             .FirstOrDefault(x => x.GetType().GetCustomAttribute<PrimaryPluginAttribute>() is not null);
 
-        t ??= Plugins.OfType<T>().First();
-        return t;
+        plugin ??= Plugins.OfType<T>().First();
+        return plugin;
     }
     public static Type GetPrimaryPluginType<T>()
         where T : class, IPlugin
