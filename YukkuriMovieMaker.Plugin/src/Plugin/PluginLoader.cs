@@ -341,8 +341,8 @@ internal static class PluginUtil
     {
         // A plugin counts as a user plugin when it has Details or its assembly was loaded from
         // outside the application directory.
-        var t = Path.GetDirectoryName(plugin.GetType().Assembly.Location);
-        return plugin.Details is not null || AppDirectories.AppDirectory != t;
+        var pluginDirectory = Path.GetDirectoryName(plugin.GetType().Assembly.Location);
+        return plugin.Details is not null || AppDirectories.AppDirectory != pluginDirectory;
     }
     /// <summary>
     /// Same rule as IsUserPlugin but for types, using PluginDetailsAttribute since no instance is
