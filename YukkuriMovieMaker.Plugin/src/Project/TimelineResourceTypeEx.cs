@@ -17,12 +17,12 @@ namespace YukkuriMovieMaker.Project
             }
             // A value that matches no declared member, such as a combination of flags, gives no
             // field here.
-            var name = t.GetField(type.ToString());
-            if (name is null)
+            var field = t.GetField(type.ToString());
+            if (field is null)
             {
                 return null;
             }
-            var attrs = name.GetCustomAttributes(typeof(DisplayAttribute), false);
+            var attrs = field.GetCustomAttributes(typeof(DisplayAttribute), false);
             if (attrs is null)
             {
                 return null;
