@@ -140,11 +140,11 @@ namespace YukkuriMovieMaker.Commons
         {
             if (animationType == AnimationType.移動量指定)
             {
-                double t = values.FirstOrDefault()?.Value ?? DefaultValue;
+                double start = values.FirstOrDefault()?.Value ?? DefaultValue;
                 double delta = values.Skip(1).FirstOrDefault()?.Value ?? 0;
                 // Opacity is turned into transparency as 100 - value, and the per-frame delta is
                 // negated to match.
-                return $"{(100 - t).ToString(format)},{(delta * -1).ToString(format)},{animationType.ToExoString()}";
+                return $"{(100 - start).ToString(format)},{(delta * -1).ToString(format)},{animationType.ToExoString()}";
             }
             else if (AnimationType is AnimationType.ランダム移動 or AnimationType.反復移動)
             {
