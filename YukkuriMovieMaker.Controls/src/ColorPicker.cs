@@ -856,17 +856,17 @@ public partial class ColorPicker : Control, IPropertyEditorControl
     void Thumb_Drag(object sender, System.EventArgs e)
     {
         var pos = Mouse.GetPosition(sender as Thumb);
-        var ox = 150;
-        var oy = 150;
-        var x = Math.Clamp(pos.X, 0, ox);
-        var y = Math.Clamp(pos.Y, 0, oy);
+        var squareWidth = 150;
+        var squareHeight = 150;
+        var x = Math.Clamp(pos.X, 0, squareWidth);
+        var y = Math.Clamp(pos.Y, 0, squareHeight);
 
         // S and V are set under the flag so the sliders bound to them do not each rebuild Value.
         // Value is set once afterwards.
         IsValueChanging = true;
 
-        S = (byte)((x / ox) * byte.MaxValue);
-        V = (byte)(((oy - y) / oy) * byte.MaxValue);
+        S = (byte)((x / squareWidth) * byte.MaxValue);
+        V = (byte)(((squareHeight - y) / squareHeight) * byte.MaxValue);
 
         IsValueChanging = false;
 
