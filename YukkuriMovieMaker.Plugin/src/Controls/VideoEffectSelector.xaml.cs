@@ -669,13 +669,13 @@ namespace YukkuriMovieMaker.Controls
                 if (popup.SelectedEffect is not null && popup.SelectedEffect != selectedEffectByPopup)
                 {
                     selectedEffectByPopup = popup.SelectedEffect;
-                    foreach (var (p, p2) in targetAndEffectBackups)
+                    foreach (var (target, effects) in targetAndEffectBackups)
                     {
-                        var builder = p2.ToBuilder();
+                        var builder = effects.ToBuilder();
                         var addEffects = selectedEffectByPopup.CreateEffects();
                         insertedEffectCount = addEffects.Count();
                         builder.InsertRange(index, addEffects);
-                        p.SetValue(builder.ToImmutable());
+                        target.SetValue(builder.ToImmutable());
                     }
 
                     // The last inserted effect becomes current. For index 2 and two inserted
@@ -686,9 +686,9 @@ namespace YukkuriMovieMaker.Controls
                 else if (popup.SelectedEffect is null && selectedEffectByPopup is not null)
                 {
                     // Clearing the pick restores the captured lists, removing the preview.
-                    foreach (var (p, p2) in targetAndEffectBackups)
+                    foreach (var (target, effects) in targetAndEffectBackups)
                     {
-                        p.SetValue(p2);
+                        target.SetValue(effects);
                     }
 
                     var skipIndex = index - 1;
