@@ -141,9 +141,9 @@ public partial class SelectAudioEffectPopup : Popup, INotifyPropertyChanged
         var custom = EffectFactories.AudioEffectTemplateFactories
             .Select(x =>
             {
-                var a = new AudioEffectTemplateSelectorItem(x);
-                a.Deleted += Desc_Deleted;
-                return a;
+                var item = new AudioEffectTemplateSelectorItem(x);
+                item.Deleted += Desc_Deleted;
+                return item;
                 });
         // Plugins come first, sorted by name; templates follow in factory order.
         EffectDescriptions = [.. plugin, .. custom];
