@@ -13,7 +13,7 @@ namespace YukkuriMovieMaker.Win32Service
         {
             while (true)
             {
-                using var wh = new NamedPipeServerStream(pipeName, PipeDirection.InOut, maxThread);
+                using var server = new NamedPipeServerStream(pipeName, PipeDirection.InOut, maxThread);
 
                 string result = null;
 
@@ -23,9 +23,9 @@ namespace YukkuriMovieMaker.Win32Service
                 uint[] cevio_parameter = null;
                 string cevio_filepath = null;
 
-                wh.WaitForConnection();
+                server.WaitForConnection();
                 //クライアントからの受信
-                using (var br = new BinaryReader(wh, Encoding.Unicode, true))
+                using (var br = new BinaryReader(server, Encoding.Unicode, true))
                 {
                     //Key
                     if (br.ReadString() != "<WIN32_SERVICE_PIPE_TOKEN>")
@@ -185,7 +185,7 @@ namespace YukkuriMovieMaker.Win32Service
                                 }
                                 finally
                                 {
-                                    using var bw = new BinaryWriter(wh, Encoding.Unicode, true);
+                                    using var bw = new BinaryWriter(server, Encoding.Unicode, true);
                                     bw.Write(voices.Count);
                                     foreach (var (Name, voice, vol, speed) in voices)
                                     {
@@ -262,7 +262,7 @@ namespace YukkuriMovieMaker.Win32Service
                             }
                             finally
                             {
-                                using var bw = new BinaryWriter(wh, Encoding.Unicode, true);
+                                using var bw = new BinaryWriter(server, Encoding.Unicode, true);
                                 bw.Write(value);
                             }
                             break;
@@ -279,7 +279,7 @@ namespace YukkuriMovieMaker.Win32Service
                                 }
                                 finally
                                 {
-                                    using var bw = new BinaryWriter(wh, Encoding.Unicode, true);
+                                    using var bw = new BinaryWriter(server, Encoding.Unicode, true);
                                     bw.Write(voices.Length);
                                     foreach (var item in voices)
                                     {
@@ -301,7 +301,7 @@ namespace YukkuriMovieMaker.Win32Service
                                 }
                                 finally
                                 {
-                                    using var bw = new BinaryWriter(wh, Encoding.Unicode, true);
+                                    using var bw = new BinaryWriter(server, Encoding.Unicode, true);
                                     bw.Write(components.Length);
                                     foreach (var item in components)
                                     {
@@ -316,7 +316,7 @@ namespace YukkuriMovieMaker.Win32Service
                     }
                 }
 
-                using var resultWriter = new BinaryWriter(wh, Encoding.Unicode, true);
+                using var resultWriter = new BinaryWriter(server, Encoding.Unicode, true);
                 if (result == null)
                 {
                     resultWriter.Write("success");
