@@ -20,24 +20,24 @@ namespace YukkuriMovieMaker.Commons
             var userSID = WindowsIdentity.GetCurrent().User?.Value;
 
             // アクセスルールを全て取得
-            var ddd = new DirectoryInfo(path);
-            var accessRules = ddd.GetAccessControl().GetAccessRules(true, true, typeof(SecurityIdentifier)).OfType<FileSystemAccessRule>()
+            var directory = new DirectoryInfo(path);
+            var accessRules = directory.GetAccessControl().GetAccessRules(true, true, typeof(SecurityIdentifier)).OfType<FileSystemAccessRule>()
                 // ユーザーSIDまたは所属しているグループSIDのIDでフィルタ
                 .Where(rule => groupSidList?.Contains(rule.IdentityReference) == true || rule.IdentityReference.Value == userSID);
 
             // 書き込み権限拒否設定
-            var drr = accessRules
+            var denyWriteRules = accessRules
                 .Where(rule => rule.AccessControlType == AccessControlType.Deny)
                 .Where(rule => rule.FileSystemRights.HasFlag(FileSystemRights.WriteData));
             // Any matching Deny that includes WriteData returns false. Otherwise at least one
             // matching Allow with WriteData is required.
-            if (!drr.Any())
+            if (!denyWriteRules.Any())
             {
                 // 書き込み権限付与設定
-                var arr = accessRules
+                var allowWriteRules = accessRules
                     .Where(rule => rule.AccessControlType == AccessControlType.Allow)
                     .Where(rule => rule.FileSystemRights.HasFlag(FileSystemRights.WriteData));
-                return arr.Any();
+                return allowWriteRules.Any();
             }
 
             return false;
