@@ -34,7 +34,7 @@ namespace YukkuriMovieMaker.Win64Service.AIVOICE
                     // against.
                     var json = JObject.Parse(control.GetVoicePreset(voiceName));
                     string internalVoiceName = json["VoiceName"].Value<string>();
-                    var voicePresetNames2 = voicePresetExNames.Select(presetName =>
+                    var filteredVoicePresetNames = voicePresetExNames.Select(presetName =>
                     {
                         // Fetches and parses one preset per candidate, so the cost grows with the
                         // number of user presets.
@@ -43,8 +43,8 @@ namespace YukkuriMovieMaker.Win64Service.AIVOICE
                     }).Where(x => x.VoiceName == internalVoiceName).Select(x => x.PresetName).ToArray();
 
                     stream.Write("success");
-                    stream.Write(voicePresetNames2.Length);
-                    foreach (var voicePresetName in voicePresetNames2)
+                    stream.Write(filteredVoicePresetNames.Length);
+                    foreach (var voicePresetName in filteredVoicePresetNames)
                     {
                         stream.Write(voicePresetName);
                     }
@@ -53,11 +53,11 @@ namespace YukkuriMovieMaker.Win64Service.AIVOICE
                 {
                     // On older or unparsable versions, presets are matched by the "<voice> - "
                     // name prefix, e.g. "Voice - Happy" for voice "Voice".
-                    var voicePresetNames2 = voicePresetExNames.Where(name => name.StartsWith(voiceName + " - ")).ToArray();
+                    var filteredVoicePresetNames = voicePresetExNames.Where(name => name.StartsWith(voiceName + " - ")).ToArray();
 
                     stream.Write("success");
-                    stream.Write(voicePresetNames2.Length);
-                    foreach (var voicePresetName in voicePresetNames2)
+                    stream.Write(filteredVoicePresetNames.Length);
+                    foreach (var voicePresetName in filteredVoicePresetNames)
                     {
                         stream.Write(voicePresetName);
                     }
