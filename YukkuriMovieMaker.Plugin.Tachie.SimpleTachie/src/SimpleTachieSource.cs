@@ -125,8 +125,8 @@ namespace YukkuriMovieMaker.Plugin.Tachie.SimpleTachie
             if (imageSource is not null) disposer.RemoveAndDispose(ref imageSource);
             if (string.IsNullOrEmpty(file) || !File.Exists(file)) return;
 
-            var extspc = FileSettings.Default;
-            var filetype = extspc.FileExtensions.GetFileType(file);
+            var fileSettings = FileSettings.Default;
+            var filetype = fileSettings.FileExtensions.GetFileType(file);
             // Video is tried first; if creating it fails, the file is tried as an image when its
             // type also has that flag.
             if (filetype.HasFlag(FileType.Video))
