@@ -334,12 +334,12 @@ namespace YukkuriMovieMaker.Plugin.Tachie.AnimationTachie
         /// </summary>
         static string? GetAnimatedPartsFile(string? partsFilePath, int partsCount, double animationRate)
         {
-            var num2 = (int)Math.Floor((double)partsCount * animationRate);
-            if (num2 < 0)
-                num2 = 0;
-            if (partsCount - 1 > num2)
+            var partIndex = (int)Math.Floor((double)partsCount * animationRate);
+            if (partIndex < 0)
+                partIndex = 0;
+            if (partsCount - 1 > partIndex)
             {
-                return GetAnimationPartsPath(partsFilePath, num2);
+                return GetAnimationPartsPath(partsFilePath, partIndex);
             }
             return partsFilePath;
         }
