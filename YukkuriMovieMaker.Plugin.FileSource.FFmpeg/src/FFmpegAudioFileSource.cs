@@ -373,8 +373,8 @@ namespace YukkuriMovieMaker.Plugin.FileSource.FFmpeg
                 if (ShouldSeekByVideoStream(seekReferenceTime))
                 {
                     // --- 動画ストリームの Cue を基準にシーク ---
-                    var videreference = (AVStream*)fmt->streams[videoStreamIndexForSeek];
-                    var streamSeek = ffmpeg.av_rescale_q(seekReferenceTime, microSecondsRational, videreference->time_base);
+                    var videoStreamForSeek = (AVStream*)fmt->streams[videoStreamIndexForSeek];
+                    var streamSeek = ffmpeg.av_rescale_q(seekReferenceTime, microSecondsRational, videoStreamForSeek->time_base);
                     // AVSEEK_FLAG_BACKWARD with max = target lands on an index point at or before
                     // the target.
                     var seekResult = ffmpeg.avformat_seek_file(fmt, videoStreamIndexForSeek, long.MinValue, streamSeek, streamSeek, AVSEEK_FLAG_BACKWARD);
