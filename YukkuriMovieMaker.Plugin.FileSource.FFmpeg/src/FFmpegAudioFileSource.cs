@@ -362,8 +362,8 @@ namespace YukkuriMovieMaker.Plugin.FileSource.FFmpeg
             }
 
             endOfStream = false;
-            // Despite its name this is one tick (100 ns) per unit, matching TimeSpan ticks.
-            var microSecondsRational = new AVRational { num = 1, den = 10000000 };
+            // One tick (100 ns) per unit, matching TimeSpan ticks.
+            var tickRational = new AVRational { num = 1, den = 10000000 };
             try
             {
                 // Seek lands one second before the target, but not before the stream start, so the
@@ -374,7 +374,7 @@ namespace YukkuriMovieMaker.Plugin.FileSource.FFmpeg
                 {
                     // --- 動画ストリームの Cue を基準にシーク ---
                     var videoStreamForSeek = (AVStream*)fmt->streams[videoStreamIndexForSeek];
-                    var streamSeek = ffmpeg.av_rescale_q(seekReferenceTime, microSecondsRational, videoStreamForSeek->time_base);
+                    var streamSeek = ffmpeg.av_rescale_q(seekReferenceTime, tickRational, videoStreamForSeek->time_base);
                     // AVSEEK_FLAG_BACKWARD with max = target lands on an index point at or before
                     // the target.
                     var seekResult = ffmpeg.avformat_seek_file(fmt, videoStreamIndexForSeek, long.MinValue, streamSeek, streamSeek, AVSEEK_FLAG_BACKWARD);
@@ -387,7 +387,7 @@ namespace YukkuriMovieMaker.Plugin.FileSource.FFmpeg
                 else
                 {
                     // --- 音声ストリームを基準にシーク ---
-                    var streamSeek = ffmpeg.av_rescale_q(seekReferenceTime, microSecondsRational, timeBase);
+                    var streamSeek = ffmpeg.av_rescale_q(seekReferenceTime, tickRational, timeBase);
                     ffmpeg.avformat_seek_file(fmt, audioStreamIndex, long.MinValue, streamSeek, streamSeek, AVSEEK_FLAG_BACKWARD);
                 }
 
@@ -461,7 +461,7 @@ namespace YukkuriMovieMaker.Plugin.FileSource.FFmpeg
                             ? frame->best_effort_timestamp
                             : frame->pts;
                         var startTicks = framePts != ffmpeg.AV_NOPTS_VALUE
-                            ? ffmpeg.av_rescale_q(framePts, timeBase, microSecondsRational)
+                            ? ffmpeg.av_rescale_q(framePts, timeBase, tickRational)
                             : 0L;
                         var frameDurTicks = frame->nb_samples > 0 && frame->sample_rate > 0
                             ? (long)frame->nb_samples * TimeSpan.TicksPerSecond / frame->sample_rate
