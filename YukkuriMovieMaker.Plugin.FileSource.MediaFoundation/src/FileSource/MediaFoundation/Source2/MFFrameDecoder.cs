@@ -71,7 +71,7 @@ namespace YukkuriMovieMaker.Plugin.FileSource.MediaFoundation.Source2
         readerSession = CreateSession();
 
         var mediaSource = ReaderSession.Source;
-        var candidateSubtypes = GetOrderedAvarableOutputSubtypes(reader, useGPU);
+        var candidateSubtypes = GetOrderedAvailableOutputSubtypes(reader, useGPU);
         // A frame duration declared by the Matroska container is used only for CPU decoding. Zero
         // means no override.
         declaredFrameDurationOverrideTicks = !useGPU && MatroskaFrameDurationParser.TryGetFrameDuration(path, out var ticks)
@@ -459,7 +459,7 @@ namespace YukkuriMovieMaker.Plugin.FileSource.MediaFoundation.Source2
       return MediaFactory.MFCreateSourceReaderFromMediaSource(mediaSource, attributes);
     }
 
-    private static IEnumerable<Guid> GetOrderedAvarableOutputSubtypes(IMFSourceReader reader, bool useGpu)
+    private static IEnumerable<Guid> GetOrderedAvailableOutputSubtypes(IMFSourceReader reader, bool useGpu)
     {
       if (!useGpu)
       {
@@ -480,8 +480,8 @@ namespace YukkuriMovieMaker.Plugin.FileSource.MediaFoundation.Source2
 
       if (useGpu)
       {
-        var hardwarsSubtypes = MFHelper.GetAvarableOutputSubtypes(reader, true);
-        foreach (var item in hardwarsSubtypes)
+        var hardwareSubtypes = MFHelper.GetAvarableOutputSubtypes(reader, true);
+        foreach (var item in hardwareSubtypes)
         {
           yield return item;
         }
@@ -652,7 +652,7 @@ namespace YukkuriMovieMaker.Plugin.FileSource.MediaFoundation.Source2
             return;
           }
 
-          ConfigureReader(reader, videoStreamIndex, GetOrderedAvarableOutputSubtypes(reader, useGpu), declaredFrameDurationOverrideTicks, aperture);
+          ConfigureReader(reader, videoStreamIndex, GetOrderedAvailableOutputSubtypes(reader, useGpu), declaredFrameDurationOverrideTicks, aperture);
           VideoProcessorMft nextVp;
           try
           {
@@ -662,7 +662,7 @@ namespace YukkuriMovieMaker.Plugin.FileSource.MediaFoundation.Source2
           {
             // If the processor cannot be built for the cropped size, the reader is returned to its
             // full-frame configuration before the error is rethrown.
-            ConfigureReader(reader, videoStreamIndex, GetOrderedAvarableOutputSubtypes(reader, useGpu), declaredFrameDurationOverrideTicks);
+            ConfigureReader(reader, videoStreamIndex, GetOrderedAvailableOutputSubtypes(reader, useGpu), declaredFrameDurationOverrideTicks);
             throw;
           }
           disposer.RemoveAndDispose(ref vp);
@@ -1101,7 +1101,7 @@ namespace YukkuriMovieMaker.Plugin.FileSource.MediaFoundation.Source2
         ConfigureReader(
           reader,
           videoStreamIndex,
-          GetOrderedAvarableOutputSubtypes(reader, useGpu),
+          GetOrderedAvailableOutputSubtypes(reader, useGpu),
           declaredFrameDurationOverrideTicks,
           decoderDisplayAperture);
         disposer.RemoveAndDispose(ref vp);
