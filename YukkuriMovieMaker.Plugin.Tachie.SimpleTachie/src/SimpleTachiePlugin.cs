@@ -19,7 +19,7 @@ namespace YukkuriMovieMaker.Plugin.Tachie.SimpleTachie
         /// Writes timeline items on sublayers 0 to 3 for group control, faces, mouth movement and
         /// drawing, in that order.
         /// </summary>
-        public IEnumerable<ExoItem> CreateExoItems(int FPS, IEnumerable<TachieItemExoDescription> tachieItemDescriptions, IEnumerable<TachieFaceItemExoDescription>? faceItemDescriptions, IEnumerable<TachieVoiceItemExoDescription> voiceDesecriptions)
+        public IEnumerable<ExoItem> CreateExoItems(int FPS, IEnumerable<TachieItemExoDescription> tachieItemDescriptions, IEnumerable<TachieFaceItemExoDescription>? faceItemDescriptions, IEnumerable<TachieVoiceItemExoDescription> voiceDescriptions)
         {
             if (tachieItemDescriptions.Any())
             {
@@ -82,7 +82,7 @@ namespace YukkuriMovieMaker.Plugin.Tachie.SimpleTachie
                     yield return faceItem;
                 }
 
-                foreach (var voiceItemDesc in voiceDesecriptions)
+                foreach (var voiceItemDesc in voiceDescriptions)
                 {
                     var voiceItem = voiceItemDesc.ExoItem.GetClone();
                     voiceItem.SubLayer = 2;
