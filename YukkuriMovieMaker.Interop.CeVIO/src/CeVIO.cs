@@ -9,14 +9,14 @@ namespace YukkuriMovieMaker.Interop.CeVIO
         /// Both wrappers are created once per process and shared by every call, so the host is
         /// started at most once per wrapper.
         /// </summary>
-        private static ServiceControl controler = new ServiceControl();
+        private static ServiceControl controller = new ServiceControl();
         private static TalkerV40 talker = new TalkerV40();
 
         /// <summary>
         /// False when the ProgID is not registered or activation failed; every other member then
         /// throws InvalidOperationException.
         /// </summary>
-        public static bool IsInstalled => controler.IsEnabled;
+        public static bool IsInstalled => controller.IsEnabled;
         public static string[] Voices
         {
             get
@@ -34,8 +34,8 @@ namespace YukkuriMovieMaker.Interop.CeVIO
             {
                 // StartHost(false) waits for the host to come up; its result code is ignored, so a
                 // failed start shows up on the next talker call.
-                if (!controler.IsHostStarted)
-                    controler.StartHost(false);
+                if (!controller.IsHostStarted)
+                    controller.StartHost(false);
             }
             catch (TargetInvocationException ex) when (ex.InnerException is COMException ex2 && ex2.HResult == -2146233077)
             {

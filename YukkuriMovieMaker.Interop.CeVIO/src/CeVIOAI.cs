@@ -5,10 +5,10 @@ namespace YukkuriMovieMaker.Interop.CeVIO
 {
     public class CeVIOAI
     {
-        private static ServiceControl2 controler = new ServiceControl2();
+        private static ServiceControl2 controller = new ServiceControl2();
         private static Talker2V40 talker = new Talker2V40();
 
-        public static bool IsInstalled => controler.IsEnabled;
+        public static bool IsInstalled => controller.IsEnabled;
         public static string[] Voices
         {
             get
@@ -25,8 +25,8 @@ namespace YukkuriMovieMaker.Interop.CeVIO
             {
                 // StartHost(false) blocks until the AI host is up; the HostStartResult is
                 // discarded.
-                if (!controler.IsHostStarted)
-                    controler.StartHost(false);
+                if (!controller.IsHostStarted)
+                    controller.StartHost(false);
             }
             catch (TargetInvocationException ex) when (ex.InnerException is COMException ex2 && ex2.HResult == -2146233077)
             {
