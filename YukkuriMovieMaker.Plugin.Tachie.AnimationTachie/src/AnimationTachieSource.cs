@@ -334,7 +334,7 @@ namespace YukkuriMovieMaker.Plugin.Tachie.AnimationTachie
         /// </summary>
         static string? GetAnimatedPartsFile(string? partsFilePath, int partsCount, double animationRate)
         {
-            var partIndex = (int)Math.Floor((double)partsCount * animationRate);
+            var partIndex = (int)Math.Floor(partsCount * animationRate);
             if (partIndex < 0)
                 partIndex = 0;
             if (partsCount - 1 > partIndex)
