@@ -373,7 +373,7 @@ namespace YukkuriMovieMaker.Plugin.FileSource.FFmpeg
                 if (ShouldSeekByVideoStream(seekReferenceTime))
                 {
                     // --- 動画ストリームの Cue を基準にシーク ---
-                    var videoStreamForSeek = (AVStream*)fmt->streams[videoStreamIndexForSeek];
+                    var videoStreamForSeek = fmt->streams[videoStreamIndexForSeek];
                     var streamSeek = ffmpeg.av_rescale_q(seekReferenceTime, tickRational, videoStreamForSeek->time_base);
                     // AVSEEK_FLAG_BACKWARD with max = target lands on an index point at or before
                     // the target.
@@ -506,8 +506,8 @@ namespace YukkuriMovieMaker.Plugin.FileSource.FFmpeg
             // With no audio index entries the video index is the only seek reference.
             if (audioIndexMissing) return true; // audio Cue が無い時は video のみで seek
 
-            var videoStream = (AVStream*)fmt->streams[videoStreamIndexForSeek];
-            var audioStream = (AVStream*)fmt->streams[audioStreamIndex];
+            var videoStream = fmt->streams[videoStreamIndexForSeek];
+            var audioStream = fmt->streams[audioStreamIndex];
 
             // --- 音声 Cue を必ず読み、index 希薄末端の誤検出を防ぐ ---
             if (!cuesLoaded)

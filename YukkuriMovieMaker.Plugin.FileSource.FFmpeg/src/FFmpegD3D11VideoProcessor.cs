@@ -223,7 +223,7 @@ public sealed class FFmpegD3D11VideoProcessor : IDisposable
                 Texture2D = new Texture2DVideoProcessorInputView
                 {
                     MipSlice = 0,
-                    ArraySlice = (uint)arraySlice
+                    ArraySlice = arraySlice
                 }
             };
 

@@ -176,7 +176,7 @@ public sealed class FFmpegMfVideoProcessor : IDisposable
                 // クロップ: width x height にコピー
                 ID3D11DeviceContext ctx = devices.D3D.DeviceContext;
                 var cropBox = new Box(0, 0, 0, width, height, 1);
-                ctx.CopySubresourceRegion(croppedInputTexture, 0, 0, 0, 0, srcTexture, (uint)arraySlice, cropBox);
+                ctx.CopySubresourceRegion(croppedInputTexture, 0, 0, 0, 0, srcTexture, arraySlice, cropBox);
 
                 // DirectX11テクスチャからIMFSampleへ変換
                 using (IMFMediaBuffer mediaBuffer = MediaFactory.MFCreateDXGISurfaceBuffer(typeof(ID3D11Texture2D).GUID, croppedInputTexture, 0, false))
@@ -186,7 +186,7 @@ public sealed class FFmpegMfVideoProcessor : IDisposable
                     mfInputSample.AddBuffer(mediaBuffer);
                     // 入力サンプルへフレーム時間長を設定
                     mfInputSample.SampleTime = 0;
-                    mfInputSample.SampleDuration = sampleDurationTicks > 0 ? sampleDurationTicks : (long)(1_000_000_000L / 60 / 100); // 60fps @ 100ns
+                    mfInputSample.SampleDuration = sampleDurationTicks > 0 ? sampleDurationTicks : 1_000_000_000L / 60 / 100; // 60fps @ 100ns
                 }
 
                 // MFTransform::ProcessInput の前に Flush / StartOfStream を送る

@@ -367,7 +367,7 @@ public partial class FFmpegVideoFileSource : IVideoFileSource, IDisposable
 
         // The scan consumed the demuxer, so it is rewound to the first packet and the decoder is
         // flushed before normal decoding begins.
-        AutoGen.avformat_seek_file(fmt, videoStreamIndex, long.MinValue, 0, 0, (int)AVSEEK_FLAG_BACKWARD);
+        AutoGen.avformat_seek_file(fmt, videoStreamIndex, long.MinValue, 0, 0, AVSEEK_FLAG_BACKWARD);
         AutoGen.avcodec_flush_buffers(codecCtx);
 
         if (lastPts == ffmpeg.AV_NOPTS_VALUE)
@@ -730,7 +730,7 @@ public partial class FFmpegVideoFileSource : IVideoFileSource, IDisposable
 
         // With max_ts equal to the target and the backward flag, the seek lands on a key frame at
         // or before the target. The decoder is flushed so no frames from before the seek come out.
-        AutoGen.avformat_seek_file(fmt, videoStreamIndex, long.MinValue, seekTargetTicks, seekTargetTicks, (int)AVSEEK_FLAG_BACKWARD);
+        AutoGen.avformat_seek_file(fmt, videoStreamIndex, long.MinValue, seekTargetTicks, seekTargetTicks, AVSEEK_FLAG_BACKWARD);
         AutoGen.avcodec_flush_buffers(codecCtx);
 
         // A packet held for resending belongs to the old position, so it is dropped along with the
