@@ -57,7 +57,7 @@ namespace YukkuriMovieMaker.Win32Service
             var voice = new SpVoice();
             foreach (SpObjectToken option in voice.GetVoices())
             {
-                if ((string)option.GetAttribute("Name") == arg)
+                if (option.GetAttribute("Name") == arg)
                 {
                     Console.WriteLine(arg);
                     voice.Voice = option;
