@@ -8,7 +8,7 @@ using Xunit;
 
 namespace YukkuriMovieMaker.Tests;
 
-/// <summary>The file-writer and file-source plug-ins (PngWav, WIC).</summary>
+/// <summary>The file-writer and file-source plug-ins (001 PngWav, 012 WIC).</summary>
 public class FilePluginTests
 {
     const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;

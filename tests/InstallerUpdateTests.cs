@@ -9,7 +9,7 @@ using YukkuriMovieMaker.Update.Data;
 
 namespace YukkuriMovieMaker.Tests
 {
-    // The installer is not run here: PluginInstallerViewModel finds its plug-in folder
+    // The installer (013) is not run here: PluginInstallerViewModel finds its plug-in folder
     // through DirectoryAccess.CanWrite, which reads Windows ACLs (WindowsIdentity) and throws on Linux.
     public class InstallerUpdateTests
     {

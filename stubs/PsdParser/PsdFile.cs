@@ -1,5 +1,5 @@
 // Stand-in for the PsdParser library (not served by NuGet here): a small reader of the documented
-// Photoshop file format (.psd version 1, .psb version 2) with the members the two PSD plug-ins call.
+// Photoshop file format (.psd version 1, .psb version 2) with the members 002 and 015 call.
 using System.Buffers.Binary;
 using System.IO.Compression;
 using System.Text;

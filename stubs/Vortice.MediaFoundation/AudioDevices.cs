@@ -1,5 +1,5 @@
 // Stand-in for Vortice.MediaFoundation (not served by NuGet here): the audio endpoint notification
-// types that the Vortice.MediaFoundation folder's IMMNotificationClientShadow.cs calls into; device events come from Windows only.
+// types that 008's IMMNotificationClientShadow.cs calls into; device events come from Windows only.
 using SharpGen.Runtime;
 using SharpGen.Runtime.Win32;
 

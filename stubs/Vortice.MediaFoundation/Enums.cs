@@ -118,7 +118,7 @@ public static class ResultCode
     public static readonly Result TransformStreamChange = new(unchecked((int)0xC00D6D61));
 }
 
-/// <summary>The spelling of ComContext's in-process member that older SharpGen releases used (and the FFmpeg plug-in calls).</summary>
+/// <summary>The spelling of ComContext's in-process member that older SharpGen releases used (and 010 calls).</summary>
 public static class ComContextExtensions
 {
     extension(ComContext)

@@ -1,5 +1,5 @@
 // Stand-in for the older SharpGen.Runtime shadow API (ComObjectShadow, CppObjectVtbl, ComObjectVtbl as a
-// base class) that the Vortice.MediaFoundation folder's IMMNotificationClientShadow.cs was generated against; the served
+// base class) that 008's IMMNotificationClientShadow.cs was generated against; the served
 // SharpGen.Runtime 2.4.2-beta has a static ComObjectVtbl and no CppObjectVtbl. Internal, so the
 // served types stay the ones other assemblies see. Native callers reach these only on Windows.
 using System.Diagnostics;

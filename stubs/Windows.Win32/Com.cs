@@ -1,5 +1,5 @@
 // Stand-in for the output of the CsWin32 generator: the COM declarations of Windows.Win32.System.Com
-// (and StructuredStorage) that YukkuriMovieMaker.Plugin's generated pieces extend and that the callers use. The pointer
+// (and StructuredStorage) that 004's generated pieces extend and that the callers use. The pointer
 // members of the *_unmanaged structs would call through the native vtable; here they throw, since COM
 // is available on Windows only.
 using global::System;

@@ -1,5 +1,5 @@
 // Stand-in for the output of the CsWin32 generator: the SAPI declarations of Windows.Win32.Media.Speech
-// and Windows.Win32.Media.Audio that YukkuriMovieMaker.Plugin's generated extension methods and the editor's in-process SAPI client call
+// and Windows.Win32.Media.Audio that 004's generated extension methods and 009's in-process SAPI client call
 // (SAPIComVoices). The speech engines are Windows COM servers; these interfaces are only declarations.
 using global::System;
 using global::System.Runtime.InteropServices;
