@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using System.Text.RegularExpressions;
 using YukkuriMovieMaker.Plugin.Voice;
 using YukkuriMovieMaker.Resources.Localization;
 
@@ -56,19 +57,23 @@ namespace YukkuriMovieMaker.Voice
         {
             if (parameter is not CommandLineVoiceParameter prm)
                 return null;
-            // Backslash is escaped first so the backslashes added for quotes and line breaks are
-            // not doubled again; a null text stays null through the chain.
-            var _text = text?.Replace("\\", "\\\\")?.Replace("\"", "\\\"")?.Replace("\r", "\\r")?.Replace("\n", "\\n");
-            // $text is replaced before $file, so a literal "$file" inside the subtitle text is
-            // also swapped for the output path.
-            var args = prm.Args.Replace("$text", _text).Replace("$file", filePath);
-            // Process.Start returns null only when no new process is started, which cannot happen
-            // with UseShellExecute false, hence the null-forgiving operator.
-            using var p = Process.Start(new ProcessStartInfo(prm.Path, args)
+            // Line breaks become the two-character texts \r and \n, keeping the text on one line;
+            // a null text stays null through the chain and fills its slot with nothing.
+            var _text = text?.Replace("\r", "\\r")?.Replace("\n", "\\n");
+            var psi = new ProcessStartInfo(prm.Path)
             {
                 CreateNoWindow = true,
                 UseShellExecute = false,
-            })!;
+            };
+            // The template is split into its arguments first (quotes keep spaces inside one and are
+            // dropped), then $text and $file are filled in each in a single pass. Text and path go
+            // in as list entries, so spaces or a "$file" in the text can neither add arguments nor
+            // be swapped for the output path.
+            foreach (Match arg in Regex.Matches(prm.Args, "(?:\"[^\"]*\"|[^\\s\"])+"))
+                psi.ArgumentList.Add(Regex.Replace(arg.Value.Replace("\"", ""), "\\$(?:text|file)", m => m.Value == "$text" ? _text ?? "" : filePath));
+            // Process.Start returns null only when no new process is started, which cannot happen
+            // with UseShellExecute false, hence the null-forgiving operator.
+            using var p = Process.Start(psi)!;
             await p.WaitForExitAsync();
             // The program is expected to write the audio file itself; no pronunciation data comes
             // back.
