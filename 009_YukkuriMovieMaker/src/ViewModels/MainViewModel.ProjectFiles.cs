@@ -166,13 +166,13 @@ namespace YukkuriMovieMaker.ViewModels
                         ShowMessageBox(Texts.CanNotOpenYMM3ProjectFileMessage, Texts.LoadProjectFileFailedDialogTitle, MessageBoxButton.OK);
                         return;
                     }
-                    else if (ex is UnauthorizedAccessException)
+                    else if (ex is JsonException or BrokenProjectException)
                     {
                         Log.Default.Write(Texts.LoadProjectFileFailedMessage, loadTask.Exception);
                         ShowMessageBox(string.Format(Texts.ProjectFileBrokenMessage, file, ex.Message), Texts.LoadProjectFileFailedDialogTitle, MessageBoxButton.OK);
                         return;
                     }
-                    else if (ex is JsonException or BrokenProjectException)
+                    else if (ex is UnauthorizedAccessException)
                     {
                         Log.Default.Write(Texts.LoadProjectFileFailedMessage, loadTask.Exception);
                         ShowMessageBox(Texts.ProjectFileAccessBlockedMessage + ex.Message, Texts.LoadProjectFileFailedDialogTitle, MessageBoxButton.OK);
