@@ -21,7 +21,7 @@ namespace YukkuriMovieMaker.Updater
 
         /// <summary>
         /// Exit code null means the elevation prompt was cancelled; then the copy step runs here
-        /// instead, waiting for the old instance before deleting the download folder.
+        /// instead, waiting for the old instance before copying and deleting the download folder.
         /// </summary>
         public static async Task RunAsync(string copyTo, string copyFrom, string rebootArgs, bool restart)
         {
@@ -39,6 +39,7 @@ namespace YukkuriMovieMaker.Updater
                     {
                         await Task.Run(() => WaitForExit(ymm4Path));
                     }
+                    await Task.Run(() => MainViewModel.CopyFiles(copyTo, copyFrom));
                     TryDeleteDirectory(copyFrom);
                 }
                 else if (exitCode != 0)
