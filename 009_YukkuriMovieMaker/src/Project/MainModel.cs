@@ -1185,9 +1185,9 @@ namespace YukkuriMovieMaker.Project
                         LastBackup = DateTime.Now;
                     }
                     // BackupSpan is in minutes; it is converted to milliseconds here, so 1.5 gives
-                    // 90000 ms. A cancelled token makes Task.Delay throw, which ends the loop and
-                    // faults or cancels the backup task that EndBackupTaskAsync awaits.
-                    await Task.Delay((int)(YMMSettings.Default.BackupSpan * 60 * 1000), token).ConfigureAwait(false);
+                    // 90000 ms. A cancelled token ends the delay early without throwing, and the
+                    // loop check then ends the backup task that EndBackupTaskAsync awaits.
+                    await Task.Delay((int)(YMMSettings.Default.BackupSpan * 60 * 1000), token).ConfigureAwait(ConfigureAwaitOptions.SuppressThrowing);
                 }
             },token);
         }
@@ -1894,8 +1894,7 @@ namespace YukkuriMovieMaker.Project
         {
             DisposeCore();
             // Dispose blocks on the async shutdown. If the backup loop is waiting in Task.Delay,
-            // cancellation wakes it, and Wait then surfaces any cancellation or fault as an
-            // AggregateException.
+            // cancellation wakes it, and Wait then surfaces any fault as an AggregateException.
             EndBackupTaskAsync().Wait();
         }
 
