@@ -16,7 +16,8 @@ public class TachieTests
 {
     // A .psd written by hand after the format description: 4x4 RGB, three records bottom-first
     // (body raw, folder divider, eye RLE and hidden) and the folder "face" that opens above them.
-    static byte[] BuildPsd()
+    // With bodyMask the body also carries a layer mask over its own bounds, of that value.
+    static byte[] BuildPsd(byte? bodyMask = null)
     {
         var ms = new MemoryStream();
         void U8(byte v) => ms.WriteByte(v);
@@ -55,6 +56,8 @@ public class TachieTests
             var w = x.r - x.l; var h = x.b - x.t;
             channelData.Add([(-1, Channel(w, h, x.compression, 200)), (0, Channel(w, h, x.compression, 10)), (1, Channel(w, h, x.compression, 20)), (2, Channel(w, h, x.compression, 30))]);
         }
+        if (bodyMask is { } maskValue)
+            channelData[0].Add((-2, Channel(2, 2, 0, maskValue)));
 
         var info = new MemoryStream();
         var saved = ms; ms = info;
@@ -63,12 +66,14 @@ public class TachieTests
         {
             var x = layers[i];
             I32(x.t); I32(x.l); I32(x.b); I32(x.r);
-            I16(4);
+            I16((short)channelData[i].Count);
             foreach (var (id, data) in channelData[i]) { I16(id); I32(data.Length); }
             Ascii("8BIM"); Ascii("norm"); U8(255); U8(0); U8(x.flags); U8(0);
             var nameLength = (x.name.Length + 1 + 3) / 4 * 4;
-            I32(4 + 4 + nameLength + x.extra.Length);
-            I32(0); I32(0);
+            // Mask data: its rectangle, default color, flags and two bytes of padding.
+            byte[] mask = i == 0 && bodyMask is not null ? [.. Be(x.t), .. Be(x.l), .. Be(x.b), .. Be(x.r), 0, 0, 0, 0] : [];
+            I32(4 + mask.Length + 4 + nameLength + x.extra.Length);
+            I32(mask.Length); ms.Write(mask); I32(0);
             U8((byte)x.name.Length); Ascii(x.name); ms.Write(new byte[nameLength - 1 - x.name.Length]);
             ms.Write(x.extra);
         }
@@ -81,10 +86,10 @@ public class TachieTests
         static byte[] Block(string key, byte[] data) => [.. Encoding.ASCII.GetBytes("8BIM" + key), .. Be(data.Length), .. data];
     }
 
-    static string WritePsd()
+    static string WritePsd(byte? bodyMask = null)
     {
         var path = Path.Combine(Path.GetTempPath(), $"tachie-{Guid.NewGuid():N}.psd");
-        File.WriteAllBytes(path, BuildPsd());
+        File.WriteAllBytes(path, BuildPsd(bodyMask));
         return path;
     }
 
@@ -143,6 +148,29 @@ public class TachieTests
             Assert.Equal((2, 1, 2, 2), (buffer.X, buffer.Y, buffer.Width, buffer.Height));
             Assert.Equal(new byte[] { 23, 15, 7, 200 }, buffer.ToBytes().Take(4));
             Assert.Null(eye.LayerMaskBuffer);
+        }
+        finally
+        {
+            File.Delete(path);
+        }
+    }
+
+    /// <summary>
+    /// Masking leaves the layer's cached image as it was, so the same layer masked again gives the
+    /// same pixels: alpha 200 under a mask of 128 is 200 * 128 / 255 = 100 each time.
+    /// </summary>
+    [Fact]
+    public void PsdMaskedLayer_MaskingTwiceGivesTheSamePixels()
+    {
+        var path = WritePsd(bodyMask: 128);
+        try
+        {
+            using var psd = new PsdFile(path);
+            var body = Assert.IsType<PsdLayer>(PsdFolder.Parse(psd).Items[1]);
+            var masked = new MaskedLayerImageBuffer(body.LayerImageBuffer!, body.LayerMaskBuffer!);
+            Assert.Equal(100, masked.ToBytes()[3]);
+            Assert.Equal(100, masked.ToBytes()[3]);
+            Assert.Equal(200, body.LayerImageBuffer!.ToBytes()[3]);
         }
         finally
         {

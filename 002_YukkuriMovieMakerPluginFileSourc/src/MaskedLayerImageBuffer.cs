@@ -23,12 +23,12 @@ namespace YukkuriMovieMaker.Plugin.FileSource.Psd
         public int Height => image.Height;
 
         /// <summary>
-        /// Scales alpha in place in the image's own array and returns that array, so a second call
-        /// applies the mask again. Pixels outside the mask rectangle become fully transparent.
+        /// Scales alpha in a copy of the image's array and returns the copy, so the image stays
+        /// unmasked for later calls. Pixels outside the mask rectangle become fully transparent.
         /// </summary>
         public byte[] ToBytes()
         {
-            var image = this.image.ToBytes();
+            var image = (byte[])this.image.ToBytes().Clone();
             var mask = this.mask.ToBytes();
 
             // Mask position relative to the image: mask X 10 and image X 4 give 6, so image x 6
