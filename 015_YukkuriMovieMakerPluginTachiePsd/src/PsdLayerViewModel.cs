@@ -131,9 +131,8 @@ namespace YukkuriMovieMaker.Plugin.Tachie.Psd
                             OnPropertyChanged(nameof(Thumbnail));
                         });
                     }
-                    // The binding read the bitmap during the synchronous Invoke above. Dropping it
-                    // here means a later read of Thumbnail starts a new load.
-                    thumbnail = null;
+                    // The bitmap is kept, so a later read of Thumbnail returns it without a new
+                    // load.
                     task = null;
                 }
                 catch
