@@ -2,7 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.InteropServices;
 using Xunit;
+using YukkuriMovieMaker.Interop.DirectShow;
 using YukkuriMovieMaker.Plugin.FileSource.FFmpeg;
 using YukkuriMovieMaker.Plugin.FileSource.MediaFoundation.Source2;
 
@@ -82,5 +85,34 @@ public class MediaPluginTests
             Assert.Equal(TimeSpan.FromSeconds(1), keyFrame);
         }
         finally { File.Delete(path); }
+    }
+
+    /// <summary>
+    /// The native video format begins with VIDEOINFOHEADER: the two rectangles, the rates and the
+    /// frame time land where that header has them, not on top of one another.
+    /// </summary>
+    [Fact]
+    public void DirectShowVideoinfo_MarshalsTheHeaderFieldsToTheirOwnNativePlaces()
+    {
+        var info = new Videoinfo
+        {
+            RcSource = new(1, 2, 3, 4),
+            RcTarget = new(5, 6, 7, 8),
+            BitRate = 9,
+            BitErrorRate = 10,
+            AvgTimePerFrame = 333667,
+            BmiHeader = new() { BiWidth = 640 },
+        };
+        var args = new[] { Activator.CreateInstance(typeof(Videoinfo).GetNestedType("__Native", BindingFlags.NonPublic)!)! };
+        typeof(Videoinfo).GetMethod("__MarshalTo", BindingFlags.NonPublic | BindingFlags.Instance)!.Invoke(info, args);
+        var ptr = Marshal.AllocHGlobal(Marshal.SizeOf(args[0]));
+        try
+        {
+            Marshal.StructureToPtr(args[0], ptr, false);
+            var header = Marshal.PtrToStructure<Videoinfoheader>(ptr);
+            Assert.Equal((info.RcSource, info.RcTarget, 9, 10, 333667L, 640),
+                (header.RcSource, header.RcTarget, header.DwBitRate, header.DwBitErrorRate, header.AvgTimePerFrame, header.BmiHeader.BiWidth));
+        }
+        finally { Marshal.FreeHGlobal(ptr); }
     }
 }
