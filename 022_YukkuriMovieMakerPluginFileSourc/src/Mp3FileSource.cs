@@ -27,10 +27,11 @@ namespace YukkuriMovieMaker.Plugin.FileSource.Mp3
                 reader = new Mp3FileReader(filePath);
             }
             disposer.Collect(reader);
-            // Clips shorter than one second are refused. The reader has already been collected at
-            // this point.
+            // Clips shorter than one second are refused. The caller never gets this object, so the
+            // reader is disposed here before the throw.
             if (reader.TotalTime < TimeSpan.FromSeconds(1))
             {
+                Dispose();
                 throw new NotSupportedException();
             }
         }
