@@ -78,4 +78,19 @@ public class VideoTests
         // horizontal lines use Y: the tall image reaches beyond the screen on both sides
         Assert.Equal((-2000f, 4000f), RandomLineCustomEffect.CalculateAxisRange(new Vortice.RawRect(300, -2000, 400, 2000), false, new System.Drawing.Size(1920, 1080)));
     }
+
+    [Fact]
+    public void MeshDeformationLastPointLeavesTheGridCountsAlone()
+    {
+        // The constant buffer of a 32x32 mesh with its point 1024 set as well.
+        var type = typeof(MeshDeformation).GetNestedType("EffectImpl", System.Reflection.BindingFlags.NonPublic)!
+            .GetNestedType("ConstantBuffer", System.Reflection.BindingFlags.NonPublic)!;
+        var buffer = Activator.CreateInstance(type)!;
+        type.GetField("Horizontal")!.SetValue(buffer, 32);
+        type.GetField("Vertical")!.SetValue(buffer, 32);
+        type.GetField("P1024")!.SetValue(buffer, new Vector2(5, 7));
+        Assert.Equal(32, type.GetField("Horizontal")!.GetValue(buffer));
+        Assert.Equal(32, type.GetField("Vertical")!.GetValue(buffer));
+        Assert.Equal(new Vector2(5, 7), type.GetField("P1024")!.GetValue(buffer));
+    }
 }

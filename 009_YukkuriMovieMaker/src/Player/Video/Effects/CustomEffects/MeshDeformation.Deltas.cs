@@ -10,7 +10,8 @@ namespace YukkuriMovieMaker.Player.Video.Effects.CustomEffects
             partial struct ConstantBuffer
             {
                 /// <summary>
-                /// Point slots Vertex0..P1023, one every 16 bytes (P1024 shares its bytes with Horizontal).
+                /// Point slots Vertex0..P1023, one every 16 bytes (P1024 sits after Top, outside
+                /// the run).
                 /// </summary>
                 public const int DeltaCount = 1024;
 

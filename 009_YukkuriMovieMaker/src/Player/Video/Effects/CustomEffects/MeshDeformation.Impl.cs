@@ -13,11 +13,11 @@ namespace YukkuriMovieMaker.Player.Video.Effects.CustomEffects
                 /// <summary>
                 /// Each point takes a 16-byte slot even though a Vector2 holds only 8 bytes. This
                 /// matches how HLSL places each element of a float2 array in a constant buffer at
-                /// the start of its own 16-byte register. Point n therefore sits at byte n * 16,
-                /// for example point 3 at 48 and point 100 at 1600. Bytes 8 to 15 of every slot
-                /// belong to no field. The layout is explicit, so only the FieldOffset values
-                /// decide where a value lands. Declaration order and field names have no effect on
-                /// the bytes.
+                /// the start of its own 16-byte register. Point n (up to 1023) therefore sits at
+                /// byte n * 16, for example point 3 at 48 and point 100 at 1600. Bytes 8 to 15 of
+                /// every slot belong to no field. The layout is explicit, so only the FieldOffset
+                /// values decide where a value lands. Declaration order and field names have no
+                /// effect on the bytes.
                 /// </summary>
                 [FieldOffset(0)]
                 public Vector2 Vertex0;
@@ -70,7 +70,8 @@ namespace YukkuriMovieMaker.Player.Video.Effects.CustomEffects
                 public Vector2 P16;
                 /// <summary>
                 /// The offset still equals the number in the name times 16: 17 * 16 = 272. A quick
-                /// check after any edit is that the FieldOffset divided by 16 gives the suffix.
+                /// check after any edit is that the FieldOffset divided by 16 gives the suffix, up
+                /// to P1023.
                 /// </summary>
                 [FieldOffset(272)]
                 public Vector2 P17;
@@ -1071,7 +1072,7 @@ namespace YukkuriMovieMaker.Player.Video.Effects.CustomEffects
                 [FieldOffset(8176)]
                 public Vector2 P511;
                 /// <summary>
-                /// Offset 8192 = 512 * 16, the halfway mark of the 1,025 point slots by index.
+                /// Offset 8192 = 512 * 16, the halfway mark of the 1,024 point slots by index.
                 /// </summary>
                 [FieldOffset(8192)]
                 public Vector2 P512;
@@ -2106,10 +2107,12 @@ namespace YukkuriMovieMaker.Player.Video.Effects.CustomEffects
                 [FieldOffset(16368)]
                 public Vector2 P1023;
                 /// <summary>
-                /// Offset 16384 = 1024 * 16. P1024 is the last point field, and counting from
-                /// Vertex0 there are 1,025 point fields, indices 0 to 1024.
+                /// P1024 is the last point field, and counting from Vertex0 there are 1,025 point
+                /// fields, indices 0 to 1024. Only P1023 and below lie in the 16-byte point run;
+                /// 16384 = 1024 * 16 is where Horizontal and Vertical begin, so P1024 sits after
+                /// Top instead, at 16408, where it overlaps no other field.
                 /// </summary>
-                [FieldOffset(16384)]
+                [FieldOffset(16408)]
                 public Vector2 P1024;
 
                 /// <summary>
@@ -2147,11 +2150,11 @@ namespace YukkuriMovieMaker.Player.Video.Effects.CustomEffects
                 [FieldOffset(16400)]
                 public int Left;
                 /// <summary>
-                /// Top is the last field, so the struct ends at 16404 + 4 = 16408 bytes. That is
-                /// about 1,026 registers of 16 bytes, well under the Direct3D limit of 4,096
-                /// registers for one constant buffer. Because this is a struct, passing it by value
-                /// copies all 16408 bytes. Passing it by ref or in avoids that copy where it
-                /// matters.
+                /// Top is the last int field; P1024 follows it, so the struct ends at 16408 + 8 =
+                /// 16416 bytes. That is 1,026 registers of 16 bytes, well under the Direct3D limit
+                /// of 4,096 registers for one constant buffer. Because this is a struct, passing it
+                /// by value copies all 16416 bytes. Passing it by ref or in avoids that copy where
+                /// it matters.
                 /// </summary>
                 [FieldOffset(16404)]
                 public int Top;
