@@ -23,11 +23,11 @@ namespace YukkuriMovieMaker.Player.Video.Items.ShapeGeometry
                 {
                     aa[i] = points[i + 1];
                 }
+                // Winding fill keeps self-crossing outlines filled in their overlapping parts too.
+                sink.SetFillMode(FillMode.Winding);
                 sink.BeginFigure(points[0], FigureBegin.Filled);
                 sink.AddLines(aa);
                 sink.EndFigure(FigureEnd.Closed);
-                // Winding fill keeps self-crossing outlines filled in their overlapping parts too.
-                sink.SetFillMode(FillMode.Winding);
                 sink.Close();
             }
             return polygon_geometries;
