@@ -62,15 +62,20 @@ namespace YukkuriMovieMaker.Player.Video.Items.ShapeGeometry
 
         /// <summary>
         /// Rounded regular polygon centred on the origin. cornerRadius sets, through each corner
-        /// angle, how far the rounding eats into the two edges, capped at half an edge.
+        /// angle, how far the rounding eats into the two edges, capped at half an edge. A zero or
+        /// negative size yields no geometry; callers get null.
         /// </summary>
-        public static ID2D1Geometry Create(D2DDevices devices, float width, float height, int n, float cornerRadius)
+        public static ID2D1Geometry? Create(D2DDevices devices, float width, float height, int n, float cornerRadius)
         {
             if (n < 3)
             {
                 throw new ArgumentOutOfRangeException("need number(" + n + ") > 2");
             }
             float r = MathF.Max(width, height);
+            if (r <= 0)
+            {
+                return null;
+            }
             Vector2[] verticies = new Vector2[n];
             for (var i = 0; i < n; i++)
             {
