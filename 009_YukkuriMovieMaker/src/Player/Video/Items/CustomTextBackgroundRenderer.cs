@@ -57,9 +57,9 @@ namespace YukkuriMovieMaker.Player.Video.Items
                     // Opacity is overwritten for every run, so values set from outside do not
                     // survive a draw.
                     Opacity = 1;
-                    // Border and SharpBorder stroke at one seventh of the em size, Wide and
-                    // VFlatWide at one fourteenth; at 28 px that is 4 px or 2 px.
-                    DrawBorder(path, styleMatrix * System.Numerics.Matrix3x2.CreateTranslation(baselineOriginX, baselineOriginY), glyphRun.FontEmSize / (Style == Style.Border || Style == Style.SharpBorder ? 7 : 14));
+                    // Wide and VFlatWide stroke at one seventh of the em size, Border and
+                    // SharpBorder at one fourteenth; at 28 px that is 4 px or 2 px.
+                    DrawBorder(path, styleMatrix * System.Numerics.Matrix3x2.CreateTranslation(baselineOriginX, baselineOriginY), glyphRun.FontEmSize / (Style == Style.Wide || Style == Style.VFlatWide ? 7 : 14));
                     break;
                 case Style.Shadow:
                 case Style.SoftShadow:
