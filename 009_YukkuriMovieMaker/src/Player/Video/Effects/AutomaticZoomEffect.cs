@@ -117,8 +117,8 @@ internal class AutomaticZoomEffect : VideoEffectProcessorBase
             maxScale = Math.Min(maxHeightScale, maxScale);
         }
         // If no target axis limited an unbounded scale, MaxValue would be useless as a multiplier,
-        // so zero is used instead.
-        if (maxScale == double.MaxValue) maxScale = 0;
+        // so the zoom is kept as it is.
+        if (maxScale == double.MaxValue) maxScale = 1;
         return effectDescription.DrawDescription with { Zoom = effectDescription.DrawDescription.Zoom * (float)maxScale };
     }
 }
