@@ -90,9 +90,8 @@ namespace YukkuriMovieMaker.Player.Video.Effects
                 return effectDescription.DrawDescription;
             }
 
-            // Only on the first call or after a change; on the first call the field starts at 0,
-            // so an opacity of exactly 0 is never pushed.
-            if (this.opacity != opacity)
+            // Only on the first call or after a change.
+            if (isFirst || this.opacity != opacity)
             {
                 opacityEffect.Value = opacity;
             }

@@ -63,9 +63,9 @@ namespace YukkuriMovieMaker.Player.Video.Items.ShapeGeometry.AudioSpectrum
                 && this.color == color
                 ) return;
 
-            // The shared brush is recoloured only on a change, converting 0–255 channels to the
-            // 0–1 range.
-            if (this.color != color)
+            // The shared brush is recoloured only on the first update or a change, converting
+            // 0–255 channels to the 0–1 range.
+            if (commandList is null || this.color != color)
             {
                 brush.Color = new(color.R / 255f, color.G / 255f, color.B / 255f, color.A / 255f);
             }

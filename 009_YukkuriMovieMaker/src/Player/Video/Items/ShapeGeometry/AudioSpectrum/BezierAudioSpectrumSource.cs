@@ -87,9 +87,9 @@ namespace YukkuriMovieMaker.Player.Video.Items.ShapeGeometry.AudioSpectrum
                 return;
             }
 
-            // The brush keeps its colour between redraws, so it is written only when the colour
-            // differs from the last one drawn.
-            if (this.color != itemcolor)
+            // The brush keeps its colour between redraws, so it is written only on the first
+            // update or when the colour differs from the last one drawn.
+            if (commandList is null || this.color != itemcolor)
             {
                 brush.Color = new Color4(itemcolor.R / 255f, itemcolor.G / 255f, itemcolor.B / 255f, itemcolor.A / 255f);
             }

@@ -83,7 +83,7 @@ namespace YukkuriMovieMaker.Player.Video.Items.ShapeGeometry.AudioSpectrum
                 return;
             }
 
-            if (this.color != itemcolor)
+            if (commandList is null || this.color != itemcolor)
             {
                 brush.Color = new Color4(itemcolor.R / 255f, itemcolor.G / 255f, itemcolor.B / 255f, itemcolor.A / 255f);
             }
