@@ -128,8 +128,8 @@ namespace YukkuriMovieMaker.ViewModels
             // Picking the custom entry must not overwrite the size, so only real presets push
             // their width and height.
             CurrentFrameSizePreset
-                .Where(x => x != customFramePreset)
                 .DistinctUntilChanged()
+                .Where(x => x != customFramePreset)
                 .Subscribe(x =>
                 {
                     // Selecting a saved preset sets Width then Height; in between, the size can
