@@ -745,7 +745,6 @@ namespace YukkuriMovieMaker.Controls
                         // dispatcher.
                         Application.Current.Dispatcher.Invoke(() => OnPropertyChanged(nameof(Source)));
                     }
-                    source = null;
                     loadTask = null;
                 }
                 finally
